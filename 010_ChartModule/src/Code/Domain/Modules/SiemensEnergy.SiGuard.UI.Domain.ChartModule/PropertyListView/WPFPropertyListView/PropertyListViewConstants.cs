@@ -1,0 +1,8 @@
+namespace Siemens.Energy.Siguard.UI.Domain.ChartModule.Views.PropertyListView
+{
+	public enum PanelStateOptions
+	{
+		Collapsed = 0,
+		Expanded
+	}
+}

@@ -1,0 +1,4 @@
+namespace Siemens.Energy.Siguard.Engineer.Domain.Services
+{
+    public enum eGeoItemType { root, Layer, Link, Folder, Item, Property}
+}

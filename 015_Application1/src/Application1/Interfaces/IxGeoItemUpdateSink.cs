@@ -1,0 +1,10 @@
+using System.Xml;
+
+
+namespace Siemens.Energy.Siguard.Engineer.Domain.Services
+{
+    public interface IxGeoItemUpdateSink
+    {
+        void onGeoItemUpdate(string Id, XmlDocument kmlDoc);
+    }
+}

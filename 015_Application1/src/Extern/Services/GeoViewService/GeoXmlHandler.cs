@@ -1,0 +1,6 @@
+namespace Siemens.Energy.Siguard.Engineer.Domain.Services {
+    public class GeoXmlHandler {
+        public GeoXmlHandler() {
+        }
+    }
+}

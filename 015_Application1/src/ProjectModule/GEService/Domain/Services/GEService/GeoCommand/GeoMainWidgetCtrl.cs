@@ -1,0 +1,9 @@
+namespace Siemens.Energy.Siguard.Engineer.GraphicsService
+{
+    internal class MapController
+    {
+        public MapController()
+        {
+        }
+    }
+}

@@ -1,0 +1,128 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.Xml;
+using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
+
+namespace Siemens.Energy.Siguard.Engineer.Domain.Services
+{
+
+    public static class KmlNodeFactory
+    {
+        private static Dictionary<string, eKmlNodeType> _acceptedNodes;
+
+        static KmlNodeFactory()
+        {
+            _acceptedNodes = new Dictionary<string, eKmlNodeType>();
+            _acceptedNodes.Add("kml", eKmlNodeType.kNTResource);
+            _acceptedNodes.Add("Folder", eKmlNodeType.kNTResource);
+            _acceptedNodes.Add("NetworkLink", eKmlNodeType.kNTResource);
+            _acceptedNodes.Add("Placemark", eKmlNodeType.kNTFeature);
+            _acceptedNodes.Add("coordinates", eKmlNodeType.kNTFeatureContent);
+            _acceptedNodes.Add("name", eKmlNodeType.kNTFeatureContent);
+            _acceptedNodes.Add("description", eKmlNodeType.kNTFeatureContent);
+            _acceptedNodes.Add("snippet", eKmlNodeType.kNTFeatureContent);
+            _acceptedNodes.Add("Region", eKmlNodeType.kNTFeatureContent);
+            _acceptedNodes.Add("LookAt", eKmlNodeType.kNTFeatureContent);
+            _acceptedNodes.Add("Camera", eKmlNodeType.kNTFeatureContent);
+        }
+
+        public static TreeNode CreateNode(XmlElement element)
+        {
+            TreeNode node = new TreeNode(element.Name);
+            switch (element.Name)
+            {
+                case "Placemark":
+                    node.Text = element.Name + ": " + "";
+                    break;
+                case "name":
+                    node.Text = element.Name + ": " + (element.InnerText);
+                    break;
+                case "description":
+                    node.Text = (element.Name);
+                    node.ToolTipText = (element.InnerText);
+                    break;
+                case "coordinates":
+                    node.Text = (element.Name);
+                    node.ToolTipText = (element.InnerText);
+                    break;
+                case "Camera":
+                case "LookAt":
+                    node.Text = (element.Name);
+                    node.ToolTipText = (element.InnerText);
+                    break;
+                case "Region":
+                    node.Text = (element.Name);
+                    node.ToolTipText = (element.InnerText);
+                    break;
+                case "visibility":
+                    node.Text = (element.Name) + ": " + (element.InnerText);
+                    break;
+                default:
+                    node.Text = (element.Name);
+                    break;
+            }
+            node.ImageKey = element.Name;
+            return node;
+        }
+
+        public static bool AcceptedNode(XmlElement element)
+        {
+            if (element != null && _acceptedNodes.ContainsKey(element.Name))
+            {
+                return true;
+            }
+            return false;
+        }
+
+        public static KmlNode CreateTree(XmlDocument xmlDoc)
+        {
+            KmlNode RootNode = new KmlNode();
+            XmlNodeList nodeList = xmlDoc.GetElementsByTagName("Document");
+            foreach (XmlNode node in nodeList)
+            {
+                if (node.NodeType == XmlNodeType.Element)
+                {
+                    WorkNode((XmlElement)node, RootNode);
+                }
+            }
+            return RootNode;
+        }
+
+        public static eKmlNodeType getType(XmlElement element)
+        {
+            if (_acceptedNodes.ContainsKey(element.Name))
+            {
+                return _acceptedNodes[element.Name];
+            }
+            return eKmlNodeType.kNTUnknown;
+        }
+
+        private static void WorkNode(XmlElement element, KmlNode Parent)
+        {
+            if (element != null)
+            {
+                if (AcceptedNode(element))
+                {
+                    KmlNode child = new KmlNode(element, Parent);
+                    foreach (XmlNode node in element.ChildNodes)
+                    {
+                        if (node.NodeType == XmlNodeType.Element)
+                        {
+                            WorkNode((XmlElement)node, child);
+                        }
+                    }
+                }
+                else
+                {
+                    foreach (XmlNode node in element.ChildNodes)
+                    {
+                        if (node.NodeType == XmlNodeType.Element)
+                        {
+                            WorkNode((XmlElement)node, Parent);
+                        }
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Siemens.Energy.Siguard.Engineer.GraphicsService
+{
+  public class GraphicService
+  {
+    public GraphicService()
+    {
+
+    }
+  }
+}

@@ -1,0 +1,10 @@
+namespace Siemens.Energy.Siguard.Engineer.Domain.Services
+{
+  public class KmlFactory
+  {
+    public KmlFactory()
+    {
+      
+    }
+  }
+}

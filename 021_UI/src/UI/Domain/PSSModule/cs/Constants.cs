@@ -1,0 +1,21 @@
+using Siemens.Energy.Siguard.UI.Infrastructure.Interface.Constants;
+
+
+namespace Siemens.Energy.Siguard.UI.Domain.PSSModule.Constants
+{
+    public class CommandNames : Infrastructure.Interface.Constants.CommandNames
+    {      
+    }
+
+    public class EventTopicNames : Infrastructure.Interface.Constants.EventTopicNames
+    {        
+    }
+
+    public class UIExtensionSiteNames : Infrastructure.Interface.Constants.UIExtensionSiteNames
+    {        
+    }
+
+    public class WorkspaceNames : Infrastructure.Interface.Constants.WorkspaceNames
+    {        
+    }
+}

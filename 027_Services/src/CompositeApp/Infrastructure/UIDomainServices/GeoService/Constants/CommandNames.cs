@@ -1,0 +1,31 @@
+namespace Siemens.Energy.Siguard.UI.Domain.Services.Constants
+{
+    public class CommandNames
+    {
+        public class GeoEdit
+        {
+            public const string CreateItem = "CreateItem";
+            public const string CreateFolder = "CreateFolder";
+            public const string Duplicate = "Duplicate";
+            public const string Copy = "Copy";
+            public const string Paste = "Paste";
+            public const string Cut = "Cut";
+            public const string Delete = "Delete";
+            public const string Move = "Move";
+            public const string SelectItemProperties = "SelectItemProperties";
+            public const string UpdateProperties = "UpdateProperties"; 
+            public const string ImportGeoFile = "ImportGeoFile";
+            public const string ExportGeoFile = "ExportGeoFile";
+            public const string OpenKmlFile = "OpenKmlFile";
+            public const string CloseKmlFile = "CloseKmlFile";
+            public const string ImportKmlNodes = "ImportKmlNodes";
+            public const string ImportKmlProperty = "ImportKmlProperty";
+            public const string ImportKmlProperties = "ImportKmlProperties";
+        }
+
+        public class GeoNavigate
+        {
+            public const string FocusItemsOnMap = "FocusItemOnMap";
+        }
+    }
+}

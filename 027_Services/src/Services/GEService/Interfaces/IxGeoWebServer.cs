@@ -1,0 +1,11 @@
+using System;
+using System.Xml;
+
+namespace Siemens.Energy.Siguard.UI.Domain.Services
+{
+    interface IxGeoWebServer
+    {
+        XmlDocument GetFile(String Filename);
+        void fileSent(String Filename);
+    }
+}

@@ -1,0 +1,14 @@
+using System.Xml;
+
+namespace Siemens.Energy.Siguard.UI.Domain.Services
+{
+    public interface IxKmlGeoObject
+    {
+        XmlElement build(XmlDocument kmlDoc);
+        XmlElement create(XmlDocument kmlDoc);
+        XmlElement update(XmlDocument kmlDoc);
+        XmlElement delete(XmlDocument kmlDoc);
+        XmlElement hide(XmlDocument kmlDoc);
+        XmlElement show(XmlDocument kmlDoc);
+    }
+}

@@ -1,0 +1,27 @@
+namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
+{
+  public enum ChannelType
+  {
+    /// <summary>
+    /// voltage
+    /// </summary>
+    V = 0,
+    /// <summary>
+    /// Current
+    /// </summary>
+    C = 1,
+    /// <summary>
+    /// frequency
+    /// </summary>
+    Freq = 2,
+    /// <summary>
+    /// df/dt
+    /// </summary>
+    DFreq = 3,
+    S = 4,
+    R = 5,
+    P = 6,
+    Digital = 7,
+    undefined = 8
+  }
+}

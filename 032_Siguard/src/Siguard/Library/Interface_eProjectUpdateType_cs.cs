@@ -1,0 +1,17 @@
+namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
+{
+    /// <summary>
+    /// Could be used for the communication between different components 
+    /// inside the System.
+    /// </summary>
+    public enum eProjectUpdateType
+    {
+        eAny,
+        eChannelChanged,
+        ePmu,
+        eApplication,
+        eCalculation,
+        eGraphics,
+        eDataDistribution
+    }
+}

@@ -1,0 +1,8 @@
+using Siemens.Energy.Siguard.UI.Infrastructure.Interface.Constants;
+
+namespace Siemens.Energy.Siguard.UI.Infrastructure.Shell.Constants
+{
+    public class UIExtensionSiteNames : Siemens.Energy.Siguard.UI.Infrastructure.Interface.Constants.UIExtensionSiteNames
+    {
+    }
+}

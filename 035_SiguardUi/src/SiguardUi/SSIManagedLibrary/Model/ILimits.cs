@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
+{
+    public interface ILimits
+    {
+        List<LimitData> Limits { get; }
+    }
+}

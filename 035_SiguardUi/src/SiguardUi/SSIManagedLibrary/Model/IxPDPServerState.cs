@@ -1,0 +1,10 @@
+namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
+{
+    public enum ePdpState
+    {
+        Up,
+        Down,
+        NoLicense,
+        Restart
+    }
+}
