@@ -1,0 +1,34 @@
+#!/usr/bin/env bash
+# Installs what is missing (Debian's mono, Xvfb), builds Siguard.sln and runs every test assembly
+# under mono with a virtual display. The last line it prints is "N passed, N failed".
+set -u
+cd "$(dirname "$0")"
+
+missing=""
+command -v mono >/dev/null 2>&1 || missing="$missing mono-complete"
+command -v xvfb-run >/dev/null 2>&1 || missing="$missing xvfb"
+command -v xauth >/dev/null 2>&1 || missing="$missing xauth"
+if [ -n "$missing" ]; then
+  SUDO=""; [ "$(id -u)" = 0 ] || SUDO="sudo"
+  $SUDO apt-get update -qq && DEBIAN_FRONTEND=noninteractive $SUDO apt-get install -y -qq $missing >/dev/null || { echo "install failed:$missing"; echo "0 passed, 1 failed"; exit 1; }
+fi
+
+if ! dotnet build Siguard.sln -nologo -v q -clp:ErrorsOnly; then
+  echo "build failed"; echo "0 passed, 1 failed"; exit 1
+fi
+
+packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: *//')
+runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+assemblies=$(ls tests/*/bin/Debug/net48/*.Tests.dll 2>/dev/null)
+if [ -z "$assemblies" ]; then echo "0 passed, 0 failed"; exit 0; fi
+
+log=$(mktemp)
+timeout 3600 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" $assemblies -noappdomain -parallel none -nologo 2>&1 | tee "$log"
+rc=${PIPESTATUS[0]}
+read total failed < <(grep -o 'Total: [0-9]*, Errors: [0-9]*, Failed: [0-9]*, Skipped: [0-9]*' "$log" | grep -v '^$' |
+  awk -F'[:,] *' '{t+=$2; e+=$4; f+=$6; s+=$8} END {print t-s, f+e}')
+rm -f "$log"
+total=${total:-0}; failed=${failed:-0}
+[ "$rc" = 0 ] || [ "$failed" != 0 ] || failed=1
+echo "$((total - failed)) passed, $failed failed"
+[ "$failed" = 0 ]
