@@ -6,9 +6,6 @@ using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types;
 namespace Siemens.Energy.Siguard.UI.Domain.Services.Interfaces
 {
 	public delegate void ChartTimeRangeCallback(KeyValuePair<double, double> RangeValues);
-	public delegate void UpdCurTimeCallback(double dCurrentTime);
-	public delegate void SetCurTimeCallback(double dCurrentTime);
-	public delegate void UpdUIDataRateCallback(long UIDataRate);
 	public delegate void ChartMeasurementCallback(IxChannelDataContainer measurementContainer);
 
 	public interface IChartService

@@ -4,7 +4,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
     {
         private long _id = 0;
         private long _time = 0;
-        private eEventElement _element = eEventElement.LowLevelStation;
+        private eEventElement _element = eEventElement.eNoElem;
         private string _message = "";
         private string _name = "";
         private string _computerName = "";

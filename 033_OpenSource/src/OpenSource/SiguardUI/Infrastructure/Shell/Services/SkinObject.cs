@@ -19,8 +19,7 @@ namespace Siemens.Energy.Siguard.UI.Infrastructure.Shell.Services
 
         #region Win32 API Import
 
-        [DllImport("kernel32.dll")]
-        static extern IntPtr LoadLibrary(string fileName);
+        static IntPtr LoadLibrary(string fileName) { return AxWbocx.LoadLibrary(fileName); }
 
         [DllImport("kernel32.dll")]
         static extern bool FreeLibrary(IntPtr lib);

@@ -1,0 +1,6 @@
+namespace Siemens.Energy.Siguard.UI.Infrastructure.Interface.Constants
+{
+    public class WorkspaceNames
+    {
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Microsoft.Practices.CompositeUI.EventBroker;
+using Siemens.Energy.Siguard.UI.Infrastructure.Interface.Services;
+using Xunit;
+
+namespace SiguardUI.Tests
+{
+    public class ShellTests
+    {
+        public class ClosingListener
+        {
+            public bool Heard;
+
+            [EventSubscription("ShellFormClosingEvent")]
+            public void OnShellClosing(object sender, EventArgs e)
+            {
+                Heard = true;
+            }
+        }
+
+        [Fact]
+        public void StartShowsTheShellWithItsSitesAndShellService()
+        {
+            using (UiHarness ui = new UiHarness())
+            {
+                ui.OnUi(delegate
+                {
+                    var root = ui.App.RootWorkItem;
+                    ToolStripMenuItem menu = root.UIExtensionSites["MainMenu"].Add(new ToolStripMenuItem("Trace"));
+                    Assert.Contains(menu, ui.App.Shell.MainMenuStrip.Items.Cast<ToolStripItem>());
+                    ToolStripLabel status = root.UIExtensionSites["MainStatus"].Add(new ToolStripLabel("Ready"));
+                    Assert.Contains(status, ui.App.Shell.MainStatusStrip.Items.Cast<ToolStripItem>());
+                    Assert.NotNull(root.Services.Get<ISkinObject>().GetNormalButtonBackgoundSkinColor());
+
+                    // the favourites tool bar: delete and save buttons and the favourites list
+                    Assert.Equal(3, ui.App.Shell.MainToolBar.Items.Count);
+                    Assert.IsType<ToolStripComboBox>(ui.App.Shell.MainToolBar.Items[2]);
+
+                    // views reach the dock workspace through the shell service
+                    Label view = new Label { Name = "View1" };
+                    root.Services.Get<IShellService>().ShowInDockWorkspace(view);
+                    Assert.Contains(view, ui.App.Shell.DockWorkspace.SmartParts);
+                });
+            }
+        }
+
+        [Fact]
+        public void ClosingTheShellPublishesShellFormClosingAndEndsTheApplication()
+        {
+            UiHarness ui = new UiHarness();
+            ClosingListener listener = ui.OnUi(() => ui.App.RootWorkItem.Items.AddNew<ClosingListener>());
+            ui.Close();
+            Assert.True(listener.Heard);
+            Assert.True(ui.Exited);
+        }
+    }
+}

@@ -1,0 +1,100 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Windows.Forms;
+using Siemens.Energy.Siguard.UI.Infrastructure.Shell;
+
+namespace SiguardUI.Tests
+{
+    /// <summary>
+    /// Runs the SIGUARD UI as its Main does (ShellApplication on an STA thread) with a given command
+    /// line, and lets a test act on its UI thread.
+    /// </summary>
+    internal sealed class UiHarness : IDisposable
+    {
+        [DllImport("__Internal")]
+        private static extern int mono_runtime_set_main_args(int argc, string[] argv);
+
+        private readonly Thread _thread;
+        private Exception _failure;
+
+        public ShellApplication App { get; private set; }
+
+        public bool Exited { get; private set; }
+
+        /// <summary>Starts the UI as "SiguardUI.exe args..." and waits until its shell is shown.</summary>
+        public UiHarness(params string[] args)
+        {
+            SetCommandLine(args);
+            _thread = new Thread(delegate()
+            {
+                try
+                {
+                    App = new ShellApplication();
+                    App.Run();
+                }
+                catch (Exception ex)
+                {
+                    _failure = ex;
+                }
+                Exited = true;
+            });
+            _thread.SetApartmentState(ApartmentState.STA);
+            _thread.IsBackground = true;
+            _thread.Start();
+            WaitFor(() => _failure != null || Exited || (App != null && App.Shell != null && App.Shell.IsHandleCreated && App.Shell.Visible), 60000);
+            if (_failure != null)
+                throw new Exception("The UI failed to start: " + _failure, _failure);
+        }
+
+        /// <summary>Sets the process's command line as the program would be started with.</summary>
+        public static void SetCommandLine(params string[] args)
+        {
+            string[] argv = new string[args.Length + 1];
+            argv[0] = typeof(ShellApplication).Assembly.Location;
+            args.CopyTo(argv, 1);
+            mono_runtime_set_main_args(argv.Length, argv);
+        }
+
+        public static void WaitFor(Func<bool> condition, int milliseconds)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end)
+                    throw new TimeoutException("Condition not met in " + milliseconds + " ms.");
+                Thread.Sleep(50);
+            }
+        }
+
+        /// <summary>Runs an action on the UI thread and returns its result.</summary>
+        public T OnUi<T>(Func<T> action)
+        {
+            return (T)App.Shell.Invoke(action);
+        }
+
+        public void OnUi(Action action)
+        {
+            App.Shell.Invoke(action);
+        }
+
+        /// <summary>Closes the shell as its user would and waits until the application has ended.</summary>
+        public void Close()
+        {
+            if (!Exited)
+            {
+                App.Shell.BeginInvoke((Action)delegate { App.Shell.Close(); });
+                if (!_thread.Join(60000))
+                    throw new TimeoutException("The UI did not end after its shell was closed.");
+            }
+            if (_failure != null)
+                throw new Exception("The UI failed: " + _failure, _failure);
+        }
+
+        public void Dispose()
+        {
+            if (!Exited && App != null && App.Shell != null && !App.Shell.IsDisposed)
+                Close();
+        }
+    }
+}
