@@ -437,7 +437,7 @@ namespace Siemens.Energy.SIGUARD.PDP.Tools
 			String options = "" ;
 			Paths SSCPaths = readPathsFromRegistry();
 
-			String binary = SSCPaths.install + "BIN\\" + binname;
+			String binary = SSCPaths.install + "BIN" + Path.DirectorySeparatorChar + binname;
 
 			String timeoptions ;
 
@@ -490,7 +490,7 @@ namespace Siemens.Energy.SIGUARD.PDP.Tools
 			String opt = "\\\\" + servername + " delete " + servicename ;
 			if (verbose)
 				Console.WriteLine("Running " + exe + " " + opt) ;
-			if (!debugme) Process.Start(exe,opt) ;
+			if (!debugme) Stubs.ServiceControl.ScExe.Run(opt) ;
 			Console.WriteLine("Service " + servicename + " deleted from server " + servername);
 		}
 
@@ -537,11 +537,10 @@ namespace Siemens.Energy.SIGUARD.PDP.Tools
 				Console.WriteLine("Running " + cmd + " " + opt) ;
 			if (!debugme) 
 			{
-				p = System.Diagnostics.Process.Start(cmd,opt);
-				p.WaitForExit() ;
-				if (p.ExitCode != 0)
+				int exitCode = Stubs.ServiceControl.ScExe.Run(opt);	// SC.exe's stand-in, see stubs/ServiceControl
+				if (exitCode != 0)
 				{
-					Console.WriteLine("Command returned error code " + p.ExitCode) ;
+					Console.WriteLine("Command returned error code " + exitCode) ;
 					return success ;
 				}
 			}
@@ -565,9 +564,9 @@ namespace Siemens.Energy.SIGUARD.PDP.Tools
 		/// <returns></returns>
 		private static String addBackslash(String path) 
 		{
-			if (path.LastIndexOf("\\") != path.Length - 1)
+			if (path.LastIndexOf(Path.DirectorySeparatorChar) != path.Length - 1)
 			{
-				path = path + "\\"; 
+				path = path + Path.DirectorySeparatorChar; 
 			}
 			return path ;
 		}
@@ -611,7 +610,7 @@ namespace Siemens.Energy.SIGUARD.PDP.Tools
 		/// <returns></returns>
 		public static String getConfigFilePath()
 		{
-			return readPathsFromRegistry().config + @"RT\PDP_Config.xml" ;
+			return readPathsFromRegistry().config + Path.Combine("RT", "PDP_Config.xml") ;
 		}
 		#endregion
 	}
