@@ -48,9 +48,9 @@ namespace Siemens.Energy.SIGUARD.PDP.Tools
 
     static private string addBackslash(String path)
     {
-      if (path.LastIndexOf("\\") != path.Length - 1)
+      if (path.LastIndexOf(Path.DirectorySeparatorChar) != path.Length - 1)
       {
-        path += "\\";
+        path += Path.DirectorySeparatorChar;
       }
 
       return path;
@@ -85,6 +85,12 @@ namespace Siemens.Energy.SIGUARD.PDP.Tools
         foreach (Process prc in prcLst)
         {
           prcName = prc.ProcessName;
+          if (prcName.StartsWith("mono") && File.Exists("/proc/" + prc.Id + "/cmdline"))
+          {
+            // under mono the process is "mono": the program is the .exe on its command line
+            String exe = Array.Find(File.ReadAllText("/proc/" + prc.Id + "/cmdline").Split('\0'), arg => arg.EndsWith(".exe", StringComparison.OrdinalIgnoreCase));
+            prcName = exe == null ? prcName : Path.GetFileNameWithoutExtension(exe);
+          }
           if (prcName.ToLower() == prcW.ToLower())
           {
             ret = true;
