@@ -783,7 +783,7 @@ namespace WindowsFormsApplication1
 		val1 = cmdframe[4+offset];
 		val1 <<= 8;
 		val1 |= cmdframe[5+offset];
-		if(cmdframe[0]!=0xAA)
+		if(cmdframe[offset]!=0xAA)
 			return -2;
 		if((val1!=PMUID)&&(val1!=(UInt16)(PMUID+1)))
 			return -1;
