@@ -5,9 +5,6 @@ using System.Reflection;
 using Microsoft.Win32;
 using Xunit;
 
-// this assembly stands in for the installed SIGUARDUI.exe, whose file version names the backup folder
-[assembly: AssemblyFileVersion("2.1.3.0")]
-
 namespace Siemens.Energy.SIGUARD.PDP.Tools.Tests
 {
   public class ServicePackSetupTests : IDisposable
