@@ -25,8 +25,8 @@ if [ -z "$assemblies" ]; then echo "0 passed, 0 failed"; exit 0; fi
 log=$(mktemp)
 timeout 3600 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" $assemblies -noappdomain -parallel none -nologo 2>&1 | tee "$log"
 rc=${PIPESTATUS[0]}
-read total failed < <(grep -o 'Total: [0-9]*, Errors: [0-9]*, Failed: [0-9]*, Skipped: [0-9]*' "$log" | grep -v '^$' |
-  awk -F'[:,] *' '{t+=$2; e+=$4; f+=$6; s+=$8} END {print t-s, f+e}')
+read total failed < <(grep -o 'Total: *[0-9]*, Errors: *[0-9]*, Failed: *[0-9]*, Skipped: *[0-9]*' "$log" |
+  sed 's/[^0-9]\+/ /g' | awk '{t+=$1; e+=$2; f+=$3; s+=$4} END {print t-s, f+e}')
 rm -f "$log"
 total=${total:-0}; failed=${failed:-0}
 [ "$rc" = 0 ] || [ "$failed" != 0 ] || failed=1
