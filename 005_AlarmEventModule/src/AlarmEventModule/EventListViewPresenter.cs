@@ -5,39 +5,15 @@ using Microsoft.Practices.CompositeUI.EventBroker;
 using Siemens.Energy.Siguard.UI.Infrastructure.Library;
 using Microsoft.Practices.CompositeUI.Utility;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
-using Microsoft.Practices.CompositeUI.Services;
 using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
 using Siemens.Energy.Siguard.UI.Infrastructure.Interface;
 using Microsoft.Practices.CompositeUI.SmartParts;
-using Siemens.Energy.Siguard.UI.Domain.AlarmEventModule.Commands;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types;
-using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Services;
-using Siemens.Energy.Siguard.UI.Infrastructure.Library.Model;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace Siemens.Energy.Siguard.UI.Domain.AlarmEventModule
 {
     #region BusyEventArg stuff
-
-    /// <summary>
-    /// Event args containing the busy state.
-    /// </summary>
-    public class BusyEventArgs : EventArgs
-    {
-        //The state of the Data Grid View: busy (true) or not busy (false)
-        private bool _State;
-        public bool State
-        {
-            get
-            {
-                return _State;
-            }
-            set
-            {
-                _State = value;
-            }
-        }
-    }
 
     /// <summary>
     /// Event handler that is used to communicate when the Data Grid View is busy.
@@ -108,7 +84,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.AlarmEventModule
                         object[] obj = null;
                         foreach (IxEventData eventData in allEvents.Events(ts))
                         {
-                            _processor.Serialize(eventData, out obj);
+                            _processor.Serialize(eventData, ref obj);
                             base.View.AddRow(ref obj);
                             obj = null;
                         }
@@ -128,7 +104,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.AlarmEventModule
                     object[] obj = null;
                     foreach (IxEventData eventData in delEvents.Events(ts))
                     {
-                        _processor.Serialize(eventData, out obj);
+                        _processor.Serialize(eventData, ref obj);
                         base.View.RemoveRow(ref obj);
                         obj = null;                                                
                     }
@@ -146,7 +122,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.AlarmEventModule
                     object[] obj = null;
                     foreach (IxEventData eventData in addEvents.Events(ts))
                     {
-                        _processor.Serialize(eventData, out obj);
+                        _processor.Serialize(eventData, ref obj);
                         base.View.AddRow(ref obj);
                         obj = null;
                     }

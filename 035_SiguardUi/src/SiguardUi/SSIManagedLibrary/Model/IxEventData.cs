@@ -112,13 +112,20 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
     {
         eAlarms,
         eEvents,
-        eAlarmsIsd
+        eAlarmsIsd,
+        IncidenceManagement = eEvents,
+        XML_MESSAGE = eAlarms
     }
 
     public enum eEventTransition : int
     {
         Disappearing,
         Appearing
+    }
+
+    public enum eEventTimeRange : long
+    {
+        eMaxTime = SsiTimeDefinition.eFuture
     }
     #endregion ENUM                 
 
