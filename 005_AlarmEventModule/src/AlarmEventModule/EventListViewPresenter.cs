@@ -66,7 +66,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.AlarmEventModule
         public override void OnCloseView()
         {
             // unsibscribe incident management client
-            m_AlarmEventService.RemoveClient(this, eEventSubscriptionType.IncidenceManagement);
+            m_AlarmEventService.RemoveClient(this, eEventSubscriptionType.eEvents);
             base.CloseView();
         }
                         
@@ -169,7 +169,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.AlarmEventModule
 
         public void Loaded()
         {
-            m_AlarmEventService.AddClient(this, eEventSubscriptionType.IncidenceManagement);
+            m_AlarmEventService.AddClient(this, eEventSubscriptionType.eEvents);
             _locator = m_AlarmEventService.Locator;
             base.View.LocatorChanged(_locator.CurrentLocator);
         }

@@ -52,7 +52,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.AlarmEventModule
         /// </summary>
         public override void OnCloseView()
         {
-            m_AlarmEventService.RemoveClient(this, eEventSubscriptionType.XML_MESSAGE);
+            m_AlarmEventService.RemoveClient(this, eEventSubscriptionType.eAlarms);
 
             base.CloseView();
         }
@@ -161,7 +161,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.AlarmEventModule
 		public void Loaded()
 		{
             // IxEvent Connection. Has to be set before ConnectXMlMessage to get the notification
-            m_AlarmEventService.AddClient(this, eEventSubscriptionType.XML_MESSAGE);
+            m_AlarmEventService.AddClient(this, eEventSubscriptionType.eAlarms);
             _locator = m_AlarmEventService.Locator;
 
             View.LocatorChanged(_locator.CurrentLocator);

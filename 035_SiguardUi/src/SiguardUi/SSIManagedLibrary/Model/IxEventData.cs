@@ -112,9 +112,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
     {
         eAlarms,
         eEvents,
-        eAlarmsIsd,
-        IncidenceManagement = eEvents,
-        XML_MESSAGE = eAlarms
+        eAlarmsIsd
     }
 
     public enum eEventTransition : int
