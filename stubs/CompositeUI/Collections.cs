@@ -248,7 +248,7 @@ namespace Microsoft.Practices.CompositeUI
             if (_services.ContainsKey(serviceType) || _onDemand.ContainsKey(serviceType))
                 throw new ArgumentException("A service of this type already exists: " + serviceType.FullName + ".");
             _services[serviceType] = serviceInstance;
-            if (buildUp && !ReferenceEquals(serviceInstance, _workItem) && !IsBuilt(serviceInstance))
+            if (buildUp && !ReferenceEquals(serviceInstance, _workItem) && !IsBuilt(serviceInstance) && !_workItem.Items.ContainsObject(serviceInstance))
             {
                 ManagedEntry entry = new ManagedEntry { Item = serviceInstance };
                 _built.Add(entry);

@@ -30,7 +30,7 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
             public PublicationScope Scope;
             public EventBrokerService Broker;
 
-            public void Fire(object sender, EventArgs e)
+            public void Fire(object sender, object e)
             {
                 Broker.Fire(this, sender, e);
             }
@@ -96,7 +96,7 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
             }
         }
 
-        private void Fire(Publication p, object sender, EventArgs e)
+        private void Fire(Publication p, object sender, object e)
         {
             Subscription[] targets;
             lock (_lock)
