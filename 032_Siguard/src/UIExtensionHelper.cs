@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Microsoft.Practices.CompositeUI;
+using Microsoft.Practices.CompositeUI.UIElements;
 using System.Drawing;
 
 namespace Siemens.Energy.Siguard.Engineer.Common.Helper {

@@ -64,7 +64,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
 		[CommandHandler(CommandNames.Undo)]
 		public void OnCommand_AppUndo(object sender, System.EventArgs e)
 		{
-
+			_ProjectService.UndoProject();
 		}
 
 		/// <summary>
@@ -75,6 +75,15 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
 		[CommandHandler(CommandNames.Project_Open)]
 		public void OnCommand_OpenProject(object sender, System.EventArgs e)
 		{
+			using (System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog())
+			{
+				dialog.Filter = _ProjectService.MyExtFilter;
+				dialog.InitialDirectory = _ProjectService.ProjectsDir;
+				if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+				{
+					_ProjectService.OpenProject(dialog.FileName);
+				}
+			}
 		}
 
 		#region Public Properties
@@ -86,6 +95,12 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
             get { return _ApplicationService; }
         }
 
+        [ServiceDependency]
+        public IProjectService ProjectService
+        {
+            set { _ProjectService = value; }
+        }
+
         #endregion Public Properties
 
 		#endregion // Event handlers
@@ -93,6 +108,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
         #region Private fields
 
         private IApplicationService _ApplicationService;
+        private IProjectService _ProjectService;
         private UIExtensionHelper uiextensionhelper;
 
         #endregion

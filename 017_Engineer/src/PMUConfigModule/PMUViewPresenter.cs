@@ -675,7 +675,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                         //also PDCs are in PMUDev list so all other gui/model stuff is done properly, just the pdc is not counted in phasors (see if case)
                         if (displayThis == true)
                         {
-                            internalPSSFactorActive = cd.PSS.GetFactor(cd.Measurements[i].ID, ref pssFactor);
+                            internalPSSFactorActive = cd.PSS.GetFactor(cd.Measurements[i].ID, out pssFactor);
 
                             int iR = base.View.MeasurementGrid.Rows.Add(
                                 cd.Measurements[i].ID.ToString(CultureInfo.InvariantCulture),
@@ -708,7 +708,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                             short e2s1 = cd.Measurements[i].ValidateMeasurement();
                             if ((e2s1 & 0x0002) == 0) //  leave checks as long as errors were not detected
                             {
-                                ret = _pmuConfigService.IsMeasurementNameUnique(cd.Measurements[i].ID, ref copiedName);
+                                ret = _pmuConfigService.IsMeasurementNameUnique(cd.Measurements[i].ID, out copiedName);
                                 if (ret == false)
                                 {
                                     e2s1 += 0x0002;
@@ -716,7 +716,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                             }
                             base.View.SetPMUsGridCellBgColor(iR, (int)dgvPMUsColIdx.MmName, false, e2s1, 0x0002);
 
-                            if (_pmuConfigService.IsPMUMeasurementRefIndexUnique(cd.Measurements[i].ID, ref uniqueRefIndex) == false)
+                            if (_pmuConfigService.IsPMUMeasurementRefIndexUnique(cd.Measurements[i].ID, out uniqueRefIndex) == false)
                             {
                                 e2s1 += 0x0010;
                             }
@@ -752,7 +752,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
             if (cd.GetAllIndices(mm.ID, ref Kpmus, ref Ks, ref pmuRefIndex) == false)
                 return;
 
-            internalPSSFactorActive = cd.PSS.GetFactor(mm.ID, ref pssFactor);
+            internalPSSFactorActive = cd.PSS.GetFactor(mm.ID, out pssFactor);
             skipMGridCellValueChangedEvent = true;
             dgvRow.Cells["MmID"].Value = mm.ID.ToString(CultureInfo.InvariantCulture);
             dgvRow.Cells["MmName"].Value = mm.Name;
@@ -879,7 +879,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                     {
                         cd.Measurements[iM].Name = cV;
                         needsTreeUpdate = true;
-                        if (_pmuConfigService.IsMeasurementNameUnique(cd.Measurements[iM].ID, ref copiedName) == false)
+                        if (_pmuConfigService.IsMeasurementNameUnique(cd.Measurements[iM].ID, out copiedName) == false)
                         {
                             pmuErrorStatus += 0x0002;
                         }
@@ -1111,7 +1111,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                     {
                         // check needed since it is possible that pss factor not existing.
                         // two methods were developped to identify the two different cases
-                        cd.PSS.GetFactor(cd.Measurements[iM].ID, ref pssFactor);
+                        cd.PSS.GetFactor(cd.Measurements[iM].ID, out pssFactor);
                         if (pssFactor != cMmPssFactorVal)
                         {
                             // if one of the pss factors has the value 0.0 list element must be deleted else new element must be created

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization; // CultureInfo
+using System.IO;
 using System.Windows.Forms; // MessageBox
 using Microsoft.Win32;
 
@@ -11,7 +12,7 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Library
 	public class RegistryHandler
 	{
         // What paths do we need from the registry? The Install path is needed when reading the PDP version text file
-        public enum KeySelector { Install, Config, Export, Archive }; 
+        public enum KeySelector { Install, Config, Export, Archive, EngineerProject = Config, PDPInstallPath = Install, InstallationPath = Install, GeConfig = Archive }; 
 
         // These strings are defined in the installer, so they should never really need to be touched.
 		private const string swkey	= "SOFTWARE";
@@ -109,9 +110,9 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Library
 		/// <returns>adds one to string, if missing</returns>
 		private static string addBackslash (string path)
 		{
-			if(path.LastIndexOf(@"\") != path.Length - 1)
+			if(path.LastIndexOf(Path.DirectorySeparatorChar) != path.Length - 1)
 			{
-				path += @"\";
+				path += Path.DirectorySeparatorChar;
 			}
 		
 			return path;

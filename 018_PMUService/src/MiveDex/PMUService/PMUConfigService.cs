@@ -682,7 +682,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUService
                     configData.Measurements[configData.NoMeasurements].RefPMU = (Int16)idxPMU;
 
                     // Retrieve factor
-                    configData.PSS.GetFactor(configData.Measurements[i].ID, ref orgFactor);
+                    configData.PSS.GetFactor(configData.Measurements[i].ID, out orgFactor);
                     if (orgFactor == 0)
                         break;
 

@@ -332,8 +332,8 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
         {
             ConfigData cd = new ConfigData();
             string pathToBuffer = RegistryHandler.getPath(RegistryHandler.KeySelector.GeConfig);
-            cd.Common.Archive.PathToRingBuffer = pathToBuffer + @"ArchiveRing\";
-            cd.Common.Archive.PathToPermanentBuffer = pathToBuffer + @"ArchivePerm\";                        
+            cd.Common.Archive.PathToRingBuffer = pathToBuffer + "ArchiveRing" + Path.DirectorySeparatorChar;
+            cd.Common.Archive.PathToPermanentBuffer = pathToBuffer + "ArchivePerm" + Path.DirectorySeparatorChar;                        
             
             try
             {
@@ -410,15 +410,15 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                         switch (xr.Name)
                         {
                             case kePhasor:
-                                cd.Measurements[cd.NoMeasurements].Type = Measurement.MTypes.PHASOR;
+                                cd.Measurements[cd.NoMeasurements].Type = Measurement.MTypes.Phasor;
                                 measType = kePhasor;
                                 break;
                             case keAnalog:
-                                cd.Measurements[cd.NoMeasurements].Type = Measurement.MTypes.ANALOG;
+                                cd.Measurements[cd.NoMeasurements].Type = Measurement.MTypes.Analog;
                                 measType = keAnalog;
                                 break;
                             case keDigital:
-                                cd.Measurements[cd.NoMeasurements].Type = Measurement.MTypes.DIGITAL;
+                                cd.Measurements[cd.NoMeasurements].Type = Measurement.MTypes.Digital;
                                 measType = keDigital;
                                 break;
                         }
@@ -482,15 +482,15 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                         {
                             case keCalculatedPhasor:
                                 calctype = keCalculatedPhasor;
-                                cd.Calculations[cd.NoCalculations].Type = Calculation.CTypes.PHASOR;
+                                cd.Calculations[cd.NoCalculations].Type = Calculation.CTypes.CalculatedPhasor;
                                 break;
                             case keCalculatedAnalog:
                                 calctype = keCalculatedAnalog;
-                                cd.Calculations[cd.NoCalculations].Type = Calculation.CTypes.ANALOG;
+                                cd.Calculations[cd.NoCalculations].Type = Calculation.CTypes.CalculatedAnalog;
                                 break;
                             case keCalculatedDigital:
                                 calctype = keCalculatedDigital;
-                                cd.Calculations[cd.NoCalculations].Type = Calculation.CTypes.DIGITAL;
+                                cd.Calculations[cd.NoCalculations].Type = Calculation.CTypes.CalculatedDigital;
                                 break;
                         }
 
@@ -560,7 +560,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                             break;
                         }
                         cd.NoNoseCurves++;
-                        cd.NCs[cd.NoNoseCurves].Type = NoseCurve.NCType.TL2PMU;    // the only type created in V1.0
+                        cd.NCs[cd.NoNoseCurves].Type = NoseCurve.NCType.NC2PMU;    // the only type created in V1.0
                         cd.NCs[cd.NoNoseCurves].Line.ROhm = 0.0;
                         cd.NCs[cd.NoNoseCurves].Line.XOhm = 0.0;
                         cd.NCs[cd.NoNoseCurves].Line.BMicroSiemens = 0.0;
@@ -837,7 +837,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                             addrString = "";
                             cd.NoPDCServers++;
                             cd.PDCServers[cd.NoPDCServers].CommType = ReadString(xr, kePDCServer, kacommType);
-                            if (cd.PDCServers[cd.NoPDCServers].CommType == PMUDev.eCommTypes.TCP.ToString())
+                            if (cd.PDCServers[cd.NoPDCServers].CommType == PMUDev.eCommTypes.tcp.ToString())
                             {
                                 cd.PDCServers[cd.NoPDCServers].remotePort = ReadUInt16(xr, kePDCServer, karemotePort);
                             }
@@ -918,13 +918,13 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                                         break;
                                     }
                                     case keDFreq:
-                                        cd.PDCServers[cd.NoPDCServers].PMUServers[idx].PMUServerMCs[idx2].channelType = ChannelType.DFREQ;
+                                        cd.PDCServers[cd.NoPDCServers].PMUServers[idx].PMUServerMCs[idx2].channelType = ChannelType.DFreq;
                                         break;
                                     case keFreq:
-                                        cd.PDCServers[cd.NoPDCServers].PMUServers[idx].PMUServerMCs[idx2].channelType = ChannelType.FREQ;
+                                        cd.PDCServers[cd.NoPDCServers].PMUServers[idx].PMUServerMCs[idx2].channelType = ChannelType.Freq;
                                         break;
                                     case keDigital:
-                                        cd.PDCServers[cd.NoPDCServers].PMUServers[idx].PMUServerMCs[idx2].channelType = ChannelType.DIGITAL;
+                                        cd.PDCServers[cd.NoPDCServers].PMUServers[idx].PMUServerMCs[idx2].channelType = ChannelType.Digital;
                                         break;
                                 }
                                 if (!string.IsNullOrEmpty(xr.GetAttribute(kaValueSubstAngle)))
@@ -963,15 +963,15 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                                 switch (xr.Name)
                                 {
                                     case kePhasor:
-                                        cd.Measurements[cd.NoMeasurements].Type = Measurement.MTypes.PHASOR;
+                                        cd.Measurements[cd.NoMeasurements].Type = Measurement.MTypes.Phasor;
                                         measType = kePhasor;
                                         break;
                                     case keAnalog:
-                                        cd.Measurements[cd.NoMeasurements].Type = Measurement.MTypes.ANALOG;
+                                        cd.Measurements[cd.NoMeasurements].Type = Measurement.MTypes.Analog;
                                         measType = keAnalog;
                                         break;
                                     case keDigital:
-                                        cd.Measurements[cd.NoMeasurements].Type = Measurement.MTypes.DIGITAL;
+                                        cd.Measurements[cd.NoMeasurements].Type = Measurement.MTypes.Digital;
                                         measType = keDigital;
                                         break;
                                 }
@@ -1056,21 +1056,21 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                                     calcType = keCalculatedPhasor;
                                     if (MyContext == Context.Calculation)
                                     {
-                                        cd.Calculations[cd.NoCalculations].Type = Calculation.CTypes.PHASOR;
+                                        cd.Calculations[cd.NoCalculations].Type = Calculation.CTypes.CalculatedPhasor;
                                     }
                                     break;
                                 case keCalculatedAnalog:
                                     calcType = keCalculatedAnalog;
                                     if (MyContext == Context.Calculation)
                                     {
-                                        cd.Calculations[cd.NoCalculations].Type = Calculation.CTypes.ANALOG;
+                                        cd.Calculations[cd.NoCalculations].Type = Calculation.CTypes.CalculatedAnalog;
                                     }
                                     break;
                                 case keCalculatedDigital:
                                     calcType = keCalculatedDigital;
                                     if (MyContext == Context.Calculation)
                                     {
-                                        cd.Calculations[cd.NoCalculations].Type = Calculation.CTypes.DIGITAL;
+                                        cd.Calculations[cd.NoCalculations].Type = Calculation.CTypes.CalculatedDigital;
                                     }
                                     break;
                             }
@@ -1147,7 +1147,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                                 break;
                             }
                             cd.NoNoseCurves++;
-                            cd.NCs[cd.NoNoseCurves].Type = NoseCurve.NCType.P2PMU;
+                            cd.NCs[cd.NoNoseCurves].Type = NoseCurve.NCType.NC1PMU;
                             cd.NCs[cd.NoNoseCurves].ID = ReadUInt32(xr, keNoseCurve1PMU, kaid);
                             cd.NCs[cd.NoNoseCurves].Name = ReadString(xr, keNoseCurve1PMU, kaname);
                             cd.NCs[cd.NoNoseCurves].Umax = ReadDouble(xr, keNoseCurve1PMU, kamaxV);
@@ -1159,7 +1159,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                                 break;
                             }
                             cd.NoNoseCurves++;
-                            cd.NCs[cd.NoNoseCurves].Type = NoseCurve.NCType.TL2PMU;
+                            cd.NCs[cd.NoNoseCurves].Type = NoseCurve.NCType.NC2PMU;
                             cd.NCs[cd.NoNoseCurves].ID = ReadUInt32(xr, keNoseCurve2PMU, kaid);
                             cd.NCs[cd.NoNoseCurves].Name = ReadString(xr, keNoseCurve2PMU, kaname);
                             cd.NCs[cd.NoNoseCurves].Umax = ReadDouble(xr, keNoseCurve2PMU, kamaxV);
@@ -1199,15 +1199,15 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                             {
                                 case keApplicationPhasor:
                                     measType = keApplicationPhasor;
-                                    cd.ApplicationResults[cd.NoApplicationResults].AType = ApplicationResult.ATypes.PHASOR;
+                                    cd.ApplicationResults[cd.NoApplicationResults].AType = ApplicationResult.ATypes.ApplicationPhasor;
                                     break;
                                 case keApplicationAnalog:
                                     measType = keApplicationAnalog;
-                                    cd.ApplicationResults[cd.NoApplicationResults].AType = ApplicationResult.ATypes.ANALOG;
+                                    cd.ApplicationResults[cd.NoApplicationResults].AType = ApplicationResult.ATypes.ApplicationAnalog;
                                     break;
                                 case keApplicationDigital:
                                     measType = keApplicationDigital;
-                                    cd.ApplicationResults[cd.NoApplicationResults].AType = ApplicationResult.ATypes.DIGITAL;
+                                    cd.ApplicationResults[cd.NoApplicationResults].AType = ApplicationResult.ATypes.ApplicationDigital;
                                     break;
                             }
                             cd.ApplicationResults[cd.NoApplicationResults].Archive = ReadBoolean(xr, measType, kaarchive);
@@ -1319,19 +1319,19 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                                     {
                                         case kvL1:
                                             {
-                                                cd.PSRs[cd.NoPSRs].Job[iPSRJob].Input[iPSRInput].Inp[iInp].Phase = PSR.EPhase.First;
+                                                cd.PSRs[cd.NoPSRs].Job[iPSRJob].Input[iPSRInput].Inp[iInp].Phase = PSR.EPhase.L1;
                                                 break;
                                             }
 
                                         case kvL2:
                                             {
-                                                cd.PSRs[cd.NoPSRs].Job[iPSRJob].Input[iPSRInput].Inp[iInp].Phase = PSR.EPhase.Second;
+                                                cd.PSRs[cd.NoPSRs].Job[iPSRJob].Input[iPSRInput].Inp[iInp].Phase = PSR.EPhase.L2;
                                                 break;
                                             }
 
                                         case kvL3:
                                             {
-                                                cd.PSRs[cd.NoPSRs].Job[iPSRJob].Input[iPSRInput].Inp[iInp].Phase = PSR.EPhase.Third;
+                                                cd.PSRs[cd.NoPSRs].Job[iPSRJob].Input[iPSRInput].Inp[iInp].Phase = PSR.EPhase.L3;
                                                 break;
                                             }
 
@@ -1422,7 +1422,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
 
                                 case kvMagnitude:
                                     {
-                                        cd.PSRs[cd.NoPSRs].Job[iPSRJob].PSModes[iMode].Output[iOutput].PhysType = PSR.EPhysType.Amplitude;
+                                        cd.PSRs[cd.NoPSRs].Job[iPSRJob].PSModes[iMode].Output[iOutput].PhysType = PSR.EPhysType.Magnitude;
                                         break;
                                     }
 
@@ -1668,13 +1668,13 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                     {
                         switch (cd.Measurements[i].Type)
                         {
-                            case Measurement.MTypes.PHASOR     :
+                            case Measurement.MTypes.Phasor     :
                                 measType = kePhasor;
                                 break;
-                            case Measurement.MTypes.ANALOG :
+                            case Measurement.MTypes.Analog :
                                 measType = keAnalog;
                                break;
-                            case Measurement.MTypes.DIGITAL:
+                            case Measurement.MTypes.Digital:
                                 measType = keDigital;
                                 break;
                         }
@@ -1685,8 +1685,8 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                         xw.WriteAttributeString(kaname, cd.Measurements[i].Name);
                         switch (cd.Measurements[i].Type)
                         {
-                            case Measurement.MTypes.PHASOR:
-                            case Measurement.MTypes.ANALOG:
+                            case Measurement.MTypes.Phasor:
+                            case Measurement.MTypes.Analog:
                             xw.WriteAttributeString(karefUnitTypeID, cd.Measurements[i].RefUnitTypeId.ToString(ci));
                                 xw.WriteAttributeString(kaunitMultiplier, HandleNullValue(cd.Measurements[i].UnitMultiplier));
                             break;
@@ -1752,17 +1752,17 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                         // V2.0 calculated Object Type has own tag
                         switch (cd.Calculations[i].Type)
                         {
-                            case Calculation.CTypes.PHASOR:
+                            case Calculation.CTypes.CalculatedPhasor:
                             {
                                 calcType = keCalculatedPhasor;
                                 break;
                             }
-                            case Calculation.CTypes.ANALOG:
+                            case Calculation.CTypes.CalculatedAnalog:
                             {
                                  calcType = keCalculatedAnalog;
                                 break;
                             }
-                            case Calculation.CTypes.DIGITAL:
+                            case Calculation.CTypes.CalculatedDigital:
                             {
                                  calcType = keCalculatedDigital;
                                 break;
@@ -1822,13 +1822,13 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                         String appType = "";
                         switch (cd.ApplicationResults[i].AType)
                         {
-                            case ApplicationResult.ATypes.PHASOR:
+                            case ApplicationResult.ATypes.ApplicationPhasor:
                                 appType = keApplicationPhasor;
                                break;
-                            case ApplicationResult.ATypes.ANALOG:
+                            case ApplicationResult.ATypes.ApplicationAnalog:
                                 appType = keApplicationAnalog;
                                break;
-                            case ApplicationResult.ATypes.DIGITAL:
+                            case ApplicationResult.ATypes.ApplicationDigital:
                                 appType = keApplicationDigital;
                                 break;
                         }
@@ -1890,13 +1890,13 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                         NoseCurve.NCType NCType = cd.NCs[i].Type;
                         switch (NCType)
                         {
-                            case NoseCurve.NCType.P2PMU:
+                            case NoseCurve.NCType.NC1PMU:
                                 {
                                     type = keNoseCurve1PMU;
                                     break;
                                 }
 
-                            case NoseCurve.NCType.TL2PMU:
+                            case NoseCurve.NCType.NC2PMU:
                                 {
                                     type = keNoseCurve2PMU;
                                     break;
@@ -1924,7 +1924,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                         xw.WriteEndElement();//CurrentIN
                         switch (NCType)
                         {
-                            case NoseCurve.NCType.P2PMU: // 1 PMU
+                            case NoseCurve.NCType.NC1PMU: // 1 PMU
                             {
                                 xw.WriteStartElement(keLine);
                                 xw.WriteAttributeString(karOhm, cd.NCs[i].Line.ROhm.ToString(ci));
@@ -1935,7 +1935,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                                 break;
                             }
 
-                            case NoseCurve.NCType.TL2PMU: // 2 PMU
+                            case NoseCurve.NCType.NC2PMU: // 2 PMU
                             {
                                 xw.WriteStartElement(keVoltageOUT);
                                 xw.WriteAttributeString(karefID, cd.NCs[i].VORefID.ToString(ci));
@@ -2127,7 +2127,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                     {
                         xw.WriteStartElement(kePDCServer);
                         xw.WriteAttributeString(kalocalPort, cd.PDCServers[iPDCSer].localPort.ToString(ci));
-                        if (cd.PDCServers[iPDCSer].CommType == PMUDev.eCommTypes.TCP.ToString())
+                        if (cd.PDCServers[iPDCSer].CommType == PMUDev.eCommTypes.tcp.ToString())
                         {
                             xw.WriteAttributeString(karemotePort, cd.PDCServers[iPDCSer].remotePort.ToString(ci));
                         }
@@ -2154,44 +2154,44 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                                      case ChannelType.PHASOR_CARTESIAN_CURRENT :     
                                      case ChannelType.PHASOR_CARTESIAN_VOLTAGE :
                                         {
-                                            xw.WriteStartElement(ChannelGroup.PHASORS.ToString());
+                                            xw.WriteStartElement(ChannelGroup.Phasor.ToString());
                                             break;
                                         }
 
                                     case  ChannelType.PHASOR_POLAR_CURRENT :
                                     case ChannelType.PHASOR_POLAR_VOLTAGE:
                                             {                                            
-                                                xw.WriteStartElement(ChannelGroup.ANALOGS.ToString());                    
+                                                xw.WriteStartElement(ChannelGroup.Analog.ToString());                    
                                                 break;
                                             }
 
-                                    case ChannelType.FREQ:
+                                    case ChannelType.Freq:
                                         {
-                                            xw.WriteStartElement(ChannelGroup.FREQUENCY.ToString());
+                                            xw.WriteStartElement(ChannelGroup.Freq.ToString());
                                             break;
                                         }
 
-                                    case ChannelType.DFREQ:
+                                    case ChannelType.DFreq:
                                         {
-                                            xw.WriteStartElement(ChannelGroup.DFREQUENCY.ToString());
+                                            xw.WriteStartElement(ChannelGroup.DFreq.ToString());
                                             break;
                                         }
 
-                                        case ChannelType.DIGITAL :
+                                        case ChannelType.Digital :
                                         {
-                                            xw.WriteStartElement(ChannelGroup.DIGITALS.ToString());
+                                            xw.WriteStartElement(ChannelGroup.Digital.ToString());
                                             break;
                                         }
                                     default:
                                         {
-                                            xw.WriteStartElement(ChannelType.Unknown.ToString());
+                                            xw.WriteStartElement(ChannelType.undefined.ToString());
                                             break;
                                         }
                                 }
 
                                 xw.WriteAttributeString(karefID, cd.PDCServers[iPDCSer].PMUServers[iPMUSer].PMUServerMCs[iMC].refID.ToString(ci));
-                                if ((cd.PDCServers[iPDCSer].PMUServers[iPMUSer].PMUServerMCs[iMC].channelType != ChannelType.FREQ) &&
-                                    (cd.PDCServers[iPDCSer].PMUServers[iPMUSer].PMUServerMCs[iMC].channelType != ChannelType.DFREQ))
+                                if ((cd.PDCServers[iPDCSer].PMUServers[iPMUSer].PMUServerMCs[iMC].channelType != ChannelType.Freq) &&
+                                    (cd.PDCServers[iPDCSer].PMUServers[iPMUSer].PMUServerMCs[iMC].channelType != ChannelType.DFreq))
                                 {
                                     xw.WriteAttributeString(kaChannelName, cd.PDCServers[iPDCSer].PMUServers[iPMUSer].PMUServerMCs[iMC].ChannelName);
                                 }
@@ -2274,7 +2274,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                 {
                     xr.Close();
                 }
-                result = new ValidationInfo(eValidationMsgType.VMT_FAILURE, eValidationTopic.VT_SCHEMA, 
+                result = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eProject, 
                     "Validation of " + xmlPath + " with Schema " + xsdPath + " causes exception by reading line " + e.LineNumber
                   + " position " + e.LinePosition + " : " + e.Message);
                 MessageBox.Show(result.Message, "InfoValidate");
@@ -2311,7 +2311,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                 {
                     xr.Close();
                 }
-                result = true;
+                result = false;
             }
             return result;
         }
@@ -2541,11 +2541,11 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
         /// <returns></returns>
         private static Func.EInOutType ToType(String tstr)
         {
-            Func.EInOutType res = Func.EInOutType.Null;
+            Func.EInOutType res = Func.EInOutType.NULL;
             switch (tstr)
             {
                 case "NULL":
-                    res = Func.EInOutType.Null;
+                    res = Func.EInOutType.NULL;
                     break;
                 case kePhasor:
                     res = Func.EInOutType.Phasor;

@@ -4,7 +4,7 @@ using Siemens.Energy.Siguard.Engineer.Common.Library;
 
 namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
 {
-    public class HCloner
+    public static class HCloner
     {
         private static int NoPMUDevs = -1;
         private static int NoPDCServers = -1;
@@ -20,7 +20,7 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
         private static int NoPMUServers = -1;
         private static int NoMeasurementChannels = -1;
 
-        public static T DeepCopy<T>(T obj)
+        public static T DeepCopy<T>(this T obj)
         {
             try
             {
@@ -38,7 +38,7 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
             }
         }
 
-        public static IConfigData TurboCopy(IConfigData obj)
+        public static IConfigData TurboCopy(this IConfigData obj)
         {
             IConfigData ISDConfigurationCopy = null;
 

@@ -12,6 +12,8 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
         eApplication,
         eCalculation,
         eGraphics,
-        eDataDistribution
+        eDataDistribution,
+        IGNORED,
+        STATION
     }
 }

@@ -33,16 +33,16 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                 IValidator
     {
 
-        public const string _StandardProjectsDir = "Engineer\\Projects\\";
-        public const string _RuntimeProjectDir = "RT\\";
+        public static readonly string _StandardProjectsDir = Path.Combine("Engineer", "Projects") + Path.DirectorySeparatorChar;
+        public static readonly string _RuntimeProjectDir = "RT" + Path.DirectorySeparatorChar;
         public const string _MyExtension = ".sef";
-        public const string _MyExtFilter = "SIGUARD Engineering File |* ";
+        public const string _MyExtFilter = "SIGUARD Engineering File |*";
         public const string _GraphicsConfigFileName = "GraphicConfig.xml";
         public const string _GraphicsSchemaFileName = "GraphicConfig.xsd";
         public const string _PDPConfigFileName  = "PDP_Config.xml";
         public const string _PDPSchemaFileName = "PDP_Config.xsd";
         public const string _PDPConfigTempFileName = "PDP_ConfigTemp.xml";
-        public const string _TemplateProjectDir = "Engineer\\_Template\\";
+        public static readonly string _TemplateProjectDir = Path.Combine("Engineer", "_Template") + Path.DirectorySeparatorChar;
         public const string _TemplateXmlFileName = "PDP_Config" + ".xml";
         public const string _TemplateXsdFileName = "PDP_Config" + ".xsd";
         public const string _TemplateGraphicsXmlFileName = "GraphicConfig" + ".xml";
@@ -387,12 +387,12 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
 
             StreamReader sr = new StreamReader(pdpConfigPath);
             // breakLines
-            String toFile = PDPConfigFileName.Replace(Path.GetFileNameWithoutExtension(PDPConfigFileName), "Print");
-            if (File.Exists((toFile)))
+            printFileName = pdpConfigPath.Replace(Path.GetFileNameWithoutExtension(PDPConfigFileName), "Print");
+            if (File.Exists((printFileName)))
             {
-                File.Delete(toFile);
+                File.Delete(printFileName);
             }
-            StreamWriter sw = new StreamWriter(toFile);
+            StreamWriter sw = new StreamWriter(printFileName);
             string inn = String.Empty;
             while ((inn = sr.ReadLine()) != null)
             {
@@ -420,6 +420,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
 
         private Font printFont = null;
         private StreamReader streamToPrint = null;
+        private string printFileName = null;
         public void printPage(object sender, PrintPageEventArgs ev)
         {
             float linesPerPage = 0;
@@ -437,7 +438,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
             }
             if (streamToPrint == null)
             {
-                streamToPrint = new StreamReader(PDPConfigFileName);
+                streamToPrint = new StreamReader(printFileName);
             }
 
             linesPerPage = ev.MarginBounds.Height / printFont.GetHeight(ev.Graphics);
@@ -458,6 +459,8 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
             else
             {
                 ev.HasMorePages = false;
+                streamToPrint.Close();
+                streamToPrint = null;
             }
         }
 
@@ -498,9 +501,9 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
         {
             // Project name and Folder name shall be identical - as SVN is functioning that way.
             string dirName = Path.GetDirectoryName(FileName);
-            if (dirName.IndexOf('\\') >= 0)
+            if (dirName.IndexOf(Path.DirectorySeparatorChar) >= 0)
             {
-                dirName = dirName.Substring(dirName.LastIndexOf('\\') + 1, dirName.Length - dirName.LastIndexOf('\\') - 1);
+                dirName = dirName.Substring(dirName.LastIndexOf(Path.DirectorySeparatorChar) + 1, dirName.Length - dirName.LastIndexOf(Path.DirectorySeparatorChar) - 1);
                 string projectname = Path.GetFileNameWithoutExtension(FileName);
                 if (dirName != projectname)
                 {
@@ -608,7 +611,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
             bool bRet = activateProject();
             if (bRet == true)
             {
-                string location = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase);
+                string location = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 string command = Path.Combine(location, _pgm2restart_UI);
                 string args = "\"" + "-xml:";
                 args += pdpConfigPath;
@@ -654,7 +657,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
             if (bNotEmpty == true)
             {
                 sProjectUpdateData aUpdateData = new sProjectUpdateData();
-                aUpdateData.Reason = eProjectUpdateReason.DATA_UNDO_REDO;
+                aUpdateData.Reason = eProjectUpdateReason.UndoRedo;
                 aUpdateData.UpdateType = _HistoryDecorator.CurrentUpdateType;
 
             	ProjectUpdate.Invoke(this, new DataEventArgs<sProjectUpdateData>(aUpdateData));
@@ -669,7 +672,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
             if (bNotEmpty == true)
             {
                 sProjectUpdateData aUpdateData = new sProjectUpdateData();
-                aUpdateData.Reason = eProjectUpdateReason.DATA_UNDO_REDO;
+                aUpdateData.Reason = eProjectUpdateReason.UndoRedo;
                 aUpdateData.UpdateType = _HistoryDecorator.CurrentUpdateType;
 
             	ProjectUpdate.Invoke(this, new DataEventArgs<sProjectUpdateData>(aUpdateData));
@@ -703,7 +706,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
         {
             can_save = true;
             sProjectUpdateData aUpdateData = new sProjectUpdateData();
-            aUpdateData.Reason = eProjectUpdateReason.DATA_UPDATE;
+            aUpdateData.Reason = eProjectUpdateReason.UserEdit;
             aUpdateData.UpdateType = module;
 
             ProjectUpdate.Invoke(this, new DataEventArgs<sProjectUpdateData>(aUpdateData));
@@ -729,7 +732,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
 
                 bool bret = false;
                 // Build a path name with the given project name
-                string filename = rootPath + _StandardProjectsDir + ProjectName + "\\" + ProjectName + _MyExtension;
+                string filename = rootPath + _StandardProjectsDir + ProjectName + Path.DirectorySeparatorChar + ProjectName + _MyExtension;
 
                 setProjectNameFromFileName(filename);
                 FileStream fs;
@@ -1074,14 +1077,14 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
         {
             // szDir is the actual project directory
             //    .substring : up to (and excluding) the last occurence of '\'
-            projectPath = fileName.Substring(0, fileName.LastIndexOf("\\"));
+            projectPath = fileName.Substring(0, fileName.LastIndexOf(Path.DirectorySeparatorChar));
             // bring the path name back to absolute path: (-.Length - blanks included )
-            int end = projectPath.LastIndexOf("\\") + 1 ;
+            int end = projectPath.LastIndexOf(Path.DirectorySeparatorChar) + 1 ;
 
             projectName = projectPath.Substring(end, projectPath.Length - end);
 
 
-            projectPath += "\\";
+            projectPath += Path.DirectorySeparatorChar;
             // setup the file names optimistically. check their existence during reading!
             sefPath = getSEFPath(fileName);
             pdpConfigPath = getPDPConfigPath(fileName);
@@ -1102,29 +1105,29 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
         #region Utility methods to get full path filenames from a given project path
         private string getSEFPath(string fileName)
         {
-            return fileName.Substring(0, fileName.LastIndexOf("\\") + 1) + projectName + _MyExtension;
+            return fileName.Substring(0, fileName.LastIndexOf(Path.DirectorySeparatorChar) + 1) + projectName + _MyExtension;
         }
 
 
         private static string getPDPConfigPath(string fileName)
         {
-            return fileName.Substring(0, fileName.LastIndexOf("\\") + 1) + _PDPConfigFileName;
+            return fileName.Substring(0, fileName.LastIndexOf(Path.DirectorySeparatorChar) + 1) + _PDPConfigFileName;
         }
         private static string getPDPSchemaPath(string fileName)
         {
-            return fileName.Substring(0, fileName.LastIndexOf("\\") + 1) + _PDPSchemaFileName;
+            return fileName.Substring(0, fileName.LastIndexOf(Path.DirectorySeparatorChar) + 1) + _PDPSchemaFileName;
         }
         private static string getGraphicConfigPath(string fileName)
         {
-            return fileName.Substring(0, fileName.LastIndexOf("\\") + 1) + _GraphicsConfigFileName;
+            return fileName.Substring(0, fileName.LastIndexOf(Path.DirectorySeparatorChar) + 1) + _GraphicsConfigFileName;
         }
         private static string getGraphicSchemaPath(string fileName)
         {
-            return fileName.Substring(0, fileName.LastIndexOf("\\") + 1) + _GraphicsSchemaFileName;
+            return fileName.Substring(0, fileName.LastIndexOf(Path.DirectorySeparatorChar) + 1) + _GraphicsSchemaFileName;
         }
         private static string getPDPConfigTempPath(string fileName)
         {
-            return fileName.Substring(0, fileName.LastIndexOf("\\") + 1) + _PDPConfigTempFileName;
+            return fileName.Substring(0, fileName.LastIndexOf(Path.DirectorySeparatorChar) + 1) + _PDPConfigTempFileName;
         }
         #endregion
 
@@ -1140,7 +1143,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
 
             if (_bProjectLoaded == false)
             {
-                myList.Add(new ValidationInfo(eValidationMsgType.WARNING, eValidationTopic.COMMON, "Currently No Project Loaded"));
+                myList.Add(new ValidationInfo(eValidationMsgType.Warning, eValidationTopic.eProject, "Currently No Project Loaded"));
             }
             else
             {// check the data for the validator

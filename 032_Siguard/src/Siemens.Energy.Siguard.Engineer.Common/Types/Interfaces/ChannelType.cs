@@ -22,6 +22,11 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
     R = 5,
     P = 6,
     Digital = 7,
-    undefined = 8
+    undefined = 8,
+    PHASOR_CARTESIAN = 9,
+    PHASOR_CARTESIAN_CURRENT = 10,
+    PHASOR_CARTESIAN_VOLTAGE = 11,
+    PHASOR_POLAR_CURRENT = 12,
+    PHASOR_POLAR_VOLTAGE = 13
   }
 }

@@ -134,7 +134,7 @@ namespace Siemens.Energy.Pelvifen.Engineer.PMUConfigModule
                 if (idxPMUDev != magicNoPMUDevPMU)
                 {
                     PMUDevErrorStatus = cd.PMUDevs[idxPMUDev].ValidatePMUDev();
-                    SetTextBoxBgColor(tbTimeout, PMUDevErrorStatus, (short)PMUDev.eStatus.Timeout);
+                    SetTextBoxBgColor(tbTimeout, PMUDevErrorStatus, (short)PMUDev.PMUDevErrors.Timeout);
                 }
             }
         }
@@ -350,51 +350,51 @@ namespace Siemens.Energy.Pelvifen.Engineer.PMUConfigModule
            
             tbPMUDevName.Enabled = (null != pmuDev);
             tbPMUDevName.Text = (null != pmuDev) ? pmuDev.name : "";
-            SetTextBoxBgColor(tbPMUDevName, PMUDevErrorStatus, (short)PMUDev.eStatus.Name);
+            SetTextBoxBgColor(tbPMUDevName, PMUDevErrorStatus, (short)PMUDev.PMUDevErrors.name);
             
             tbPMUDevID.Enabled = (null != pmuDev);
             tbPMUDevID.Text = (null != pmuDev) ? pmuDev.PMUDevID.ToString() : "";
-            if (0 != (PMUDevErrorStatus & (short)PMUDev.eStatus.PMUDevxR))
+            if (0 != (PMUDevErrorStatus & (short)PMUDev.PMUDevErrors.GlobPMUDevID))
             {
-                SetTextBoxBgColor(tbPMUDevID, PMUDevErrorStatus, (short)PMUDev.eStatus.PMUDevxR);
+                SetTextBoxBgColor(tbPMUDevID, PMUDevErrorStatus, (short)PMUDev.PMUDevErrors.GlobPMUDevID);
             }
             else
             {
-                SetTextBoxBgColor(tbPMUDevID, PMUDevErrorStatus, (short)PMUDev.eStatus.Range);
+                SetTextBoxBgColor(tbPMUDevID, PMUDevErrorStatus, (short)PMUDev.PMUDevErrors.PMUDevID);
             }
 
             #endregion
             #region PMU
             tbPMUName.Enabled = (null != pmu);
             tbPMUName.Text = (null != pmu) ? pmu.name : "";
-            SetTextBoxBgColor(tbPMUName, PMUErrorStatus, (short)PMU.eStatus.Name);
+            SetTextBoxBgColor(tbPMUName, PMUErrorStatus, (short)PMU.PMUErrors.name);
             
             tbPMUID.Enabled = (null != pmu);
             tbPMUID.Text = (null != pmu) ? pmu.PMUID.ToString() : "";
-            SetTextBoxBgColor(tbPMUID, PMUErrorStatus, (short)PMU.eStatus.PMUxR);
+            SetTextBoxBgColor(tbPMUID, PMUErrorStatus, (short)PMU.PMUErrors.PMUID);
             #endregion
             
             tbIPAddr.Enabled = (null != pmuDev);
             tbIPAddr.Text = (null != pmuDev) ? (pmuDev.IPAddr != IPAddress.None) 
                 ? pmuDev.IPAddr.ToString() : "" : "";
-            if (0 != (PMUDevErrorStatus & (short)PMUDev.eStatus.IPAddrxR))
+            if (0 != (PMUDevErrorStatus & (short)PMUDev.PMUDevErrors.GlobIPAddrPortCombination))
             {
-                SetTextBoxBgColor(tbIPAddr, PMUDevErrorStatus, (short)PMUDev.eStatus.IPAddrxR);
+                SetTextBoxBgColor(tbIPAddr, PMUDevErrorStatus, (short)PMUDev.PMUDevErrors.GlobIPAddrPortCombination);
             }
             else
             {
-                SetTextBoxBgColor(tbIPAddr, PMUDevErrorStatus, (short)PMUDev.eStatus.IPRange);
+                SetTextBoxBgColor(tbIPAddr, PMUDevErrorStatus, (short)PMUDev.PMUDevErrors.IPAddr);
             }
 
             tbPort.Enabled = (null != pmuDev);
             tbPort.Text = (null != pmuDev) ? pmuDev.IPPort.ToString() : "";
-            if (0 != (PMUDevErrorStatus & (short)PMUDev.eStatus.IPPortxR))
+            if (0 != (PMUDevErrorStatus & (short)PMUDev.PMUDevErrors.GlobIPAddrPortCombination))
             {
-                SetTextBoxBgColor(tbPort, PMUDevErrorStatus, (short)PMUDev.eStatus.IPPortxR);
+                SetTextBoxBgColor(tbPort, PMUDevErrorStatus, (short)PMUDev.PMUDevErrors.GlobIPAddrPortCombination);
             }
             else
             {
-                SetTextBoxBgColor(tbPort, PMUDevErrorStatus, (short)PMUDev.eStatus.IPRange);
+                SetTextBoxBgColor(tbPort, PMUDevErrorStatus, (short)PMUDev.PMUDevErrors.IPPort);
             }
             
             cbComType.Enabled = (null != pmuDev);
@@ -408,13 +408,13 @@ namespace Siemens.Energy.Pelvifen.Engineer.PMUConfigModule
                 tbUDPPort.Enabled = true;
 
                 tbUDPPort.Text = pmuDev.UDPPort.ToString();
-                if (0 != (PMUDevErrorStatus & (short)PMUDev.eStatus.UDPPortxR))
+                if (0 != (PMUDevErrorStatus & (short)PMUDev.PMUDevErrors.GlobIPAddrPortCombination))
                 {
-                    SetTextBoxBgColor(tbUDPPort, PMUDevErrorStatus, (short)PMUDev.eStatus.UDPPortxR);
+                    SetTextBoxBgColor(tbUDPPort, PMUDevErrorStatus, (short)PMUDev.PMUDevErrors.GlobIPAddrPortCombination);
                 }
                 else
                 {
-                    SetTextBoxBgColor(tbUDPPort, PMUDevErrorStatus, (short)PMUDev.eStatus.IPRange);
+                    SetTextBoxBgColor(tbUDPPort, PMUDevErrorStatus, (short)PMUDev.PMUDevErrors.UDPPort);
                 }
             }
             else
@@ -426,11 +426,11 @@ namespace Siemens.Energy.Pelvifen.Engineer.PMUConfigModule
             
             cbRepRate.Enabled = (null != pmuDev);
             cbRepRate.Text = (null != pmuDev) ? pmuDev.RepRate.ToString() : "";
-            SetComboBoxBgColor(cbRepRate, PMUDevErrorStatus, (short)PMUDev.eStatus.RepRate);
+            SetComboBoxBgColor(cbRepRate, PMUDevErrorStatus, (short)PMUDev.PMUDevErrors.RepRate);
 
             tbTimeout.Enabled = (null != pmuDev);
             tbTimeout.Text = (null != pmuDev) ? pmuDev.Timeout.ToString() : "";
-            SetTextBoxBgColor(tbTimeout, PMUDevErrorStatus, (short)PMUDev.eStatus.Timeout);
+            SetTextBoxBgColor(tbTimeout, PMUDevErrorStatus, (short)PMUDev.PMUDevErrors.Timeout);
 
             EnablePMUDevsPMUsProperties();
             UserChangedPMUDevInfo = true;

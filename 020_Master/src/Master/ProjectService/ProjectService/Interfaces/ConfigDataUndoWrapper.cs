@@ -175,7 +175,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                     _CurrentPosition++;
                     GeoHistory.Add(_CurrentPosition, xmlDoc);
 
-                    CurrentUpdateType = eProjectUpdateType.GRAPHICALLOUT;
+                    CurrentUpdateType = eProjectUpdateType.eGraphics;
 
                     wasUpdated = true;
                 }
@@ -256,10 +256,10 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
 
         public void SaveChanges(eProjectUpdateType module)
         {
-            if (module == eProjectUpdateType.GRAPHICALLOUT)
+            if (module == eProjectUpdateType.eGraphics)
             {
                 this.AddNewGeoGeneration();
-                this.CurrentUpdateType = eProjectUpdateType.GRAPHICALLOUT;
+                this.CurrentUpdateType = eProjectUpdateType.eGraphics;
                 this.pService.ProjectDataUpdate(module);
             }
             else

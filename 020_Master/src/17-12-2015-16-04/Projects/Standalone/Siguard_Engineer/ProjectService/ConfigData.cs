@@ -1216,7 +1216,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
             IConfigData test_ic = HCloner.TurboCopy(this);
 
             test_ic.ISDs[0].Job[0].IsActive = !ISDs[0].Job[0].IsActive;
-            test_ic.ISDs[0].Job[0].Type = (ISDs[0].Job[0].Type == ISD.EType.Sliding_Window) ? ISD.EType.LowPassFilter : ISD.EType.Sliding_Window;
+            test_ic.ISDs[0].Job[0].Type = (ISDs[0].Job[0].Type == ISD.EType.Dynamic) ? ISD.EType.Static : ISD.EType.Dynamic;
             if (test_ic.ISDs[0].Job[0].IsActive == ISDs[0].Job[0].IsActive)
             {
                 Library.ErrorInfoHandler.Show("test_ic.ISDs[0].Job[0].IsActive", " Your Deepcopy does not handle references the way it should.");
@@ -1461,7 +1461,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                 {
                     if (PDCServers[i].localAddr.ToString() == PDCServers[i].remoteAddr.ToString())
                     {
-                        if (PDCServers[i].CommType == PMUDev.eCommTypes.UDP.ToString())
+                        if (PDCServers[i].CommType == PMUDev.eCommTypes.udp.ToString())
                         {
                             return true;
                         }
@@ -1641,7 +1641,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                         kCalc++; // NoCalculations
                         uint newID = (uint)(MaxIDSoFar4Calcs + kCalc + 1);
                         Calculations[kCalc] = new Calculation();
-                        Calculations[kCalc].Type = Calculation.CTypes.convert;
+                        Calculations[kCalc].Type = Calculation.CTypes.CalculatedPhasor;
                         Calculations[kCalc].Archive = false;
                         Calculations[kCalc].ID = newID;
                         Calculations[kCalc].Factor = 1.0d;
@@ -1692,7 +1692,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                                 }
                             case 3:
                                 {
-                                    Calculations[kCalc].Type = Calculation.CTypes.PQS;
+                                    Calculations[kCalc].Type = Calculation.CTypes.CalculatedAnalog;
                                     Calculations[kCalc].Name = Calculations[kCalc].Name + "P";
                                     Calculations[kCalc].Factor = 0.57735;
                                     Calculations[kCalc].RefUnitTypeId = 3;
@@ -1708,7 +1708,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                                 }
                             case 4:
                                 {
-                                    Calculations[kCalc].Type = Calculation.CTypes.PQS;
+                                    Calculations[kCalc].Type = Calculation.CTypes.CalculatedAnalog;
                                     Calculations[kCalc].Name = Calculations[kCalc].Name + "Q";
                                     Calculations[kCalc].Factor = 0.57735;
                                     Calculations[kCalc].RefUnitTypeId = 4;
@@ -1723,7 +1723,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                                 }
                             case 5:
                                 {
-                                    Calculations[kCalc].Type = Calculation.CTypes.PQS;
+                                    Calculations[kCalc].Type = Calculation.CTypes.CalculatedAnalog;
                                     Calculations[kCalc].Name = Calculations[kCalc].Name + "S";
                                     Calculations[kCalc].Factor = 0.57735;
                                     Calculations[kCalc].RefUnitTypeId = 5;
@@ -1855,7 +1855,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                     {
                         case 0:
                             {
-                                ISDs[NoISDs].Job[lISDJob].Type = ISD.EType.LowPassFilter;
+                                ISDs[NoISDs].Job[lISDJob].Type = ISD.EType.Static;
                                 ISDs[NoISDs].Job[lISDJob].Limits[0].Used = true;
                                 ISDs[NoISDs].Job[lISDJob].Limits[0].IsActive = true;
                                 ISDs[NoISDs].Job[lISDJob].Limits[0].Value = 5 * 0.01d;
@@ -1867,7 +1867,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                             }
                         case 1:
                             {
-                                ISDs[NoISDs].Job[lISDJob].Type = ISD.EType.Sliding_Window;
+                                ISDs[NoISDs].Job[lISDJob].Type = ISD.EType.Dynamic;
                                 ISDs[NoISDs].Job[lISDJob].Limits[0].Used = true;
                                 ISDs[NoISDs].Job[lISDJob].Limits[0].IsActive = true;
                                 ISDs[NoISDs].Job[lISDJob].Limits[0].Value = 0.001d;
@@ -1925,30 +1925,30 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
 
                     if ((kPSRJob % 2) == 0)
                     {
-                        PSRs[NoPSRs].Job[kPSRJob].JobMode = PSR.EJobMode.File;
+                        PSRs[NoPSRs].Job[kPSRJob].JobMode = PSR.EJobMode.ActivePower;
 
                         PSRs[NoPSRs].Job[kPSRJob].Input[0].SignalType = PSR.ESignalType.Voltage;
                         PSRs[NoPSRs].Job[kPSRJob].Input[0].NoInp = 2;
 
-                        PSRs[NoPSRs].Job[kPSRJob].Input[0].Inp[0].Phase = PSR.EPhase.Ph1;
+                        PSRs[NoPSRs].Job[kPSRJob].Input[0].Inp[0].Phase = PSR.EPhase.L1;
                         PSRs[NoPSRs].Job[kPSRJob].Input[0].Inp[0].RefID = (uint)((kPSRJob + 1) * 100 + 1);
 
-                        PSRs[NoPSRs].Job[kPSRJob].Input[0].Inp[1].Phase = PSR.EPhase.Ph2;
+                        PSRs[NoPSRs].Job[kPSRJob].Input[0].Inp[1].Phase = PSR.EPhase.L2;
                         PSRs[NoPSRs].Job[kPSRJob].Input[0].Inp[1].RefID = (uint)((kPSRJob + 1) * 100 + 2);
 
-                        PSRs[NoPSRs].Job[kPSRJob].Input[0].Inp[2].Phase = PSR.EPhase.Ph3;
+                        PSRs[NoPSRs].Job[kPSRJob].Input[0].Inp[2].Phase = PSR.EPhase.L3;
                         PSRs[NoPSRs].Job[kPSRJob].Input[0].Inp[2].RefID = (uint)((kPSRJob + 1) * 100 + 3);
 
                         PSRs[NoPSRs].Job[kPSRJob].Input[1].SignalType = PSR.ESignalType.Current;
                         PSRs[NoPSRs].Job[kPSRJob].Input[1].NoInp = 2;
 
-                        PSRs[NoPSRs].Job[kPSRJob].Input[1].Inp[0].Phase = PSR.EPhase.Ph1;
+                        PSRs[NoPSRs].Job[kPSRJob].Input[1].Inp[0].Phase = PSR.EPhase.L1;
                         PSRs[NoPSRs].Job[kPSRJob].Input[1].Inp[0].RefID = (uint)((kPSRJob + 1) * 100 + 21);
 
-                        PSRs[NoPSRs].Job[kPSRJob].Input[1].Inp[1].Phase = PSR.EPhase.Ph2;
+                        PSRs[NoPSRs].Job[kPSRJob].Input[1].Inp[1].Phase = PSR.EPhase.L2;
                         PSRs[NoPSRs].Job[kPSRJob].Input[1].Inp[1].RefID = (uint)((kPSRJob + 1) * 100 + 22);
 
-                        PSRs[NoPSRs].Job[kPSRJob].Input[1].Inp[2].Phase = PSR.EPhase.Ph3;
+                        PSRs[NoPSRs].Job[kPSRJob].Input[1].Inp[2].Phase = PSR.EPhase.L3;
                         PSRs[NoPSRs].Job[kPSRJob].Input[1].Inp[2].RefID = (uint)((kPSRJob + 1) * 100 + 23);
 
                         Cur_max = 80000000.0d;
@@ -1956,30 +1956,30 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                     } //kPSRJob = 0, 2, 4 etc
                     else
                     {
-                        PSRs[NoPSRs].Job[kPSRJob].JobMode = PSR.EJobMode.IntervalCheck;
+                        PSRs[NoPSRs].Job[kPSRJob].JobMode = PSR.EJobMode.PhaseAngle;
 
                         PSRs[NoPSRs].Job[kPSRJob].Input[0].SignalType = PSR.ESignalType.Voltage;
                         PSRs[NoPSRs].Job[kPSRJob].Input[0].NoInp = 2;
 
-                        PSRs[NoPSRs].Job[kPSRJob].Input[0].Inp[0].Phase = PSR.EPhase.Ph1;
+                        PSRs[NoPSRs].Job[kPSRJob].Input[0].Inp[0].Phase = PSR.EPhase.L1;
                         PSRs[NoPSRs].Job[kPSRJob].Input[0].Inp[0].RefID = (uint)((kPSRJob + 1 + 50) * 100 + 1);
 
-                        PSRs[NoPSRs].Job[kPSRJob].Input[0].Inp[1].Phase = PSR.EPhase.Ph2;
+                        PSRs[NoPSRs].Job[kPSRJob].Input[0].Inp[1].Phase = PSR.EPhase.L2;
                         PSRs[NoPSRs].Job[kPSRJob].Input[0].Inp[1].RefID = (uint)((kPSRJob + 1 + 50) * 100 + 2);
 
-                        PSRs[NoPSRs].Job[kPSRJob].Input[0].Inp[2].Phase = PSR.EPhase.Ph3;
+                        PSRs[NoPSRs].Job[kPSRJob].Input[0].Inp[2].Phase = PSR.EPhase.L3;
                         PSRs[NoPSRs].Job[kPSRJob].Input[0].Inp[2].RefID = (uint)((kPSRJob + 1 + 50) * 100 + 3);
 
                         PSRs[NoPSRs].Job[kPSRJob].Input[1].SignalType = PSR.ESignalType.Voltage;
                         PSRs[NoPSRs].Job[kPSRJob].Input[1].NoInp = 2;
 
-                        PSRs[NoPSRs].Job[kPSRJob].Input[1].Inp[0].Phase = PSR.EPhase.Ph1;
+                        PSRs[NoPSRs].Job[kPSRJob].Input[1].Inp[0].Phase = PSR.EPhase.L1;
                         PSRs[NoPSRs].Job[kPSRJob].Input[1].Inp[0].RefID = (uint)((kPSRJob + 1 + 70) * 100 + 1);
 
-                        PSRs[NoPSRs].Job[kPSRJob].Input[1].Inp[1].Phase = PSR.EPhase.Ph2;
+                        PSRs[NoPSRs].Job[kPSRJob].Input[1].Inp[1].Phase = PSR.EPhase.L2;
                         PSRs[NoPSRs].Job[kPSRJob].Input[1].Inp[1].RefID = (uint)((kPSRJob + 1 + 70) * 100 + 2);
 
-                        PSRs[NoPSRs].Job[kPSRJob].Input[1].Inp[2].Phase = PSR.EPhase.Ph3;
+                        PSRs[NoPSRs].Job[kPSRJob].Input[1].Inp[2].Phase = PSR.EPhase.L3;
                         PSRs[NoPSRs].Job[kPSRJob].Input[1].Inp[2].RefID = (uint)((kPSRJob + 1 + 70) * 100 + 3);
 
                         Cur_max = 10.0d;
@@ -1999,7 +1999,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                             NoApplicationResults++;
                             ApplicationResults[NoApplicationResults] = new ApplicationResult();
                             ApplicationResults[NoApplicationResults].Archive = true;
-                            ApplicationResults[NoApplicationResults].AType = ApplicationResult.ATypes.PSR;
+                            ApplicationResults[NoApplicationResults].AType = ApplicationResult.ATypes.ApplicationAnalog;
                             ApplicationResults[NoApplicationResults].hasNominal = false;
                             ApplicationResults[NoApplicationResults].ID = newID;
                             ApplicationResults[NoApplicationResults].Name = "PSR Job " + kPSRJob.ToString() + " Mode " + aOutput.ToString() + " ";
@@ -2029,12 +2029,12 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                                         ApplicationResults[NoApplicationResults].Limit[3].Value = Cur_min;
                                         switch (PSRs[NoPSRs].Job[kPSRJob].JobMode)
                                         {
-                                            case PSR.EJobMode.File:
+                                            case PSR.EJobMode.ActivePower:
                                                 {
                                                     ApplicationResults[NoApplicationResults].RefUnitTypeId = 3;
                                                     break;
                                                 }
-                                            case PSR.EJobMode.IntervalCheck:
+                                            case PSR.EJobMode.PhaseAngle:
                                                 {
                                                     ApplicationResults[NoApplicationResults].RefUnitTypeId = 6;
                                                     break;
