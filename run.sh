@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Builds what is needed and starts one program under mono (under Xvfb when there is no display):
-#   ./run.sh ui | ssc | pmusim | servicepack  [arguments...]
+#   ./run.sh ui | engineer | ssc | pmusim | servicepack  [arguments...]
 set -e
 cd "$(dirname "$0")"
 prog=${1:-}; shift || true
@@ -9,8 +9,9 @@ here=$PWD
 gui() { if [ -z "${DISPLAY:-}" ]; then exec xvfb-run -a -s "-screen 0 1280x1024x24" mono "$@"; else exec mono "$@"; fi; }
 case "$prog" in
   ui)          gui SiguardUI/bin/Debug/net48/SiguardUI.exe simu "$@" ;;
+  engineer)    export MONO_REGISTRY_PATH=$here/SiguardEngineer/registry; gui SiguardEngineer/bin/Debug/net48/SiguardEngineer.exe "$@" ;;
   pmusim)      cd 019_WindowsFormsApplication1/bin/Debug/net48 && gui PMUSimulator.exe "$@" ;;
   ssc)         MONO_REGISTRY_PATH=$here/034_SSC/registry exec mono 034_SSC/bin/Debug/net48/SSC.exe "$@" ;;
   servicepack) exec mono "$here/022_PDP2/bin/Debug/net48/ServicePackSetup.exe" "$@" ;;
-  *) echo "usage: ./run.sh ui|ssc|pmusim|servicepack [arguments...]"; exit 2 ;;
+  *) echo "usage: ./run.sh ui|engineer|ssc|pmusim|servicepack [arguments...]"; exit 2 ;;
 esac

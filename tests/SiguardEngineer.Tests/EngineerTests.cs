@@ -161,5 +161,219 @@ namespace SiguardEngineer.Tests
                 Assert.Equal(9, engineer.OnUi(() => engineer.Project.PMUConfigData.NoUnitTypes));
             }
         }
+
+        [Fact]
+        public void OpenReadsTheProjectAndListsItsMeasurements()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                string dir = engineer.ProjectDir("Grid");
+                Directory.CreateDirectory(dir);
+                File.WriteAllText(Path.Combine(dir, "Grid.sef"), "");
+                File.Copy(Path.Combine(engineer.Root, "Engineer", "_Template", "PDP_Config.xsd"), Path.Combine(dir, "PDP_Config.xsd"));
+                File.WriteAllText(Path.Combine(dir, "PDP_Config.xml"),
+                    "<PDP_CONFIG productName=\"SIGUARD-PDP\" ProjectName=\"Grid\" version=\"V2.00\">" +
+                    "<PMUDevices><PMUDevice commType=\"tcp\" ipAddress=\"127.0.0.1:4712\" pmuDeviceID=\"7\" repRate=\"50\" timeout=\"2\" udpPort=\"0\" name=\"North\">" +
+                    "<PMU pmuID=\"1\" name=\"N1\"><RefMObject index=\"1\" refID=\"1001\" /></PMU></PMUDevice></PMUDevices>" +
+                    "<Measurements><Phasor archive=\"true\" id=\"1001\" name=\"U North\" refUnitTypeID=\"2\" unitMultiplier=\"0\" /></Measurements>" +
+                    "</PDP_CONFIG>");
+
+                Assert.True(engineer.OnUi(() => engineer.Project.OpenProject(Path.Combine(dir, "Grid.sef"))));
+
+                Assert.Equal("Grid", engineer.OnUi(() => engineer.Project.ProjectName));
+                Assert.Equal("North", engineer.OnUi(() => engineer.Project.PMUConfigData.PMUDevs[0].name));
+                Assert.Equal(new[] { "U North/1001" }, MeasurementList(engineer));
+                Assert.Contains("1001,", File.ReadAllText(Path.Combine(dir, "Grid.sef")));
+            }
+        }
+
+        [Fact]
+        public void SaveWritesPDPConfigThatReadsBackEqual()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                Assert.True(Create(engineer, "Saved"));
+                AddMeasurement(engineer, "U1");
+                Assert.True(engineer.OnUi(() => engineer.Project.CanSave()));
+
+                engineer.OnUi(() => engineer.App.RootWorkItem.Commands["Project_Save"].Execute());
+
+                string config = Path.Combine(engineer.ProjectDir("Saved"), "PDP_Config.xml");
+                string written = WithoutComment(config);
+                Assert.Contains("name=\"U1\"", written);
+                Assert.False(engineer.OnUi(() => engineer.Project.CanSave()));
+
+                // open what was written and write it again: the same file
+                Assert.True(engineer.OnUi(() => engineer.Project.OpenProject(Path.Combine(engineer.ProjectDir("Saved"), "Saved.sef"))));
+                Assert.True(engineer.OnUi(() => engineer.Project.SaveProject()));
+                Assert.Equal(written, WithoutComment(config));
+            }
+        }
+
+        private static string WithoutComment(string file)
+        {
+            return string.Join("\n", File.ReadAllLines(file).Where(l => !l.Contains("<!--Created by")));
+        }
+
+        [Fact]
+        public void UndoAndRedoAnEdit()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                Assert.True(Create(engineer, "Edits"));
+                Listener listener = engineer.OnUi(() => engineer.App.RootWorkItem.Items.AddNew<Listener>());
+                AddMeasurement(engineer, "U1");
+                Assert.Equal(new[] { "U1/1000" }, MeasurementList(engineer));
+
+                engineer.OnUi(() => engineer.Project.UndoProject());
+                Assert.Empty(MeasurementList(engineer));
+                Assert.Equal(-1, engineer.OnUi(() => engineer.Project.PMUConfigData.NoMeasurements));
+
+                engineer.OnUi(() => engineer.App.RootWorkItem.Commands["Redo"].Execute());
+                Assert.Equal(new[] { "U1/1000" }, MeasurementList(engineer));
+                Assert.Equal(new[] { "UserEdit", "UndoRedo", "UndoRedo" }, listener.Heard);
+                Assert.False(engineer.OnUi(() => engineer.Project.CanRedo()));
+            }
+        }
+
+        [Fact]
+        public void CloseEmptiesTheProject()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                Assert.True(Create(engineer, "Closed"));
+                AddMeasurement(engineer, "U1");
+
+                engineer.OnUi(() => engineer.App.RootWorkItem.Commands["Project_Close"].Execute());
+
+                Assert.Empty(MeasurementList(engineer));
+                Assert.False(engineer.OnUi(() => engineer.Project.CanUndo()));
+                Assert.Equal("Currently No Project Loaded", engineer.OnUi(() => engineer.Project.Validate().Single().Message));
+            }
+        }
+
+        [Fact]
+        public void ActivateCopiesTheProjectToRuntimeAndRestartsThePDP()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                // the PDP service, installed and running (service control stand-in, in a folder of this test)
+                string services = Path.Combine(engineer.Root, "services");
+                string pdp = Path.Combine(services, "SIGUARD", "ServiceControl", "SIGUARD-PDP");
+                Directory.CreateDirectory(Path.GetDirectoryName(pdp));
+                File.WriteAllLines(pdp, new[] { "state=Running", "arguments=" });
+                Assert.True(Create(engineer, "Live"));
+
+                string message;
+                string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", services);
+                try
+                {
+                    engineer.Answering(() => { engineer.App.RootWorkItem.Commands["Project_Activate"].Execute(); return true; }, DialogResult.Yes, out message);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+                }
+
+                Assert.Contains("restart of the SIGUARD PDP Services", message);
+                foreach (string file in new[] { "PDP_Config.xml", "PDP_Config.xsd", "GraphicConfig.xml", "GraphicConfig.xsd" })
+                    Assert.Equal(File.ReadAllText(Path.Combine(engineer.ProjectDir("Live"), file)), File.ReadAllText(Path.Combine(engineer.Root, "RT", file)));
+                EngineerHarness.WaitFor(() => File.ReadAllText(pdp).Contains("arguments=-xml:"), 30000);
+                Assert.Contains("arguments=-xml:" + Path.Combine(engineer.ProjectDir("Live"), "PDP_Config.xml"), File.ReadAllText(pdp));
+            }
+        }
+
+        [Fact]
+        public void PrintPreparesAWrappedCopyAndPrintsItPageByPage()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                Assert.True(Create(engineer, "Printed"));
+                AddMeasurement(engineer, "U1");
+                engineer.OnUi(() => engineer.Project.SaveProject());
+
+                engineer.OnUi(() => engineer.Project.PreparePrinting());
+
+                string[] lines = File.ReadAllLines(Path.Combine(engineer.ProjectDir("Printed"), "Print.xml"));
+                Assert.All(lines, l => Assert.True(l.Length <= 90, l));
+                Assert.Contains(lines, l => l.Contains("U1"));
+                int pages = 0;
+                engineer.OnUi(delegate
+                {
+                    using (Bitmap paper = new Bitmap(200, 400))
+                    using (Graphics g = Graphics.FromImage(paper))
+                    {
+                        PrintPageEventArgs page;
+                        do
+                        {
+                            page = new PrintPageEventArgs(g, new Rectangle(0, 0, 200, 400), new Rectangle(0, 0, 200, 400), null);
+                            engineer.Project.printPage(null, page);
+                            pages++;
+                        } while (page.HasMorePages);
+                    }
+                });
+                Assert.Equal((int)Math.Ceiling(lines.Length / Math.Floor(400 / new Font("Arial", 10).GetHeight(Graphics.FromImage(new Bitmap(1, 1))))), pages);
+            }
+        }
+
+        [Fact]
+        public void UniqueIdsAreHandedOutAndFreedOnesAgain()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                Assert.True(Create(engineer, "Ids"));
+                uint[] ids = engineer.OnUi(() => Enumerable.Range(0, 4).Select(i => engineer.Project.GetUniqueId()).ToArray());
+                Assert.Equal(new uint[] { 1000, 1001, 1002, 1003 }, ids);
+
+                engineer.OnUi(() => engineer.Project.FreeUniqueId(1002));
+
+                Assert.Equal(1002u, engineer.OnUi(() => engineer.Project.GetUniqueId()));
+                Assert.Equal(1004u, engineer.OnUi(() => engineer.Project.GetUniqueId()));
+            }
+        }
+
+        [Fact]
+        public void OpeningAProjectNamedOtherThanItsFolderAsksFirst()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                Assert.True(Create(engineer, "Folder"));
+                engineer.OnUi(() => engineer.Project.CloseProject());
+                string renamed = Path.Combine(engineer.ProjectDir("Folder"), "Other.sef");
+                File.Move(Path.Combine(engineer.ProjectDir("Folder"), "Folder.sef"), renamed);
+                Listener listener = engineer.OnUi(() => engineer.App.RootWorkItem.Items.AddNew<Listener>());
+
+                string message;
+                Assert.False(engineer.Answering(() => engineer.Project.OpenProject(renamed), DialogResult.No, out message));
+
+                Assert.Contains("does not match the name of the directory", message);
+                Assert.Empty(listener.Heard);
+            }
+        }
+
+        [Fact]
+        public void AMalformedOrInvalidPDPConfigIsReportedAndNotLoaded()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                Assert.True(Create(engineer, "Broken"));
+                Assert.True(Create(engineer, "Invalid"));
+                engineer.OnUi(() => engineer.Project.CloseProject());
+                Listener listener = engineer.OnUi(() => engineer.App.RootWorkItem.Items.AddNew<Listener>());
+
+                File.WriteAllText(Path.Combine(engineer.ProjectDir("Broken"), "PDP_Config.xml"), "<PDP_CONFIG productName=\"SIGUARD-PDP\" version=\"V2.00\"><Measurements>");
+                string message;
+                Assert.False(engineer.Answering(() => engineer.Project.OpenProject(Path.Combine(engineer.ProjectDir("Broken"), "Broken.sef")), DialogResult.OK, out message));
+                Assert.Contains("OpenProjectFile", message);
+
+                // well formed, but not what its schema allows
+                File.WriteAllText(Path.Combine(engineer.ProjectDir("Invalid"), "PDP_Config.xml"), "<PDP_CONFIG productName=\"SIGUARD-PDP\"><Measurements /></PDP_CONFIG>");
+                Assert.False(engineer.Answering(() => engineer.Project.OpenProject(Path.Combine(engineer.ProjectDir("Invalid"), "Invalid.sef")), DialogResult.OK, out message));
+
+                Assert.Empty(listener.Heard);
+                Assert.Empty(MeasurementList(engineer));
+            }
+        }
     }
 }

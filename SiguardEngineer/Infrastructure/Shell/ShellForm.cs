@@ -104,11 +104,12 @@ namespace Siemens.Energy.Siguard.Engineer.Infrastructure.Shell
         {
             ProjectService.PreparePrinting();
             using (PrintDocument document = new PrintDocument())
-            using (PrintPreviewDialog preview = new PrintPreviewDialog())
+            using (PrintDialog dialog = new PrintDialog())
             {
                 document.PrintPage += ProjectService.printPage;
-                preview.Document = document;
-                preview.ShowDialog(this);
+                dialog.Document = document;
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                    document.Print();
             }
         }
 

@@ -285,6 +285,7 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
                             }
 
                         case "IPAddress":
+                        case "ReadOnlyIPAddress":   // mono's IPAddress.None, Any, Loopback
                             {
                                 copyValue = Activator.CreateInstance(obj.GetType(), new object[] {0});
                                 break;
