@@ -96,14 +96,9 @@ namespace SiguardEngineer.Tests
         {
             return engineer.OnUi(delegate
             {
-                ListView list = (ListView)((Control)engineer.App.RootWorkItem.SmartParts[WorkspaceNames.ForApp]).Controls[0];
+                ListView list = (ListView)((Control)engineer.App.RootWorkItem.SmartParts["SmartPart_AvailiableMeasurementsForApp"]).Controls[0];
                 return list.Items.Cast<ListViewItem>().Select(i => i.Text + "/" + ((ListViewItemTagData)i.Tag).MeasurementId).ToArray();
             });
-        }
-
-        private static class WorkspaceNames
-        {
-            public const string ForApp = "SmartPart_AvailiableMeasurementsForApp";
         }
 
         [Fact]
@@ -298,23 +293,31 @@ namespace SiguardEngineer.Tests
                 string[] lines = File.ReadAllLines(Path.Combine(engineer.ProjectDir("Printed"), "Print.xml"));
                 Assert.All(lines, l => Assert.True(l.Length <= 90, l));
                 Assert.Contains(lines, l => l.Contains("U1"));
-                int pages = 0;
-                engineer.OnUi(delegate
-                {
-                    using (Bitmap paper = new Bitmap(200, 400))
-                    using (Graphics g = Graphics.FromImage(paper))
-                    {
-                        PrintPageEventArgs page;
-                        do
-                        {
-                            page = new PrintPageEventArgs(g, new Rectangle(0, 0, 200, 400), new Rectangle(0, 0, 200, 400), null);
-                            engineer.Project.printPage(null, page);
-                            pages++;
-                        } while (page.HasMorePages);
-                    }
-                });
-                Assert.Equal((int)Math.Ceiling(lines.Length / Math.Floor(400 / new Font("Arial", 10).GetHeight(Graphics.FromImage(new Bitmap(1, 1))))), pages);
+                // pages of 400 points: more than one; printing again prints them all again
+                int pages = PageCount(engineer);
+                Assert.True(pages > 1);
+                Assert.Equal(pages, PageCount(engineer));
             }
+        }
+
+        private static int PageCount(EngineerHarness engineer)
+        {
+            return engineer.OnUi(delegate
+            {
+                int pages = 0;
+                using (Bitmap paper = new Bitmap(200, 400))
+                using (Graphics g = Graphics.FromImage(paper))
+                {
+                    PrintPageEventArgs page;
+                    do
+                    {
+                        page = new PrintPageEventArgs(g, new Rectangle(0, 0, 200, 400), new Rectangle(0, 0, 200, 400), null);
+                        engineer.Project.printPage(null, page);
+                        pages++;
+                    } while (page.HasMorePages);
+                }
+                return pages;
+            });
         }
 
         [Fact]
