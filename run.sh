@@ -8,7 +8,7 @@ dotnet build Siguard.sln -nologo -v q -clp:ErrorsOnly >/dev/null
 here=$PWD
 gui() { if [ -z "${DISPLAY:-}" ]; then exec xvfb-run -a -s "-screen 0 1280x1024x24" mono "$@"; else exec mono "$@"; fi; }
 case "$prog" in
-  ui)          gui SiguardUI/bin/Debug/net48/SiguardUI.exe simu "$@" ;;
+  ui)          gui SiguardUI/bin/Debug/net48/SiguardUI.exe simu "-xml:$here/SiguardUI/bin/Debug/net48/PDP_config.xml" "$@" ;;
   pmusim)      cd 019_WindowsFormsApplication1/bin/Debug/net48 && gui PMUSimulator.exe "$@" ;;
   ssc)         MONO_REGISTRY_PATH=$here/034_SSC/registry exec mono 034_SSC/bin/Debug/net48/SSC.exe "$@" ;;
   servicepack) exec mono "$here/022_PDP2/bin/Debug/net48/ServicePackSetup.exe" "$@" ;;

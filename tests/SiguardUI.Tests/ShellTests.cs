@@ -23,7 +23,7 @@ namespace SiguardUI.Tests
         [Fact]
         public void StartShowsTheShellWithItsSitesAndShellService()
         {
-            using (UiHarness ui = new UiHarness())
+            using (UiHarness ui = UiHarness.Simulated())
             {
                 ui.OnUi(delegate
                 {
@@ -49,7 +49,7 @@ namespace SiguardUI.Tests
         [Fact]
         public void ClosingTheShellPublishesShellFormClosingAndEndsTheApplication()
         {
-            UiHarness ui = new UiHarness();
+            UiHarness ui = UiHarness.Simulated();
             ClosingListener listener = ui.OnUi(() => ui.App.RootWorkItem.Items.AddNew<ClosingListener>());
             ui.Close();
             Assert.True(listener.Heard);

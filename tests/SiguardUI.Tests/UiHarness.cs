@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -45,6 +46,19 @@ namespace SiguardUI.Tests
             WaitFor(() => _failure != null || Exited || (App != null && App.Shell != null && App.Shell.IsHandleCreated && App.Shell.Visible), 60000);
             if (_failure != null)
                 throw new Exception("The UI failed to start: " + _failure, _failure);
+        }
+
+        /// <summary>Starts the UI as ./run.sh ui does: on the PDP simulator, with the sample configuration
+        /// (or the configuration file given).</summary>
+        public static UiHarness Simulated(string configFile = null)
+        {
+            return new UiHarness("simu", "-xml:" + (configFile ?? SampleConfig));
+        }
+
+        /// <summary>The sample PDP configuration shipped beside the program.</summary>
+        public static string SampleConfig
+        {
+            get { return Path.Combine(Path.GetDirectoryName(typeof(ShellApplication).Assembly.Location), "PDP_config.xml"); }
         }
 
         /// <summary>Sets the process's command line as the program would be started with.</summary>

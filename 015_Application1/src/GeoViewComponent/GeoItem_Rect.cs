@@ -1,11 +1,16 @@
 using System;
 using System.Linq;
 using System.Xml;
+#if SIGUARD_UI
+using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
+namespace Siemens.Energy.Siguard.UI.Domain.Services
+#else
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
 using SiguardEngineerCommonLibrary.Geometry;
 
 
 namespace Siemens.Energy.Siguard.Engineer.Domain.Services
+#endif
 {
     public class GeoItem_Rect : GeoItem
     {

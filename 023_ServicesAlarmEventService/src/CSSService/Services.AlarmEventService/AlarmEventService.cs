@@ -31,7 +31,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         _eventDataProvider = m_DPService.GetEventDataProvider("MainEventProvider");
 
          _EventDataProviderConfigChange = m_DPService.GetEventDataProvider("MainEventProvider");
-        _EventDataProviderConfigChange.SubscribeConfigChange(this,eEventSubscriptionType.eUnblocked);
+        _EventDataProviderConfigChange.SubscribeConfigChange(this,eEventSubscriptionType.eEvents);
 
       }
     }
@@ -54,7 +54,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
       {
         _eventDataProvider.Subscribe(callback, eventSubType);
         _eventPresentationCallbacks.Add(callback);
-        if (eEventSubscriptionType.eAllEvents == eventSubType)
+        if (eEventSubscriptionType.eEvents == eventSubType)
         {
           ++_alarmClientCount;
           //stop the alarm indicator when someone, but the alarm indicator, subscribes to all events
@@ -73,7 +73,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         _eventPresentationCallbacks.Remove(callback);
         _eventDataProvider.Unsubscribe(callback);
 
-        if (eEventSubscriptionType.eAllEvents == eventSubType)
+        if (eEventSubscriptionType.eEvents == eventSubType)
         {
           --_alarmClientCount;
           //start the alarm indicator when the last user, other than the alarm indicator, is removed
@@ -160,7 +160,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
         foreach (IxEventPresentationCallback callback in presentationCallbacks)
         {
-          RemoveClient(callback, eEventSubscriptionType.eUnblocked);
+          RemoveClient(callback, eEventSubscriptionType.eEvents);
         }
       }
     }

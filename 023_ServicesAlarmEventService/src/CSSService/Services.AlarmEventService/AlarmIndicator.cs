@@ -41,13 +41,13 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
     public void Start()
     {
       _bFirst = true;
-      m_AlarmEventService.AddClient(this, eEventSubscriptionType.eAllEvents);
+      m_AlarmEventService.AddClient(this, eEventSubscriptionType.eEvents);
       _running = true;
     }
 
     public void Stop()
     {
-      m_AlarmEventService.RemoveClient(this, eEventSubscriptionType.eAllEvents);
+      m_AlarmEventService.RemoveClient(this, eEventSubscriptionType.eEvents);
       _running = false;
       m_AlarmEventService.NotificationStopped();
     }
@@ -67,7 +67,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
       if (addContainer.Count > 0)
       {
-        m_AlarmEventService.Notification(eEventSubscriptionType.eAllEvents);
+        m_AlarmEventService.Notification(eEventSubscriptionType.eEvents);
       }
     }
       

@@ -87,7 +87,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             //Make sure we have a document
             if (path == "") path = "c:\\SIGUARD\\PDP_config.xml";
             if (File.Exists(path))
-                ConfigPath = path.LastIndexOf("\\") >= 0 ? path.Substring(0, path.LastIndexOf("\\")) : ".";
+                ConfigPath = Path.GetDirectoryName(Path.GetFullPath(path));
             for (int i = 0; i < 5; i++)
             {
                 try
@@ -179,10 +179,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                                                          {
                                                              _id = Convert.ToInt64(meas.Attribute(XName.Get("id")).Value),
                                                              _name = meas.Attribute(XName.Get("name")).Value,
-                                                             _cType = SSIManagedLibrary.eChannelDataType.ANALOG,
+                                                             _cType = SSIManagedLibrary.eChannelDataType.Analog,
                                                              _uType = ut,
                                                              _multiplier = meas.Attribute(XName.Get("unitMultiplier")).Value,
-                                                             _cClass = eChannelDataClass.MEASURED
+                                                             _cClass = eChannelDataClass.CLASS_A
                                                          }).ToList();
 
                     // measurement phasor
@@ -193,10 +193,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                                                            {
                                                                _id = Convert.ToInt64(meas.Attribute(XName.Get("id")).Value),
                                                                _name = meas.Attribute(XName.Get("name")).Value,
-                                                               _cType = SSIManagedLibrary.eChannelDataType.PHASOR,
+                                                               _cType = SSIManagedLibrary.eChannelDataType.Phasor,
                                                                _uType = ut,
                                                                _multiplier = meas.Attribute(XName.Get("unitMultiplier")).Value,
-                                                               _cClass = eChannelDataClass.MEASURED
+                                                               _cClass = eChannelDataClass.CLASS_A
                                                            }).ToList();
 
                     // measurement digital
@@ -205,10 +205,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                                                       {
                                                           _id = Convert.ToInt64(meas.Attribute(XName.Get("id")).Value),
                                                           _name = meas.Attribute(XName.Get("name")).Value,
-                                                          _cType = SSIManagedLibrary.eChannelDataType.DIGITAL,
+                                                          _cType = SSIManagedLibrary.eChannelDataType.Digital,
                                                           _uType = null,
                                                           _multiplier = "",
-                                                          _cClass = eChannelDataClass.MEASURED
+                                                          _cClass = eChannelDataClass.CLASS_A
                                                       };
 
                     // calculated analog
@@ -220,10 +220,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                                                          {
                                                              _id = Convert.ToInt64(meas.Attribute(XName.Get("id")).Value),
                                                              _name = meas.Attribute(XName.Get("name")).Value,
-                                                             _cType = SSIManagedLibrary.eChannelDataType.ANALOG,
+                                                             _cType = SSIManagedLibrary.eChannelDataType.Analog,
                                                              _uType = ut,
                                                              _multiplier = meas.Attribute(XName.Get("unitMultiplier")).Value,
-                                                             _cClass = eChannelDataClass.CALCULATED
+                                                             _cClass = eChannelDataClass.CLASS_B
                                                          }).ToList();
 
                     // calculated phasor
@@ -234,10 +234,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                                                            {
                                                                _id = Convert.ToInt64(meas.Attribute(XName.Get("id")).Value),
                                                                _name = meas.Attribute(XName.Get("name")).Value,
-                                                               _cType = SSIManagedLibrary.eChannelDataType.PHASOR,
+                                                               _cType = SSIManagedLibrary.eChannelDataType.Phasor,
                                                                _uType = ut,
                                                                _multiplier = meas.Attribute(XName.Get("unitMultiplier")).Value,
-                                                               _cClass = eChannelDataClass.CALCULATED
+                                                               _cClass = eChannelDataClass.CLASS_B
                                                            }).ToList();
 
                     // calculated digital
@@ -246,10 +246,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                                                       {
                                                           _id = Convert.ToInt64(meas.Attribute(XName.Get("id")).Value),
                                                           _name = meas.Attribute(XName.Get("name")).Value,
-                                                          _cType = SSIManagedLibrary.eChannelDataType.DIGITAL,
+                                                          _cType = SSIManagedLibrary.eChannelDataType.Digital,
                                                           _uType = null,
                                                           _multiplier = "",
-                                                          _cClass = eChannelDataClass.CALCULATED
+                                                          _cClass = eChannelDataClass.CLASS_B
                                                       };
 
                     measurementList = realMagDigMeasurements.Concat(realSDigMeasurements)
@@ -281,9 +281,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                         IEnumerable<INoseCurve> pmu2Nc, pmu1Nc;
                         List<INoseCurve> ncList;
                         pmu1Nc = (from nc in linqDoc.Descendants("NoseCurve1PMU")
-                                  select new NoseCurve
+                                  select new NoseCurveConfig
                                              {
-                                                 _noseCurveType = eNoseCurveType.ONE_PMU,
+                                                 _noseCurveType = eNoseCurveType.NC_1PMU,
                                                  _noseCurveId = Convert.ToInt64(nc.Attribute(XName.Get("id")).Value),
                                                  _noseCurveName = nc.Attribute(XName.Get("name")).Value,
                                                  _maxPower = Convert.ToDouble(nc.Attribute(XName.Get("maxP")).Value, CultureInfo.GetCultureInfo("en-US")),
@@ -297,9 +297,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                                              });
                         ncList = pmu1Nc.ToList();
                         pmu2Nc = from nc in linqDoc.Descendants("NoseCurve2PMU")
-                                 select new NoseCurve
+                                 select new NoseCurveConfig
                                             {
-                                                _noseCurveType = eNoseCurveType.TWO_PMU,
+                                                _noseCurveType = eNoseCurveType.NC_2PMU,
                                                 _noseCurveId = Convert.ToInt64(nc.Attribute(XName.Get("id")).Value),
                                                 _noseCurveName = nc.Attribute(XName.Get("name")).Value,
                                                 _maxPower = Convert.ToDouble(nc.Attribute(XName.Get("maxP")).Value, CultureInfo.GetCultureInfo("en-US")),
@@ -390,7 +390,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                                                                               ? (eFunctionChannelDataType)Enum.Parse(typeof(eFunctionChannelDataType),
                                                                                                                      func.Attribute(XName.Get("outType")).Value,
                                                                                                                      true)
-                                                                              : eFunctionChannelDataType.INVALID,
+                                                                              : eFunctionChannelDataType.Any,
                                                                          _unitType = ut,
                                                                          _inputCount = Convert.ToInt32(func.Attribute(XName.Get("inputCount")).Value)
                                                                      };
@@ -419,7 +419,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                                     }
                                 }
                                 if (!valid)
-                                    func.FunctionChannelTypes.Add(eFunctionChannelDataType.INVALID);
+                                    func.FunctionChannelTypes.Add(eFunctionChannelDataType.Any);
                             }
                         }
 
@@ -444,7 +444,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         {
             try
             {
-                return new List<string> { ConfigPath + "\\" + GraphicConfigName };
+                return new List<string> { Path.Combine(ConfigPath, GraphicConfigName) };
             }
             catch (Exception ex)
             {
@@ -487,17 +487,17 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                         LimitData ld;
                         string limitName = limit.Name.LocalName;
                         if (limitName == "High3")
-                            ld = new LimitData(eLimitType.HIGH3);
+                            ld = new LimitData(eLimitType.HIGH_3);
                         else if (limitName == "High2")
-                            ld = new LimitData(eLimitType.HIGH2);
+                            ld = new LimitData(eLimitType.HIGH_2);
                         else if (limitName == "High1")
-                            ld = new LimitData(eLimitType.HIGH1);
+                            ld = new LimitData(eLimitType.HIGH_1);
                         else if (limitName == "Low1")
-                            ld = new LimitData(eLimitType.LOW1);
+                            ld = new LimitData(eLimitType.LOW_1);
                         else if (limitName == "Low2")
-                            ld = new LimitData(eLimitType.LOW2);
+                            ld = new LimitData(eLimitType.LOW_2);
                         else
-                            ld = new LimitData(eLimitType.LOW3);
+                            ld = new LimitData(eLimitType.LOW_3);
 
                         ld.Enabled = Convert.ToBoolean(limit.Attribute(XName.Get("isActive")).Value);
                         ld.Value = Convert.ToDouble(limit.Attribute(XName.Get("value")).Value, CultureInfo.GetCultureInfo("en-US"));
@@ -707,7 +707,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                                              ? eEventIncidence.Invalid
                                              : (eEventIncidence) Enum.Parse(typeof (eEventIncidence), evt.Attribute("key").Value),
                            ElementType = !Enum.IsDefined(typeof (eEventElement), evt.Attribute("elementType").Value)
-                                             ? eEventElement.Invalid
+                                             ? eEventElement.eNoElem
                                              : (eEventElement) Enum.Parse(typeof (eEventElement), evt.Attribute("elementType").Value),
                            Text = (string) evt.Attribute("text"),
                            AddText = (string) evt.Attribute("addition")

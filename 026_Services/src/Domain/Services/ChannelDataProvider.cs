@@ -628,7 +628,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             {
                 _pixel = newPixel;
                 int realResolution = _currentResolution;
-                if (_eProvidedTimeRange == eDataProviderTimeRange.ProvideForRealTime)
+                if (_eProvidedTimeRange == eDataProviderTimeRange.fromLeftToRight)
                 {
                     long Delta = _CurrentLocator.DeltaRightLeft();
                     if (0 != Delta)
@@ -778,7 +778,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         /// <param name="Resolution"></param>
         public void ChangeResolution(int Resolution)
         {
-            if (_eProvidedTimeRange == eDataProviderTimeRange.ProvideForLocator)
+            if (_eProvidedTimeRange == eDataProviderTimeRange.fromLeftLocatorToRightLocator)
             {
                 long OriginalDelta = _CurrentRealLocator.DeltaRightLeft();
                 if (OriginalDelta == 0)
@@ -848,7 +848,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 if (_bIsResolutionChange)
                 {
                     _bIsResolutionChange = false;
-                    if (_eProvidedTimeRange == eDataProviderTimeRange.ProvideForLocator && _CurrentRealLocator.DeltaRightLeftLocator() != 0 && _pixel != 0)
+                    if (_eProvidedTimeRange == eDataProviderTimeRange.fromLeftLocatorToRightLocator && _CurrentRealLocator.DeltaRightLeftLocator() != 0 && _pixel != 0)
                     {
                         _currentResolution = (int)(_CurrentRealLocator.DeltaRightLeftLocator() / 10000L / _pixel);
                     }
@@ -893,7 +893,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                                 triggerNextRequest();
                             }
                             // request left delta if there is any
-                            if (_eProvidedTimeRange == eDataProviderTimeRange.ProvideForRealTime)
+                            if (_eProvidedTimeRange == eDataProviderTimeRange.fromLeftToRight)
                             {
                                 if (_CurrentRealLocator.Left < _Cache.MinTime)
                                 {
@@ -923,7 +923,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
                     if (_Cache.TimeStamps().Count() > 0)
                     {
-                        if (_eProvidedTimeRange == eDataProviderTimeRange.ProvideForLocator)
+                        if (_eProvidedTimeRange == eDataProviderTimeRange.fromLeftLocatorToRightLocator)
                         {
                             manageLocatorChange(_CurrentRealLocator);
                         }
@@ -964,7 +964,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                     }
                     else
                     {
-                        if (_eProvidedTimeRange == eDataProviderTimeRange.ProvideForLocator)
+                        if (_eProvidedTimeRange == eDataProviderTimeRange.fromLeftLocatorToRightLocator)
                         {
                             if (_CurrentLocator.DeltaLeftRightLocatorChanged(_CurrentRealLocator))
                             {
@@ -1966,7 +1966,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
         private long getLeftSubscrptionTime(LocatorInformation locator)
         {
-            if (_eProvidedTimeRange == eDataProviderTimeRange.ProvideForRealTime)
+            if (_eProvidedTimeRange == eDataProviderTimeRange.fromLeftToRight)
             {
                 return Math.Max(locator.Left, 0L);
             }
@@ -1983,7 +1983,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             if (_bFirstSwitch)
             {
                 _bFirstSwitch = false;
-                if (_eProvidedTimeRange == eDataProviderTimeRange.ProvideForRealTime)
+                if (_eProvidedTimeRange == eDataProviderTimeRange.fromLeftToRight)
                 {
                     if (locator.Right >= SiguardTimeConverter.Now)
                     {
@@ -1999,7 +1999,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 }
             }
 
-            if (_eProvidedTimeRange == eDataProviderTimeRange.ProvideForRealTime)
+            if (_eProvidedTimeRange == eDataProviderTimeRange.fromLeftToRight)
             {
                 return locator.Right;
             }

@@ -12,7 +12,7 @@ using System.Timers;
 using System.Diagnostics;
 
 namespace Siemens.Energy.Siguard.UI.Domain.Services {
-    public class GeoView : IxGeoViewEdit {
+    public class GeoView : IxGeoViewEdit, IxGeoItemUpdateSink, IxGeoObjectCommands {
         // Member variables        
         private IxGeoViewProperties _properties;
         private IxGeoItemUpdateSink m_GeoItemUpdateSink;
@@ -215,7 +215,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services {
                 return m_Parent;
             }
             set {
-                m_Parent = value;
+                m_Parent = (IxGeoViewEdit)value;
             }
         }
         public ICameraInfoGE camPos {
@@ -291,9 +291,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services {
             lock (m_geoViews) {
                 if (view != null) {
                     if (order < 0 || order > m_geoViews.Count) {
-                        m_geoViews.Add(view);
+                        m_geoViews.Add((IxGeoViewEdit)view);
                     } else {
-                        m_geoViews.Insert(order, view);
+                        m_geoViews.Insert(order, (IxGeoViewEdit)view);
                     }
                     if (!view.Indipendent()) {
                         view.SetGeoItemUpdateSink(this);
@@ -305,7 +305,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services {
             lock (m_geoViews) {
                 if (view != null) {
                     if (m_geoViews.Contains(view)) {
-                        m_geoViews.Remove(view);
+                        m_geoViews.Remove((IxGeoViewEdit)view);
                     }
                 }
             }
@@ -314,9 +314,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services {
             lock (m_geoItems) {
                 if (item != null) {
                     if (order < 0 || order > m_geoItems.Count) {
-                        m_geoItems.Add(item);
+                        m_geoItems.Add((IxGeoItemEdit)item);
                     } else {
-                        m_geoItems.Insert(order, item);
+                        m_geoItems.Insert(order, (IxGeoItemEdit)item);
                     }
                     item.setGeoItemUpdateSink(this);
                 }
@@ -326,7 +326,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services {
             lock (m_geoItems) {
                 if (item != null) {
                     if (m_geoItems.Contains(item)) {
-                        m_geoItems.Remove(item);
+                        m_geoItems.Remove((IxGeoItemEdit)item);
                     }
                 }
             }

@@ -83,7 +83,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             {
                 return kmlnode.Type;
             }
-            return eKmlNodeType.NONE;
+            return eKmlNodeType.NotUsed;
         }
 
         public void OnHideNode(TreeNode node)

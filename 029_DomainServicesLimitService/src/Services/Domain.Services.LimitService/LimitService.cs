@@ -172,17 +172,17 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 
                 if (config.Count == 0)
                 {
-                    LimitData limDataMinAll = new LimitData(eLimitType.MinimumAll);
+                    LimitData limDataMinAll = new LimitData(eLimitType.LOW_3);
                     config.Add(limDataMinAll);
-                    LimitData limDataNom = new LimitData(eLimitType.Nominal);
+                    LimitData limDataNom = new LimitData(eLimitType.LOW_2);
                     config.Add(limDataNom);
-                    LimitData limDataMaxAll = new LimitData(eLimitType.MaximumAll);
+                    LimitData limDataMaxAll = new LimitData(eLimitType.HIGH_3);
                     config.Add(limDataMaxAll);
-                    LimitData limDataMinDyn = new LimitData(eLimitType.MinimumDynamic);
+                    LimitData limDataMinDyn = new LimitData(eLimitType.LOW_1);
                     config.Add(limDataMinDyn);
-                    LimitData limDataNomRMS = new LimitData(eLimitType.NominalRMS);
+                    LimitData limDataNomRMS = new LimitData(eLimitType.HIGH_2);
                     config.Add(limDataNomRMS);
-                    LimitData limDataMaxDyn = new LimitData(eLimitType.MaximumDynamic);
+                    LimitData limDataMaxDyn = new LimitData(eLimitType.HIGH_1);
                     config.Add(limDataMaxDyn);
                 }                
 
@@ -239,7 +239,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         /// <param name="measId"></param>
         public eChannelDataClass GetMeasurementClass(long measId)
         {
-            eChannelDataClass cls = eChannelDataClass.StandardMeasurement;
+            eChannelDataClass cls = eChannelDataClass.CLASS_A;
             if (_classList.ContainsKey(measId))
             {
                 _classList.TryGetValue(measId, out cls);
@@ -266,17 +266,17 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 if (config.Count == 0)
                 {
                     // create the complete list as it was not contained in the configuration
-                    LimitData limDataMinAll = new LimitData(eLimitType.MinimumAll);
+                    LimitData limDataMinAll = new LimitData(eLimitType.LOW_3);
                     config.Add(limDataMinAll);
-                    LimitData limDataNom = new LimitData(eLimitType.Nominal);
+                    LimitData limDataNom = new LimitData(eLimitType.LOW_2);
                     config.Add(limDataNom);
-                    LimitData limDataMaxAll = new LimitData(eLimitType.MaximumAll);
+                    LimitData limDataMaxAll = new LimitData(eLimitType.HIGH_3);
                     config.Add(limDataMaxAll);
-                    LimitData limDataMinDyn = new LimitData(eLimitType.MinimumDynamic);
+                    LimitData limDataMinDyn = new LimitData(eLimitType.LOW_1);
                     config.Add(limDataMinDyn);
-                    LimitData limDataNomRMS = new LimitData(eLimitType.NominalRMS);
+                    LimitData limDataNomRMS = new LimitData(eLimitType.HIGH_2);
                     config.Add(limDataNomRMS);
-                    LimitData limDataMaxDyn = new LimitData(eLimitType.MaximumDynamic);
+                    LimitData limDataMaxDyn = new LimitData(eLimitType.HIGH_1);
                     config.Add(limDataMaxDyn);
                 }
 
@@ -398,7 +398,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                         {
                             // check if value or status has changed
                             if (!(config_data.Enabled != new_data.Enabled || config_data.Value != new_data.Value)
-                                || eChannelDataClass.ClassCCalculated == GetMeasurementClass(limC.MeasId))
+                                || eChannelDataClass.CLASS_C == GetMeasurementClass(limC.MeasId))
                             {
                                 break;
                             }
@@ -440,11 +440,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             {
                 if (CheckTableLimitValues())
                 {
-                    LimitChangedEvent(this, new DataEventArgs<eLimitStatus>(eLimitStatus.Changed));
+                    LimitChangedEvent(this, new DataEventArgs<eLimitStatus>(eLimitStatus.CHANGED_TO_NEW));
                 }
                 else
                 {
-                    LimitChangedEvent(this, new DataEventArgs<eLimitStatus>(eLimitStatus.Discarded));
+                    LimitChangedEvent(this, new DataEventArgs<eLimitStatus>(eLimitStatus.CHANGED_TO_CONFIG));
                 }
             }
             return limits;

@@ -104,6 +104,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services.ComplexLibrary
             return ri2ma(num3); //return as polar	
         }
 
+        public static Complex operator +(double r, Complex c)
+        {
+            return new Complex(r, 0) + c;
+        }
+
         public static Complex operator -(Complex c1, Complex c2)
         {
 

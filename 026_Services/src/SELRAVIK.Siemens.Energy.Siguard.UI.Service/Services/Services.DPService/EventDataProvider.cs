@@ -463,7 +463,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 {
                     foreach (IxEventDataClient client in _clients)
                     {
-                        if (client.Type == eEventSubscriptionType.ActiveEvents)
+                        if (client.Type == eEventSubscriptionType.eEvents)
                         {
                             //falls im online Modus komplett senden, ansonsten nur falls der Zeitstempel übereinstimmt
                             if (_bOnline || client.IsAffected(container))
@@ -990,7 +990,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         /// <param name="client"></param>
         private void updateNewClient(IxEventDataClient client)
         {
-            if (client.Type == eEventSubscriptionType.ActiveEvents)
+            if (client.Type == eEventSubscriptionType.eEvents)
             {
                 //start requesting events
                 IxEventDataContainer container = _eventBuffer.GetSubSet(client.TimeRange);
@@ -1156,7 +1156,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                         {
                             foreach (IxEventDataClient client in _clients)
                             {
-                                if (client.Type == eEventSubscriptionType.ActiveEvents)
+                                if (client.Type == eEventSubscriptionType.eEvents)
                                 {
                                     client.SetTimeRange(range);
                                     if (_bOnline || client.IsAffected(container))
@@ -1249,7 +1249,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 {
                     foreach (IxEventDataClient client in _clients)
                     {
-                        if (client.Type == eEventSubscriptionType.ActiveAlarms)
+                        if (client.Type == eEventSubscriptionType.eAlarms)
                         {
                             //falls im online Modus komplett senden, ansonsten nur falls der Zeitstempel übereinstimmt
                             if (_bOnline || client.IsAffected(_currentAlarmList))
@@ -1367,7 +1367,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 {
                     foreach (IxEventDataClient client in _clients)
                     {
-                        if (client.Type == eEventSubscriptionType.ActiveAlarms)
+                        if (client.Type == eEventSubscriptionType.eAlarms)
                         {
                             //falls im online Modus komplett senden, ansonsten nur falls der Zeitstempel übereinstimmt
                             if (_bOnline || client.IsAffected(_currentAlarmList))
@@ -1471,7 +1471,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 {
                     foreach (IxEventDataClient client in _clients)
                     {
-                        if (client.Type == eEventSubscriptionType.ActiveAlarms && _bOnline &&
+                        if (client.Type == eEventSubscriptionType.eAlarms && _bOnline &&
                             client.IsAffected(container))
                         {
                             client.AddContainer(_currentAlarmList);

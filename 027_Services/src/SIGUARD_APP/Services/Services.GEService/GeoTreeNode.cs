@@ -1,4 +1,3 @@
-using Siemens.Energy.Siguard.HE3.StoringComponents;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
 using System;
 using System.Collections.Generic;
@@ -24,14 +23,14 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 if (_view != null)
                 {
                     if (_parent == null)
-                        return eGeoTreeNodeType.TreeRoot;
+                        return eGeoTreeNodeType.eRoot;
                     else
-                        return eGeoTreeNodeType.View;
+                        return eGeoTreeNodeType.eView;
                 }
                 if (_item != null)
-                    return eGeoTreeNodeType.Item;
+                    return eGeoTreeNodeType.eItem;
 
-                return eGeoTreeNodeType.Unknown;
+                return eGeoTreeNodeType.eInvalid;
             }
         }
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Siemens.Energy.Siguard.UI.Domain.Services;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
 using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
-using Siemens.Energy.Siguard.UI.Services.ConfigurationObjects;
 using EARTHLib;
 
 
@@ -214,11 +213,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             {
                 if (_item.Properties.ChannelIds.Count<long>() > 0)
                 {
-                    _EventDataProvider.SubscribeFiltered(_item.EventCallback, eEventSubscriptionType.eGM_FILTER_CHANNEL, _item.Properties.ChannelIds, _item.Properties.PmuIds);
+                    _EventDataProvider.SubscribeFiltered(_item.EventCallback, eEventSubscriptionType.eAlarms, _item.Properties.ChannelIds, _item.Properties.PmuIds);
                 }
                 else if (_item.Properties.Id == "IsdFolder")
                 {
-                    _EventDataProvider.SubscribeFiltered(_item.EventCallback, eEventSubscriptionType.eGM_FILTER_LINE);
+                    _EventDataProvider.SubscribeFiltered(_item.EventCallback, eEventSubscriptionType.eAlarmsIsd);
                 }
             }
         }
@@ -227,7 +226,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         {
             if (item.Properties.ChannelIds.Count<long>() > 0)
             {
-                _EventDataProvider.SubscribeFiltered(item.EventCallback, eEventSubscriptionType.eGM_FILTER_CHANNEL, item.Properties.ChannelIds, item.Properties.PmuIds);
+                _EventDataProvider.SubscribeFiltered(item.EventCallback, eEventSubscriptionType.eAlarms, item.Properties.ChannelIds, item.Properties.PmuIds);
             }            
         }
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Siemens.Energy.Siguard.UI.Services.ConfigurationObjects;
 using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
 
 
@@ -45,7 +44,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         {
             if (container != null)
             {
-                eEventIncidence _incidence = eEventIncidence.eEVENT_STATUS_NORMAL;
+                eEventIncidence _incidence = eEventIncidence.eNormal;
                 double _value = 0.0d;
                 bool _update = false;
 
@@ -88,108 +87,108 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
         private eEventIncidence getWorseIncidence(eEventIncidence Incidence1, eEventIncidence Incidence2)
         {
-            if (Incidence1 == eEventIncidence.eEVENT_STATUS_NORMAL)
+            if (Incidence1 == eEventIncidence.eNormal)
             {
-                if (Incidence2 == eEventIncidence.eEVENT_STATUS_LIMIT3 || 
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_LIMIT3_BACK ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_LIMIT2 ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_LIMIT2_BACK ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_LIMIT1 ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_LIMIT1_BACK ||
-                    Incidence2 == eEventIncidence.eMSE_STATUS_QUALITY_NO_INFORMATION ||
-                    Incidence2 == eEventIncidence.eMSE_STATUS_QUALITY_BACK_NO_INFORMATION ||
-                    Incidence2 == eEventIncidence.eMSE_STATUS_QUALITY_OLD_DATA ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_OUT_OF_SERVICE ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_PMU_INERROR ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_PMU_NOERROR ||
-                    Incidence2 == eEventIncidence.eEVENT_GROUP_STATUS_BACK_OUT_OF_SERVICE ||
-                    Incidence2 == eEventIncidence.eEVENT_GROUP_STATUS_OUT_OF_SERVICE ||
-                    Incidence2 == eEventIncidence.eEVENT_GROUP_STATUS_CHANGED)
+                if (Incidence2 == eEventIncidence.ePDPLimitHigh3Violated || 
+                    Incidence2 == eEventIncidence.ePDPLimitLow3Violated ||
+                    Incidence2 == eEventIncidence.ePDPLimitHigh2Violated ||
+                    Incidence2 == eEventIncidence.ePDPLimitLow2Violated ||
+                    Incidence2 == eEventIncidence.ePDPLimitHigh1Violated ||
+                    Incidence2 == eEventIncidence.ePDPLimitLow1Violated ||
+                    Incidence2 == eEventIncidence.ePmuDataInvalid ||
+                    Incidence2 == eEventIncidence.ePmuNoSync ||
+                    Incidence2 == eEventIncidence.eProtTimeout ||
+                    Incidence2 == eEventIncidence.ePDPOutOfService ||
+                    Incidence2 == eEventIncidence.ePmuErr ||
+                    Incidence2 == eEventIncidence.eProtCommFail ||
+                    Incidence2 == eEventIncidence.eCommStopped ||
+                    Incidence2 == eEventIncidence.eStopComm ||
+                    Incidence2 == eEventIncidence.eProtSyncFail)
                   {
                       return Incidence2;
                   }                
             }
 
-            if (Incidence1 == eEventIncidence.eEVENT_STATUS_LIMIT1 || 
-                Incidence1 == eEventIncidence.eEVENT_STATUS_LIMIT1_BACK)
+            if (Incidence1 == eEventIncidence.ePDPLimitHigh1Violated || 
+                Incidence1 == eEventIncidence.ePDPLimitLow1Violated)
             {
-                if (Incidence2 == eEventIncidence.eEVENT_STATUS_LIMIT3 ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_LIMIT3_BACK ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_LIMIT2 ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_LIMIT2_BACK ||
-                    Incidence2 == eEventIncidence.eMSE_STATUS_QUALITY_NO_INFORMATION ||
-                    Incidence2 == eEventIncidence.eMSE_STATUS_QUALITY_BACK_NO_INFORMATION ||
-                    Incidence2 == eEventIncidence.eMSE_STATUS_QUALITY_OLD_DATA ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_OUT_OF_SERVICE ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_PMU_INERROR ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_PMU_NOERROR ||
-                    Incidence2 == eEventIncidence.eEVENT_GROUP_STATUS_BACK_OUT_OF_SERVICE ||
-                    Incidence2 == eEventIncidence.eEVENT_GROUP_STATUS_OUT_OF_SERVICE ||
-                    Incidence2 == eEventIncidence.eEVENT_GROUP_STATUS_CHANGED)
+                if (Incidence2 == eEventIncidence.ePDPLimitHigh3Violated ||
+                    Incidence2 == eEventIncidence.ePDPLimitLow3Violated ||
+                    Incidence2 == eEventIncidence.ePDPLimitHigh2Violated ||
+                    Incidence2 == eEventIncidence.ePDPLimitLow2Violated ||
+                    Incidence2 == eEventIncidence.ePmuDataInvalid ||
+                    Incidence2 == eEventIncidence.ePmuNoSync ||
+                    Incidence2 == eEventIncidence.eProtTimeout ||
+                    Incidence2 == eEventIncidence.ePDPOutOfService ||
+                    Incidence2 == eEventIncidence.ePmuErr ||
+                    Incidence2 == eEventIncidence.eProtCommFail ||
+                    Incidence2 == eEventIncidence.eCommStopped ||
+                    Incidence2 == eEventIncidence.eStopComm ||
+                    Incidence2 == eEventIncidence.eProtSyncFail)
                 {
                     return Incidence2;
                 }   
             }
 
-            if (Incidence1 == eEventIncidence.eEVENT_STATUS_LIMIT2 ||
-                Incidence1 == eEventIncidence.eEVENT_STATUS_LIMIT2_BACK)
+            if (Incidence1 == eEventIncidence.ePDPLimitHigh2Violated ||
+                Incidence1 == eEventIncidence.ePDPLimitLow2Violated)
             {
-                if (Incidence2 == eEventIncidence.eEVENT_STATUS_LIMIT3 ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_LIMIT3_BACK ||
-                    Incidence2 == eEventIncidence.eMSE_STATUS_QUALITY_NO_INFORMATION ||
-                    Incidence2 == eEventIncidence.eMSE_STATUS_QUALITY_BACK_NO_INFORMATION ||
-                    Incidence2 == eEventIncidence.eMSE_STATUS_QUALITY_OLD_DATA ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_OUT_OF_SERVICE ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_PMU_INERROR ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_PMU_NOERROR ||
-                    Incidence2 == eEventIncidence.eEVENT_GROUP_STATUS_BACK_OUT_OF_SERVICE ||
-                    Incidence2 == eEventIncidence.eEVENT_GROUP_STATUS_OUT_OF_SERVICE ||
-                    Incidence2 == eEventIncidence.eEVENT_GROUP_STATUS_CHANGED)
+                if (Incidence2 == eEventIncidence.ePDPLimitHigh3Violated ||
+                    Incidence2 == eEventIncidence.ePDPLimitLow3Violated ||
+                    Incidence2 == eEventIncidence.ePmuDataInvalid ||
+                    Incidence2 == eEventIncidence.ePmuNoSync ||
+                    Incidence2 == eEventIncidence.eProtTimeout ||
+                    Incidence2 == eEventIncidence.ePDPOutOfService ||
+                    Incidence2 == eEventIncidence.ePmuErr ||
+                    Incidence2 == eEventIncidence.eProtCommFail ||
+                    Incidence2 == eEventIncidence.eCommStopped ||
+                    Incidence2 == eEventIncidence.eStopComm ||
+                    Incidence2 == eEventIncidence.eProtSyncFail)
                 {
                     return Incidence2;
                 } 
             }
 
 
-            if (Incidence1 == eEventIncidence.eEVENT_STATUS_LIMIT3 || 
-                Incidence1 == eEventIncidence.eEVENT_STATUS_LIMIT3_BACK)
+            if (Incidence1 == eEventIncidence.ePDPLimitHigh3Violated || 
+                Incidence1 == eEventIncidence.ePDPLimitLow3Violated)
             {
-                if (Incidence2 == eEventIncidence.eMSE_STATUS_QUALITY_NO_INFORMATION ||
-                    Incidence2 == eEventIncidence.eMSE_STATUS_QUALITY_BACK_NO_INFORMATION ||
-                    Incidence2 == eEventIncidence.eMSE_STATUS_QUALITY_OLD_DATA ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_OUT_OF_SERVICE ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_PMU_INERROR ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_PMU_NOERROR ||
-                    Incidence2 == eEventIncidence.eEVENT_GROUP_STATUS_BACK_OUT_OF_SERVICE ||
-                    Incidence2 == eEventIncidence.eEVENT_GROUP_STATUS_OUT_OF_SERVICE ||
-                    Incidence2 == eEventIncidence.eEVENT_GROUP_STATUS_CHANGED)
+                if (Incidence2 == eEventIncidence.ePmuDataInvalid ||
+                    Incidence2 == eEventIncidence.ePmuNoSync ||
+                    Incidence2 == eEventIncidence.eProtTimeout ||
+                    Incidence2 == eEventIncidence.ePDPOutOfService ||
+                    Incidence2 == eEventIncidence.ePmuErr ||
+                    Incidence2 == eEventIncidence.eProtCommFail ||
+                    Incidence2 == eEventIncidence.eCommStopped ||
+                    Incidence2 == eEventIncidence.eStopComm ||
+                    Incidence2 == eEventIncidence.eProtSyncFail)
                 {
                     return Incidence2;
                 } 
             }
 
-            if (Incidence1 == eEventIncidence.eMSE_STATUS_QUALITY_NO_INFORMATION ||
-                Incidence1 == eEventIncidence.eMSE_STATUS_QUALITY_BACK_NO_INFORMATION ||
-                Incidence1 == eEventIncidence.eMSE_STATUS_QUALITY_OLD_DATA)
+            if (Incidence1 == eEventIncidence.ePmuDataInvalid ||
+                Incidence1 == eEventIncidence.ePmuNoSync ||
+                Incidence1 == eEventIncidence.eProtTimeout)
             {
-                if (Incidence2 == eEventIncidence.eEVENT_STATUS_OUT_OF_SERVICE ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_PMU_INERROR ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_PMU_NOERROR ||
-                    Incidence2 == eEventIncidence.eEVENT_GROUP_STATUS_BACK_OUT_OF_SERVICE ||
-                    Incidence2 == eEventIncidence.eEVENT_GROUP_STATUS_OUT_OF_SERVICE ||
-                    Incidence2 == eEventIncidence.eEVENT_GROUP_STATUS_CHANGED)
+                if (Incidence2 == eEventIncidence.ePDPOutOfService ||
+                    Incidence2 == eEventIncidence.ePmuErr ||
+                    Incidence2 == eEventIncidence.eProtCommFail ||
+                    Incidence2 == eEventIncidence.eCommStopped ||
+                    Incidence2 == eEventIncidence.eStopComm ||
+                    Incidence2 == eEventIncidence.eProtSyncFail)
                 {
                     return Incidence2;
                 } 
             }
 
-            if (Incidence1 == eEventIncidence.eEVENT_STATUS_OUT_OF_SERVICE)
+            if (Incidence1 == eEventIncidence.ePDPOutOfService)
             {
-                if (Incidence2 == eEventIncidence.eEVENT_STATUS_PMU_INERROR ||
-                    Incidence2 == eEventIncidence.eEVENT_STATUS_PMU_NOERROR ||
-                    Incidence2 == eEventIncidence.eEVENT_GROUP_STATUS_BACK_OUT_OF_SERVICE ||
-                    Incidence2 == eEventIncidence.eEVENT_GROUP_STATUS_OUT_OF_SERVICE ||
-                    Incidence2 == eEventIncidence.eEVENT_GROUP_STATUS_CHANGED)
+                if (Incidence2 == eEventIncidence.ePmuErr ||
+                    Incidence2 == eEventIncidence.eProtCommFail ||
+                    Incidence2 == eEventIncidence.eCommStopped ||
+                    Incidence2 == eEventIncidence.eStopComm ||
+                    Incidence2 == eEventIncidence.eProtSyncFail)
                 {
                     return Incidence2;
                 } 
@@ -202,22 +201,22 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         {
             switch (incidence)
             {
-                case eEventIncidence.eEVENT_STATUS_NORMAL: return cNormal;
-                case eEventIncidence.eEVENT_STATUS_LIMIT3:
-                case eEventIncidence.eEVENT_STATUS_LIMIT3_BACK: return cLimit3;
-                case eEventIncidence.eEVENT_STATUS_LIMIT2: 
-                case eEventIncidence.eEVENT_STATUS_LIMIT2_BACK: return cLimit2;
-                case eEventIncidence.eEVENT_STATUS_LIMIT1: 
-                case eEventIncidence.eEVENT_STATUS_LIMIT1_BACK: return cLimit1;
-                case eEventIncidence.eEVENT_STATUS_PMU_INERROR:  
-                case eEventIncidence.eEVENT_STATUS_PMU_NOERROR: 
-                case eEventIncidence.eEVENT_GROUP_STATUS_BACK_OUT_OF_SERVICE:
-                case eEventIncidence.eEVENT_GROUP_STATUS_OUT_OF_SERVICE:
-                case eEventIncidence.eEVENT_GROUP_STATUS_CHANGED: return cCommFail;
-                case eEventIncidence.eMSE_STATUS_QUALITY_NO_INFORMATION:
-                case eEventIncidence.eMSE_STATUS_QUALITY_BACK_NO_INFORMATION: 
-                case eEventIncidence.eMSE_STATUS_QUALITY_OLD_DATA: return cNoPmu;
-                case eEventIncidence.eEVENT_STATUS_OUT_OF_SERVICE: return cOutOf;
+                case eEventIncidence.eNormal: return cNormal;
+                case eEventIncidence.ePDPLimitHigh3Violated:
+                case eEventIncidence.ePDPLimitLow3Violated: return cLimit3;
+                case eEventIncidence.ePDPLimitHigh2Violated: 
+                case eEventIncidence.ePDPLimitLow2Violated: return cLimit2;
+                case eEventIncidence.ePDPLimitHigh1Violated: 
+                case eEventIncidence.ePDPLimitLow1Violated: return cLimit1;
+                case eEventIncidence.ePmuErr:  
+                case eEventIncidence.eProtCommFail: 
+                case eEventIncidence.eCommStopped:
+                case eEventIncidence.eStopComm:
+                case eEventIncidence.eProtSyncFail: return cCommFail;
+                case eEventIncidence.ePmuDataInvalid:
+                case eEventIncidence.ePmuNoSync: 
+                case eEventIncidence.eProtTimeout: return cNoPmu;
+                case eEventIncidence.ePDPOutOfService: return cOutOf;
             }
             return cNormal;
         }

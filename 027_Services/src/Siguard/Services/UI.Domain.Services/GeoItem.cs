@@ -11,7 +11,7 @@ using System.Collections;
 namespace Siemens.Energy.Siguard.UI.Domain.Services
 {
     // interfaces to GE functions       IxKmlGeoObject   IxGeoObjectCommands 
-    public class GeoItem : IxGeoItemEdit
+    public class GeoItem : IxGeoItemEdit, IxGeoObjectCommands
         , System.ICloneable 
         , IxKmlGeoObject 
     {

@@ -87,7 +87,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             {
                 return newNode.TreeType;
             }
-            return eGeoTreeNodeType.eUnknown;
+            return eGeoTreeNodeType.eInvalid;
         }
 
         public void SetSelectedNode(TreeNode node)
@@ -304,7 +304,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 {
                     _geoConfig.ImportKml(current.View.Properties, element);
                 }
-                else if (current.TreeType == eGeoTreeNodeType.eGridView)
+                else if (current.TreeType == eGeoTreeNodeType.eRoot)
                 {
                     _geoConfig.ImportKml(current.View.Properties, element);
                 }

@@ -4,7 +4,7 @@ using System.Xml;
 
 namespace Siemens.Energy.Siguard.UI.Domain.Services
 {
-    public class GeoItemStyle : Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IxGeoItemStyle
+    public class GeoItemStyle : IxGeoItemStyle
     {
 
 
@@ -41,7 +41,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
         #region IxGeoItemStyle Members
 
-        public Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IxGeoItemStyle Clone()
+        public IxGeoItemStyle Clone()
         {
             XmlElement element = null;
             XmlNodeList nodeList = m_StyleElement.GetElementsByTagName("Style");

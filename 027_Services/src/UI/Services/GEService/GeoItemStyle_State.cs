@@ -7,7 +7,7 @@ using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
 
 namespace Siemens.Energy.Siguard.UI.Domain.Services
 {
-    public class GeoItemStyle_State : Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IxGeoItemStyle
+    public class GeoItemStyle_State : IxGeoItemStyle
     {
 
         GeoItemStyle_StateElement m_CurrentStyle;
@@ -16,7 +16,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
         #region IxGeoItemStyle Members
 
-        public Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IxGeoItemStyle Clone()
+        public IxGeoItemStyle Clone()
         {
             IxGeoItemStyle style = new GeoItemStyle_State(this.m_Id, this.m_StateStyles, this.m_defaultState);
             return style;

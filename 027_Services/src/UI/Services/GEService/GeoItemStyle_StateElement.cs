@@ -2,7 +2,7 @@ using System.Xml;
 
 namespace Siemens.Energy.Siguard.UI.Domain.Services
 {
-    public class GeoItemStyle_StateElement : GeoItemStyle, Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IxGeoItemStyle
+    public class GeoItemStyle_StateElement : GeoItemStyle, IxGeoItemStyle
     {
 
         double m_ValueMin;

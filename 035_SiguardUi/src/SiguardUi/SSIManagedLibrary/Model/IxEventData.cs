@@ -3,6 +3,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
     #region ENUM
     public enum eEventIncidence : int
     {
+        Invalid               = -1,           // key not known to this program
         //General
         eNormal               = 0,            // normal event
         eFailure              = 1,            // Event during correction

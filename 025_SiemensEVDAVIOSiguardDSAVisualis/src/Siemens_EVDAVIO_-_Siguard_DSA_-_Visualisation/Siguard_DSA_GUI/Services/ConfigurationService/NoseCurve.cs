@@ -3,7 +3,7 @@ using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types;
 
 namespace Siemens.Energy.Siguard.UI.Domain.Services
 {
-    class NoseCurve : INoseCurve
+    class NoseCurveConfig : INoseCurve
     {
         internal string _noseCurveName;
         internal long _noseCurveId;

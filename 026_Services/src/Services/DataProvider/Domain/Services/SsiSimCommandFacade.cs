@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 
 using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
 
@@ -9,7 +10,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
     {
         public void SetCallback(SSIManagedLibrary.IxSsiCommandClient client)
         {
-
+            // the simulated PDP is up: reported once the UI has started, as a server's answer would come
+            SynchronizationContext ui = SynchronizationContext.Current ?? new SynchronizationContext();
+            ui.Post(delegate { client.OnPdpMessage(SSIManagedLibrary.ePdpState.Up); }, null);
         }
         public long CreateClassBChannel(SSIManagedLibrary.ChannelInfo channelInfo, int ForumlaId, IEnumerable<SSIManagedLibrary.ParamData> Parameter)
         {

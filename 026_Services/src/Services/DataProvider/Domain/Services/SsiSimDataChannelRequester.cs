@@ -4,7 +4,6 @@ using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
 
 
-using Infrastructure.Interface;
 
 namespace Siemens.Energy.Siguard.UI.Domain.Services
 {
@@ -17,6 +16,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         private long _CurrentTime;
         private long _Resolution;
         private bool _busy;
+        private long _handle;
 
         public void OnRequestMessage(long messagetype, long message)
         {
@@ -46,6 +46,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             _callback = callback;
             _processor = processor;
             _processor.addRequester(this);
+            OnRequestMessage(SsiResponseMessageTypes.mtConnected, 0);
         }
 
         public SsiSimDataChannelRequester(SsiSimProcessor processor)
@@ -61,9 +62,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             _CurrentTime = _TimeTo;
             _Resolution = Resolution;
             _busy = true;
-            _processor.start(this, _TimeFrom, _TimeTo, _Resolution);
+            _processor.start(this, _TimeFrom, _TimeTo, _Resolution, ++_handle);
 
-            return -1;
+            return _handle;
         }
 
         public long Start(long TimeFrom, long TimeTo, long Resolution)
@@ -73,9 +74,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             _CurrentTime = _TimeTo;
             _Resolution = Resolution;
             _busy = true;
-            _processor.start(this, _TimeFrom, _TimeTo, _Resolution);
+            _processor.start(this, _TimeFrom, _TimeTo, _Resolution, ++_handle);
 
-            return -1;
+            return _handle;
         }
 
         public void Stop()
@@ -88,7 +89,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         {
             if (_TimeFrom != 0 && _TimeTo != 0)
             {
-                _processor.add(this, ChannelId, _TimeFrom, _TimeTo);
+                _processor.add(this, ChannelId, _TimeFrom, _TimeTo, _handle);
             }
             else
             {
@@ -102,17 +103,22 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         {
             _TimeFrom = TimeFrom;
             _TimeTo = TimeTo;
-            _processor.add(this, ChannelId, TimeFrom, TimeTo);
+            _processor.add(this, ChannelId, TimeFrom, TimeTo, ++_handle);
 
-            return -1;
+            return _handle;
         }
 
         public long Add(List<long> ChannelId, List<int> ChannelOptions, long TimeFrom, long TimeTo, int PermanentId)
         {
             _TimeFrom = TimeFrom;
             _TimeTo = TimeTo;
+            ++_handle;
+            foreach (long id in ChannelId)
+            {
+                _processor.add(this, id, TimeFrom, TimeTo, _handle);
+            }
 
-            return -1;
+            return _handle;
         }
 
         public long Remove(long ChannelId)
@@ -130,6 +136,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         public void setCallback(SSIManagedLibrary.IxChannelDataCallback callback)
         {
             _callback = callback;
+            OnRequestMessage(SsiResponseMessageTypes.mtConnected, 0);
         }
 
         public void Dispose()

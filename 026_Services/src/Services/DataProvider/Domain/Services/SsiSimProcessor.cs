@@ -15,6 +15,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         public long CurrentTime;
         public bool Start = false;
         public long Resolution = 50;
+        public long Handle;
 
         public List<long> ChannelIds = new List<long>();
         public bool OfflineFetch = true;
@@ -35,7 +36,8 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         {
             _cb = cb;
             _Worker = new Thread(work);
-            _inc = SSIManagedLibrary.eEventTransition.RaiseClear;
+            _Worker.IsBackground = true;
+            _inc = SSIManagedLibrary.eEventTransition.Appearing;
             _Worker.Start();
 
             _bStop = true;
@@ -52,7 +54,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         public void Stop()
         {
             _bStop = true;
-            _cb.OnRequestMessage(1, _currentHandle);
+            _cb.OnRequestMessage(SsiResponseMessageTypes.mtRequestFinished, _currentHandle);
             _currentHandle = -2;
         }
         public void Dispose()
@@ -78,7 +80,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                     else
                     {
                         _bStop = true;
-                        _cb.OnRequestMessage(1, _currentHandle);
+                        _cb.OnRequestMessage(SsiResponseMessageTypes.mtRequestFinished, _currentHandle);
                         _currentHandle = -2;
                     }
                 }
@@ -110,18 +112,18 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             ev.ComputerName = "test";
             ev.ElementName = "Name";
             ev.ElementId = numbers[rd.Next(0, 6)];
-            ev.ElementType = SSIManagedLibrary.eEventElement.Measuring;
-            ev.Transition = SSIManagedLibrary.eEventTransition.RaiseClear;
+            ev.ElementType = SSIManagedLibrary.eEventElement.eChannel;
+            ev.Transition = SSIManagedLibrary.eEventTransition.Appearing;
             ev.Time = Tick;
             ev.Message = "Message";
             ev.Transition = _inc;
-            if (_inc == SSIManagedLibrary.eEventTransition.RaiseClear)
+            if (_inc == SSIManagedLibrary.eEventTransition.Appearing)
             {
-                _inc = SSIManagedLibrary.eEventTransition.Clear;
+                _inc = SSIManagedLibrary.eEventTransition.Disappearing;
             }
             else
             {
-                _inc = SSIManagedLibrary.eEventTransition.RaiseClear;
+                _inc = SSIManagedLibrary.eEventTransition.Appearing;
             }
 
             return ev;
@@ -148,6 +150,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             _list = _service.ChartMeasurementList;
             _Worker = new Thread(Work);
             _Worker.Name = "SsiSimulatorWorker";
+            _Worker.IsBackground = true;
             _Worker.Start();
         }
 
@@ -181,7 +184,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             }
         }
 
-        public void add(SSIManagedLibrary.IxChannelDataCallback cb, long ChannelId, long TimeFrom, long TimeTo)
+        public void add(SSIManagedLibrary.IxChannelDataCallback cb, long ChannelId, long TimeFrom, long TimeTo, long Handle)
         {
 
             lock (_Requester)
@@ -194,6 +197,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                     if (_Requester[cb].Start == false)
                     {
                         _Requester[cb].CurrentTime = TimeFrom;
+                        _Requester[cb].Handle = Handle;
                         _Requester[cb].Start = true;
                     }
                 }
@@ -216,7 +220,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             }
         }
 
-        public void start(SSIManagedLibrary.IxChannelDataCallback cb, long TimeFrom, long TimeTo, long Resolution)
+        public void start(SSIManagedLibrary.IxChannelDataCallback cb, long TimeFrom, long TimeTo, long Resolution, long Handle)
         {
             lock (_Requester)
             {
@@ -230,6 +234,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                     _Requester[cb].CurrentTime = TimeFrom;
                     _Requester[cb].TimeTo = TimeTo;
                     _Requester[cb].Resolution = Resolution;
+                    _Requester[cb].Handle = Handle;
                 }
             }
         }
@@ -298,7 +303,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                         if (item.Value.Start == true && item.Value.TimeTo != 2 && item.Value.TimeTo < item.Value.CurrentTime)
                         {
                             item.Value.Start = false;
-                            item.Key.OnRequestMessage(1, 0);
+                            item.Key.OnRequestMessage(SsiResponseMessageTypes.mtRequestFinished, item.Value.Handle);
                         }
                     }
                 }

@@ -174,7 +174,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
                 foreach (IsdZoneData zone in zones)
                 {
-                    if (zone.Quality == eIsdQuality.Complete)
+                    if (zone.Quality == eIsdQuality.eSplit)
                     {
                         IEnumerable<IxGeoItem> substations = _geoConfig.GetSubstationsFromChannels(zone.Channels);
                         List<GPSData> Poly = new List<GPSData>();

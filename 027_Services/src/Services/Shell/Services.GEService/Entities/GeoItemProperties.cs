@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
-using Siemens.Energy.Siguard.UI.Domain.Entities;
 
 namespace Siemens.Energy.Siguard.UI.Domain.Services
 {

@@ -3,8 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Globalization;
+#if SIGUARD_UI
+using this_Interface = Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
+namespace Siemens.Energy.Siguard.UI.Domain.Services
+#else
 using this_Interface = Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
 namespace Siemens.Energy.Siguard.Engineer.Domain.Services
+#endif
 {
   /// <summary>
   /// Providing GPS Coordinates, including the helper methods to convert from Kml/String
@@ -584,6 +589,13 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
     public static double cross(GPSData c1, GPSData c2)
     {
       return (c1.Lat * c2.Lon) - (c2.Lat * c1.Lon);
+    }
+    /// <summary>
+    /// True if this position lies west of the other one
+    /// </summary>
+    public bool isWestOf(GPSData other)
+    {
+      return Lon < other.Lon;
     }
     #region Conctructors
     /// <summary>

@@ -13,7 +13,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         private long _currentTime = 0;
         private TimeRange _locatorTimeRange = new TimeRange(0, 0);
         private TimeRange _clientTimeRange = new TimeRange(0, 0);
-        private eEventSubscriptionType _type = eEventSubscriptionType.ePlayBackMode;
+        private eEventSubscriptionType _type = eEventSubscriptionType.eEvents;
 
         public ConfigChangeEventClient(
             eEventSubscriptionType SubType,
@@ -55,7 +55,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         }
         public bool IsAffected(IxEventDataContainer container)
         {
-            if (_type == eEventSubscriptionType.ePlayBackMode)
+            if (_type == eEventSubscriptionType.eEvents)
             {
                 return true;
             }
@@ -63,10 +63,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         }
         protected bool isFilteredData(IxEventData data)
         {
-            if (data.ElementType == eEventElement.fEventSystem)
+            if (data.ElementType == eEventElement.eConfig)
             {
-                if ((int)data.Incidence == (int)eSystemEventType.fEventConfigChange &&
-                    data.Transition == eEventTransition.fEventNone)
+                if ((int)data.Incidence == (int)eEventIncidence.eConfigChanged &&
+                    data.Transition == eEventTransition.Disappearing)
                 {
                     return true;
                 }
@@ -96,7 +96,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         }
         public void SetTimeRange(TimeRange tr)
         {
-            if (_type == eEventSubscriptionType.ePlayBackMode)
+            if (_type == eEventSubscriptionType.eEvents)
             {
                 if (tr.Left > _locatorTimeRange.Left)
                 {

@@ -51,7 +51,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         }
         public bool IsAffected(IxEventDataContainer container)
         {
-            if (_type == eEventSubscriptionType.ePlayBackMode)
+            if (_type == eEventSubscriptionType.eEvents)
             {
                 TimeRange tr = new TimeRange(
                     container.MinTime,
@@ -91,7 +91,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         }
         public void SetTimeRange(TimeRange tr)
         {
-            if (_type == eEventSubscriptionType.ePlayBackMode)
+            if (_type == eEventSubscriptionType.eEvents)
             {
                 if (tr.Left > _locatorTimeRange.Left)
                 {

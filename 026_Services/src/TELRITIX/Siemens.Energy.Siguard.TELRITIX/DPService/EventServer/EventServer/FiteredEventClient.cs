@@ -71,7 +71,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         }
         public virtual bool IsAffected(IxEventDataContainer container)
         {
-            if (_type == eEventSubscriptionType.ePlayBackMode)
+            if (_type == eEventSubscriptionType.eEvents)
             {
                 TimeRange tr = new TimeRange(
                     container.MinTime,
@@ -93,7 +93,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         {
             lock (_container)
             {
-                if (_type == eEventSubscriptionType.eRealTimeMode)
+                if (_type == eEventSubscriptionType.eAlarms)
                 {
                     _container.Clear();
                     //just add the raw events with the right channels or PMUs
@@ -132,15 +132,15 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         }
         protected bool isFilteredData(IxEventData data)
         {
-            if (data.ElementType == eEventElement.fEventChannel)
+            if (data.ElementType == eEventElement.eChannel)
             {
                 if (_channels.Contains(data.ElementId))
                 {
                     return true;
                 }
             }
-            else if (data.ElementType == eEventElement.fEventPdc ||
-                    data.ElementType == eEventElement.fEventPmuDevice)
+            else if (data.ElementType == eEventElement.ePDC ||
+                    data.ElementType == eEventElement.ePMUdevice)
             {
                 if (_pmudevices.Contains(data.ElementId))
                 {
@@ -152,7 +152,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         }
         public virtual void SetTimeRange(TimeRange tr)
         {
-            if (_type == eEventSubscriptionType.ePlayBackMode)
+            if (_type == eEventSubscriptionType.eEvents)
             {
                 if (tr.Left > _locatorTimeRange.Left)
                 {
@@ -210,14 +210,14 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         public FilteredIsdEventClient(
             IxEventDataCallback callback,
             TimeRange tr)
-            : base(eEventSubscriptionType.eIsdMode, null, null, callback, tr)
+            : base(eEventSubscriptionType.eAlarmsIsd, null, null, callback, tr)
         {
 
         }
         protected bool isFiltered(IxEventData eventData)
         {
-            if ((eventData.ElementType == eEventElement.fEventIsd) &&
-                (eventData.Transition == eEventTransition.fEventSet))
+            if ((eventData.ElementType == eEventElement.eISD) &&
+                (eventData.Transition == eEventTransition.Appearing))
             {
                 return true;
             }

@@ -51,7 +51,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         }
         public void Clear()
         {
-            if (_type == eEventSubscriptionType.eRealTimeMode)
+            if (_type == eEventSubscriptionType.eAlarms)
             {
                 _presentationEvents.AddAlarmContainer(new EventDataContainer());
                 _presentationEvents.DeleteEvents(new TimeRange(0, Int64.MaxValue));
@@ -68,7 +68,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         }
         public bool IsAffected(IxEventDataContainer container)
         {
-            if (_type == eEventSubscriptionType.ePlayBackMode)
+            if (_type == eEventSubscriptionType.eEvents)
             {
                 TimeRange tr = new TimeRange(
                     container.MinTime,
@@ -90,7 +90,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         {
             lock (_presentationEvents)
             {
-                if (_type == eEventSubscriptionType.eRealTimeMode)
+                if (_type == eEventSubscriptionType.eAlarms)
                 {
                     _bUpdated = _presentationEvents.AddAlarmContainer(container);
                 }
@@ -113,7 +113,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         }
         public void SetTimeRange(TimeRange tr)
         {
-            if (_type == eEventSubscriptionType.ePlayBackMode)
+            if (_type == eEventSubscriptionType.eEvents)
             {
                 if (tr.Left > _locatorTimeRange.Left)
                 {

@@ -275,7 +275,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                         b.Id = nc.NoseCurveID;
                         b.DataClass = eChannelDataClass.CLASS_A;
                         b.Name = nc.NoseCurveName;
-                        b.DataType = eChannelDataType.BINARY;
+                        b.DataType = eChannelDataType.Nose;
                         _ChannelInfo.Add(b);
                     }
 
@@ -328,10 +328,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 IxChannelDataProvider geoProvider = GetChannelDataProvider("GeoChannelProvider");
 
                 // Set Subscriptions
-                geoProvider.SetProvidedTimeRange(eDataProviderTimeRange.LIVE);
+                geoProvider.SetProvidedTimeRange(eDataProviderTimeRange.fromLeftLocatorToRightLocator);
 
-                PssProvider.SetProvidedTimeRange(eDataProviderTimeRange.INITIAL);
-                CtsProvider.SetProvidedTimeRange(eDataProviderTimeRange.LIVE);
+                PssProvider.SetProvidedTimeRange(eDataProviderTimeRange.fromLeftToRight);
+                CtsProvider.SetProvidedTimeRange(eDataProviderTimeRange.fromLeftLocatorToRightLocator);
 
             }
         }
@@ -420,7 +420,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                     return retVal;
                 }
             }
-            provider = new ChannelDataProvider(this, Name, this._SSIFactory, this._ChannelInfo, eDataProviderTimeRange.LIVE, _lowerResolutionTreashold, _upperResolutionTreashold);
+            provider = new ChannelDataProvider(this, Name, this._SSIFactory, this._ChannelInfo, eDataProviderTimeRange.fromLeftLocatorToRightLocator, _lowerResolutionTreashold, _upperResolutionTreashold);
             _ChannelDataProvider.Add(provider);
             return provider;
 
@@ -910,7 +910,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             // create id
             long id = _SSICommand.GetUniqueId();
 
-            return new ChannelInfo() { Name = Name, Id = id, DataClass = eChannelDataClass.CLASS_C, DataType = eChannelDataType.ANALOG };
+            return new ChannelInfo() { Name = Name, Id = id, DataClass = eChannelDataClass.CLASS_C, DataType = eChannelDataType.Analog };
         }
         private void FreeCClassChannel(ChannelInfo cinfo)
         {
@@ -951,7 +951,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 switch (state)
                 {
                     // PDP Down
-                    case ePdpState.PDP_STATE_DOWN:
+                    case ePdpState.Down:
                         bStateOnline = false;
                         _isPdpStateUp = bStateOnline;
                         if (this.EventPdpServerState != null)
@@ -961,7 +961,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                         break;
 
                     // PDP Up
-                    case ePdpState.PDP_STATE_UP:
+                    case ePdpState.Up:
                         ResetDataProvider();
                         bStateOnline = true;
                         _isPdpStateUp = bStateOnline;
@@ -972,7 +972,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                         break;
 
 
-                    case ePdpState.PDP_STATE_LICENSE_INVALID:
+                    case ePdpState.NoLicense:
                         bStateOnline = false;
                         _isPdpStateUp = bStateOnline;
                         _isLicenseInvalid = true;
@@ -981,7 +981,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                             eventSiguardLicenseInvalide(this, new EventArgs());
                         }
                         break;
-                    case ePdpState.PDP_STATE_LICENSE_ACCEPTED:
+                    case ePdpState.Restart:
                         bStateOnline = false;
                         if (this.EventRestartUI != null)
                         {
@@ -1058,7 +1058,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 string name = "";
                 ChannelInfo inf = GetCClassChannelInfo(fml.ChannelId());
                 name = inf.Name;
-                XmlElement cClassForml = xmlDoc.CreateElement("ClassCFormulas");
+                XmlElement cClassForml = xmlDoc.CreateElement("ClassCFormula");
                 cClassForml.SetAttribute("channelId",fml.ChannelId().ToString());
                 cClassForml.SetAttribute("functionId", fml.FunctionId().ToString());
                 cClassForml.SetAttribute("name", name);
@@ -1155,7 +1155,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                             double val;
                             string type;
                             XmlElement elem = (XmlElement)n;
-                            enabled = elem.GetAttribute("enabled") == "true" ? true : false;
+                            enabled = bool.Parse(elem.GetAttribute("enabled"));
                             val = double.Parse(elem.GetAttribute("value"));
                             type = elem.GetAttribute("type");
                             eLimitType eType = eLimitType.NOMINAL;
@@ -1186,6 +1186,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                             LimitData inst = new LimitData(eType);
                             inst.Enabled = enabled;
                             inst.Value = val;
+                            UpdateDynamicLimit(long.Parse(elem.GetAttribute("channelId")), inst);
                         }
                     }
                 }

@@ -9,7 +9,6 @@ using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.ObjectBuilder;
 
-using Siemens.Energy.Siguard.UI.Infrastructure.Interface.UIExtensions;
 
 
 namespace Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule
@@ -27,14 +26,14 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule
         private WorkItem _rootWorkItem;
 #region Members
 
-        private Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule.TimeService m_TimerService;
-        private Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule.DPService m_DPService;
-        private Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule.GeoService m_GEService;
-        private Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule.ChartService m_ChartService;
-        private Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule.AlarmEventService m_AlarmEventService;
-        private Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule.PSSService m_PSSService;
-        private Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule.ConfigurationService m_ConfigurationService;
-        private Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule.LimitService m_LimitService;
+        private Siemens.Energy.Siguard.UI.Domain.Services.TimeService m_TimerService;
+        private Siemens.Energy.Siguard.UI.Domain.Services.DPService m_DPService;
+        private Siemens.Energy.Siguard.UI.Domain.Services.GeoService m_GEService;
+        private Siemens.Energy.Siguard.UI.Domain.Services.ChartService m_ChartService;
+        private Siemens.Energy.Siguard.UI.Domain.Services.AlarmEventService m_AlarmEventService;
+        private Siemens.Energy.Siguard.UI.Domain.Services.PSSService m_PSSService;
+        private Siemens.Energy.Siguard.UI.Domain.Services.ConfigurationService m_ConfigurationService;
+        private Siemens.Energy.Siguard.UI.Domain.Services.LimitService m_LimitService;
 
         private bool _bDisposed = false;
 #endregion
@@ -49,45 +48,50 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule
         {
             base.Load();
             CreateSiGuardServices();
+            if (StartAlarmEventNotification != null)
+                StartAlarmEventNotification(this, EventArgs.Empty);
         }
+
+        [EventPublication("StartAlarmEventNotification", PublicationScope.Global)]
+        public event EventHandler StartAlarmEventNotification;
 
         private void CreateSiGuardServices()
         {
             if (m_TimerService == null)
 			{
-				m_TimerService = _rootWorkItem.Services.AddNew<Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule.TimeService, Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.ITimeService>();
+				m_TimerService = _rootWorkItem.Services.AddNew<Siemens.Energy.Siguard.UI.Domain.Services.TimeService, Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.ITimeService>();
             }
             if (m_ConfigurationService == null)
 			{
-				m_ConfigurationService = _rootWorkItem.Services.AddNew<Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule.ConfigurationService, Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IConfigurationService>();
+				m_ConfigurationService = _rootWorkItem.Services.AddNew<Siemens.Energy.Siguard.UI.Domain.Services.ConfigurationService, Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IConfigurationService>();
             }
             if (m_DPService == null)
 			{
-				m_DPService = _rootWorkItem.Services.AddNew<Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule.DPService, Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IDPService>();
+				m_DPService = _rootWorkItem.Services.AddNew<Siemens.Energy.Siguard.UI.Domain.Services.DPService, Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IDPService>();
             }
 
             if (m_PSSService == null)
 			{
-				m_PSSService = _rootWorkItem.Services.AddNew<Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule.PSSService, Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IPSSService>();
+				m_PSSService = _rootWorkItem.Services.AddNew<Siemens.Energy.Siguard.UI.Domain.Services.PSSService, Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IPSSService>();
             }
 
        
 			if (m_GEService == null)
 			{
-				m_GEService = _rootWorkItem.Services.AddNew<Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule.GeoService, Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IGEService>();
+				m_GEService = _rootWorkItem.Services.AddNew<Siemens.Energy.Siguard.UI.Domain.Services.GeoService, Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IGEService>();
                 m_GEService.StartDataModel();
 			}
 			if (m_ChartService == null)
 			{
-				m_ChartService = _rootWorkItem.Services.AddNew<Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule.ChartService, Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IChartService>();
+				m_ChartService = _rootWorkItem.Services.AddNew<Siemens.Energy.Siguard.UI.Domain.Services.ChartService, Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IChartService>();
 			}
             if (m_AlarmEventService == null)
 			{
-				m_AlarmEventService = _rootWorkItem.Services.AddNew<Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule.AlarmEventService, Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IAlarmEventService>();
+				m_AlarmEventService = _rootWorkItem.Services.AddNew<Siemens.Energy.Siguard.UI.Domain.Services.AlarmEventService, Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IAlarmEventService>();
             }
             if (m_LimitService == null)
 			{
-				m_LimitService = _rootWorkItem.Services.AddNew<Siemens.Energy.Siguard.UI.Domain.Services.SiGuardServiceModule.LimitService, Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.ILimitService>();
+				m_LimitService = _rootWorkItem.Services.AddNew<Siemens.Energy.Siguard.UI.Domain.Services.LimitService, Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.ILimitService>();
             }
 
 			if (   m_ConfigurationService != null 

@@ -8,7 +8,6 @@ using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types;
 using ChartTimeRangeCallback = Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.ChartTimeRangeCallback;
 using GetSelMeasCallback = Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.GetSelMeasCallback;
 using IChartService = Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IChartService;
-using IMeasurement = Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IMeasurement;
 using IFunction = Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.IFunction;
 using ChartMeasurementCallback = Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.ChartMeasurementCallback;
 using ChartLimCallback = Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.ChartLimCallback;
@@ -276,19 +275,19 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 tempFormulaData.Formula = item.Formula;
 
                 // res
-                if (item.ChannelType == eFunctionChannelDataType.Anonymous)
-                    tempFormulaData.TypeInfos[0].Type = FormulaTypeEnum.ANY;
+                if (item.ChannelType == eFunctionChannelDataType.Any)
+                    tempFormulaData.TypeInfos[0].Type = FormulaTypeEnum.Any;
                 // int
-                else if (item.ChannelType == eFunctionChannelDataType.Long)
-                    tempFormulaData.TypeInfos[0].Type = FormulaTypeEnum.INT;
+                else if (item.ChannelType == eFunctionChannelDataType.Digital)
+                    tempFormulaData.TypeInfos[0].Type = FormulaTypeEnum.Digital;
                 //rea
-                else if (item.ChannelType == eFunctionChannelDataType.Double ||
-                         item.ChannelType == eFunctionChannelDataType.Current ||
-                         item.ChannelType == eFunctionChannelDataType.Voltage)
-                    tempFormulaData.TypeInfos[0].Type = FormulaTypeEnum.REAL;
+                else if (item.ChannelType == eFunctionChannelDataType.Analog ||
+                         item.ChannelType == eFunctionChannelDataType.CPhasor ||
+                         item.ChannelType == eFunctionChannelDataType.VPhasor)
+                    tempFormulaData.TypeInfos[0].Type = FormulaTypeEnum.Analog;
                 // none
-                else if (item.ChannelType == eFunctionChannelDataType.None)
-                    tempFormulaData.TypeInfos[0].Type = FormulaTypeEnum.NONE;
+                else if (item.ChannelType == eFunctionChannelDataType.Phasor)
+                    tempFormulaData.TypeInfos[0].Type = FormulaTypeEnum.Phasor;
 
                 tempFormulaData.TypeInfos[0].Unit = item.UnitType.Unit;
                 tempFormulaData.TypeInfos[0].UnitId = item.UnitType.Id;
@@ -300,57 +299,57 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                     {
                         tempFormulaData.TypeInfos.Add(new FunctionTypeInfo());
                         // res
-                        if (item.FunctionChannelTypes[i] == eFunctionChannelDataType.Anonymous)
+                        if (item.FunctionChannelTypes[i] == eFunctionChannelDataType.Any)
                         {
-                            tempFormulaData.TypeInfos[i + 1].Type = FormulaTypeEnum.ANY;
+                            tempFormulaData.TypeInfos[i + 1].Type = FormulaTypeEnum.Any;
                             tempFormulaData.TypeInfos[i + 1].Unit = "?";
                             tempFormulaData.TypeInfos[i + 1].UnitId = 0;
-                            tempFormulaData.TypeInfos[i + 1].UnitName = UnitEnum.UNIT_UNKNOWN;
+                            tempFormulaData.TypeInfos[i + 1].UnitName = UnitEnum.Any;
                             continue;
                         }
                         // int
-                        if (item.FunctionChannelTypes[i] == eFunctionChannelDataType.Long)
+                        if (item.FunctionChannelTypes[i] == eFunctionChannelDataType.Digital)
                         {
-                            tempFormulaData.TypeInfos[i + 1].Type = FormulaTypeEnum.INT;
+                            tempFormulaData.TypeInfos[i + 1].Type = FormulaTypeEnum.Digital;
                             tempFormulaData.TypeInfos[i + 1].Unit = "?";
                             tempFormulaData.TypeInfos[i + 1].UnitId = 0;
-                            tempFormulaData.TypeInfos[i + 1].UnitName = UnitEnum.UNIT_UNKNOWN;
+                            tempFormulaData.TypeInfos[i + 1].UnitName = UnitEnum.Any;
                             continue;
                         }
                         //rea
-                        if (item.FunctionChannelTypes[i] == eFunctionChannelDataType.Double)
+                        if (item.FunctionChannelTypes[i] == eFunctionChannelDataType.Analog)
                         {
-                            tempFormulaData.TypeInfos[i + 1].Type = FormulaTypeEnum.REAL;
+                            tempFormulaData.TypeInfos[i + 1].Type = FormulaTypeEnum.Analog;
                             tempFormulaData.TypeInfos[i + 1].Unit = "?";
                             tempFormulaData.TypeInfos[i + 1].UnitId = 0;
-                            tempFormulaData.TypeInfos[i + 1].UnitName = UnitEnum.UNIT_UNKNOWN;
+                            tempFormulaData.TypeInfos[i + 1].UnitName = UnitEnum.Any;
                             continue;
                         }
                         // I A
-                        if (item.FunctionChannelTypes[i] == eFunctionChannelDataType.Current)
+                        if (item.FunctionChannelTypes[i] == eFunctionChannelDataType.CPhasor)
                         {
-                            tempFormulaData.TypeInfos[i + 1].Type = FormulaTypeEnum.REAL;
+                            tempFormulaData.TypeInfos[i + 1].Type = FormulaTypeEnum.Analog;
                             tempFormulaData.TypeInfos[i + 1].Unit = "A";
                             tempFormulaData.TypeInfos[i + 1].UnitId = 1;
-                            tempFormulaData.TypeInfos[i + 1].UnitName = UnitEnum.UNIT_ELECTRIC_CURRENT_IN_AMPERE;
+                            tempFormulaData.TypeInfos[i + 1].UnitName = UnitEnum.Current;
                             continue;
                         }
                         // U V
-                        if (item.FunctionChannelTypes[i] == eFunctionChannelDataType.Voltage)
+                        if (item.FunctionChannelTypes[i] == eFunctionChannelDataType.VPhasor)
                         {
-                            tempFormulaData.TypeInfos[i + 1].Type = FormulaTypeEnum.REAL;
+                            tempFormulaData.TypeInfos[i + 1].Type = FormulaTypeEnum.Analog;
                             tempFormulaData.TypeInfos[i + 1].Unit = "V";
                             tempFormulaData.TypeInfos[i + 1].UnitId = 2;
-                            tempFormulaData.TypeInfos[i + 1].UnitName = UnitEnum.UNIT_ELECTRIC_POTENTIAL_IN_VOLT;
+                            tempFormulaData.TypeInfos[i + 1].UnitName = UnitEnum.Voltage;
                             continue;
                         }
                         // none
-                        if (item.FunctionChannelTypes[i] == eFunctionChannelDataType.None)
+                        if (item.FunctionChannelTypes[i] == eFunctionChannelDataType.Phasor)
                         {
-                            tempFormulaData.TypeInfos[i + 1].Type = FormulaTypeEnum.NONE;
+                            tempFormulaData.TypeInfos[i + 1].Type = FormulaTypeEnum.Phasor;
                             tempFormulaData.TypeInfos[i + 1].Unit = "?";
                             tempFormulaData.TypeInfos[i + 1].UnitId = 0;
-                            tempFormulaData.TypeInfos[i + 1].UnitName = UnitEnum.UNIT_UNKNOWN;
+                            tempFormulaData.TypeInfos[i + 1].UnitName = UnitEnum.Any;
                             continue;
                         }
                     }
@@ -394,14 +393,14 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             {
                 if (item.NoseCurveID == noseCurveId)
                 {
-                    if (item.NoseCurveType == Services.Interfaces.Types.eNoseCurveType.Admittance)
+                    if (item.NoseCurveType == Services.Interfaces.Types.eNoseCurveType.NC_1PMU)
                     {
                         channelIdList.Add(item.VoltageID);
                         channelIdList.Add(item.CurrentID);
                         return channelIdList;
                     }
 
-                    if (Services.Interfaces.Types.eNoseCurveType.Impedance == item.NoseCurveType)
+                    if (Services.Interfaces.Types.eNoseCurveType.NC_2PMU == item.NoseCurveType)
                     {
                         channelIdList.Add(item.Voltage1ID);
                         channelIdList.Add(item.Voltage2ID);
@@ -420,7 +419,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             List<double> paramList = new List<double>();
             foreach (INoseCurve item in AllNoseCurves)
             {
-                if (item.NoseCurveID == noseCurveId && item.NoseCurveType == Services.Interfaces.Types.eNoseCurveType.Admittance)
+                if (item.NoseCurveID == noseCurveId && item.NoseCurveType == Services.Interfaces.Types.eNoseCurveType.NC_1PMU)
                 {
                     paramList.Add(item.OhmR);
                     paramList.Add(item.OhmX);

@@ -1,6 +1,10 @@
+#if SIGUARD_UI
+namespace Siemens.Energy.Siguard.UI.Domain.Services
+#else
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Constants;
 
 namespace Siemens.Energy.Siguard.Engineer.Domain.Services
+#endif
 {
   public class GeoWebServerData
   {

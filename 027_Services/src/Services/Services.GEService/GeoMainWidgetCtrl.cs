@@ -1,0 +1,288 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using EARTHLib;
+using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
+
+namespace Siemens.Energy.Siguard.UI.Domain.Services
+{
+    /// <summary>
+    /// The map control of the geo service: moves the Google Earth camera (centre, zoom, north, views, the
+    /// items of channels, screen points and rectangles) and keeps the channels selected on the map; each
+    /// selection is published through the geo service.
+    /// </summary>
+    public class GeoMainWidgetCtrl : IxGeoMainWidgetCtrl, IxGeoSelectionCtrl
+    {
+        private const double Speed = 1.0;
+        private readonly GeoService _service;
+        private readonly GeoConfig _config;
+        private readonly GoogleEarthInstance _instance;
+        private readonly List<long> _selection = new List<long>();
+        private Panel _panel;
+
+        public GeoMainWidgetCtrl(GeoService service, GeoConfig config, GoogleEarthInstance instance)
+        {
+            _service = service;
+            _config = config;
+            _instance = instance;
+        }
+
+        public void Clear()
+        {
+            _selection.Clear();
+            _panel = null;
+        }
+
+        #region IxGeoMainWidgetCtrl
+        public Panel SetWidgetInPanel(Panel ParentPanel)
+        {
+            _panel = ParentPanel;
+            return _panel;
+        }
+
+        public void SetWidgetOutApp()
+        {
+            _panel = null;
+        }
+
+        public void Rescue()
+        {
+            if (_panel != null)
+            {
+                SetWidgetInPanel(_panel);
+            }
+        }
+
+        public void Redraw()
+        {
+            if (_panel != null)
+            {
+                _panel.Invalidate();
+            }
+        }
+
+        public void SetCamera(IEnumerable<long> ChannelIds)
+        {
+            LookAt(_config.GetSubstationsFromChannels(ChannelIds).SelectMany(item => item.Coordinates), null);
+        }
+
+        public void CenterMap(IEnumerable<long> ChannelIds)
+        {
+            LookAt(_config.GetSubstationsFromChannels(ChannelIds).SelectMany(item => item.Coordinates), Camera().Range);
+        }
+
+        public void SetCamera(string ViewName)
+        {
+            IxGeoView view = _config.GetView(ViewName);
+            if (view != null && view.Properties.CameraInfo != null)
+            {
+                IxGeoCameraData cam = view.Properties.CameraInfo;
+                _instance.SetCameraPosition(cam.Lat, cam.Lon, cam.Alt, cam.Range, cam.Tilt, Speed);
+            }
+        }
+
+        public void CenterMap(string ViewName)
+        {
+            IxGeoView view = _config.GetView(ViewName);
+            if (view != null)
+            {
+                LookAt(view.childrenItems.SelectMany(item => item.Coordinates), Camera().Range);
+            }
+        }
+
+        public void SetCameraToNorth()
+        {
+            ICameraInfoGE cam = Camera();
+            cam.Azimuth = 0.0;
+            _instance.SetCameraPosition(cam, Speed);
+        }
+
+        public void ResetCamera()
+        {
+            SetCamera(_config.RootView.Properties.Name);
+        }
+
+        public void CenterMap(int x, int y)
+        {
+            LookAt(new[] { _instance.GetPointOnTerrainFromScreenCoords(x, y) }, Camera().Range);
+        }
+
+        public void SetCamera(int x, int y)
+        {
+            CenterMap(x, y);
+        }
+
+        public void CenterMap(int x1, int y1, int x2, int y2)
+        {
+            LookAt(new[] { _instance.GetPointOnTerrainFromScreenCoords(x1, y1), _instance.GetPointOnTerrainFromScreenCoords(x2, y2) }, Camera().Range);
+        }
+
+        public void SetCamera(int x1, int y1, int x2, int y2)
+        {
+            LookAt(new[] { _instance.GetPointOnTerrainFromScreenCoords(x1, y1), _instance.GetPointOnTerrainFromScreenCoords(x2, y2) }, null);
+        }
+
+        public void Hays_Transform(int x, int y, double z)
+        {
+            GPSData point = _instance.GetPointOnTerrainFromScreenCoords(x, y);
+            _instance.SetCameraPosition(point.Lat, point.Lon, point.Alt, Camera().Range * z, Camera().Tilt, Speed);
+        }
+
+        public void ZoomIn(double amount)
+        {
+            Zoom(1.0 / (1.0 + Math.Abs(amount)));
+        }
+
+        public void ZoomOut(double amount)
+        {
+            Zoom(1.0 + Math.Abs(amount));
+        }
+
+        public IxGeoCameraData GetCamera()
+        {
+            return new GeoCameraData(Camera());
+        }
+
+        public void Serialize(XmlDocument xmlDoc, long id)
+        {
+            XmlElement widget = xmlDoc.CreateElement("GeoWidget");
+            widget.SetAttribute("id", id.ToString());
+            widget.AppendChild(GetCamera().CreateLookAt(xmlDoc));
+            xmlDoc.DocumentElement.AppendChild(widget);
+        }
+
+        public void Deserialize(XmlDocument xmlDoc)
+        {
+            foreach (XmlElement lookAt in xmlDoc.SelectNodes("//GeoWidget/LookAt"))
+            {
+                GeoCameraData cam = new GeoCameraData(lookAt);
+                _instance.SetCameraPosition(cam.Lat, cam.Lon, cam.Alt, cam.Range, cam.Tilt, Speed);
+            }
+        }
+        #endregion
+
+        #region IxGeoSelectionCtrl
+        public IEnumerable<long> ChannelsOnPoint(int x, int y)
+        {
+            return ChannelsOf(_config.getGeoItemsOfPoint(_instance.GetPointOnTerrainFromScreenCoords(x, y)));
+        }
+
+        public IEnumerable<long> ChannelsOnRect(int x1, int y1, int x2, int y2)
+        {
+            List<GPSData> area = new List<GPSData>
+            {
+                _instance.GetPointOnTerrainFromScreenCoords(x1, y1), _instance.GetPointOnTerrainFromScreenCoords(x2, y1),
+                _instance.GetPointOnTerrainFromScreenCoords(x2, y2), _instance.GetPointOnTerrainFromScreenCoords(x1, y2)
+            };
+            return ChannelsOf(_config.getGeoItemsOfArea(area));
+        }
+
+        public IEnumerable<long> GetSelectedChannelIds()
+        {
+            return new List<long>(_selection);
+        }
+
+        public void Select(IEnumerable<long> ChannelIds)
+        {
+            _selection.Clear();
+            AddSelection(ChannelIds);
+        }
+
+        public void AddSelection(IEnumerable<long> ChannelIds)
+        {
+            _selection.AddRange(ChannelIds.Where(id => !_selection.Contains(id)).ToList());
+            _service.SelectChannels(GetSelectedChannelIds());
+        }
+
+        public void RemoveSelection(IEnumerable<long> ChannelIds)
+        {
+            _selection.RemoveAll(id => ChannelIds.Contains(id));
+            _service.SelectChannels(GetSelectedChannelIds());
+        }
+
+        public void Select(string ViewName)
+        {
+            Select(ChannelsOf(_config.GetItemsOfView(ViewName)));
+        }
+
+        public void AddSelection(string ViewName)
+        {
+            AddSelection(ChannelsOf(_config.GetItemsOfView(ViewName)));
+        }
+
+        public void RemoveSelection(string ViewName)
+        {
+            RemoveSelection(ChannelsOf(_config.GetItemsOfView(ViewName)));
+        }
+
+        public void Select(int x, int y)
+        {
+            Select(ChannelsOnPoint(x, y));
+        }
+
+        public void AddSelection(int x, int y)
+        {
+            AddSelection(ChannelsOnPoint(x, y));
+        }
+
+        public void RemoveSelection(int x, int y)
+        {
+            RemoveSelection(ChannelsOnPoint(x, y));
+        }
+
+        public void Select(int x1, int y1, int x2, int y2)
+        {
+            Select(ChannelsOnRect(x1, y1, x2, y2));
+        }
+
+        public void AddSelection(int x1, int y1, int x2, int y2)
+        {
+            AddSelection(ChannelsOnRect(x1, y1, x2, y2));
+        }
+
+        public void RemoveSelection(int x1, int y1, int x2, int y2)
+        {
+            RemoveSelection(ChannelsOnRect(x1, y1, x2, y2));
+        }
+
+        public void RemoveSelection()
+        {
+            RemoveSelection(GetSelectedChannelIds());
+        }
+        #endregion
+
+        private ICameraInfoGE Camera()
+        {
+            return _instance.GetCameraInfo();
+        }
+
+        private void Zoom(double factor)
+        {
+            ICameraInfoGE cam = Camera();
+            cam.Range = cam.Range * factor;
+            _instance.SetCameraPosition(cam, Speed);
+        }
+
+        /// <summary>Looks at the middle of the positions, from the given range or from one that shows them all.</summary>
+        private void LookAt(IEnumerable<GPSData> positions, double? range)
+        {
+            List<GPSData> list = positions.ToList();
+            if (list.Count == 0)
+            {
+                return;
+            }
+            double lat = list.Average(p => p.Lat);
+            double lon = list.Average(p => p.Lon);
+            double span = Math.Max(list.Max(p => p.Lat) - list.Min(p => p.Lat), list.Max(p => p.Lon) - list.Min(p => p.Lon));
+            _instance.SetCameraPosition(lat, lon, 0.0, range ?? Math.Max(1000.0, span * 111000.0 * 1.5), Camera().Tilt, Speed);
+        }
+
+        private static IEnumerable<long> ChannelsOf(IEnumerable<IxGeoItem> items)
+        {
+            return items.SelectMany(item => item.Properties.ChannelIds).Distinct().ToList();
+        }
+
+    }
+}

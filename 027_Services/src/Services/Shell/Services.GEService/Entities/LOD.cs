@@ -1,0 +1,32 @@
+using System.Xml;
+using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
+
+namespace Siemens.Energy.Siguard.UI.Domain.Services
+{
+    /// <summary>
+    /// Level of detail of a geo item or view: the KML Region (LatLonAltBox, Lod) read from the geo configuration.
+    /// </summary>
+    public class LOD : IxLevelOfDetail
+    {
+        private readonly XmlElement _region;
+
+        public LOD(XmlElement region)
+        {
+            _region = region;
+        }
+
+        public LOD(LOD lod)
+        {
+            _region = lod == null ? null : lod._region;
+        }
+
+        public XmlElement CreateRegion(XmlDocument document)
+        {
+            if (_region == null)
+            {
+                return document.CreateElement("Region");
+            }
+            return (XmlElement)document.ImportNode(_region, true);
+        }
+    }
+}
