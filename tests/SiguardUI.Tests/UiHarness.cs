@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -16,7 +17,11 @@ namespace SiguardUI.Tests
         [DllImport("__Internal")]
         private static extern int mono_runtime_set_main_args(int argc, string[] argv);
 
-        private readonly Thread _thread;
+        // mono's WindowsFormsSynchronizationContext marshals through one control made on the process's
+        // first UI thread: every UI of a test run runs on that one STA thread, as a program's UI does.
+        private static readonly BlockingCollection<Action> UiRuns = new BlockingCollection<Action>();
+        private static Thread _uiThread;
+
         private Exception _failure;
 
         public ShellApplication App { get; private set; }
@@ -27,7 +32,7 @@ namespace SiguardUI.Tests
         public UiHarness(params string[] args)
         {
             SetCommandLine(args);
-            _thread = new Thread(delegate()
+            RunOnUiThread(delegate()
             {
                 try
                 {
@@ -40,12 +45,24 @@ namespace SiguardUI.Tests
                 }
                 Exited = true;
             });
-            _thread.SetApartmentState(ApartmentState.STA);
-            _thread.IsBackground = true;
-            _thread.Start();
             WaitFor(() => _failure != null || Exited || (App != null && App.Shell != null && App.Shell.IsHandleCreated && App.Shell.Visible), 60000);
             if (_failure != null)
                 throw new Exception("The UI failed to start: " + _failure, _failure);
+        }
+
+        private static void RunOnUiThread(Action run)
+        {
+            lock (UiRuns)
+            {
+                if (_uiThread == null)
+                {
+                    _uiThread = new Thread(delegate() { foreach (Action next in UiRuns.GetConsumingEnumerable()) next(); });
+                    _uiThread.SetApartmentState(ApartmentState.STA);
+                    _uiThread.IsBackground = true;
+                    _uiThread.Start();
+                }
+            }
+            UiRuns.Add(run);
         }
 
         /// <summary>Starts the UI as ./run.sh ui does: on the PDP simulator, with the sample configuration
@@ -98,8 +115,7 @@ namespace SiguardUI.Tests
             if (!Exited)
             {
                 App.Shell.BeginInvoke((Action)delegate { App.Shell.Close(); });
-                if (!_thread.Join(60000))
-                    throw new TimeoutException("The UI did not end after its shell was closed.");
+                WaitFor(() => Exited, 60000);
             }
             if (_failure != null)
                 throw new Exception("The UI failed: " + _failure, _failure);

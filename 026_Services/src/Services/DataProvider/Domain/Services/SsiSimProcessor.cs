@@ -16,6 +16,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         public bool Start = false;
         public long Resolution = 50;
         public long Handle;
+        public bool Finished;
 
         public List<long> ChannelIds = new List<long>();
         public bool OfflineFetch = true;
@@ -198,6 +199,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                     {
                         _Requester[cb].CurrentTime = TimeFrom;
                         _Requester[cb].Handle = Handle;
+                        _Requester[cb].Finished = false;
                         _Requester[cb].Start = true;
                     }
                 }
@@ -235,6 +237,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                     _Requester[cb].TimeTo = TimeTo;
                     _Requester[cb].Resolution = Resolution;
                     _Requester[cb].Handle = Handle;
+                    _Requester[cb].Finished = false;
                 }
             }
         }
@@ -298,11 +301,22 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                         item.Key.OnReceive(item.Value);
                     }
 
-                    foreach (var item in _Requester)
+                    List<KeyValuePair<IxChannelDataCallback, cbData>> requesters;
+                    lock (_Requester)
+                    {
+                        requesters = _Requester.ToList();
+                    }
+                    foreach (var item in requesters)
                     {
                         if (item.Value.Start == true && item.Value.TimeTo != 2 && item.Value.TimeTo < item.Value.CurrentTime)
                         {
                             item.Value.Start = false;
+                            item.Key.OnRequestMessage(SsiResponseMessageTypes.mtRequestFinished, item.Value.Handle);
+                        }
+                        else if (item.Value.Start == true && item.Value.TimeTo == 2 && !item.Value.Finished && item.Value.CurrentTime >= timeSend)
+                        {
+                            // a live request has delivered the archived part up to now: it goes on live
+                            item.Value.Finished = true;
                             item.Key.OnRequestMessage(SsiResponseMessageTypes.mtRequestFinished, item.Value.Handle);
                         }
                     }
