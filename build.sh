@@ -22,9 +22,14 @@ runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 assemblies=$(ls tests/*/bin/Debug/net48/*.Tests.dll 2>/dev/null)
 if [ -z "$assemblies" ]; then echo "0 passed, 0 failed"; exit 0; fi
 
+# each test assembly runs in a process of its own: the programs under test keep process-wide state
+# (WinForms' first UI thread, the command line, registry and environment settings)
 log=$(mktemp)
-timeout 3600 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" $assemblies -noappdomain -parallel none -nologo 2>&1 | tee "$log"
-rc=${PIPESTATUS[0]}
+rc=0
+for a in $assemblies; do
+  timeout 1800 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" "$a" -noappdomain -parallel none -nologo 2>&1 | tee -a "$log"
+  [ "${PIPESTATUS[0]}" = 0 ] || rc=1
+done
 read total failed < <(grep -o 'Total: *[0-9]*, Errors: *[0-9]*, Failed: *[0-9]*, Skipped: *[0-9]*' "$log" |
   sed 's/[^0-9]\+/ /g' | awk '{t+=$1; e+=$2; f+=$3; s+=$4} END {print t-s, f+e}')
 rm -f "$log"
