@@ -233,6 +233,8 @@ namespace SiguardUI.Tests
             using (UiHarness ui = UiHarness.Simulated())
             {
                 Listener listener = Listen(ui);
+                // the event list the UI shows at start keeps the alarm indicator silent until it is closed
+                ui.OnUi(() => ((System.Windows.Forms.Form)ui.App.Shell.DockWorkspace.SmartParts.OfType<Siemens.Energy.Siguard.UI.Domain.AlarmEventModule.EventListView>().Single().Parent).Close());
                 EventClient client = new EventClient();
                 EventList list = new EventList();
                 long from = DateTime.UtcNow.Ticks - 30 * Minute;

@@ -1,4 +1,5 @@
 using Microsoft.Practices.CompositeUI;
+using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.ObjectBuilder;
 using Siemens.Energy.Siguard.UI.Infrastructure.Interface;
 using Siemens.Energy.Siguard.UI.Infrastructure.Interface.Services;
@@ -24,7 +25,8 @@ namespace Siemens.Energy.Siguard.UI.Domain.AlarmEventModule
     }
 
     /// <summary>
-    /// Creates the alarm list and the event list and shows them in the dock workspace.
+    /// Creates the alarm list and the event list and shows them in the dock workspace;
+    /// lets a list's presenter unsubscribe when the list is closed there.
     /// </summary>
     public class ModuleController : WorkItemController
     {
@@ -52,6 +54,17 @@ namespace Siemens.Energy.Siguard.UI.Domain.AlarmEventModule
 
             m_EventListView = WorkItem.SmartParts.AddNew<EventListView>("EventListView");
             m_ShellService.ShowInDockWorkspace(m_EventListView);
+        }
+
+        [EventSubscription("OnSmartPartClosing", ThreadOption.UserInterface)]
+        public void OnSmartPartClosing(object sender, EventArgs<string> eventArgs)
+        {
+            if (eventArgs.Data == m_EventListView.Name)
+                foreach (EventListViewPresenter presenter in WorkItem.Items.FindByType<EventListViewPresenter>())
+                    presenter.OnCloseView();
+            if (eventArgs.Data == m_AlarmListView.Name)
+                foreach (AlarmListViewPresenter presenter in WorkItem.Items.FindByType<AlarmListViewPresenter>())
+                    presenter.OnCloseView();
         }
     }
 }

@@ -28,6 +28,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
       set
       {
         m_DPService = value;
+        _locator = m_DPService.CurrentLocator;
         _eventDataProvider = m_DPService.GetEventDataProvider("MainEventProvider");
 
          _EventDataProviderConfigChange = m_DPService.GetEventDataProvider("MainEventProvider");
