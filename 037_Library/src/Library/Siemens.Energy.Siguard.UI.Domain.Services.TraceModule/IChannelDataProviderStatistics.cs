@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using Siemens.Energy.Siguard.UI.Infrastructure.Interface;
-using SSIManagedLibrary;
+using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
 
 namespace Siemens.Energy.Siguard.UI.Domain.Services.TraceModule
 {

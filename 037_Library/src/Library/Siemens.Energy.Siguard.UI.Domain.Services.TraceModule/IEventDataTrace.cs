@@ -1,5 +1,5 @@
 using System;
-using SSIManagedLibrary;
+using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
 
 namespace Siemens.Energy.Siguard.UI.Domain.Services.TraceModule
 {

@@ -154,40 +154,40 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services.TraceModule
         {
             string s = "";
 
-            if (hasBit(bitfield, eChannelDataBits.StateLastBrokenCollection))
+            if (hasBit(bitfield, eChannelDataBits.PMUCommunicationError))
                 s += "PComErr;";
 
-            if (hasBit(bitfield, eChannelDataBits.StateNoPMUSync))
+            if (hasBit(bitfield, eChannelDataBits.PMUNoSync))
                 s += "PNoSync;";
 
-            if (hasBit(bitfield, eChannelDataBits.StatePMUError))
+            if (hasBit(bitfield, eChannelDataBits.PMUError))
                 s += "PError;";
 
-            if (hasBit(bitfield, eChannelDataBits.StatePMUDataInvalid))
+            if (hasBit(bitfield, eChannelDataBits.PMUDataInvalid))
                 s += "PMUDataInv;";
 
-            if (hasBit(bitfield, eChannelDataBits.StateLastL3OffLim) && hasBit(bitfield, eChannelDataBits.StateL3OffLim))
+            if (hasBit(bitfield, eChannelDataBits.LimitLow3Active) && hasBit(bitfield, eChannelDataBits.LimitLow3Violated))
                 s += "L3;";
 
-            if (hasBit(bitfield, eChannelDataBits.StateLastH3OffLim) && hasBit(bitfield, eChannelDataBits.StateH3OffLim))
+            if (hasBit(bitfield, eChannelDataBits.LimitHigh3Active) && hasBit(bitfield, eChannelDataBits.LimitHigh3Violated))
                 s += "H3;";
 
-            if (hasBit(bitfield, eChannelDataBits.StateLastL2OffLim) && hasBit(bitfield, eChannelDataBits.StateL2OffLim))
+            if (hasBit(bitfield, eChannelDataBits.LimitLow2Active) && hasBit(bitfield, eChannelDataBits.LimitLow2Violated))
                 s += "L2;";
 
-            if (hasBit(bitfield, eChannelDataBits.StateLastH2OffLim) && hasBit(bitfield, eChannelDataBits.StateH2OffLim))
+            if (hasBit(bitfield, eChannelDataBits.LimitHigh2Active) && hasBit(bitfield, eChannelDataBits.LimitHigh2Violated))
                 s += "H2;";
 
-            if (hasBit(bitfield, eChannelDataBits.StateLastL1OffLim) && hasBit(bitfield, eChannelDataBits.StateL1OffLim))
+            if (hasBit(bitfield, eChannelDataBits.LimitLow1Active) && hasBit(bitfield, eChannelDataBits.LimitLow1Violated))
                 s += "L1;";
 
-            if (hasBit(bitfield, eChannelDataBits.StateLastH1OffLim) && hasBit(bitfield, eChannelDataBits.StateH1OffLim))
+            if (hasBit(bitfield, eChannelDataBits.LimitHigh1Active) && hasBit(bitfield, eChannelDataBits.LimitHigh1Violated))
                 s += "H1;";
 
-            if (hasBit(bitfield, eChannelDataBits.StateConfigChanged))
+            if (hasBit(bitfield, eChannelDataBits.PMUConfigChanged))
                 s += "ConfChange;";
 
-            if (hasBit(bitfield, eChannelDataBits.StateLastCollTimeOut))
+            if (hasBit(bitfield, eChannelDataBits.CollectorTimeOut))
                 s += "CollTimeOut;";
 
             return s;
