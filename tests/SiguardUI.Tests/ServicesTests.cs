@@ -123,7 +123,7 @@ namespace SiguardUI.Tests
         }
 
         /// <summary>As a chart does: the client shows channels of the chart provider, online, the last minute selected.</summary>
-        private static void ChartOnline(UiHarness ui, ChannelClient client, long now, params long[] channels)
+        internal static void ChartOnline(UiHarness ui, ChannelClient client, long now, params long[] channels)
         {
             IxChannelDataProvider provider = Get<IDPService>(ui).GetChannelDataProvider("CtsChartProvider");
             provider.SetPixelWidth(1200);

@@ -131,14 +131,19 @@ namespace Siemens.Energy.Siguard.UI.Domain.TraceModule.Views
             this._extends.Name = "_extends";
             this._extends.RowCount = 5;
             this._channelName.Dock = System.Windows.Forms.DockStyle.Fill;
+            this._channelName.Name = "_channelName";
             this._channelName.ReadOnly = true;
             this._channelType.Dock = System.Windows.Forms.DockStyle.Fill;
+            this._channelType.Name = "_channelType";
             this._channelType.ReadOnly = true;
             this._timeStamps.Dock = System.Windows.Forms.DockStyle.Fill;
+            this._timeStamps.Name = "_timeStamps";
             this._timeStamps.ReadOnly = true;
             this._timeFrom.Dock = System.Windows.Forms.DockStyle.Fill;
+            this._timeFrom.Name = "_timeFrom";
             this._timeFrom.ReadOnly = true;
             this._timeTo.Dock = System.Windows.Forms.DockStyle.Fill;
+            this._timeTo.Name = "_timeTo";
             this._timeTo.ReadOnly = true;
             // 
             // _samples
