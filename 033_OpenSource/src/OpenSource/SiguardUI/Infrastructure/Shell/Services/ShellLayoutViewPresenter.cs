@@ -91,6 +91,13 @@ namespace Siemens.Energy.Siguard.UI.Infrastructure.Shell.Services
             {
                 CreateFavoriteDialog dlg = WorkItem.RootWorkItem.SmartParts.AddNew<CreateFavoriteDialog>();
                 dlg.SetText(_FavoriteName.Text);
+                string oldName = _FavoriteName.Text;
+                dlg.onSaveFavorite += delegate
+                {
+                    if (_favoriteManager.SelectedFavoriteName != oldName)
+                        _favoriteManager.DeleteFavorite(oldName);
+                    UpdateFavoriteList();
+                };
                 ShowInWindowWorkspace(dlg);
             }
         }
@@ -151,6 +158,11 @@ namespace Siemens.Energy.Siguard.UI.Infrastructure.Shell.Services
             _FavoriteName.Sorted = true;
             WorkItem.Commands["LoadFavorite"].AddInvoker(_FavoriteName, "SelectedIndexChanged");
             WorkItem.RootWorkItem.UIExtensionSites["MainToolbar"].Add(_FavoriteName);
+
+            MenuItem renameItem = new MenuItem("Rename Favorite");
+            _ctxMenu.MenuItems.Add(renameItem);
+            WorkItem.Commands["RenameFavorite"].AddInvoker(renameItem, "Click");
+            _FavoriteName.ComboBox.ContextMenu = _ctxMenu;
         }
 
         public void UpdateFavoriteList()
