@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Siemens.Energy.Siguard.UI.Infrastructure.Shell;
 using Xunit;
@@ -76,6 +78,39 @@ namespace SiguardUI.Tests
                     Assert.Empty(Directory.GetFiles(folder));
                 });
             }
+        }
+
+        [Fact]
+        public void RestartWatchdogWaitsForTheOldUiAndStartsItAgainWithItsArguments()
+        {
+            string xml = "-xml:" + Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + "_PDP_config.xml");
+            // the old UI is not a child of the watchdog (it is the watchdog's parent)
+            ProcessStartInfo shell = new ProcessStartInfo("sh", "-c 'sleep 2 >/dev/null & echo $!'") { UseShellExecute = false, RedirectStandardOutput = true };
+            int oldUi = int.Parse(Process.Start(shell).StandardOutput.ReadLine());
+            UiHarness.SetCommandLine(xml, "simu", "-restartui:" + oldUi + "=pid");
+            typeof(ShellApplication).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            Assert.False(Directory.Exists("/proc/" + oldUi));
+
+            string[] restarted = null;
+            int restartedId = 0;
+            UiHarness.WaitFor(delegate
+            {
+                foreach (string dir in Directory.GetDirectories("/proc"))
+                {
+                    string[] argv;
+                    try { argv = File.ReadAllText(Path.Combine(dir, "cmdline")).TrimEnd('\0').Split('\0'); }
+                    catch (IOException) { continue; }
+                    catch (UnauthorizedAccessException) { continue; }
+                    if (argv.Contains(xml))
+                    {
+                        restarted = argv;
+                        restartedId = int.Parse(Path.GetFileName(dir));
+                    }
+                }
+                return restarted != null;
+            }, 10000);
+            Process.GetProcessById(restartedId).Kill();
+            Assert.Equal(new[] { typeof(ShellApplication).Assembly.Location, xml, "simu" }, restarted.Skip(1));
         }
     }
 }

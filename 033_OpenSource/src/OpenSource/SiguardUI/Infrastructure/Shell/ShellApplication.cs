@@ -59,7 +59,7 @@ namespace Siemens.Energy.Siguard.UI.Infrastructure.Shell
             try
             {
                 Process process = Process.GetProcessById(pid);
-                process.WaitForExit(30000);//wait max 30 seconds
+                for (int i = 0; i < 300 && !process.HasExited; i++) System.Threading.Thread.Sleep(100);//wait max 30 seconds (mono's WaitForExit returns at once for a process it did not start)
                 if (!process.HasExited)
                 {
                     Trace.WriteLine("process doesn't stop after 30 seconds wait for exit: " + pid);
