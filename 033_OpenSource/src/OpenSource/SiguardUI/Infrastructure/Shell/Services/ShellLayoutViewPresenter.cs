@@ -79,7 +79,7 @@ namespace Siemens.Energy.Siguard.UI.Infrastructure.Shell.Services
         public void OnLoadFavoriteClicked(object sender, EventArgs e)
         {
             
-             if (_FavoriteName.Text.Length > 0 && bReady && (_FavoriteName.DroppedDown == false))
+             if (_FavoriteName.Text.Length > 0 && bReady && (_FavoriteName.DroppedDown == false) && _FavoriteName.Text != _favoriteManager.SelectedFavoriteName)
                 _favoriteManager.LoadFavorite(_FavoriteName.Text);
 
         }
@@ -157,6 +157,7 @@ namespace Siemens.Energy.Siguard.UI.Infrastructure.Shell.Services
             _FavoriteName.DropDownWidth = 300;
             _FavoriteName.Sorted = true;
             WorkItem.Commands["LoadFavorite"].AddInvoker(_FavoriteName, "SelectedIndexChanged");
+            WorkItem.Commands["LoadFavorite"].AddInvoker(_FavoriteName, "DropDownClosed"); // mono changes the selection before the list closes
             WorkItem.RootWorkItem.UIExtensionSites["MainToolbar"].Add(_FavoriteName);
 
             MenuItem renameItem = new MenuItem("Rename Favorite");
