@@ -79,7 +79,7 @@ namespace Siemens.Energy.Siguard.UI.Infrastructure.Shell.Services
         public void OnLoadFavoriteClicked(object sender, EventArgs e)
         {
             
-             if (_FavoriteName.Text.Length > 0 && bReady && (_FavoriteName.DroppedDown == false))
+             if (_FavoriteName.Text.Length > 0 && bReady && (_FavoriteName.DroppedDown == false) && _FavoriteName.Text != _favoriteManager.SelectedFavoriteName)
                 _favoriteManager.LoadFavorite(_FavoriteName.Text);
 
         }
@@ -91,6 +91,13 @@ namespace Siemens.Energy.Siguard.UI.Infrastructure.Shell.Services
             {
                 CreateFavoriteDialog dlg = WorkItem.RootWorkItem.SmartParts.AddNew<CreateFavoriteDialog>();
                 dlg.SetText(_FavoriteName.Text);
+                string oldName = _FavoriteName.Text;
+                dlg.onSaveFavorite += delegate
+                {
+                    if (_favoriteManager.SelectedFavoriteName != oldName)
+                        _favoriteManager.DeleteFavorite(oldName);
+                    UpdateFavoriteList();
+                };
                 ShowInWindowWorkspace(dlg);
             }
         }
@@ -150,7 +157,13 @@ namespace Siemens.Energy.Siguard.UI.Infrastructure.Shell.Services
             _FavoriteName.DropDownWidth = 300;
             _FavoriteName.Sorted = true;
             WorkItem.Commands["LoadFavorite"].AddInvoker(_FavoriteName, "SelectedIndexChanged");
+            WorkItem.Commands["LoadFavorite"].AddInvoker(_FavoriteName, "DropDownClosed"); // mono changes the selection before the list closes
             WorkItem.RootWorkItem.UIExtensionSites["MainToolbar"].Add(_FavoriteName);
+
+            MenuItem renameItem = new MenuItem("Rename Favorite");
+            _ctxMenu.MenuItems.Add(renameItem);
+            WorkItem.Commands["RenameFavorite"].AddInvoker(renameItem, "Click");
+            _FavoriteName.ComboBox.ContextMenu = _ctxMenu;
         }
 
         public void UpdateFavoriteList()
