@@ -34,9 +34,10 @@ namespace SiguardUI.Tests
                     Assert.Contains(status, ui.App.Shell.MainStatusStrip.Items.Cast<ToolStripItem>());
                     Assert.NotNull(root.Services.Get<ISkinObject>().GetNormalButtonBackgoundSkinColor());
 
-                    // the favourites tool bar: delete and save buttons and the favourites list
-                    Assert.Equal(3, ui.App.Shell.MainToolBar.Items.Count);
-                    Assert.IsType<ToolStripComboBox>(ui.App.Shell.MainToolBar.Items[2]);
+                    // the favourites tool bar on the right: delete and save buttons and the favourites list
+                    ToolStripItem[] favourites = ui.App.Shell.MainToolBar.Items.Cast<ToolStripItem>().Where(i => i.Alignment == ToolStripItemAlignment.Right).ToArray();
+                    Assert.Equal(3, favourites.Length);
+                    Assert.IsType<ToolStripComboBox>(favourites[2]);
 
                     // views reach the dock workspace through the shell service
                     Label view = new Label { Name = "View1" };

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
@@ -9,13 +10,15 @@ using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
 namespace Siemens.Energy.Siguard.UI.Domain.Services
 {
     /// <summary>
-    /// The map control of the geo service: moves the Google Earth camera (centre, zoom, north, views, the
-    /// items of channels, screen points and rectangles) and keeps the channels selected on the map; each
-    /// selection is published through the geo service.
+    /// The map control of the geo service: embeds Google Earth's render window in a panel, moves the Google
+    /// Earth camera (centre, zoom, north, views, the items of channels, panel points and rectangles) and keeps
+    /// the channels selected on the map by channel, view, point or rectangle; each selection is published
+    /// through the geo service.
     /// </summary>
     public class GeoMainWidgetCtrl : IxGeoMainWidgetCtrl, IxGeoSelectionCtrl
     {
         private const double Speed = 1.0;
+        private const int PickRadius = 5;
         private readonly GeoService _service;
         private readonly GeoConfig _config;
         private readonly GoogleEarthInstance _instance;
@@ -36,30 +39,49 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         }
 
         #region IxGeoMainWidgetCtrl
+        /// <summary>Embeds Google Earth's render window in the panel, filling it.</summary>
         public Panel SetWidgetInPanel(Panel ParentPanel)
         {
+            Control render = Control.FromHandle(_instance.RenderWidget);
+            if (render != null && render.Parent != ParentPanel)
+            {
+                render.Dock = DockStyle.Fill;
+                ParentPanel.Controls.Add(render);
+                render.Show();
+            }
             _panel = ParentPanel;
             return _panel;
         }
 
+        /// <summary>Gives the render window back to Google Earth's main window, shown on its own.</summary>
         public void SetWidgetOutApp()
         {
-            _panel = null;
+            Rescue();
+            Control main = Control.FromHandle(_instance.MainWidget);
+            if (main != null)
+            {
+                main.Show();
+            }
         }
 
+        /// <summary>Takes the render window out of the panel (which is going away) back into Google Earth's main window.</summary>
         public void Rescue()
         {
-            if (_panel != null)
+            Control render = Control.FromHandle(_instance.RenderWidget);
+            Control main = Control.FromHandle(_instance.MainWidget);
+            if (render != null && main != null && render.Parent != main)
             {
-                SetWidgetInPanel(_panel);
+                main.Controls.Add(render);
             }
+            _panel = null;
         }
 
         public void Redraw()
         {
-            if (_panel != null)
+            Control render = Control.FromHandle(_instance.RenderWidget);
+            if (render != null)
             {
-                _panel.Invalidate();
+                render.Invalidate();
             }
         }
 
@@ -106,7 +128,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
         public void CenterMap(int x, int y)
         {
-            LookAt(new[] { _instance.GetPointOnTerrainFromScreenCoords(x, y) }, Camera().Range);
+            LookAt(new[] { PointAt(x, y) }, Camera().Range);
         }
 
         public void SetCamera(int x, int y)
@@ -116,28 +138,35 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
         public void CenterMap(int x1, int y1, int x2, int y2)
         {
-            LookAt(new[] { _instance.GetPointOnTerrainFromScreenCoords(x1, y1), _instance.GetPointOnTerrainFromScreenCoords(x2, y2) }, Camera().Range);
+            LookAt(new[] { PointAt(x1, y1), PointAt(x2, y2) }, Camera().Range);
         }
 
         public void SetCamera(int x1, int y1, int x2, int y2)
         {
-            LookAt(new[] { _instance.GetPointOnTerrainFromScreenCoords(x1, y1), _instance.GetPointOnTerrainFromScreenCoords(x2, y2) }, null);
+            LookAt(new[] { PointAt(x1, y1), PointAt(x2, y2) }, null);
         }
 
         public void Hays_Transform(int x, int y, double z)
         {
-            GPSData point = _instance.GetPointOnTerrainFromScreenCoords(x, y);
+            GPSData point = PointAt(x, y);
             _instance.SetCameraPosition(point.Lat, point.Lon, point.Alt, Camera().Range * z, Camera().Tilt, Speed);
         }
 
         public void ZoomIn(double amount)
         {
-            Zoom(1.0 / (1.0 + Math.Abs(amount)));
+            Zoom(1.0 / ZoomFactor(amount));
         }
 
         public void ZoomOut(double amount)
         {
-            Zoom(1.0 + Math.Abs(amount));
+            Zoom(ZoomFactor(amount));
+        }
+
+        /// <summary>Zoom amounts are fractions of the range (0.2: 20 %) or mouse wheel deltas (a notch halves or doubles it).</summary>
+        private static double ZoomFactor(double amount)
+        {
+            double a = Math.Abs(amount);
+            return 1.0 + (a >= 1.0 ? a / SystemInformation.MouseWheelScrollDelta : a);
         }
 
         public IxGeoCameraData GetCamera()
@@ -145,9 +174,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             return new GeoCameraData(Camera());
         }
 
+        /// <summary>Writes the camera of the map shown as smart part "id" (read back by the world map module).</summary>
         public void Serialize(XmlDocument xmlDoc, long id)
         {
-            XmlElement widget = xmlDoc.CreateElement("GeoWidget");
+            XmlElement widget = xmlDoc.CreateElement("WorldmapModule");
             widget.SetAttribute("id", id.ToString());
             widget.AppendChild(GetCamera().CreateLookAt(xmlDoc));
             xmlDoc.DocumentElement.AppendChild(widget);
@@ -155,7 +185,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
         public void Deserialize(XmlDocument xmlDoc)
         {
-            foreach (XmlElement lookAt in xmlDoc.SelectNodes("//GeoWidget/LookAt"))
+            foreach (XmlElement lookAt in xmlDoc.SelectNodes("//WorldmapModule/LookAt"))
             {
                 GeoCameraData cam = new GeoCameraData(lookAt);
                 _instance.SetCameraPosition(cam.Lat, cam.Lon, cam.Alt, cam.Range, cam.Tilt, Speed);
@@ -164,17 +194,17 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         #endregion
 
         #region IxGeoSelectionCtrl
+        /// <summary>The channels of the items within a few pixels of the point.</summary>
         public IEnumerable<long> ChannelsOnPoint(int x, int y)
         {
-            return ChannelsOf(_config.getGeoItemsOfPoint(_instance.GetPointOnTerrainFromScreenCoords(x, y)));
+            return ChannelsOnRect(x - PickRadius, y - PickRadius, x + PickRadius, y + PickRadius);
         }
 
         public IEnumerable<long> ChannelsOnRect(int x1, int y1, int x2, int y2)
         {
             List<GPSData> area = new List<GPSData>
             {
-                _instance.GetPointOnTerrainFromScreenCoords(x1, y1), _instance.GetPointOnTerrainFromScreenCoords(x2, y1),
-                _instance.GetPointOnTerrainFromScreenCoords(x2, y2), _instance.GetPointOnTerrainFromScreenCoords(x1, y2)
+                PointAt(x1, y1), PointAt(x2, y1), PointAt(x2, y2), PointAt(x1, y2)
             };
             return ChannelsOf(_config.getGeoItemsOfArea(area));
         }
@@ -252,6 +282,17 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             RemoveSelection(GetSelectedChannelIds());
         }
         #endregion
+
+        /// <summary>The point on the earth under a pixel of the map panel (Google Earth takes -1..1 across its render window, y upwards).</summary>
+        private GPSData PointAt(int x, int y)
+        {
+            Size size = _panel != null ? _panel.ClientSize : Size.Empty;
+            if (size.Width == 0 || size.Height == 0)
+            {
+                return _instance.GetPointOnTerrainFromScreenCoords(0.0, 0.0);
+            }
+            return _instance.GetPointOnTerrainFromScreenCoords(2.0 * x / size.Width - 1.0, 1.0 - 2.0 * y / size.Height);
+        }
 
         private ICameraInfoGE Camera()
         {

@@ -290,17 +290,17 @@ namespace Siemens.Energy.Siguard.UI.Domain.WorldmapModule
                 {
                     Type = "";
                     Name = m.Name;
-                    if (m.CType == eChannelDataType.eChannelDataTypeAnalog)
+                    if (m.CType == eChannelDataType.Analog)
                     {
                        Type = "Analog";
 
                     }
 
-                    else if (m.CType == eChannelDataType.eChannelDataTypePhasor)
+                    else if (m.CType == eChannelDataType.Phasor)
                     {
                       Type = "Phasor";
                     }
-                    else if (m.CType == eChannelDataType.eChannelDataTypeDigital)
+                    else if (m.CType == eChannelDataType.Digital)
                     {
                         Type = "Digital";
                     }

@@ -1249,7 +1249,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 {
                     foreach (IxEventDataClient client in _clients)
                     {
-                        if (client.Type == eEventSubscriptionType.eAlarms)
+                        if (client.Type != eEventSubscriptionType.eEvents)
                         {
                             //falls im online Modus komplett senden, ansonsten nur falls der Zeitstempel übereinstimmt
                             if (_bOnline || client.IsAffected(_currentAlarmList))
@@ -1367,7 +1367,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 {
                     foreach (IxEventDataClient client in _clients)
                     {
-                        if (client.Type == eEventSubscriptionType.eAlarms)
+                        if (client.Type != eEventSubscriptionType.eEvents)
                         {
                             //falls im online Modus komplett senden, ansonsten nur falls der Zeitstempel übereinstimmt
                             if (_bOnline || client.IsAffected(_currentAlarmList))
@@ -1471,7 +1471,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 {
                     foreach (IxEventDataClient client in _clients)
                     {
-                        if (client.Type == eEventSubscriptionType.eAlarms && _bOnline &&
+                        if (client.Type != eEventSubscriptionType.eEvents && _bOnline &&
                             client.IsAffected(container))
                         {
                             client.AddContainer(_currentAlarmList);

@@ -118,7 +118,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             XmlElement ringNode = xmlDoc.CreateElement("LinearRing");
             boundaryNode.AppendChild(ringNode);
 
-            XmlElement coordinatesNode = xmlDoc.CreateElement("coordinates");
+            XmlElement coordinatesNode = createCoordinates(xmlDoc);
             ringNode.AppendChild(coordinatesNode);
 
             XmlElement StencielBoundaryNode = xmlDoc.CreateElement("innerBoundaryIs");

@@ -68,6 +68,23 @@ namespace Siemens.Energy.Siguard.UI.Domain.WorldmapModule
 
       protected override void OnPaintBackground(PaintEventArgs e)
       {
+         // mono's X11 windows ignore WS_EX_TRANSPARENT: show the map lying beneath
+         if (Parent != null && Environment.OSVersion.Platform == PlatformID.Unix)
+            foreach (Control beneath in Parent.Controls)
+               if (beneath != this && beneath.Visible && beneath.Bounds.IntersectsWith(Bounds))
+                  DrawBeneath(beneath, e.Graphics, beneath.Left - Left, beneath.Top - Top);
+      }
+
+      private static void DrawBeneath(Control control, Graphics g, int x, int y)
+      {
+         using (Bitmap image = new Bitmap(Math.Max(1, control.Width), Math.Max(1, control.Height)))
+         {
+            control.DrawToBitmap(image, new Rectangle(0, 0, image.Width, image.Height));
+            g.DrawImage(image, x, y);
+         }
+         foreach (Control child in control.Controls)
+            if (child.Visible)
+               DrawBeneath(child, g, x + child.Left, y + child.Top);
       }
 
       protected override void OnPaint(PaintEventArgs e)
@@ -192,9 +209,8 @@ namespace Siemens.Energy.Siguard.UI.Domain.WorldmapModule
 
       private void RubberRectangle(int X1, int Y1, int X2, int Y2)
       {
-         Graphics grp = Graphics.FromHwnd(this.Handle);
-         RubberbandRectangle rubberbandRectangle = new RubberbandRectangle();
-         rubberbandRectangle.DrawXORRectangle(grp, X1, Y1, X2, Y2);
+         // the XOR rectangle drawn by the framework (gdi32's raster operations are Windows-only)
+         ControlPaint.DrawReversibleFrame(RectangleToScreen(Rectangle.FromLTRB(Math.Min(X1, X2), Math.Min(Y1, Y2), Math.Max(X1, X2), Math.Max(Y1, Y2))), Color.Black, FrameStyle.Dashed);
       }
    }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces; 
 using Siemens.Energy.Siguard.UI.SSIManagedLibrary ; 
 using System.Xml;
@@ -210,6 +211,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             geoProperties.MaxCoordinates = 50000;
             geoProperties.TypeId = "IsdZone";
             geoProperties.TypeName = "IsdZone";
+            geoProperties.SetCoordinates(Polygone.Cast<IxGpsData>());
 
             GeoItem_Polygone geo = new GeoItem_Polygone(geoProperties, geoType);
                   

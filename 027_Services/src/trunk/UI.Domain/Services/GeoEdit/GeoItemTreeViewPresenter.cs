@@ -141,11 +141,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
     {
       eGeoTreeNodeType type = _geoItemModel.NoteType(View.SelectedNode);
 
-      if (type == eGeoTreeNodeType.View)
+      if (type == eGeoTreeNodeType.eView)
       {
         CreateView();
       }
-      else if (type == eGeoTreeNodeType.Item)
+      else if (type == eGeoTreeNodeType.eItem)
       {
         CreateItem();
       }
@@ -231,21 +231,21 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
         eGeoTreeNodeType type = _geoItemModel.NoteType(node);
 
-        if (type == eGeoTreeNodeType.Root)
+        if (type == eGeoTreeNodeType.eRoot)
         {
           View.EnableNewDuplicateButton(true);
           View.EnableNewElementButton(false);
           View.EnableKmlButton(true);
           View.EnableDeleteElementButton(true);
         }
-        else if (type == eGeoTreeNodeType.Item)
+        else if (type == eGeoTreeNodeType.eItem)
         {
           View.EnableNewDuplicateButton(true);
           View.EnableNewElementButton(true);
           View.EnableKmlButton(true);
           View.EnableDeleteElementButton(true);
         }
-        else if (type == eGeoTreeNodeType.View)
+        else if (type == eGeoTreeNodeType.eView)
         {
           View.EnableNewDuplicateButton(false);
           View.EnableNewElementButton(true);

@@ -93,7 +93,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         {
             lock (_container)
             {
-                if (_type == eEventSubscriptionType.eAlarms)
+                if (_type != eEventSubscriptionType.eEvents)
                 {
                     _container.Clear();
                     //just add the raw events with the right channels or PMUs
@@ -130,7 +130,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 }
             }
         }
-        protected bool isFilteredData(IxEventData data)
+        protected virtual bool isFilteredData(IxEventData data)
         {
             if (data.ElementType == eEventElement.eChannel)
             {
@@ -214,7 +214,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         {
 
         }
-        protected bool isFiltered(IxEventData eventData)
+        protected override bool isFilteredData(IxEventData eventData)
         {
             if ((eventData.ElementType == eEventElement.eISD) &&
                 (eventData.Transition == eEventTransition.Appearing))
