@@ -258,7 +258,7 @@ namespace SiguardUI.Tests
                     Drag(panel, new Point(0, 0), new Point(panel.Width / 2, panel.Height / 2));
                 });
                 IxGeoCameraData after = map.Geo.GeWidget.GetCamera();
-                Assert.Equal(before.Range / 2, after.Range, 0);
+                Assert.InRange(after.Range / before.Range, 0.49, 0.51);
                 Assert.True(after.Lon < before.Lon && after.Lat > before.Lat);
             }
         }

@@ -304,7 +304,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.WorldmapModule
                     {
                         Type = "Digital";
                     }
-                    Unit = m.UType.Unit;
+                    Unit = m.UType != null ? m.UType.Unit : "";
                     found = true;
                     return found;
                 }
