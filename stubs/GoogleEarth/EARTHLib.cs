@@ -368,7 +368,11 @@ namespace EARTHLib
         {
             if (Take(doc, href))
                 lock (Lock)
+                {
                     _loaded.Add(doc);
+                    if (href != null)
+                        _linked[href] = doc;
+                }
             Redraw();
         }
 
