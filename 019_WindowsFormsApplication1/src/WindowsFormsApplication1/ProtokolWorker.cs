@@ -923,6 +923,8 @@ namespace WindowsFormsApplication1
 					m_ConSocket.Close();
 			} catch (SocketException)
 			{
+			} catch (ObjectDisposedException)
+			{	// Stop closed the listening socket before Accept was called
 			} finally
 			{
 				if(!IsUDP)
