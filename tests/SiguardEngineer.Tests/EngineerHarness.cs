@@ -58,9 +58,12 @@ namespace SiguardEngineer.Tests
             _thread.SetApartmentState(ApartmentState.STA);
             _thread.IsBackground = true;
             _thread.Start();
-            WaitFor(() => _failure != null || Exited || (App != null && App.Shell != null && App.Shell.IsHandleCreated && App.Shell.Visible), 60000);
+            WaitFor(() => _failure != null || Exited || (App != null && App.Shell != null && App.Shell.IsHandleCreated && App.Shell.Visible && App.Shell.InvokeRequired), 60000);
             if (_failure != null)
                 throw new Exception("The Engineer failed to start: " + _failure, _failure);
+            // mono runs Invoke on the caller's thread until the shell's handle is created; its message loop,
+            // which handles this call, starts once the shell and the views in it are shown and loaded
+            OnUi(delegate { });
         }
 
         public string Root { get; private set; }

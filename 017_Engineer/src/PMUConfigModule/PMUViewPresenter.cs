@@ -94,8 +94,8 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
             forceTreeViewUpdate = false;
 
             sProjectUpdateData pud = new sProjectUpdateData();
-            pud.Reason = eProjectUpdateReason.ReadComplete;
-            pud.UpdateType = eProjectUpdateType.Cfg2;
+            pud.Reason = eProjectUpdateReason.UndoRedo;
+            pud.UpdateType = eProjectUpdateType.ePmu;
             OnUpdateProjectData(this, new DataEventArgs<sProjectUpdateData>(pud));
 
             base.View.PmuTreeView.ShowRootLines = true; //add the root line to the tree view
@@ -161,7 +161,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
         [EventSubscription("ProjectUpdate")]
         public void OnUpdateProjectData(object sender, DataEventArgs<sProjectUpdateData> e)
         {
-            if (e.Data.Reason == eProjectUpdateReason.ReadComplete)
+            if (e.Data.Reason == eProjectUpdateReason.UndoRedo)
             {
                 cd = _projectService.PMUConfigData;
                 base.View.SetConfigData(cd);
@@ -176,7 +176,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                 UpdateMeasurementGrid();
             }
 
-            if (e.Data.UpdateType == eProjectUpdateType.Cfg2 || e.Data.UpdateType == eProjectUpdateType.Cmd || e.Data.UpdateType == eProjectUpdateType.Order)
+            if (e.Data.UpdateType == eProjectUpdateType.ePmu || e.Data.UpdateType == eProjectUpdateType.eChannelChanged || e.Data.UpdateType == eProjectUpdateType.eAny)
             {
                 // number of phasors changed i.e. number of measurements assigned to a PMU
                 base.View.UpdatePMUDevsPMUsInfo(currentPMUDev, currentPMU, 0, 0);
@@ -320,7 +320,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                     pmuErrorStatus = ValidatePMU(pmuErrorStatus);
                     if (base.View.UserChangedPMUDevInfo == true)
                     {
-                        cd.SaveChanges(eProjectUpdateType.Cfg2);
+                        cd.SaveChanges(eProjectUpdateType.ePmu);
                         // update selected node (rename node changed name)
                         TreeNode tn = null;
                         if (aidxPMU != -1 && selectedTreeNodeTag != null && selectedTreeNodeTag.GetType() == typeof(PMU))
@@ -403,7 +403,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
         public void OnCreateNewPMUDev()
         {
             _pmuConfigService.CreateNewPMUDev();
-            cd.SaveChanges(eProjectUpdateType.Cfg2);
+            cd.SaveChanges(eProjectUpdateType.ePmu);
             // select the newly created node
             base.View.PmuTreeView.SelectedNode = _pmuConfigService.FindTreeNodeByTag(cd.PMUDevs[cd.NoPMUDevs]);
             //	also PMUDev tags are squeezed into nodes root node tag, so it is: cd.PMUDevs[] is right
@@ -413,7 +413,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
         {
             int currPMUDevIdx = idxPMUDev;
             _pmuConfigService.CreateNewPMU(idxPMUDev);
-            cd.SaveChanges(eProjectUpdateType.Cfg2);
+            cd.SaveChanges(eProjectUpdateType.ePmu);
             // select the newly created node
             PMUDev pmuDev = cd.PMUDevs[currPMUDevIdx];
             base.View.PmuTreeView.SelectedNode = _pmuConfigService.FindTreeNodeByTag(pmuDev.PMUs[pmuDev.NoPMUs]);
@@ -436,7 +436,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                 currentPMU = null;
                 base.View.IdxPMUDev = -1;
                 base.View.IdxPMU = -1;
-                cd.SaveChanges(eProjectUpdateType.Cfg2);    // signal update of global reference data, too
+                cd.SaveChanges(eProjectUpdateType.ePmu);    // signal update of global reference data, too
 
                 if (selectedPMUDevIdx > -1 && selectedPMUDevIdx <= cd.NoPMUDevs)
                 {
@@ -458,7 +458,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
 
                 currentPMU = null;
                 base.View.IdxPMU = -1;
-                cd.SaveChanges(eProjectUpdateType.Cfg2);    // signal update of global reference data, too
+                cd.SaveChanges(eProjectUpdateType.ePmu);    // signal update of global reference data, too
 
                 // select the target node
                 PMUDev pmuDev = cd.PMUDevs[currentPMUDevIdx];
@@ -475,7 +475,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
             if (selectedTreeNodeTag != null && selectedTreeNodeTag.GetType() == typeof(PMUDev))
             {
                 _pmuConfigService.DuplicatePMUDev(idxPMUDev);
-                cd.SaveChanges(eProjectUpdateType.Cfg2);    // signal update of global reference data, too
+                cd.SaveChanges(eProjectUpdateType.ePmu);    // signal update of global reference data, too
                 // duplicated PDCs are always attached to PMUDev list so they are at the end
                 base.View.PmuTreeView.SelectedNode = _pmuConfigService.FindTreeNodeByTag(cd.PMUDevs[cd.NoPMUDevs]);
                 return;
@@ -485,7 +485,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                 int currentPMUDevIdx = idxPMUDev;
 
                 _pmuConfigService.DuplicatePMU(idxPMUDev, idxPMU);
-                cd.SaveChanges(eProjectUpdateType.Cfg2);    // signal update of global reference data, too
+                cd.SaveChanges(eProjectUpdateType.ePmu);    // signal update of global reference data, too
                 // duplicated PMUs are attached to a PMUDevs list so tey are at the end of that list
                 PMUDev pmuDev = cd.PMUDevs[currentPMUDevIdx];
                 base.View.PmuTreeView.SelectedNode = _pmuConfigService.FindTreeNodeByTag(pmuDev.PMUs[pmuDev.NoPMUs]);
@@ -564,7 +564,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                         base.View.MeasurementGrid.CurrentCell = base.View.MeasurementGrid[iC0, iR0];
                         if (suppressedSaveChanges == true)
                         {
-                            cd.SaveChanges(eProjectUpdateType.Cmd);
+                            cd.SaveChanges(eProjectUpdateType.eChannelChanged);
                             suppressedSaveChanges = false;
                             if (forceTreeViewUpdate == true)
                             {
@@ -677,6 +677,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                         {
                             internalPSSFactorActive = cd.PSS.GetFactor(cd.Measurements[i].ID, out pssFactor);
 
+                            skipMGridCellValueChangedEvent = true;  // mono raises CellValueChanged for the values of an added row (UpdateMmUnitComboBoxEntries clears it)
                             int iR = base.View.MeasurementGrid.Rows.Add(
                                 cd.Measurements[i].ID.ToString(CultureInfo.InvariantCulture),
                                 cd.Measurements[i].Name.ToString(CultureInfo.InvariantCulture),
@@ -785,7 +786,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
         private void MeasurementGrid_CurrentCellChanged(object sender, EventArgs e)
         {
             DataGridViewCell meas = base.View.MeasurementGrid.CurrentCell;
-            if (meas != null && meas.RowIndex != -1 && meas.RowIndex != base.View.MeasurementGrid.RowCount - 1)     // sorting has no effect because the headers are not in the range of these ifs
+            if (meas != null && meas.RowIndex != -1 && meas.RowIndex != base.View.MeasurementGrid.RowCount - 1 && !skipMGridCellValueChangedEvent)     // sorting has no effect because the headers are not in the range of these ifs
             {
                 uint selMID = UInt32.Parse(base.View.MeasurementGrid[((int)dgvPMUsColIdx.MmID), meas.RowIndex].Value.ToString());
                 short Kpmus = -1;
@@ -1142,7 +1143,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
             }
             if (needsTreeUpdate == true && suppressSaveChanges == false)
             {
-                cd.SaveChanges(eProjectUpdateType.Cmd);
+                cd.SaveChanges(eProjectUpdateType.eChannelChanged);
                 if (firstRefAdded == true || forceTreeViewUpdate == true)
                 {
                     _pmuConfigService.UpdatePMUDevsTreeView();
@@ -1168,7 +1169,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
 
                 _pmuConfigService.DeleteMeasurement(currRealMeasurementIndex);
 
-                cd.SaveChanges(eProjectUpdateType.Cmd);
+                cd.SaveChanges(eProjectUpdateType.eChannelChanged);
 
                 _pmuConfigService.UpdatePMUDevsTreeView();
                 base.View.PmuTreeView.SelectedNode = _pmuConfigService.FindTreeNodeByTag(cd.PMUDevs[idxPMUDev].PMUs[idxPMU]);
@@ -1243,7 +1244,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                     cell.Items.Add(UnitTypes.Unit[7]);
                     cell.Items.Add(UnitTypes.Unit[8]);
                     break;
-                case Measurement.MTypes.Frequency:
+                case Measurement.MTypes.Digital:
                     oldValue = null;
                     break;
             }
@@ -1267,7 +1268,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
             // set reasonable default values
             switch (oldM.Type)
             {
-                case Measurement.MTypes.Frequency:
+                case Measurement.MTypes.Digital:
                     oldM.RefUnitTypeId = 0;       // min em
 
                     oldM.Limit[0].isActive = false;

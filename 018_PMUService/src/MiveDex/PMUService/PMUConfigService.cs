@@ -51,9 +51,9 @@ namespace Siemens.Energy.Siguard.Engineer.PMUService
         [EventSubscription("ProjectUpdate")]
 		public void OnUpdateProject(object sender, DataEventArgs<sProjectUpdateData> e)
 		{
-            if (e.Data.UpdateType == eProjectUpdateType.LOAD_WORK ||
-                e.Data.UpdateType == eProjectUpdateType.SAVE_WORK ||
-                (e.Data.Reason == eProjectUpdateReason.GENERAL && e.Data.UpdateType == eProjectUpdateType.REFRESH))
+            if (e.Data.UpdateType == eProjectUpdateType.STATION ||
+                e.Data.UpdateType == eProjectUpdateType.ePmu ||
+                (e.Data.Reason == eProjectUpdateReason.UserEdit && e.Data.UpdateType == eProjectUpdateType.eChannelChanged))
                 UpdatePMUDevsTreeView();
 		}
 		#endregion
@@ -149,6 +149,8 @@ namespace Siemens.Energy.Siguard.Engineer.PMUService
 
 		public void UpdatePMUDevsTreeView()
 		{
+			// mono selects the next node when the selected one is removed (its tag outdated); Windows ends on the root
+			if (_rootNode.TreeView != null) _rootNode.TreeView.SelectedNode = _rootNode;
 			_rootNode.Nodes.Clear();
 
             PMUDev[] pmuDevs = _ProjectService.PMUConfigData.PMUDevs;
@@ -848,17 +850,17 @@ namespace Siemens.Energy.Siguard.Engineer.PMUService
 		    Int16 invalidErrorCode = pmuDev.ValidatePMUDev();
 
 		    if ((invalidErrorCode & 128) != 0)
-		        validationList.Add(new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.CONFIG, " Name of PMU device " + pmuDev.name + " is not valid!"));
+		        validationList.Add(new ValidationInfo(eValidationMsgType.Error, eValidationTopic.ePmu, " Name of PMU device " + pmuDev.name + " is not valid!"));
 		    if ((invalidErrorCode & 256) != 0)
-		        validationList.Add(new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.CONFIG, " No PMUs for PMU device " + pmuDev.name + " defined!"));
+		        validationList.Add(new ValidationInfo(eValidationMsgType.Error, eValidationTopic.ePmu, " No PMUs for PMU device " + pmuDev.name + " defined!"));
 		    if ((invalidErrorCode & 2) != 0)
-		        validationList.Add(new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.CONFIG, " IP address of PMU device " + pmuDev.name + " is not valid!"));
+		        validationList.Add(new ValidationInfo(eValidationMsgType.Error, eValidationTopic.ePmu, " IP address of PMU device " + pmuDev.name + " is not valid!"));
 		    if ((invalidErrorCode & 4) != 0)
-		        validationList.Add(new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.CONFIG, " Port of PMU device " + pmuDev.name + " is not valid!"));
+		        validationList.Add(new ValidationInfo(eValidationMsgType.Error, eValidationTopic.ePmu, " Port of PMU device " + pmuDev.name + " is not valid!"));
 		    if ((invalidErrorCode & 16) != 0)
-		        validationList.Add(new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.CONFIG, " Reporting rate of PMU device " + pmuDev.name + " is not valid!"));
+		        validationList.Add(new ValidationInfo(eValidationMsgType.Error, eValidationTopic.ePmu, " Reporting rate of PMU device " + pmuDev.name + " is not valid!"));
 		    if ((invalidErrorCode & 32) != 0)
-		        validationList.Add(new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.CONFIG, " Timeout of PMU device " + pmuDev.name + " is not valid!"));
+		        validationList.Add(new ValidationInfo(eValidationMsgType.Error, eValidationTopic.ePmu, " Timeout of PMU device " + pmuDev.name + " is not valid!"));
 
 
             return validationList.ToArray();
@@ -867,7 +869,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUService
 		ValidationInfo ValidatePMUDevID(PMUDev pmuDev)
 		{
 			if (!IsPMUDevIDUnique(pmuDev.PMUDevID))
-				return new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.CONFIG, " ID " + pmuDev.PMUDevID.ToString() + " of PMU device " + pmuDev.name + " is not unique!");
+				return new ValidationInfo(eValidationMsgType.Error, eValidationTopic.ePmu, " ID " + pmuDev.PMUDevID.ToString() + " of PMU device " + pmuDev.name + " is not unique!");
 
 			return null;
 		}
@@ -875,7 +877,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUService
 		ValidationInfo ValidatePMUDevName(PMUDev pmuDev)
 		{
 			if (!IsPMUDevNameUnique(pmuDev.name))
-				return new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.CONFIG, " Name of PMU device " + pmuDev.name + " is not unique!");
+				return new ValidationInfo(eValidationMsgType.Error, eValidationTopic.ePmu, " Name of PMU device " + pmuDev.name + " is not unique!");
 
 			return null;
 		}
@@ -883,7 +885,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUService
 		ValidationInfo ValidateIPAddrPortCombination(PMUDev pmuDev)
 		{
 			if (!IsIPAddrPortCombinationUnique(pmuDev.CommType, pmuDev.IPAddr, pmuDev.IPPort, pmuDev.UDPPort))
-				return new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.CONFIG, " IP Address / Port of PMU device " + pmuDev.name + " is not unique");
+				return new ValidationInfo(eValidationMsgType.Error, eValidationTopic.ePmu, " IP Address / Port of PMU device " + pmuDev.name + " is not unique");
 			return null;
 		}
 
@@ -894,9 +896,9 @@ namespace Siemens.Energy.Siguard.Engineer.PMUService
             Int16 invalidCode = pmu.ValidatePMU();
 
             if ((invalidCode & 2) != 0)
-                validationList.Add(new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.CONFIG, " Name of PMU " + pmu.name + " is not valid! (PMU device " + pmuDev.name + ")"));
+                validationList.Add(new ValidationInfo(eValidationMsgType.Error, eValidationTopic.ePmu, " Name of PMU " + pmu.name + " is not valid! (PMU device " + pmuDev.name + ")"));
             if ((invalidCode & 4) != 0)
-                validationList.Add(new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.CONFIG, " No Measurements for PMU " + pmu.name + " defined! (PMU device " + pmuDev.name + ")"));
+                validationList.Add(new ValidationInfo(eValidationMsgType.Error, eValidationTopic.ePmu, " No Measurements for PMU " + pmu.name + " defined! (PMU device " + pmuDev.name + ")"));
 			
 			return validationList.ToArray();
 		}
@@ -904,14 +906,14 @@ namespace Siemens.Energy.Siguard.Engineer.PMUService
 		ValidationInfo ValidatePMUID(PMUDev pmuDev, PMU pmu)
 		{
 			if (!IsPMUIDUnique(pmu.PMUID))
-				return new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.CONFIG, " ID " + pmu.PMUID.ToString() + " of PMU " + pmu.name + " is not unique! (PMU device " + pmuDev.name + ")");
+				return new ValidationInfo(eValidationMsgType.Error, eValidationTopic.ePmu, " ID " + pmu.PMUID.ToString() + " of PMU " + pmu.name + " is not unique! (PMU device " + pmuDev.name + ")");
 			return null;
 		}
 
 		ValidationInfo ValidatePMUName(PMUDev pmuDev, PMU pmu)
 		{
 			if (!IsPMUNameUnique(pmu.name))
-				return new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.CONFIG, " Name of PMU " + pmu.name + " is not unique! (PMU device " + pmuDev.name + ")");
+				return new ValidationInfo(eValidationMsgType.Error, eValidationTopic.ePmu, " Name of PMU " + pmu.name + " is not unique! (PMU device " + pmuDev.name + ")");
 			return null;
 		}
 
@@ -919,7 +921,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUService
 		{
             String name;
 		    if (!IsMeasurementNameUnique(measurementID, out name))
-				return new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.CONFIG, " Measurement name " + name + " Id " + measurementID + " with reference to PMU device " + pmuDev.name + " / PMU " + pmu.name + " is not unique!)");
+				return new ValidationInfo(eValidationMsgType.Error, eValidationTopic.ePmu, " Measurement name " + name + " Id " + measurementID + " with reference to PMU device " + pmuDev.name + " / PMU " + pmu.name + " is not unique!)");
 			return null;
 		}
 
@@ -927,7 +929,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUService
         {
             Int16 refIndex;
             if (!IsPMUMeasurementRefIndexUnique(measurementID, out refIndex))
-                return new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.CONFIG, " Measurement RefIndex " + refIndex.ToString() + " Id " + measurementID + " with reference to PMU device " + pmuDev.name + " / PMU " + pmu.name + " is not unique!)");
+                return new ValidationInfo(eValidationMsgType.Error, eValidationTopic.ePmu, " Measurement RefIndex " + refIndex.ToString() + " Id " + measurementID + " with reference to PMU device " + pmuDev.name + " / PMU " + pmu.name + " is not unique!)");
             return null;
         }
 
@@ -939,9 +941,9 @@ namespace Siemens.Energy.Siguard.Engineer.PMUService
 
 			Int16 invalidErrorCode = configData.Measurements[idxMeasurement].ValidateMeasurement();
 		    if ((invalidErrorCode & 2) != 0)
-		        validationList.Add(new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.CONFIG, " Name of Measurement " + configData.Measurements[idxMeasurement].Name + " Id " + measurementID + " is not valid) (PMU device " + pmuDev.name + " / PMU " + pmu.name + ")"));
+		        validationList.Add(new ValidationInfo(eValidationMsgType.Error, eValidationTopic.ePmu, " Name of Measurement " + configData.Measurements[idxMeasurement].Name + " Id " + measurementID + " is not valid) (PMU device " + pmuDev.name + " / PMU " + pmu.name + ")"));
 		    if ((invalidErrorCode & 32) != 0)
-				validationList.Add(new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.CONFIG, " Unit of Measurement " + configData.Measurements[idxMeasurement].Name + " Id " + measurementID + " is not valid. (PMU device " + pmuDev.name + " / PMU " + pmu.name + ")"));
+				validationList.Add(new ValidationInfo(eValidationMsgType.Error, eValidationTopic.ePmu, " Unit of Measurement " + configData.Measurements[idxMeasurement].Name + " Id " + measurementID + " is not valid. (PMU device " + pmuDev.name + " / PMU " + pmu.name + ")"));
 
 			return validationList.ToArray();
 		}

@@ -3,7 +3,6 @@ using Microsoft.Practices.CompositeUI;
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface;
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface.Constants;
 using Siemens.Energy.Siguard.Engineer.PMUConfigModule.Constants;
-using Siemens.Energy.Siguard.Engineer.Application.Interface;
 using Siemens.Energy.Siguard.Engineer.Common.Interfaces;
 
 namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule

@@ -7,10 +7,10 @@ using System.Windows.Forms;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.SmartParts;
 using Microsoft.Practices.ObjectBuilder;
-using Siemens.Energy.Pelvifen.Engineer.Common.Interfaces;
-using Siemens.Energy.Pelvifen.Engineer.ProjectService;
+using Siemens.Energy.Siguard.Engineer.Common.Interfaces;
+using Siemens.Energy.Siguard.Engineer.ProjectService;
 
-namespace Siemens.Energy.Pelvifen.Engineer.PMUConfigModule
+namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
 {
     [Microsoft.Practices.CompositeUI.SmartParts.SmartPart]
     public class PMUView : UserControl, IPMUView, ISmartPartInfoProvider
