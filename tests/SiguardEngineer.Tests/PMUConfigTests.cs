@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.Utility;
 using Siemens.Energy.Siguard.Engineer.Common.Interfaces;
@@ -59,8 +61,7 @@ namespace SiguardEngineer.Tests
             File.Copy(Path.Combine(engineer.Root, "Engineer", "_Template", "PDP_Config.xsd"), Path.Combine(dir, "PDP_Config.xsd"));
             File.WriteAllText(Path.Combine(dir, "PDP_Config.xml"),
                 "<PDP_CONFIG productName=\"SIGUARD-PDP\" ProjectName=\"Grid\" version=\"V2.00\"><PMUDevices>" + devices + "</PMUDevices>" +
-                "<UnitTypes><UnitType name=\"Undefined\" unit=\"?\" unitTypeID=\"0\" /><UnitType name=\"Current\" unit=\"A\" unitTypeID=\"1\" />" +
-                "<UnitType name=\"Voltage\" unit=\"V\" unitTypeID=\"2\" /><UnitType name=\"Active power\" unit=\"W\" unitTypeID=\"3\" /></UnitTypes>" +
+                XDocument.Load(Path.Combine(engineer.Root, "Engineer", "_Template", "PDP_Config.xml")).Root.Element("UnitTypes") +
                 "<Measurements>" + measurements + "</Measurements></PDP_CONFIG>");
             Assert.True(engineer.OnUi(() => engineer.Project.OpenProject(Path.Combine(dir, "Grid.sef"))));
             return view;
@@ -115,11 +116,11 @@ namespace SiguardEngineer.Tests
             DataGridView grid = view.MeasurementGrid;
             grid.CurrentCell = grid[column, row];
             grid.BeginEdit(false);
+            grid.NotifyCurrentCellDirty(true);
             if (grid.EditingControl != null)
                 grid.EditingControl.Text = Convert.ToString(value);
             else
                 grid.CurrentCell.Value = value;
-            grid.NotifyCurrentCellDirty(true);
             grid.EndEdit();
         }
 
@@ -193,6 +194,188 @@ namespace SiguardEngineer.Tests
                 engineer.OnUi(() => engineer.Project.RedoProject());
                 Assert.True(engineer.OnUi(() => engineer.Project.SaveProject()));
                 Assert.Contains("name=\"Northern\"", File.ReadAllText(Path.Combine(engineer.ProjectDir("Grid"), "PDP_Config.xml")));
+            }
+        }
+        [Fact]
+        public void TheMeasurementGridAddsEditsAndDeletesMeasurements()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                PMUView view = Open(engineer, Devices, Measurements);
+                DataGridView grid = view.MeasurementGrid;
+
+                engineer.OnUi(delegate
+                {
+                    Select(view, "North/N2");
+                    EditCell(view, grid.NewRowIndex, "MmName", "U North 2");
+                });
+                engineer.OnUi(delegate
+                {
+                    EditCell(view, 1, "MmUnit", "V");
+                    EditCell(view, 1, "MmNominalAct", true);
+                    EditCell(view, 1, "MmNominalVal", "110");
+                    EditCell(view, 1, "MmHigh1Act", true);
+                    EditCell(view, 1, "MmHigh1Val", "1.1");
+                    EditCell(view, 1, "MmLow3Act", true);
+                    EditCell(view, 1, "MmLow3Val", "-0.5");
+                    EditCell(view, 1, "PSSFactor", "0.25");
+                });
+
+                IConfigData cd = Config(engineer);
+                Measurement added = engineer.OnUi(() => cd.Measurements.Take(cd.NoMeasurements + 1).Single(m => m.Name == "U North 2"));
+                Assert.Equal(new object[] { Measurement.MTypes.Phasor, (short)2, true, 110.0, true, 1.1, true, -0.5 },
+                    new object[] { added.Type, added.RefUnitTypeId, added.Nominal.isActive, added.Nominal.Value, added.Limit[3].isActive, added.Limit[3].Value, added.Limit[0].isActive, added.Limit[0].Value });
+                double factor = 0;
+                Assert.True(engineer.OnUi(() => cd.PSS.GetFactor(added.ID, out factor)) && factor == 0.25);
+                PMU n2 = engineer.OnUi(() => cd.PMUDevs[0].PMUs[1]);
+                Assert.Equal(new uint[] { 1003, added.ID }, n2.Ref.Take(n2.NoRef + 1).Select(r => r.RefID).ToArray());
+                Assert.Equal(new[] { "I North", "U North 2" }, engineer.OnUi(() => GridColumn(view, "MmName")));
+
+                // the Delete key on the first row's header
+                engineer.OnUi(delegate
+                {
+                    grid.Rows[0].Selected = true;
+                    typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new KeyEventArgs(Keys.Delete) });
+                });
+
+                Assert.Equal(new[] { "U North 2" }, engineer.OnUi(() => GridColumn(view, "MmName")));
+                Assert.DoesNotContain(engineer.OnUi(() => cd.Measurements.Take(cd.NoMeasurements + 1).Select(m => m.Name).ToArray()), n => n == "I North");
+                Assert.Equal(new[] { added.ID }, engineer.OnUi(() => cd.PMUDevs[0].PMUs[1].Ref.Take(cd.PMUDevs[0].PMUs[1].NoRef + 1).Select(r => r.RefID).ToArray()));
+                Assert.Equal(1003u, engineer.OnUi(() => engineer.Project.GetUniqueId()));
+            }
+        }
+        [Fact]
+        public void NewDuplicateAndDeletePMUDevicesAndPMUs()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                PMUView view = Open(engineer, Devices, Measurements);
+                IConfigData cd = Config(engineer);
+
+                // New on the root: a PMU device, on a device: a PMU in it
+                engineer.OnUi(() => Select(view, ""));
+                engineer.OnUi(() => Click(view, "toolStripNewButton"));
+                Assert.Equal("[ 0 ]() North(N1,N2) South(S1)", engineer.OnUi(() => Tree(view)));
+                Assert.Equal(IPAddress.None, engineer.OnUi(() => cd.PMUDevs[2].IPAddr));
+                Assert.Same(Node(view, "[ 0 ]"), engineer.OnUi(() => view.PmuTreeView.SelectedNode));
+                engineer.OnUi(() => Click(view, "toolStripNewButton"));
+                Assert.Equal("[ 0 ]([ 0 ]) North(N1,N2) South(S1)", engineer.OnUi(() => Tree(view)));
+
+                // Duplicate a PMU and a device: their measurements with them, under new IDs
+                engineer.OnUi(() => Select(view, "North/N1"));
+                engineer.OnUi(() => Click(view, "toolStripDuplicateButton"));
+                engineer.OnUi(() => Select(view, "South"));
+                engineer.OnUi(() => Click(view, "toolStripDuplicateButton"));
+                Assert.Equal("[ 0 ]([ 0 ]) North(N1,N1,N2) South(S1) South(S1)", engineer.OnUi(() => Tree(view)));
+                string[] names = engineer.OnUi(() => cd.Measurements.Take(cd.NoMeasurements + 1).Select(m => m.Name).OrderBy(n => n).ToArray());
+                Assert.Equal(new[] { "I North", "P North", "P North", "U North", "U North", "U South", "U South" }, names);
+                uint[] ids = engineer.OnUi(() => cd.Measurements.Take(cd.NoMeasurements + 1).Select(m => m.ID).ToArray());
+                Assert.Equal(ids.Length, ids.Distinct().Count());
+                PMU copy = engineer.OnUi(() => cd.PMUDevs[0].PMUs[2]);
+                Assert.Equal(2, copy.NoRef + 1);
+                Assert.DoesNotContain(copy.Ref[0].RefID, new uint[] { 1001, 1002 });
+
+                // Delete a PMU with its measurements, then a device
+                engineer.OnUi(() => Select(view, "North/N2"));
+                engineer.OnUi(() => Click(view, "toolStripDeleteButton"));
+                engineer.OnUi(() => Select(view, "[ 0 ]"));
+                engineer.OnUi(() => Click(view, "toolStripDeleteButton"));
+                Assert.Equal("North(N1,N1) South(S1) South(S1)", engineer.OnUi(() => Tree(view)));
+                Assert.DoesNotContain("I North", engineer.OnUi(() => cd.Measurements.Take(cd.NoMeasurements + 1).Select(m => m.Name).ToArray()));
+                Assert.Equal(2, engineer.OnUi(() => cd.NoPMUDevs));
+            }
+        }
+
+        [Fact]
+        public void TheHundredFirstPMUDeviceAndTheEleventhPMUAreRefused()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                StringBuilder devices = new StringBuilder();
+                for (int i = 1; i <= 100; i++)
+                {
+                    devices.AppendFormat("<PMUDevice commType=\"tcp\" ipAddress=\"127.0.0.1:{0}\" pmuDeviceID=\"{0}\" repRate=\"50\" timeout=\"2\" udpPort=\"0\" name=\"D{0:000}\">", i);
+                    for (int j = 1; j <= (i == 1 ? 10 : 1); j++)
+                        devices.AppendFormat("<PMU pmuID=\"{0}\" name=\"P{0}\" />", i * 100 + j);
+                    devices.Append("</PMUDevice>");
+                }
+                PMUView view = Open(engineer, devices.ToString(), "");
+                IConfigData cd = Config(engineer);
+                string message;
+
+                engineer.OnUi(() => Select(view, ""));
+                engineer.Answering(() => { Click(view, "toolStripNewButton"); return true; }, DialogResult.OK, out message);
+                Assert.Contains("not allowed to create another PMU", message);
+                Assert.Equal(99, engineer.OnUi(() => cd.NoPMUDevs));
+
+                engineer.OnUi(() => Select(view, "D001"));
+                engineer.Answering(() => { Click(view, "toolStripNewButton"); return true; }, DialogResult.OK, out message);
+                Assert.Contains("not allowed to create another PMU", message);
+                Assert.Equal(9, engineer.OnUi(() => cd.PMUDevs[0].NoPMUs));
+            }
+        }
+
+        [Fact]
+        public void CopiedGridCellsArePastedIntoOtherMeasurements()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                PMUView view = Open(engineer, Devices, Measurements);
+                DataGridView grid = view.MeasurementGrid;
+                IConfigData cd = Config(engineer);
+
+                engineer.OnUi(delegate
+                {
+                    Select(view, "North/N1");
+                    EditCell(view, 0, "MmHigh1Val", "1.05");
+                    EditCell(view, 0, "MmHigh2Val", "1.1");
+                });
+                // (mono copies check boxes as empty cells, which paste leaves as they are)
+                engineer.OnUi(delegate
+                {
+                    grid.ClearSelection();
+                    grid["MmHigh1Val", 0].Selected = true;
+                    grid["MmHigh2Val", 0].Selected = true;
+                    grid.ContextMenuStrip.Items["copyCellsToolStripMenuItem"].PerformClick();
+                    grid.CurrentCell = grid["MmHigh1Val", 1];
+                    grid.ContextMenuStrip.Items["pasteCellsToolStripMenuItem"].PerformClick();
+                });
+
+                Measurement pasted = engineer.OnUi(() => cd.Measurements.Take(cd.NoMeasurements + 1).Single(m => m.Name == "P North"));
+                Assert.Equal(new[] { 1.05, 1.1 }, new[] { pasted.Limit[3].Value, pasted.Limit[4].Value });
+                Assert.Equal(new[] { "1.05", "1.05" }, engineer.OnUi(() => GridColumn(view, "MmHigh1Val")));
+                Assert.True(engineer.OnUi(() => engineer.Project.CanUndo()));
+            }
+        }
+
+        [Fact]
+        public void ADuplicatePMUIdOrAddressIsFlagged()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                PMUView view = Open(engineer, Devices, Measurements);
+                IValidationService validation = engineer.OnUi(() => engineer.App.RootWorkItem.Services.Get<IValidationService>());
+
+                engineer.OnUi(delegate
+                {
+                    Select(view, "South/S1");
+                    Type(view, "tbPMUID", "1");
+                });
+                Assert.NotEqual(SystemColors.Window, engineer.OnUi(() => Find<TextBox>(view, "tbPMUID").BackColor));
+                engineer.OnUi(delegate
+                {
+                    Select(view, "South");
+                    Type(view, "tbPort", "4712");
+                });
+                Assert.NotEqual(SystemColors.Window, engineer.OnUi(() => Find<TextBox>(view, "tbIPAddr").BackColor));
+                Assert.NotEqual(SystemColors.Window, engineer.OnUi(() => Find<TextBox>(view, "tbPort").BackColor));
+
+                engineer.OnUi(() => validation.StartValidation());
+                string[] messages = engineer.OnUi(() => validation.GetValidationInfo().Select(v => v.Message).ToArray());
+                Assert.Contains(messages, m => m.Contains("ID 1 of PMU S1 is not unique"));
+                Assert.Contains(messages, m => m.Contains("IP Address / Port of PMU device South is not unique"));
+                Assert.Equal(3, engineer.OnUi(() => Node(view, "South/S1").ImageIndex));
+                Assert.Equal(3, engineer.OnUi(() => Node(view, "North").ImageIndex));
             }
         }
     }

@@ -815,6 +815,11 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
         {
             if (skipMGridCellValueChangedEvent == true)
                 return;
+            if (e.RowIndex == base.View.MeasurementGrid.NewRowIndex)  // mono tells the new row's value before it commits the row: take it then
+            {
+                base.View.MeasurementGrid.BeginInvoke((Action)(() => MeasurementGrid_CellValueChanged(sender, e)));
+                return;
+            }
 
             int iM;
             string cV;
@@ -1350,6 +1355,12 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
             {
                 // Shift+Insert => Key Down without Shift and Control = Key Up ;-}
                 PasteFromClipboard();
+            }
+            if (e.KeyCode == Keys.Delete && base.View.MeasurementGrid.AllowUserToDeleteRows && base.View.MeasurementGrid.SelectedRows.Count == 1)
+            {
+                // mono removes the selected row without telling UserDeletedRow
+                e.Handled = true;
+                MeasurementGrid_UserDeletedRow(sender, new DataGridViewRowEventArgs(base.View.MeasurementGrid.SelectedRows[0]));
             }
         }
 

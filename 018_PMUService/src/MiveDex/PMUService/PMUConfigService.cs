@@ -51,9 +51,9 @@ namespace Siemens.Energy.Siguard.Engineer.PMUService
         [EventSubscription("ProjectUpdate")]
 		public void OnUpdateProject(object sender, DataEventArgs<sProjectUpdateData> e)
 		{
-            if (e.Data.UpdateType == eProjectUpdateType.STATION ||
+            if (e.Data.UpdateType == eProjectUpdateType.eChannelChanged ||
                 e.Data.UpdateType == eProjectUpdateType.ePmu ||
-                (e.Data.Reason == eProjectUpdateReason.UserEdit && e.Data.UpdateType == eProjectUpdateType.eChannelChanged))
+                (e.Data.Reason == eProjectUpdateReason.UndoRedo && e.Data.UpdateType == eProjectUpdateType.STATION))
                 UpdatePMUDevsTreeView();
 		}
 		#endregion
@@ -149,8 +149,8 @@ namespace Siemens.Energy.Siguard.Engineer.PMUService
 
 		public void UpdatePMUDevsTreeView()
 		{
-			// mono selects the next node when the selected one is removed (its tag outdated); Windows ends on the root
-			if (_rootNode.TreeView != null) _rootNode.TreeView.SelectedNode = _rootNode;
+			// mono selects the next node when the selected one is removed: its tag is outdated
+			if (_rootNode.TreeView != null) _rootNode.TreeView.SelectedNode = null;
 			_rootNode.Nodes.Clear();
 
             PMUDev[] pmuDevs = _ProjectService.PMUConfigData.PMUDevs;

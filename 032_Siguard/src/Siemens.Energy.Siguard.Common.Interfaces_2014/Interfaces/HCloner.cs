@@ -284,8 +284,9 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
                                 break;
                             }
 
+                        case "ReadOnlyIPAddress":   // mono's IPAddress.None, Any, Loopback: shared, their address in the base class
+                            return obj;
                         case "IPAddress":
-                        case "ReadOnlyIPAddress":   // mono's IPAddress.None, Any, Loopback
                             {
                                 copyValue = Activator.CreateInstance(obj.GetType(), new object[] {0});
                                 break;
