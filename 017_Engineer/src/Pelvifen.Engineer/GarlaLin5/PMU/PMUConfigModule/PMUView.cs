@@ -907,7 +907,8 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
 
         private void PMUView_VisibleChanged(object sender, EventArgs e)
         {
-            _presenter.UpdateTreeView(); 
+            if (!IsDisposed)    // mono: the workspace takes the disposed view off its tab (Windows did on Dispose)
+                _presenter.UpdateTreeView(); 
         }
 
         #endregion
