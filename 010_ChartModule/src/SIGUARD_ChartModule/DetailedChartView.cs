@@ -37,9 +37,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                         DeckWorkspace deck = li.Value.LimitViewWorkspace;
                         Control form = deck.ActiveSmartPart;
 
-                        if (i == null) break;
+                        if (CloseLimitViewEvent == null) break;
                         CloseLimitViewData closeData = new CloseLimitViewData(form, li.Value.Id, li.Value.Class, true, true);
-                        i(this, new DataEventArgs<CloseLimitViewData>(closeData));
+                        CloseLimitViewEvent(this, new DataEventArgs<CloseLimitViewData>(closeData));
                         break;
                     }
                 }
@@ -169,12 +169,12 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 
                 _detailedChartTableLayoutPanel.SetRowSpan(sequencer, diagCount);
 
-                if (eChannelDataType.CH_DATATYPE_ANALOGUE == signalPair.Value.CurveType)
+                if (eChannelDataType.Analog == signalPair.Value.CurveType)
                 {
                     // Diagram type name
                     sequencer.Name = ChartPanelTypeEnum.ANALOG.ToString();
                 }
-                else if (eChannelDataType.CH_DATATYPE_DIGITAL == signalPair.Value.CurveType)
+                else if (eChannelDataType.Digital == signalPair.Value.CurveType)
                 {
                     // Diagram type name
                     sequencer.Name = ChartPanelTypeEnum.DIGITAL.ToString();
@@ -538,14 +538,14 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
                         curlimitSig.ClearAll();
                         curlimitSig.ShowName = false;
-                        curlimitSig.Type = (short)eLimitType.SD_LIMITTYPE_HORIZONTOL;
+                        curlimitSig.Type = 1;
                         curlimitSig.Color = 0;
                         curlimitSig.LineStyle = (short)eLineStyle.LS_DashSpace_;
                         curlimitSig.LineWidth = 1;
                         curlimitSig.YUnit = kvp.Value.YAxis.Unit;
 
-                        if (eChannelDataType.CH_DATATYPE_ANALOGUE == st.Value.CurveType ||
-                            eChannelDataType.CH_DATATYPE_DIGITAL == st.Value.CurveType)
+                        if (eChannelDataType.Analog == st.Value.CurveType ||
+                            eChannelDataType.Digital == st.Value.CurveType)
                         {
                             curlimitSig.SetValue(0, slt.LimitValue);
                             curlimitSig.SetValue(1e+99, slt.LimitValue);
@@ -597,9 +597,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
                                 Object o = ie.Current;
 
-                                if (i == null) break;
+                                if (CloseLimitViewEvent == null) break;
                                 CloseLimitViewData closeData = new CloseLimitViewData((Control)o, li.Value.Id, li.Value.Class, false, true);
-                                i(this, new DataEventArgs<CloseLimitViewData>(closeData));
+                                CloseLimitViewEvent(this, new DataEventArgs<CloseLimitViewData>(closeData));
                                 break;
                             }
                         }
@@ -667,7 +667,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
                         // Make save button visible after first limit is added.
                         finishLimitButton.Visible = true;
-                        h(this, new DataEventArgs<LimitInfoViewData>(li_vd));
+                        CreateCurveLimitEvent(this, new DataEventArgs<LimitInfoViewData>(li_vd));
 
                         break;
                     }

@@ -55,9 +55,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     int unitId = 0;
                     var tagData = (FormulaLabelTagData)c.Tag;
 
-                    if (tagData.ParameterType == ParamTypeEnum.MEAS)
+                    if (tagData.ParameterType == ParamTypeEnum.MEASUREMENT_ID)
                     {
-                        par.ParamType = ParamTypeEnum.MEAS;
+                        par.ParamType = ParamTypeEnum.MEASUREMENT_ID;
                         par.ParamName = c.Text;
                         par.ParamMeasID = tagData.MeasurementId;
                         par.ParamFactor = 0;
@@ -65,7 +65,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     }
                     else
                     {
-                        par.ParamType = ParamTypeEnum.NUM;
+                        par.ParamType = ParamTypeEnum.FACTOR;
                         par.ParamName = string.Empty;
                         par.ParamMeasID = 0;
                         par.ParamFactor = System.Convert.ToDouble(c.Text);
@@ -85,7 +85,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 {
                     var par = new ParamData();
                     var tagData = (FormulaLabelTagData)c.Tag;
-                    par.ParamType = ParamTypeEnum.MEAS;
+                    par.ParamType = ParamTypeEnum.MEASUREMENT_ID;
                     par.ParamName = c.Text;
                     par.ParamMeasID = tagData.MeasurementId;
                     par.ParamFactor = 0;
@@ -108,8 +108,8 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             IxFunctionData fd = this._fn1(fs.FuncId);
             if (fd != null)
             {
-                if ((UnitEnum.NONE != fd.TypeInfos[0].UnitName) &&
-                    (UnitEnum.BOOL != fd.TypeInfos[0].UnitName))
+                if ((UnitEnum.Any != fd.TypeInfos[0].UnitName) &&
+                    (UnitEnum.No_Unit != fd.TypeInfos[0].UnitName))
                 {
                     fs.UnitId = (int)fd.TypeInfos[0].UnitName;
                     fs.UnitName = fd.TypeInfos[0].Unit;
@@ -602,7 +602,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             charTable.MeasurementId = tag.NoseCurveId;
             charTable.DetailedChartWorkspaceName = this.Parent.Name;
             charTable.Row = row;
-            charTable.CurveType = SSIManagedLibrary.eChannelDataType.DIAGRAM;
+            charTable.CurveType = SSIManagedLibrary.eChannelDataType.Nose;
             charTable.ChartInTable = this._chartCount;
             charTable.DiagramInChart = 1;
             charTable.CurveInDiagram = Convert.ToInt32(this._curveCount[row]);
@@ -625,7 +625,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             charTable2.MeasurementId = tag.NoseCurveId;
             charTable2.DetailedChartWorkspaceName = this.Parent.Name;
             charTable2.Row = row;
-            charTable2.CurveType = SSIManagedLibrary.eChannelDataType.DIAGRAM;
+            charTable2.CurveType = SSIManagedLibrary.eChannelDataType.Nose;
             charTable2.ChartInTable = this._chartCount;
             charTable2.DiagramInChart = 1;
             charTable2.CurveInDiagram = Convert.ToInt32(this._curveCount[row]);
@@ -663,16 +663,12 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             tmpItems.Add(item);
             chartTable.Items = tmpItems;
             chartTable.Row = row;
-            chartTable.CurveType = SSIManagedLibrary.eChannelDataType.DIAGRAM;
+            chartTable.CurveType = SSIManagedLibrary.eChannelDataType.Nose;
 
             // name the panel
             p.Name = ChartPanelTypeEnum.VOLTAGE_STABILITY.ToString();
 
             this.chartList.Add(chartTable);
-
-            // load the initial design of the ChartModule
-            var resources = new System.ComponentModel.ComponentResourceManager(typeof(DetailedChartView));
-            newAxCTSChart.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("axCTSChart.OcxState")));
         }
     }
 }

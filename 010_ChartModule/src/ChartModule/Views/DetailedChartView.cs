@@ -73,7 +73,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             signalTable.MeasurementId = tagData.MeasurementId;
             signalTable.DetailedChartWorkspaceName = this.Parent.Name;
             signalTable.Row = row;
-            signalTable.CurveType = eChannelDataType.CHANNELTYPE_PHASOR;
+            signalTable.CurveType = eChannelDataType.Phasor;
 
             searchRow = row;
             KeyValuePair<long, SignalTable> keyValPair = signalList.Find(this.FindRow);
@@ -105,13 +105,13 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             switch (item.Name)
             {
                 case "CLASS_A":
-                    sourceKind = eChannelDataClass.CHANNELCLASS_CLASSA;
+                    sourceKind = eChannelDataClass.CLASS_A;
                     break;
                 case "CLASS_B":
-                    sourceKind = eChannelDataClass.CHANNELCLASS_CLASSB;
+                    sourceKind = eChannelDataClass.CLASS_B;
                     break;
                 default:
-                    sourceKind = eChannelDataClass.CHANNELCLASS_UNDEFINED;
+                    sourceKind = eChannelDataClass.UNDEF;
                     break;
             }
 
@@ -188,13 +188,13 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
             }
 
-            if (eChannelDataClass.CHANNELCLASS_CLASSA.ToString() == item.Name ||
-                eChannelDataClass.CHANNELCLASS_CLASSB.ToString() == item.Name ||
-                eChannelDataClass.CHANNELCLASS_REAL.ToString() == item.Name)
+            if (eChannelDataClass.CLASS_A.ToString() == item.Name ||
+                eChannelDataClass.CLASS_B.ToString() == item.Name ||
+                eChannelDataClass.VOLTAGE_STABILITY_APP.ToString() == item.Name)
             {
                 _detailedChartTableLayoutPanel.RowStyles[lastRow].Height = setRowHeight(item, pan, lastRow);
             }
-            else if (eChannelDataClass.CHANNELCLASS_FORMULA.ToString() == item.Name)
+            else if (eChannelDataClass.CLASS_C.ToString() == item.Name)
             {
                 _detailedChartTableLayoutPanel.RowStyles[lastRow].Height = _rowHeight;
             }
@@ -285,9 +285,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
                 ListViewItemTagData tagData = (ListViewItemTagData)item.Tag;
 
-                if (eChannelDataClass.CHANNELCLASS_FORMULA.ToString() == item.Name
-                    || eChannelDataClass.CHANNELCLASS_REAL.ToString() == item.Name
-                    || eChannelDataType.CHANNELTYPE_PHASOR.ToString() == item.SubItems[1].Text
+                if (eChannelDataClass.CLASS_C.ToString() == item.Name
+                    || eChannelDataClass.VOLTAGE_STABILITY_APP.ToString() == item.Name
+                    || eChannelDataType.Phasor.ToString() == item.SubItems[1].Text
                     || -1 == tagData.MeasurementId)
                 {
                     setYaxisToolStripButton.Enabled = setYaxisToolStripButton.Visible = false;
@@ -355,17 +355,17 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
             p.Name = ChartPanelTypeEnum.PHASOR.ToString(); //default value
 
-            chartTable.CurveType = eChannelDataType.CHANNELTYPE_PHASOR;
+            chartTable.CurveType = eChannelDataType.Phasor;
 
             foreach (ListViewItem lv in items)
             {
-                if (eChannelDataType.CHANNELTYPE_BOOLEAN.ToString() == lv.SubItems[1].Text)
+                if (eChannelDataType.Digital.ToString() == lv.SubItems[1].Text)
                 {
                     p.Name = ChartPanelTypeEnum.DIGITAL.ToString();
-                    chartTable.CurveType = eChannelDataType.CHANNELTYPE_BOOLEAN;
-                    if (eChannelDataType.CHANNELTYPE_PHASOR.ToString() == item.SubItems[1].Text)
+                    chartTable.CurveType = eChannelDataType.Digital;
+                    if (eChannelDataType.Phasor.ToString() == item.SubItems[1].Text)
                     {
-                        chartTable.CurveType = eChannelDataType.CHANNELTYPE_ANALOG;
+                        chartTable.CurveType = eChannelDataType.Analog;
                     }
                     break;
                 }
@@ -373,14 +373,14 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
             foreach (ListViewItem lv in items)
             {
-                if (eChannelDataType.CHANNELTYPE_ANALOG.ToString() == lv.SubItems[1].Text)
+                if (eChannelDataType.Analog.ToString() == lv.SubItems[1].Text)
                 {
                     p.Name = ChartPanelTypeEnum.ANALOG.ToString();
-                    chartTable.CurveType = eChannelDataType.CHANNELTYPE_ANALOG;
+                    chartTable.CurveType = eChannelDataType.Analog;
 
-                    if (eChannelDataType.CHANNELTYPE_BOOLEAN.ToString() == item.SubItems[1].Text)
+                    if (eChannelDataType.Digital.ToString() == item.SubItems[1].Text)
                     {
-                        chartTable.CurveType = eChannelDataType.CHANNELTYPE_BOOLEAN;
+                        chartTable.CurveType = eChannelDataType.Digital;
                     }
                     break;
                 }
@@ -388,9 +388,6 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
             chartList.Add(chartTable);
 
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DetailedChartView));
-
-            chart.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("axCTSChart.OcxState")));
             p.Controls.Add(chart);
         }
         private void addDiagram(ListViewItem item, int row, Panel pan, int chartrow)
@@ -485,7 +482,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             setYaxisToolStripButton.Enabled = true;
             setYaxisToolStripButton.Visible = true;
 
-            if (eChannelDataClass.CHANNELCLASS_REAL.ToString() == item.Name)
+            if (eChannelDataClass.VOLTAGE_STABILITY_APP.ToString() == item.Name)
             {
                 setYaxisToolStripButton.Enabled = setYaxisToolStripButton.Visible = false;
             }
@@ -498,11 +495,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
             }
 
-            if (g != null)
+            if (AddCurveEvent != null)
             {
                 try
                 {
-                    g(this, new DataEventArgs<long>(tagData.MeasurementId));
+                    AddCurveEvent(this, new DataEventArgs<long>(tagData.MeasurementId));
                 }
                 catch (Exception ex3)
                 {
@@ -522,15 +519,15 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             KeyValuePair<long, SignalTable> kv = signalList.Find(this.FindRow);
             if (kv.Value != null)
             {
-                if (eChannelDataType.CHANNELTYPE_PHASOR == kv.Value.CurveType)
+                if (eChannelDataType.Phasor == kv.Value.CurveType)
                 {
                     initializePhasorSignal(item, row, kv.Value.Chart, kv.Value.Diagram);
                 }
-                else if (eChannelDataType.CHANNELTYPE_ANALOG == kv.Value.CurveType)
+                else if (eChannelDataType.Analog == kv.Value.CurveType)
                 {
                     initializeAnalogSignal(item, row, kv.Value.Chart, kv.Value.Diagram);
                 }
-                else if (eChannelDataType.CHANNELTYPE_BOOLEAN == kv.Value.CurveType)
+                else if (eChannelDataType.Digital == kv.Value.CurveType)
                 {
                     initializeAnalogSignal(item, row, kv.Value.Chart, kv.Value.Diagram);
                 }
@@ -542,11 +539,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 setDiagramToolStripLocation(kv.Value.Chart, pan, numberOfDiagrams);
             }
 
-            if (g != null)
+            if (AddCurveEvent != null)
             {
                 try
                 {
-                    g(this, new DataEventArgs<long>(tagData.MeasurementId));
+                    AddCurveEvent(this, new DataEventArgs<long>(tagData.MeasurementId));
                 }
                 catch (Exception ex)
                 {

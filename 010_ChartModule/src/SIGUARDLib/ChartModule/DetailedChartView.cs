@@ -7,15 +7,10 @@ using System.Collections.Generic;
 using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
 
 using AxCTSChartLib2_10_PQA;
-using Infrastructure.Interface;
-using Infrastructure.Interface.Exceptions;
 
-using Siemens.Energy.Siguard.UI.SignalDisplayLib;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types;
-using Siemens.Energy.Siguard.UI.Domain.SharedControls;
 using Siemens.Energy.Siguard.UI.Domain.ChartModule.Types;
-using Siemens.Energy.Siguard.UI.Domain.ChartModule.Sorting;
 
 namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 {
@@ -177,31 +172,29 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             temp.Items = tmlist;
             temp.Row = row;
 
-            if (SSIManagedLibrary.eChannelDataType.kPhaser.ToString() == item.SubItems[2].Text)
+            if (SSIManagedLibrary.eChannelDataType.Phasor.ToString() == item.SubItems[2].Text)
             {
                 p.Name = ChartPanelTypeEnum.PHASOR_FORMULA.ToString();
-                temp.CurveType = SSIManagedLibrary.eChannelDataType.kPhaser;
+                temp.CurveType = SSIManagedLibrary.eChannelDataType.Phasor;
             }
-            else if (SSIManagedLibrary.eChannelDataType.kAnalog.ToString() == item.SubItems[2].Text)
+            else if (SSIManagedLibrary.eChannelDataType.Analog.ToString() == item.SubItems[2].Text)
             {
                 p.Name = ChartPanelTypeEnum.ANALOG_FORMULA.ToString();
-                temp.CurveType = SSIManagedLibrary.eChannelDataType.kAnalog;
+                temp.CurveType = SSIManagedLibrary.eChannelDataType.Analog;
             }
-            else if (SSIManagedLibrary.eChannelDataType.kDigital.ToString() == item.SubItems[2].Text)
+            else if (SSIManagedLibrary.eChannelDataType.Digital.ToString() == item.SubItems[2].Text)
             {
                 p.Name = ChartPanelTypeEnum.DIGITAL_FORMULA.ToString();
-                temp.CurveType = SSIManagedLibrary.eChannelDataType.kDigital;
+                temp.CurveType = SSIManagedLibrary.eChannelDataType.Digital;
             }
             else
             {
                 p.Name = ChartPanelTypeEnum.ANALOG_FORMULA.ToString();
-                temp.CurveType = SSIManagedLibrary.eChannelDataType.kAnalog;
+                temp.CurveType = SSIManagedLibrary.eChannelDataType.Analog;
             }
 
             chartList.Add(temp);
 
-            System.ComponentModel.ComponentResourceManager resources = new ComponentResourceManager(typeof(DetailedChartView));
-            chart.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("axCTSChart.OcxState")));
         }
 
         public void FormulaDataCallback(FormDataCallback fn)
@@ -228,7 +221,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             if (selItem == null || selItem.Count == 0)
                 return;
             ListViewItem item = selItem[0];
-            if (eChannelDataClass.kMeasurement.ToString() == item.Name || eChannelDataClass.kFormula.ToString() == item.Name)
+            if (eChannelDataClass.CLASS_A.ToString() == item.Name || eChannelDataClass.CLASS_B.ToString() == item.Name)
             {
                 if (sender is Label)
                 {
@@ -238,30 +231,30 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     IxFunctionData fd = _fn1(fltd.FunctionId);
                     if (fd != null)
                     {
-                        if (fd.TypeInfos[Convert.ToInt32(l.Name)].Type == FormulaTypeEnum.kFuncPara)
+                        if (fd.TypeInfos[Convert.ToInt32(l.Name)].Type == FormulaTypeEnum.Any)
                         {
                             e.Effect = DragDropEffects.Copy;
                             return;
                         }
-                        else if (fd.TypeInfos[Convert.ToInt32(l.Name)].Type == FormulaTypeEnum.kFuncWire)
+                        else if (fd.TypeInfos[Convert.ToInt32(l.Name)].Type == FormulaTypeEnum.Phasor)
                         {
-                            if (FormulaTypeEnum.kFuncWire.ToString() == item.SubItems[1].Text || FormulaTypeEnum.kFuncLevel.ToString() == item.SubItems[1].Text)
+                            if (FormulaTypeEnum.Phasor.ToString() == item.SubItems[1].Text || FormulaTypeEnum.Digital.ToString() == item.SubItems[1].Text)
                             {
                                 e.Effect = DragDropEffects.Copy;
                                 return;
                             }
                         }
-                        else if (fd.TypeInfos[Convert.ToInt32(l.Name)].Type == FormulaTypeEnum.kFuncLevel)
+                        else if (fd.TypeInfos[Convert.ToInt32(l.Name)].Type == FormulaTypeEnum.Digital)
                         {
-                            if (FormulaTypeEnum.kFuncLevel.ToString() == item.SubItems[1].Text)
+                            if (FormulaTypeEnum.Digital.ToString() == item.SubItems[1].Text)
                             {
                                 e.Effect = DragDropEffects.Copy;
                                 return;
                             }
                         }
-                        else if (fd.TypeInfos[Convert.ToInt32(l.Name)].Type == FormulaTypeEnum.kFuncConst)
+                        else if (fd.TypeInfos[Convert.ToInt32(l.Name)].Type == FormulaTypeEnum.Analog)
                         {
-                            if (FormulaTypeEnum.kFuncConst.ToString() == item.SubItems[1].Text
+                            if (FormulaTypeEnum.Analog.ToString() == item.SubItems[1].Text
                                 && (fd.TypeInfos[Convert.ToInt32(l.Name)].Unit == "?"
                                     || fd.TypeInfos[Convert.ToInt32(l.Name)].Unit == item.SubItems[2].Text)
                                 )
@@ -280,30 +273,30 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     IxFunctionData fd = _fn1(fltd.FunctionId);
                     if (fd != null)
                     {
-                        if (fd.TypeInfos[Convert.ToInt32(t.Name)].Type == FormulaTypeEnum.kFuncPara)
+                        if (fd.TypeInfos[Convert.ToInt32(t.Name)].Type == FormulaTypeEnum.Any)
                         {
                             e.Effect = DragDropEffects.Copy;
                             return;
                         }
-                        else if (fd.TypeInfos[Convert.ToInt32(t.Name)].Type == FormulaTypeEnum.kFuncWire)
+                        else if (fd.TypeInfos[Convert.ToInt32(t.Name)].Type == FormulaTypeEnum.Phasor)
                         {
-                            if (FormulaTypeEnum.kFuncWire.ToString() == item.SubItems[1].Text || FormulaTypeEnum.kFuncLevel.ToString() == item.SubItems[1].Text)
+                            if (FormulaTypeEnum.Phasor.ToString() == item.SubItems[1].Text || FormulaTypeEnum.Digital.ToString() == item.SubItems[1].Text)
                             {
                                 e.Effect = DragDropEffects.Copy;
                                 return;
                             }
                         }
-                        else if (fd.TypeInfos[Convert.ToInt32(t.Name)].Type == FormulaTypeEnum.kFuncLevel)
+                        else if (fd.TypeInfos[Convert.ToInt32(t.Name)].Type == FormulaTypeEnum.Digital)
                         {
-                            if (FormulaTypeEnum.kFuncLevel.ToString() == item.SubItems[1].Text)
+                            if (FormulaTypeEnum.Digital.ToString() == item.SubItems[1].Text)
                             {
                                 e.Effect = DragDropEffects.Copy;
                                 return;
                             }
                         }
-                        else if (fd.TypeInfos[Convert.ToInt32(t.Name)].Type == FormulaTypeEnum.kFuncConst)
+                        else if (fd.TypeInfos[Convert.ToInt32(t.Name)].Type == FormulaTypeEnum.Analog)
                         {
-                            if (FormulaTypeEnum.kFuncConst.ToString() == item.SubItems[1].Text)
+                            if (FormulaTypeEnum.Analog.ToString() == item.SubItems[1].Text)
                             {
                                 if (fd.TypeInfos[Convert.ToInt32(t.Name)].Unit == "?" || fd.TypeInfos[Convert.ToInt32(t.Name)].Unit == item.SubItems[2].Text)
                                 {
@@ -324,7 +317,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             ListViewItemTagData tagdata = (ListViewItemTagData)item.Tag;
             Panel p = new Panel();
 
-            if (eChannelDataClass.kMeasurement.ToString() == item.Name || eChannelDataClass.kFormula.ToString() == item.Name)
+            if (eChannelDataClass.CLASS_A.ToString() == item.Name || eChannelDataClass.CLASS_B.ToString() == item.Name)
             {
                 if (sender is Label) //dropped table rectangle (Label)
                 {
@@ -332,7 +325,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     l.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
                     l.Text = item.SubItems[0].Text;
                     FormulaLabelTagData temp = (FormulaLabelTagData)l.Tag;
-                    temp.ParameterType = ParamTypeEnum.kParFormula;
+                    temp.ParameterType = ParamTypeEnum.MEASUREMENT_ID;
                     temp.MeasurementId = tagdata.MeasurementId;
                     temp.UnitId = tagdata.UnitId;
                     l.Tag = temp;
@@ -344,7 +337,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     t.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
                     t.Text = item.SubItems[0].Text;
                     FormulaLabelTagData temp = (FormulaLabelTagData)t.Tag;
-                    temp.ParameterType = ParamTypeEnum.kParFormula;
+                    temp.ParameterType = ParamTypeEnum.MEASUREMENT_ID;
                     temp.MeasurementId = tagdata.MeasurementId;
                     temp.UnitId = tagdata.UnitId;
                     t.Tag = temp;
@@ -378,14 +371,14 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             ListViewItemTagData tagdata = (ListViewItemTagData)item.Tag;
             Panel p = new Panel();
 
-            if (eChannelDataClass.kMeasurement.ToString() == item.Name || eChannelDataClass.kFormula.ToString() == item.Name)
+            if (eChannelDataClass.CLASS_A.ToString() == item.Name || eChannelDataClass.CLASS_B.ToString() == item.Name)
             {
                 if (sender is Label) //dropped table rectangle (Label)
                 {
                     Label l = (Label)sender;
                     l.Text = item.SubItems[0].Text;
                     FormulaLabelTagData temp = (FormulaLabelTagData)l.Tag;
-                    temp.ParameterType = ParamTypeEnum.kParFormula;
+                    temp.ParameterType = ParamTypeEnum.MEASUREMENT_ID;
                     temp.MeasurementId = tagdata.MeasurementId;
                     temp.UnitId = tagdata.UnitId;
                     l.Tag = temp;
@@ -396,7 +389,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     TextBox t = (TextBox)sender;
                     t.Text = item.SubItems[0].Text;
                     FormulaLabelTagData temp = (FormulaLabelTagData)t.Tag;
-                    temp.ParameterType = ParamTypeEnum.kParFormula;
+                    temp.ParameterType = ParamTypeEnum.MEASUREMENT_ID;
                     temp.MeasurementId = tagdata.MeasurementId;
                     temp.UnitId = tagdata.UnitId;
                     t.Tag = temp;
@@ -430,7 +423,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
                     if (IsTextRegular(t.Text) == true)
                     {
-                        ltd.ParameterType = ParamTypeEnum.kParConst;
+                        ltd.ParameterType = ParamTypeEnum.FACTOR;
                         ltd.MeasurementId = 0;
                         ltd.UnitId = 0;
                         t.Tag = ltd;
@@ -512,7 +505,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
                     if (IsTextRegular(t.Text) == true)
                     {
-                        ltd.ParameterType = ParamTypeEnum.kParConst;
+                        ltd.ParameterType = ParamTypeEnum.FACTOR;
                         ltd.MeasurementId = 0;
                         ltd.UnitId = 0;
                         t.Tag = ltd;

@@ -139,7 +139,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
         {
             foreach (ParamData param in fs.ParameterList)
             {
-                if (ParamTypeEnum.MEASURING_SIGNAL == param.ParamType && param != fs.ParameterList.Last())
+                if (ParamTypeEnum.FACTOR == param.ParamType && param != fs.ParameterList.Last())
                 {
                     return true;
                 }
@@ -416,11 +416,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 if (fvcha_pos == null)
                 {
                     fvcha_pos = new Chart();
-                    if (eChannelDataType.MEASURED_VALUE == sigTable.CurveType || eChannelDataType.CALCULATED_VALUE == sigTable.CurveType)
+                    if (eChannelDataType.Analog == sigTable.CurveType || eChannelDataType.Digital == sigTable.CurveType)
                         fvcha_pos.ChartPanelType = "Analog";
-                    else if (eChannelDataType.PHASOR == sigTable.CurveType)
+                    else if (eChannelDataType.Phasor == sigTable.CurveType)
                         fvcha_pos.ChartPanelType = "Phasor";
-                    else if (eChannelDataType.VOLTAGE_STABILITY == sigTable.CurveType)
+                    else if (eChannelDataType.Nose == sigTable.CurveType)
                         fvcha_pos.ChartPanelType = "VoltageStability";
                     else fvcha_pos.ChartPanelType = "Analog";
                 }
@@ -500,7 +500,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             sig.YAxis.Max = sigTable.YAxisMax;
 
             sig.FormulaParameters = new List<ParamData>();
-            if (eChannelDataClass.CALCULATED_MEASUREMENT == sigTable.MeasurementClass)
+            if (eChannelDataClass.CLASS_C == sigTable.MeasurementClass)
             {
                 ParamData[] fv = new ParamData[1];
                 if (sig.FormulaParameters.Count != fv.Length)
@@ -583,7 +583,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                             tag.LoadedFromFavorites = true;
                             tag.RowOffset = GetRowOffset(fav.Charts, fvcha, fvdia, fvsig);
                             listViewItem.Tag = tag;
-                            listViewItem.Name = eChannelDataClass.VOLTAGE_STABILITY.ToString();
+                            listViewItem.Name = eChannelDataClass.VOLTAGE_STABILITY_APP.ToString();
                         }
                     }
 

@@ -10,7 +10,15 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types
         SUSPENDED,
         UPDATED,
         UPDATED_CLASS_C,
-        TERMINATED
+        TERMINATED,
+        // states of a curve limit being edited in a chart
+        NO_LIMIT,
+        NEW_POINT_CREATED,
+        TWO_POINTS,
+        CREATED_CURVE,
+        CREATED_VERTICAL,
+        EDIT_VERTICAL,
+        FINISH_VERTICAL
     };
 
     #endregion

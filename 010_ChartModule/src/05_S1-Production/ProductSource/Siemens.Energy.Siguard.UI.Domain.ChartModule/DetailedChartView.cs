@@ -10,21 +10,12 @@ using Microsoft.Practices.CompositeUI.Utility;
 using Siemens.Energy.Siguard.UI.Domain.ChartModule.Constants;
 using Siemens.Energy.Siguard.UI.Domain.ChartModule.Types;
 using Siemens.Energy.Siguard.UI.Domain.ChartModule.Views;
-using Siemens.Energy.Siguard.UI.Domain.ChartModule.Views.RangeLimitView;
 using Siemens.Energy.Siguard.UI.Domain.ChartModule.Views.AxisDialogView;
-using Siemens.Energy.Siguard.UI.Domain.ChartModule.Views.LimitDialogView;
-using Siemens.Energy.Siguard.UI.Domain.ChartModule.Views.SignalLimitDialogView;
-using Siemens.Energy.Siguard.UI.Domain.ChartModule.Views.FormulaCalculationView;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types;
-using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.LocalData;
 using Siemens.Energy.Siguard.UI.Infrastructure.Interface;
-using Siemens.Energy.Siguard.UI.Infrastructure.Interface.Common.DataContracts;
-using Siemens.Energy.Siguard.UI.Infrastructure.Interface.Enums;
 using Siemens.Energy.Siguard.UI.Infrastructure.Interface.Services;
-using Siemens.Energy.Siguard.UI.Infrastructure.Interface.Utility;
 using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
-using Siemens.Energy.Siguard.UI.Infrastructure.Interface.Services.Dialog;
 
 namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 {
@@ -200,9 +191,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 yFavoritesListWithKeys.Add(newPair);
             }
 
-            if (k != null)
+            if (CallAxisDialogEvent != null)
             {
-                k(this, new DataEventArgs<List<KeyValuePair<long, SignalTable>>>(yFavoritesListWithKeys));
+                CallAxisDialogEvent(this, new DataEventArgs<List<KeyValuePair<long, SignalTable>>>(yFavoritesListWithKeys));
             }
             #endregion
         }
@@ -245,9 +236,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 loc.MouseUp = false;
                 loc.CurrentLocator = SiguardTimeConverter.UtcTickFromUtcDouble(chart.Cursor1XValue);
 
-                if (n != null)
+                if (ChartLocatorChanged != null)
                 {
-                    n(this, new DataEventArgs<LocatorInformation>(loc));
+                    ChartLocatorChanged(this, new DataEventArgs<LocatorInformation>(loc));
                 }
             }
         }
@@ -263,9 +254,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             loc.MouseUp = true;
             loc.CurrentLocator = SiguardTimeConverter.UtcTickFromUtcDouble (chart.Cursor1XValue);
 
-            if (n != null)
+            if (ChartLocatorChanged != null)
             {
-                n(this, new DataEventArgs<LocatorInformation>(loc));
+                ChartLocatorChanged(this, new DataEventArgs<LocatorInformation>(loc));
             }
         }
 
@@ -329,9 +320,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 }
                 else
                 {
-                    if (q != null)
+                    if (OnSaveFormulaMeasurementEvent != null)
                     {
-                        q(saveFormulaSignal);
+                        OnSaveFormulaMeasurementEvent(saveFormulaSignal);
                     }
                     RemoveCurveLimitView(saveFormulaSignal.Signal.Row, saveFormulaSignal.Signal.CurveInDiagram);
                     // replace all operands in formula string with real measurements
@@ -500,24 +491,24 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             signalList.Row = row;
             if (eChannelDataClass.CLASS_A.ToString() == item.Name || eChannelDataClass.CLASS_B.ToString() == item.Name)
             {
-                if (item.SubItems[1].Text == eChannelDataType.DIGITAL.ToString())
+                if (item.SubItems[1].Text == eChannelDataType.Digital.ToString())
                 {
-                    signalList.CurveType = eChannelDataType.DIGITAL;
+                    signalList.CurveType = eChannelDataType.Digital;
                 }
                 else
                 {
-                    signalList.CurveType = eChannelDataType.ANALOGUE;
+                    signalList.CurveType = eChannelDataType.Analog;
                 }
             }
             else if(eChannelDataClass.CLASS_C.ToString() == item.Name)
             {
-                if (item.SubItems[2].Text == eChannelDataType.DIGITAL.ToString())
+                if (item.SubItems[2].Text == eChannelDataType.Digital.ToString())
                 {
-                    signalList.CurveType = eChannelDataType.DIGITAL;
+                    signalList.CurveType = eChannelDataType.Digital;
                 }
                 else
                 {
-                    signalList.CurveType = eChannelDataType.ANALOGUE;
+                    signalList.CurveType = eChannelDataType.Analog;
                 }
             }
             signalList.ChartInTable = _chartCount;

@@ -70,8 +70,8 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule.Views.AxisDialogView
 
                                     )
                                 {
-                                    if ((eChannelDataType.INTEGER == kvp1.Value.CurveType) ||
-                                        (eChannelDataType.DOUBLE == kvp1.Value.CurveType))
+                                    if ((eChannelDataType.Digital == kvp1.Value.CurveType) ||
+                                        (eChannelDataType.Analog == kvp1.Value.CurveType))
                                     {
                                         if ((null != yAxis) &&
                                             (0 < kvp1.Value.NumberOfReceivedDataPoints))
@@ -128,8 +128,8 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule.Views.AxisDialogView
                                     (YAxisSettingsEnum.DYNAMIC_ALIGNED == kvp1.Value.YAxisSetting) ||
                                     (YAxisSettingsEnum.MAXIMIZED_ALIGNED == kvp1.Value.YAxisSetting))
                                 {
-                                    if ((eChannelDataType.INTEGER == kvp1.Value.CurveType) ||
-                                        (eChannelDataType.DOUBLE == kvp1.Value.CurveType))
+                                    if ((eChannelDataType.Digital == kvp1.Value.CurveType) ||
+                                        (eChannelDataType.Analog == kvp1.Value.CurveType))
                                     {
                                         if ((null != yAxis) &&
                                             (0 < kvp1.Value.NumberOfReceivedDataPoints))
@@ -190,7 +190,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule.Views.AxisDialogView
 
                                                                 switch (kvp4.Value.CurveType)
                                                                 {
-                                                                    case eChannelDataType.DOUBLE:
+                                                                    case eChannelDataType.Analog:
                                                                         if ((YAxisSettingsEnum.MAXIMIZED_ALIGNED == kvp1.Value.YAxisSetting) ||
                                                                             (YAxisSettingsEnum.DYNAMIC_ALIGNED == kvp1.Value.YAxisSetting))
                                                                         {
@@ -219,7 +219,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule.Views.AxisDialogView
                                                                         }
                                                                         break;
 
-                                                                    case eChannelDataType.INTEGER:
+                                                                    case eChannelDataType.Digital:
                                                                         if ((YAxisSettingsEnum.MAXIMIZED_ALIGNED == kvp1.Value.YAxisSetting) ||
                                                                             (YAxisSettingsEnum.DYNAMIC_ALIGNED == kvp1.Value.YAxisSetting))
                                                                         {
@@ -268,7 +268,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule.Views.AxisDialogView
 
                                             switch (kvp1.Value.CurveType)
                                             {
-                                                case eChannelDataType.DOUBLE:
+                                                case eChannelDataType.Analog:
                                                     if ((YAxisSettingsEnum.MAXIMIZED_ALIGNED == kvp1.Value.YAxisSetting) ||
                                                         (YAxisSettingsEnum.DYNAMIC_ALIGNED == kvp1.Value.YAxisSetting))
                                                     {
@@ -297,7 +297,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule.Views.AxisDialogView
                                                     }
                                                     break;
 
-                                                case eChannelDataType.INTEGER:
+                                                case eChannelDataType.Digital:
                                                     if ((YAxisSettingsEnum.MAXIMIZED_ALIGNED == kvp1.Value.YAxisSetting) ||
                                                         (YAxisSettingsEnum.DYNAMIC_ALIGNED == kvp1.Value.YAxisSetting))
                                                     {
@@ -345,8 +345,8 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule.Views.AxisDialogView
 
                                 else if ((YAxisSettingsEnum.MANUAL == kvp1.Value.YAxisSetting) && (-1 < kvp1.Key))
                                 {
-                                    if ((eChannelDataType.INTEGER == kvp1.Value.CurveType) ||
-                                        (eChannelDataType.DOUBLE == kvp1.Value.CurveType))
+                                    if ((eChannelDataType.Digital == kvp1.Value.CurveType) ||
+                                        (eChannelDataType.Analog == kvp1.Value.CurveType))
                                     {
                                         if ((null != yAxis) &&
                                             (0 < kvp1.Value.NumberOfReceivedDataPoints))

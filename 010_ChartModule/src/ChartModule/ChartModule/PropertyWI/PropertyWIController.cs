@@ -12,7 +12,6 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule.PropertyWI
         // Fields
 
         private PropertyListView m_PropertyListView;
-        private WPFPropertyListView m_WPFPropertyListView;
         private bool __wpfUsed;
         private IChartService m_ChartService = null;
         private IGEService m_GEService = null;

@@ -185,7 +185,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
                    ListViewItem item = new ListViewItem(arr);
                    item.Tag = new ListViewItemTagData(measId, fs.UnitId);
-                   item.Name = eChannelDataClass.eCdcAnalog.ToString();
+                   item.Name = eChannelDataClass.CLASS_C.ToString();
 
                    removeFormulaUserControls(pan);
 
@@ -214,7 +214,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
                       searchKey = measId;
                       KeyValuePair<Int64, SignalTable> signalRowKey = signalList.FindLast(FindKey);
-                      signalRowKey.Value.MeasurementClass = eChannelDataClass.eCdcFormulaSignal;
+                      signalRowKey.Value.MeasurementClass = eChannelDataClass.CLASS_C;
                       if (ChartPanelTypeEnum.ANALOG.ToString() == pan.Name || ChartPanelTypeEnum.DIGITAL.ToString() == pan.Name)
                       {
                          foreach (Control c in pan.Controls)
@@ -287,15 +287,15 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
             if (signalRow.Value != null)
             {
-                if (eChannelDataType.eTypeFunctionPhasor == signalRow.Value.CurveType)
+                if (eChannelDataType.Phasor == signalRow.Value.CurveType)
                 {
                     replacePhasorSignal(item, row, signalRow.Value.Chart, signalRow.Value.Diagram, sigIdx);
                 }
-                else if (eChannelDataType.eTypeFunctionAnalog == signalRow.Value.CurveType)
+                else if (eChannelDataType.Analog == signalRow.Value.CurveType)
                 {
                     replaceAnalogSignal(item, row, signalRow.Value.Chart, signalRow.Value.Diagram, sigIdx);
                 }
-                else if (eChannelDataType.eTypeFunctionDigital == signalRow.Value.CurveType)
+                else if (eChannelDataType.Digital == signalRow.Value.CurveType)
                 {
                     replaceAnalogSignal(item, row, signalRow.Value.Chart, signalRow.Value.Diagram, sigIdx);
                 }
@@ -305,11 +305,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 setDiagramToolStripLocation(chart, pan, diag);
             }
 
-            if (g != null)
+            if (AddCurveEvent != null)
             {
                 try
                 {
-                    g(this, new DataEventArgs<Int64>(itemTagData.MeasurementId));
+                    AddCurveEvent(this, new DataEventArgs<Int64>(itemTagData.MeasurementId));
                 }
                 catch (Exception ex)
                 {
@@ -376,7 +376,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             signalList.Add(new KeyValuePair<Int64, SignalTable>(itemTagData.MeasurementId, st));
             
             // read axis 2 and 3 properties from list
-            AxisDialogView.YAxisSettingHandler yAxisSettingHandler = new AxisDialogView.YAxisSettingHandler();
+            Views.AxisDialogView.YAxisSettingHandler yAxisSettingHandler = new Views.AxisDialogView.YAxisSettingHandler();
             yAxisSettingHandler.ReadDataFromYAxisList(yAxisList, signalList[signalList.Count - 1]);
           
             // read y axis alignment from list
@@ -410,7 +410,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             SignalTable st = new SignalTable();
             st.DetailedChartWorkspaceName = Parent.Name; // Name which is given by the view (workspace)
             st.Row = row;
-            st.CurveType = eChannelDataType.eTypeFunctionPhasor;
+            st.CurveType = eChannelDataType.Phasor;
             
             searchRow = row;
             KeyValuePair<Int64, SignalTable> signalRow = signalList.Find(FindRow);
@@ -465,9 +465,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     ParamData pData = new ParamData();
                     int unitid = 0;
                     FormulaLabelTagData ft = (FormulaLabelTagData)c.Tag;
-                    if (ft.ParameterType == ParamTypeEnum.ePtMeasurement)
+                    if (ft.ParameterType == ParamTypeEnum.MEASUREMENT_ID)
                     {
-                        pData.ParamType = ParamTypeEnum.ePtMeasurement;
+                        pData.ParamType = ParamTypeEnum.MEASUREMENT_ID;
                         pData.ParamName = c.Text;
                         pData.ParamMeasID = ft.MeasurementId;
                         pData.ParamFactor = 0.0;
@@ -475,7 +475,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     }
                     else
                     {
-                        pData.ParamType = ParamTypeEnum.ePtConstant;
+                        pData.ParamType = ParamTypeEnum.FACTOR;
                         pData.ParamName = String.Empty;
                         pData.ParamMeasID = 0;
                         pData.ParamFactor = Convert.ToDouble(c.Text);
@@ -488,7 +488,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 {
                     ParamData pData = new ParamData();
                     FormulaLabelTagData ft = (FormulaLabelTagData)c.Tag;
-                    pData.ParamType = ParamTypeEnum.ePtMeasurement;
+                    pData.ParamType = ParamTypeEnum.MEASUREMENT_ID;
                     pData.ParamName = c.Text;
                     pData.ParamMeasID = ft.MeasurementId;
                     pData.ParamFactor = 0.0;

@@ -12,12 +12,8 @@ using Microsoft.Practices.CompositeUI.Utility;
 using Siemens.Energy.Siguard.UI.Domain.ChartModule.Constants;
 using Siemens.Energy.Siguard.UI.Domain.ChartModule.Types;
 using Siemens.Energy.Siguard.UI.Domain.ChartModule.Views.AxisDialogView;
-using Siemens.Energy.Siguard.UI.Domain.Resources;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types;
 using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
-using CustomControl.OrientedTextControls;
-using DateTimeInterval = Siemens.Energy.Siguard.UI.Domain.ChartModule.Types.DateTimeInterval;
-using Point = Siemens.Energy.Siguard.UI.Domain.ChartModule.Types.Point;
 
 
 namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
@@ -29,16 +25,16 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
       /// </summary>
       private int setRowHeight(ListViewItem item, Panel pan, int row)
       {
-         if (eChannelDataType.ANALOG.ToString() == item.SubItems[1].Text)
+         if (eChannelDataType.Analog.ToString() == item.SubItems[1].Text)
          {
             return (ChartPanelTypeEnum.EMPTY.ToString() == pan.Name) ?
             this._rowHeight : this._rowHeight + 30;
          }
-         if (eChannelDataType.BINARY.ToString() == item.SubItems[1].Text)
+         if (eChannelDataType.Digital.ToString() == item.SubItems[1].Text)
          {
             return this._rowHeight + 30;
          }
-         if (eChannelDataType.TIME.ToString() == item.SubItems[1].Text)
+         if (eChannelDataType.Analog.ToString() == item.SubItems[1].Text)
          {
             return this._rowHeight + 30;
          }
@@ -122,7 +118,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             }
 
             // create context menu for formula signals
-            if (eChannelDataClass.FORMULA == kvp.Value.MeasurementClass)
+            if (eChannelDataClass.CLASS_C == kvp.Value.MeasurementClass)
             {
                foreach (FormulaSignalTable fs in formulaSignalList)
                {
@@ -171,16 +167,16 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                }
             }
 
-            if (this.o != null)
+            if (this.OnRemoveCurveEvent != null)
             {
-               this.o(this, kvp.Key);
+               this.OnRemoveCurveEvent(this, kvp.Key);
             }
 
-            if (this.g != null)
+            if (this.AddCurveEvent != null)
             {
                try
                {
-                  this.g(this, new DataEventArgs<long>(kvp.Key));
+                  this.AddCurveEvent(this, new DataEventArgs<long>(kvp.Key));
                }
                catch (Exception ex)
                {
@@ -264,7 +260,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             }
 
             // create context menu for formula signals
-            if (eChannelDataClass.FORMULA == kvp.Value.MeasurementClass)
+            if (eChannelDataClass.CLASS_C == kvp.Value.MeasurementClass)
             {
                foreach (FormulaSignalTable fs in formulaSignalList)
                {
@@ -297,16 +293,16 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                }
             }
 
-            if (this.o != null)
+            if (this.OnRemoveCurveEvent != null)
             {
-               this.o(this, kvp.Key);
+               this.OnRemoveCurveEvent(this, kvp.Key);
             }
 
-            if (this.g != null)
+            if (this.AddCurveEvent != null)
             {
                try
                {
-                  this.g(this, new DataEventArgs<long>(kvp.Key));
+                  this.AddCurveEvent(this, new DataEventArgs<long>(kvp.Key));
                }
                catch (Exception ex)
                {
@@ -371,7 +367,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
       /// <param name="fs"></param>
       private void ChangeClassCintoClassB(FormulaSignalTable fs)
       {
-         fs.Signal.MeasurementClass = eChannelDataClass.MEASUREMENT;
+         fs.Signal.MeasurementClass = eChannelDataClass.CLASS_B;
          ContextMenuHandler contextMenuHandler = fs.Signal.ContextMenu;
          if (null != contextMenuHandler)
          {
@@ -407,12 +403,12 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
          foreach (KeyValuePair<long, SignalTable> _kvp in signalList.FindAll(FindRow))
          {
             if ((-1 != _kvp.Key) &
-                ((eChannelDataType.FORMULA != _kvp.Value.CurveType) |
+                ((eChannelDataType.Nose != _kvp.Value.CurveType) |
                  (2 != _kvp.Value.CurveInDiagram)))
             {
-               if (o != null)
+               if (OnRemoveCurveEvent != null)
                {
-                  o(this, _kvp.Key);
+                  OnRemoveCurveEvent(this, _kvp.Key);
                }
             }
          }
@@ -431,12 +427,12 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
          {
             if ((measId == _kvp.Key) &
                 (-1 != _kvp.Key) &
-                ((eChannelDataType.FORMULA != _kvp.Value.CurveType) |
+                ((eChannelDataType.Nose != _kvp.Value.CurveType) |
                  (2 != _kvp.Value.CurveInDiagram)))
             {
-               if (o != null)
+               if (OnRemoveCurveEvent != null)
                {
-                  o(this, _kvp.Key);
+                  OnRemoveCurveEvent(this, _kvp.Key);
                }
             }
          }
@@ -488,7 +484,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                         diag1.DeleteContextMenuStrings(_kvp.Value.SubMenuId);
                         contextMenuHandler.RemoveMenuId(_kvp.Value.SubMenuId);
 
-                        if (eChannelDataClass.FORMULA == _kvp.Value.MeasurementClass)
+                        if (eChannelDataClass.CLASS_C == _kvp.Value.MeasurementClass)
                         {
                            foreach (FormulaSignalTable fs in formulaSignalList)
                            {
@@ -524,7 +520,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                         diag1.DeleteContextMenuStrings(_kvp.Value.MenuId);
                         contextMenuHandler.RemoveMenuId(_kvp.Value.MenuId);
                      }
-                     if (eChannelDataClass.FORMULA == _kvp.Value.MeasurementClass)
+                     if (eChannelDataClass.CLASS_C == _kvp.Value.MeasurementClass)
                      {
                         foreach (FormulaSignalTable fs in formulaSignalList)
                         {
@@ -580,10 +576,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
          foreach (KeyValuePair<long, SignalTable> _kvp in 
             this.signalList.FindAll(FindRow))
          {
-            if (((eChannelDataType.BINARY == _kvp.Value.CurveType) |
-               (eChannelDataType.TIME == _kvp.Value.CurveType)) &&
+            if (((eChannelDataType.Digital == _kvp.Value.CurveType) |
+               (eChannelDataType.Analog == _kvp.Value.CurveType)) &&
                (-1 < _kvp.Key) &&
-               (eChannelDataClass.FORMULA != _kvp.Value.MeasurementClass))
+               (eChannelDataClass.CLASS_C != _kvp.Value.MeasurementClass))
             {
                yA.WriteDataToYAxisList(this.yAxisList, _kvp);
             }
@@ -649,10 +645,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
          {
             if (measId == _kvp.Key)
             {
-               if (((eChannelDataType.BINARY == _kvp.Value.CurveType) |
-                   (eChannelDataType.TIME == _kvp.Value.CurveType)) &&
+               if (((eChannelDataType.Digital == _kvp.Value.CurveType) |
+                   (eChannelDataType.Analog == _kvp.Value.CurveType)) &&
                    (-1 < _kvp.Key) &&
-                   (eChannelDataClass.FORMULA != _kvp.Value.MeasurementClass))
+                   (eChannelDataClass.CLASS_C != _kvp.Value.MeasurementClass))
                {
                   yA.WriteDataToYAxisList(this.yAxisList, _kvp);
                }
@@ -729,14 +725,14 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
          foreach (KeyValuePair<long, SignalTable> kvp in signalList)
          {
             if ((row == kvp.Value.Row) &
-                (eChannelDataClass.FORMULA == kvp.Value.MeasurementClass))
+                (eChannelDataClass.CLASS_C == kvp.Value.MeasurementClass))
             {
-               if (null != this.i)
+               if (null != this.CloseLimitViewEvent)
                {
                   CloseLimitViewData eArgs = new CloseLimitViewData(
                      new Control(), kvp.Key,
-                     eChannelDataClass.FORMULA, true, ctsChartHandling);
-                  this.i(this, new DataEventArgs<CloseLimitViewData>(eArgs));
+                     eChannelDataClass.CLASS_C, true, ctsChartHandling);
+                  this.CloseLimitViewEvent(this, new DataEventArgs<CloseLimitViewData>(eArgs));
                }
             }
          }

@@ -379,15 +379,15 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 {
                     if (pair.Key == id)
                     {
-                        if (Siemens.Energy.Siguard.UI.SSIManagedLibrary.eChannelDataType.ANALOG == pair.Value.CurveType ||
-                            Siemens.Energy.Siguard.UI.SSIManagedLibrary.eChannelDataType.DIGITAL == pair.Value.CurveType)
+                        if (Siemens.Energy.Siguard.UI.SSIManagedLibrary.eChannelDataType.Analog == pair.Value.CurveType ||
+                            Siemens.Energy.Siguard.UI.SSIManagedLibrary.eChannelDataType.Digital == pair.Value.CurveType)
                         {
                             // normal analog and digital curves just need the signal to be cleared
                             pair.Value.Signal.ClearAll();
                             pair.Value.Signal.RemoveAllInvalidX();
                             pair.Value.Signal.RemoveAllDrawInvalidX();
                         }
-                        else if (Siemens.Energy.Siguard.UI.SSIManagedLibrary.eChannelDataType.PHASOR == pair.Value.CurveType)
+                        else if (Siemens.Energy.Siguard.UI.SSIManagedLibrary.eChannelDataType.Phasor == pair.Value.CurveType)
                         {
                             // for phasors, we must also refresh the chart
                             pair.Value.Signal.ClearAll();

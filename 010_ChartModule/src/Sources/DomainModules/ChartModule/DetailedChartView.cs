@@ -28,7 +28,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             
             foreach (KeyValuePair<long, Types.SignalTable> subItem in signalList)
             {
-                if (eChannelDataType.ANALOG == subItem.Value.CurveType || eChannelDataType.DIGITAL == subItem.Value.CurveType)
+                if (eChannelDataType.Analog == subItem.Value.CurveType || eChannelDataType.Digital == subItem.Value.CurveType)
                 {
                     if (1 == subItem.Value.DiagramInChart && subItem.Value.CurveInDiagram <= 1)
                     {
@@ -47,7 +47,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
             foreach (KeyValuePair<long, Types.SignalTable> subItem in signalList)
             {
-                if (eChannelDataType.ANALOG == subItem.Value.CurveType || eChannelDataType.DIGITAL == subItem.Value.CurveType)
+                if (eChannelDataType.Analog == subItem.Value.CurveType || eChannelDataType.Digital == subItem.Value.CurveType)
                 {
                     if (1 == subItem.Value.DiagramInChart && subItem.Value.CurveInDiagram <= 1)
                     {
@@ -64,7 +64,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
             foreach (KeyValuePair<long, Types.SignalTable> subItem in signalList)
             {
-                if (eChannelDataType.ANALOG == subItem.Value.CurveType || eChannelDataType.DIGITAL == subItem.Value.CurveType)
+                if (eChannelDataType.Analog == subItem.Value.CurveType || eChannelDataType.Digital == subItem.Value.CurveType)
                 {
                     if (1 == subItem.Value.DiagramInChart && subItem.Value.CurveInDiagram <= 1)
                     {
@@ -85,7 +85,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
             foreach (KeyValuePair<long, Types.SignalTable> subItem in signalList)
             {
-                if (eChannelDataType.POINTER == subItem.Value.CurveType)
+                if (eChannelDataType.Phasor == subItem.Value.CurveType)
                 {
                     AxCTSChart workChart = null;
                     TSDIAGRAM workDiagram = null;
@@ -155,14 +155,14 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                 double tmp = measurement.Real / workAxis.End * workChart.XEnd;
                                 switch (measurement.Quality)
                                 {
-                                    case eChannelDataQualityEnum.Valid:
+                                    case eChannelDataQualityEnum.NO_ERROR:
                                         ((ITSSignal)workSignal).DrawPointerTrail((short)0);
                                         ((ITSSignal)workSignal).SetData(1, tmp, measurement.Imag);
                                         break;
-                                    case eChannelDataQualityEnum.InValid:
+                                    case eChannelDataQualityEnum.DATA_INVALID_ERROR:
                                         ((ITSSignal)workSignal).ClearAll();
                                         break;
-                                    case eChannelDataQualityEnum.Derived:
+                                    case eChannelDataQualityEnum.SYNC_ERROR:
                                         ((ITSSignal)workSignal).DrawPointerTrail((short)0);
                                         ((ITSSignal)workSignal).SetData(1, tmp, measurement.Imag);
                                         ((ITSSignal)workSignal).AddInvalidX(tmp);
@@ -231,22 +231,22 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                         workSignal.YUnit = subItem.Value.YAxis.Unit;
                                         switch (limitData.LimitType)
                                         {
-                                            case eLimitType.Min3:
+                                            case eLimitType.LOW_3:
                                                 workSignal.Name = "Min3";
                                                 break;
-                                            case eLimitType.Min2:
+                                            case eLimitType.LOW_2:
                                                 workSignal.Name = "Min2";
                                                 break;
-                                            case eLimitType.Min1:
+                                            case eLimitType.LOW_1:
                                                 workSignal.Name = "Min1";
                                                 break;
-                                            case eLimitType.Max1:
+                                            case eLimitType.HIGH_1:
                                                 workSignal.Name = "Max1";
                                                 break;
-                                            case eLimitType.Max2:
+                                            case eLimitType.HIGH_2:
                                                 workSignal.Name = "Max2";
                                                 break;
-                                            case eLimitType.Max3:
+                                            case eLimitType.HIGH_3:
                                                 workSignal.Name = "Max3";
                                                 break;
                                         }
@@ -266,12 +266,12 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
                                     }
 
-                                    if (eChannelDataType.ANALOG == subItem.Value.CurveType || eChannelDataType.DIGITAL == subItem.Value.CurveType)
+                                    if (eChannelDataType.Analog == subItem.Value.CurveType || eChannelDataType.Digital == subItem.Value.CurveType)
                                     {
                                         workSignal.SetValue(0, limitData.NewValue);
                                         workSignal.SetValue(1e99, limitData.NewValue);
                                     }
-                                    else if (eChannelDataType.POINTER == subItem.Value.CurveType)
+                                    else if (eChannelDataType.Phasor == subItem.Value.CurveType)
                                     {
                                         for (int j = 0; j < 40; j++)
                                         {
@@ -292,12 +292,12 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                             for (int j = subItem3.DiagramSignalNumber; j < workDiagram.NumSignals; j++)
                                             {
                                                 workDiagram.Signals((short)(j - 1)).ClearAll();
-                                                if (eChannelDataType.ANALOG == subItem.Value.CurveType || eChannelDataType.DIGITAL == subItem.Value.CurveType)
+                                                if (eChannelDataType.Analog == subItem.Value.CurveType || eChannelDataType.Digital == subItem.Value.CurveType)
                                                 {
                                                     workDiagram.Signals((short)(j - 1)).SetValue(0, workDiagram.Signals((short)j).GetValue(0));
                                                     workDiagram.Signals((short)(j - 1)).SetValue(1e99, workDiagram.Signals((short)j).GetValue(0));
                                                 }
-                                                else if (eChannelDataType.POINTER == subItem.Value.CurveType)
+                                                else if (eChannelDataType.Phasor == subItem.Value.CurveType)
                                                 {
                                                     for (int i = 0; i < 40; i++)
                                                     {
@@ -346,12 +346,12 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 {
                     workSignal = workDiagram.Signals((short)(subItem3.DiagramSignalNumber - 1));
                     workSignal.ClearAll();
-                    if (eChannelDataType.ANALOG == sigTable.CurveType || eChannelDataType.DIGITAL == sigTable.CurveType)
+                    if (eChannelDataType.Analog == sigTable.CurveType || eChannelDataType.Digital == sigTable.CurveType)
                     {
                         workSignal.SetValue(0, subItem3.LimitValue);
                         workSignal.SetValue(1e99, subItem3.LimitValue);
                     }
-                    else if (eChannelDataType.POINTER == sigTable.CurveType)
+                    else if (eChannelDataType.Phasor == sigTable.CurveType)
                     {
                         for (int j = 0; j < 40; j++)
                         {
@@ -386,10 +386,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                         {
                             DeckWorkspace currentWorkspace = subItem.Value.LimitViewWorkspace;
                             Control control = currentWorkspace.ActiveSmartPart;
-                            if (null != i)
+                            if (null != CloseLimitViewEvent)
                             {
                                 Types.CloseLimitViewData data = new Types.CloseLimitViewData(control, subItem.Value.Id, subItem.Value.Class, true, false);
-                                i(this, new DataEventArgs<Types.CloseLimitViewData>(data));
+                                CloseLimitViewEvent(this, new DataEventArgs<Types.CloseLimitViewData>(data));
                             }
                             break;
                         }
@@ -433,7 +433,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 {
                     searchItem = item.Key;
                     if (!Ids.Exists(FindItem) && -1 < searchItem
-                        && item.Value.CurveType != eChannelDataType.NOSECURVE)
+                        && item.Value.CurveType != eChannelDataType.Nose)
                     {
                         Ids.Add(item.Key);
                     }
@@ -451,7 +451,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 {
                     searchItem = item.Key;
                     if (!Ids.Exists(FindItem) && -1 < searchItem
-                        && item.Value.CurveType == eChannelDataType.NOSECURVE)
+                        && item.Value.CurveType == eChannelDataType.Nose)
                     {
                         Ids.Add(item.Key);
                     }
@@ -490,7 +490,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             {
                 if (null != item.Value &&
                     1 == item.Value.DiagramInChart &&
-                    eChannelDataType.POINTER == item.Value.CurveType &&
+                    eChannelDataType.Phasor == item.Value.CurveType &&
                     null != item.Value.Signal)
                 {
                     item.Value.Signal.DrawPointerTrail((short)0);
@@ -506,7 +506,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 int actualRow = _detailedChartTableLayoutPanel.RowCount - 1;
 
                 ListViewItem item = new ListViewItem(
-                    new string[] { "default", eChannelDataType.ANALOG.ToString(), "", "" });
+                    new string[] { "default", eChannelDataType.Analog.ToString(), "", "" });
                 Types.ListViewItemTagData tmp = new Types.ListViewItemTagData();
                 tmp.MeasurementId = -1;
                 if (sender is DomainServInterface.Types.DetChartView)
@@ -514,7 +514,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     tmp.LoadedFromFavorites = true;
                 }
                 item.Tag = tmp;
-                item.Name = eChannelDataClass.SECONDARY_VALUE.ToString();
+                item.Name = eChannelDataClass.CLASS_C.ToString();
                 Control control = (Panel)_detailedChartTableLayoutPanel.GetControlFromPosition(0, actualRow);
                 if (control is Panel)
                 {
@@ -554,7 +554,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 {
                     AxCTSChart chart = sigTable.Value.Chart;
 
-                    if (eChannelDataType.POINTER == sigTable.Value.CurveType)
+                    if (eChannelDataType.Phasor == sigTable.Value.CurveType)
                     {
                         for (short iDiag = 0; iDiag < chart.NumDiagrams; iDiag++)
                         {

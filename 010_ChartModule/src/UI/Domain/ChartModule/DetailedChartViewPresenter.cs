@@ -11,8 +11,6 @@ using Siemens.Energy.Siguard.UI.Domain.ChartModule;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types;
 using Siemens.Energy.Siguard.UI.Infrastructure.Interface;
-using Siemens.Energy.Siguard.UI.Infrastructure.Library.CompositeUICOllections;
-using Siemens.Energy.Siguard.UI.Infrastructure.Library.Services;
 using Siemens.Energy.Siguard.UI.Domain.ChartModule.Types;
 using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
 
@@ -396,7 +394,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 ChannelInfo dpn;
                 dpn = m_DPService.GetChannelInfo(id);
 
-                if ((eChannelDataType.NoseCurve != dpn.DataType))
+                if ((eChannelDataType.Nose != dpn.DataType))
                 {
                     double xMin, xMax;
                     xMin = m_ChartService.TimeRange.Key;
@@ -436,7 +434,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 ChannelInfo dpn;
                 dpn = m_DPService.GetChannelInfo(id);
 
-                if ((eChannelDataType.NoseCurve != dpn.DataType))
+                if ((eChannelDataType.Nose != dpn.DataType))
                 {
                     m_ChartService.StopChannelId(id);
                 }
@@ -475,12 +473,12 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 double[,] curPoints = noseCurveValues.CurveValuePairs;
                 double operationalPower = noseCurveValues.OperationalPower.Value;
                 double operationalVoltage = noseCurveValues.OperationalVoltage.Value;
-                if (eChannelDataQualityEnum.Invalid == noseCurveValues.OperationalPower.Quality)//timestamps are not matched between two datapoints
+                if (eChannelDataQualityEnum.DATA_INVALID_ERROR == noseCurveValues.OperationalPower.Quality)//timestamps are not matched between two datapoints
                 {
                     base.View.ClearCurve(ncid);
                     return;
                 }
-                else if (eChannelDataQualityEnum.Good == noseCurveValues.OperationalPower.Quality)//this is the standard state, updateing the view
+                else if (eChannelDataQualityEnum.NO_ERROR == noseCurveValues.OperationalPower.Quality)//this is the standard state, updateing the view
                 {
                     base.View.UpdateNoseCurve(ncid, curPoints, true);
                     base.View.UpdateOperationPoint(ncid, operationalPower, operationalVoltage);
@@ -523,11 +521,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                             measurementList.Add(container.Value(id,bestTimestamp));
                         }
                     }
-                    if(4 == measurementList.Count & eNoseCurveType.Pq == m_ChartService.GetNoseCurveData(ncid).NoseCurveType)
+                    if(4 == measurementList.Count & eNoseCurveType.NC_2PMU == m_ChartService.GetNoseCurveData(ncid).NoseCurveType)
                     {
                         return m_ChartService.GetNoseCurveResult(measurementList);
                     }
-                    else if(2 == measurementList.Count & eNoseCurveType.Vq == m_ChartService.GetNoseCurveData(ncid).NoseCurveType)
+                    else if(2 == measurementList.Count & eNoseCurveType.NC_1PMU == m_ChartService.GetNoseCurveData(ncid).NoseCurveType)
                     {
                         List<double> paramList = m_ChartService.GetNoseCurveParamList(ncid);
                         return m_ChartService.GetNoseCurveResult(measurementList, paramList);
@@ -549,15 +547,15 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             }
             foreach (KeyValuePair<int, ParamData> par in parList)
             {
-                if (ParamTypeEnum.Factor == par.Value.ParamType)
+                if (ParamTypeEnum.FACTOR == par.Value.ParamType)
                 {
-                    parMeasList[par.Key - 1].ParamType = ParamTypeEnum.Factor;
+                    parMeasList[par.Key - 1].ParamType = ParamTypeEnum.FACTOR;
                     parMeasList[par.Key - 1].ParamMeasID = 0;
                     parMeasList[par.Key - 1].ParamFactor = par.Value.ParamFactor;
                 }
                 else
                 {
-                    parMeasList[par.Key - 1].ParamType = ParamTypeEnum.Measurement;
+                    parMeasList[par.Key - 1].ParamType = ParamTypeEnum.MEASUREMENT_ID;
                     parMeasList[par.Key - 1].ParamMeasID = par.Value.ParamMeasID;
                     parMeasList[par.Key - 1].ParamFactor = 0.0;
                 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.Practices.CompositeUI;
 using Siemens.Energy.Siguard.UI.Domain.ChartModule.Types;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
-using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.ServiceDataTypes;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types;
 using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
 using Siemens.Energy.Siguard.UI.Infrastructure.Interface;

@@ -31,7 +31,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 double? yMin = null;
                 double? yMax = null;
                 short XDataCount = 1000; 
-                AxisDialogView.YAxisSettingHandler settingHandler = new AxisDialogView.YAxisSettingHandler();
+                Views.AxisDialogView.YAxisSettingHandler settingHandler = new Views.AxisDialogView.YAxisSettingHandler();
 
                 foreach (KeyValuePair<long, SignalTable> signalTable in signalList) {
                     if (signalTable.Key == id) {
@@ -43,17 +43,17 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                         yMax = signalTable.Value.YMax;
 
                         // This is only executed if there is data to be written to the chart.
-                        if (((eChannelDataType.DIGITAL == signalTable.Value.CurveType) || (eChannelDataType.ANALOG == signalTable.Value.CurveType))
+                        if (((eChannelDataType.Digital == signalTable.Value.CurveType) || (eChannelDataType.Analog == signalTable.Value.CurveType))
                             && (0 < measValues.Count)
                         ) {
                             foreach (IxChannelData item in measValues) {
                                 if ((0 != item.MinValue) && (0 != item.MaxValue) && (item.MaxValue != item.MinValue)) {
                                     switch (item.Quality) {
-                                        case eChannelDataQualityEnum.GOOD:
+                                        case eChannelDataQualityEnum.NO_ERROR:
                                             signal.SetValue(item.dTime, item.MaxValue);
                                             signal.SetValue(item.dTime, item.MinValue);
                                             break;
-                                        case eChannelDataQualityEnum.LIMITVIOLATION:
+                                        case eChannelDataQualityEnum.SYNC_ERROR:
                                             signal.InvalidY = item.MinValue;
                                             signal.SetValue(item.dTime, item.MinValue);
                                             signal.SetValue(item.dTime, item.MaxValue);
@@ -61,7 +61,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                             // Reset the invalid y value to the default.
                                             signal.InvalidY = Double.MaxValue;
                                             break;     
-                                        case eChannelDataQualityEnum.INVALID:
+                                        case eChannelDataQualityEnum.DATA_INVALID_ERROR:
                                             signal.SetValue(item.dTime, item.MinValue);
                                             signal.SetValue(item.dTime, item.MaxValue);
                                             signal.AddInvalidX(item.dTime);
@@ -72,16 +72,16 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                     }	
                                 } else {
                                     switch (item.Quality) {
-                                        case eChannelDataQualityEnum.GOOD:
+                                        case eChannelDataQualityEnum.NO_ERROR:
                                             signal.SetValue(item.dTime, item.Value);
                                             break;
-                                        case eChannelDataQualityEnum.LIMITVIOLATION:
+                                        case eChannelDataQualityEnum.SYNC_ERROR:
                                             signal.InvalidY = item.Value;
                                             signal.SetValue(item.dTime, item.Value);
                                             signal.AddInvalidX(item.dTime);
                                             signal.InvalidY = Double.MaxValue;
                                             break;     
-                                        case eChannelDataQualityEnum.INVALID:
+                                        case eChannelDataQualityEnum.DATA_INVALID_ERROR:
                                             signal.SetValue(item.dTime, item.Value);
                                             signal.AddInvalidX(item.dTime);
                                             signal.DrawInvalidX(item.dTime);   
@@ -143,7 +143,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                     }
 
                                     // Make sure the correct expansion takes place on the secondary axis as well, when the diagram has two curves.
-                                    if (1 < _curveCount[signalTable.Value.Row]) {
+                                    if (1 < (int)_curveCount[signalTable.Value.Row]) {
                                         // Include the other curves of this diagram in the y axis range.
                                         foreach (KeyValuePair<long, SignalTable> otherSignalTable in signalList) {
                                             if ((diagram == otherSignalTable.Value.Diagram) && (-1 < otherSignalTable.Key)) {
@@ -167,7 +167,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                         foreach (KeyValuePair<long, SignalTable> otherSignalTable in signalList) {
                                             if ((diagram == otherSignalTable.Value.Diagram) && (yAxis.Unit == otherSignalTable.Value.YAxis.Unit) && (-1 < otherSignalTable.Key) && (signal != otherSignalTable.Value.Signal)) {
                                                 switch (otherSignalTable.Value.CurveType) {
-                                                    case eChannelDataType.ANALOG:
+                                                    case eChannelDataType.Analog:
                                                         if ((YAxisSettingsEnum.MAXIMIZED_ALIGNED == signalTable.Value.YAxisSetting) || (YAxisSettingsEnum.DYNAMIC_ALIGNED == signalTable.Value.YAxisSetting)) {
                                                             if ((0 == (double) yMin) && (!signalTable.Value.YAxisFullRangeAlignment)) {
                                                                 otherSignalTable.Value.YAxis.Begin = 0;
@@ -188,7 +188,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                                             otherSignalTable.Value.YAxis.End = (double) yMax + 0.2 * ((double) yMax - (double) yMin);
                                                         }
                                                         break;
-                                                    case eChannelDataType.DIGITAL:
+                                                    case eChannelDataType.Digital:
                                                         if ((YAxisSettingsEnum.MAXIMIZED_ALIGNED == signalTable.Value.YAxisSetting) || (YAxisSettingsEnum.DYNAMIC_ALIGNED == signalTable.Value.YAxisSetting)) {
                                                             if ((0 == (double) yMin) && (!signalTable.Value.YAxisFullRangeAlignment)) {
                                                                 otherSignalTable.Value.YAxis.Begin = 0;
@@ -227,7 +227,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                     } 
 
                                     switch (signalTable.Value.CurveType) {
-                                        case eChannelDataType.ANALOG:
+                                        case eChannelDataType.Analog:
                                             if ((YAxisSettingsEnum.MAXIMIZED_ALIGNED == signalTable.Value.YAxisSetting) || (YAxisSettingsEnum.DYNAMIC_ALIGNED == signalTable.Value.YAxisSetting)) {
                                                 if ((0 == (double) yMin)) {
                                                     yAxis.Begin = 0;
@@ -248,7 +248,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                             signalTable.Value.YAxisMin = yAxis.Begin;
                                             signalTable.Value.YAxisMax = yAxis.End;
                                             break;
-                                        case eChannelDataType.DIGITAL:
+                                        case eChannelDataType.Digital:
                                             if ((YAxisSettingsEnum.MAXIMIZED_ALIGNED == signalTable.Value.YAxisSetting) || (YAxisSettingsEnum.DYNAMIC_ALIGNED == signalTable.Value.YAxisSetting)) {
                                                 if ((0 == (double) yMin) && (0 != (double) yMax)) {
                                                     yAxis.Begin = 0;
@@ -283,7 +283,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                     }
                                 }
                             }
-                        } else if (eChannelDataType.PHASOR == signalTable.Value.CurveType) {
+                        } else if (eChannelDataType.Phasor == signalTable.Value.CurveType) {
                             if (_timeMarkerVisible) {
                                 // Time marker point
                                 int findex = GetClosestTimestampIndex(_currentTime, measValues);
@@ -303,7 +303,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                                     chart.XBegin = chart.XMin = yAxis.Begin; 
                                                     chart.XEnd = chart.XMax = yAxis.End; 
                                                 }
-                                                if (1 < _curveCount[signalTable.Value.Row]) {
+                                                if (1 < (int)_curveCount[signalTable.Value.Row]) {
                                                     foreach (KeyValuePair<long, SignalTable> e in signalList) {
                                                         if ((diagram == e.Value.Diagram) && (-1 < e.Key) && (signal != e.Value.Signal) && e.Value.Signal.Enable && (yAxis.Unit == e.Value.YAxis.Unit)) {
                                                             e.Value.MaxValueInPhasorSignal = signalTable.Value.MaxValueInPhasorSignal;
@@ -327,15 +327,15 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                     // Draw the point
                                     double tempRealTime = (item.Real / yAxis.End) * chart.XEnd;
                                     switch (item.Quality) {
-                                        case eChannelDataQualityEnum.GOOD:
+                                        case eChannelDataQualityEnum.NO_ERROR:
                                             signal.ClearAll();
                                             signal.DrawPointerTrail(0);
                                             signal.SetData(1, tempRealTime, item.Imag);
                                             break;
-                                        case eChannelDataQualityEnum.LIMITVIOLATION:
+                                        case eChannelDataQualityEnum.SYNC_ERROR:
                                             signal.ClearAll();
                                             break;     
-                                        case eChannelDataQualityEnum.INVALID:
+                                        case eChannelDataQualityEnum.DATA_INVALID_ERROR:
                                             signal.ClearAll();
                                             signal.DrawPointerTrail(0);
                                             signal.SetData(1, tempRealTime, item.Imag);
@@ -366,7 +366,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                                     chart.XBegin = chart.XMin = yAxis.Begin; 
                                                     chart.XEnd = chart.XMax = yAxis.End; 
                                                 }
-                                                if (1 < _curveCount[signalTable.Value.Row]) {
+                                                if (1 < (int)_curveCount[signalTable.Value.Row]) {
                                                     foreach (KeyValuePair<long, SignalTable> e in signalList) {
                                                         if ((diagram == e.Value.Diagram) && (yAxis.Unit == e.Value.YAxis.Unit) && (-1 < e.Key) && (signal != e.Value.Signal) && e.Value.Signal.Enable) {
                                                             e.Value.MaxValueInPhasorSignal = signalTable.Value.MaxValueInPhasorSignal;
@@ -390,7 +390,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                     // Draw the point
                                     double tempRealTime = (item.Real / yAxis.End) * chart.XEnd;
                                     switch (item.Quality) {
-                                        case eChannelDataQualityEnum.GOOD:
+                                        case eChannelDataQualityEnum.NO_ERROR:
                                             signal.ClearAll();
                                             if (phasorTrailData.Enabled) {
                                                 signal.DrawPointerTrail(getTrailPointsNumber(phasorTrailData.Seconds, item.Time, signalTable.Value.LastTimestamp));
@@ -399,10 +399,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                             }
                                             signal.SetData(1, tempRealTime, item.Imag);
                                             break;
-                                        case eChannelDataQualityEnum.LIMITVIOLATION:
+                                        case eChannelDataQualityEnum.SYNC_ERROR:
                                             signal.ClearAll();
                                             break;     
-                                        case eChannelDataQualityEnum.INVALID:
+                                        case eChannelDataQualityEnum.DATA_INVALID_ERROR:
                                             signal.ClearAll();
                                             if (phasorTrailData.Enabled) {
                                                 signal.DrawPointerTrail(getTrailPointsNumber(phasorTrailData.Seconds, item.Time, signalTable.Value.LastTimestamp));

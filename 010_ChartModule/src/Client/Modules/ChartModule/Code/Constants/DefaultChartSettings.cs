@@ -57,6 +57,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule.Constants
 
         public const int MaxNumberOfSignalsInChart = 16;
 
+        // Names of the skins' normal button colours (ISkinObject.GetNormalButtonBackgoundSkinColor)
+        public const string DarkSkinButtonPickUp_Color = "ffb2b2b2";
+        public const string LightSkinButtonPickUp_Color = "ffc0c0ff";
+
 
     }
 }

@@ -12,6 +12,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule.Types {
         MAXIMIZED_ALIGNED,
         DYNAMIC,
         DYNAMIC_ALIGNED,
-        MANUAL
+        MANUAL,
+        NONE
     }
 }

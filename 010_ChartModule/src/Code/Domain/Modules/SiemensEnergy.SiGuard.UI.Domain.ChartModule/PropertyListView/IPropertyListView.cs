@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.ServiceDataTypes;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types;
 using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
 

@@ -4,21 +4,13 @@ using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
 using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
-using Siemens.Energy.Siguard.UI.SCPadapter;
-using Siemens.Energy.Siguard.UI.Domain.ChartModule.Factories;
 using Siemens.Energy.Siguard.UI.Domain.ChartModule.Types;
-using Siemens.Energy.Siguard.Interfaces.InfrastructureServices;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types;
-using Siemens.Energy.Siguard.UI.Domain.ChartModule.PointerTrail;
-using Siemens.Energy.Siguard.Interfaces.InfrastructureServices.Types;
-using Siemens.Energy.Siguard.UI.Domain.ChartModule.Services;
 using AxCTSChartLib2_10_PQA;
 using CTSChartLib2_10_PQA;
 using Microsoft.Practices.CompositeUI.SmartParts;
 using Microsoft.Practices.CompositeUI.Utility;
-using Siemens.Energy.SiguardUIV2.CustomControl.OrientedTextControls;
-using System.Data.SqlClient;
 
 namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 {
@@ -47,7 +39,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     if (1 == st.Value.DiagramInChart)
                     {
                         AxCTSChart axctsChart = st.Value.Chart;
-                        if (eChannelDataType.phasor == st.Value.CurveType)
+                        if (eChannelDataType.Phasor == st.Value.CurveType)
                         {
                             for (short axctsChartDiag = 0; axctsChartDiag < axctsChart.NumDiagrams; axctsChartDiag++)
                             {
@@ -96,14 +88,14 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
         private void setPhasorTrailButton_Click(object sender, EventArgs e)
         {
-            if (phasorTrailEvent != null)
-                phasorTrailEvent(this, new DataEventArgs<PhasorTrailData>(phasorTrailData));
+            if (CallPhasorTrailDialogEvent != null)
+                CallPhasorTrailDialogEvent(this, new DataEventArgs<PhasorTrailData>(phasorTrailData));
         }
 
         private void editLimitButton_Click(object sender, EventArgs e)
         {
-            if (editLimitModeEvent != null)
-                editLimitModeEvent(this, new EventArgs());
+            if (CallLimitEditorEvent != null)
+                CallLimitEditorEvent(this, new EventArgs());
         }
 
         private void createReportButton_Click(object sender, EventArgs e)
@@ -112,8 +104,8 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
         private void finishLimitButton_Click(object sender, EventArgs e)
         {
-            if (this.closeCurveLimit != null)
-                closeCurveLimit(this, new EventArgs());
+            if (this.FinishCurveLimitEvent != null)
+                FinishCurveLimitEvent(this, new EventArgs());
             RemoveCurveLimitView(-1, 0);
         }
 
@@ -134,7 +126,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             }
             if (items == null || items.Count == 1)
             {
-                if (eChannelDataClass.meter.ToString() == item.Name || eChannelDataClass.meterType2.ToString() == item.Name || eChannelDataClass.function.ToString() == item.Name)
+                if (eChannelDataClass.CLASS_A.ToString() == item.Name || eChannelDataClass.CLASS_B.ToString() == item.Name || eChannelDataClass.CLASS_C.ToString() == item.Name)
                 {
                     if (ChartPanelTypeEnum.EMPTY.ToString() == panel.Name ||
                         ChartPanelTypeEnum.ANALOG.ToString() == panel.Name ||
@@ -179,7 +171,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     else
                         e.Effect = DragDropEffects.None;
                 }
-                else if (eChannelDataClass.trendsObject.ToString() == item.Name)
+                else if (eChannelDataClass.VOLTAGE_STABILITY_APP.ToString() == item.Name)
                 {
                     searchRow = row;
                     KeyValuePair<Int64, SignalTable> kP = this.signalList.Find(FindRow);
@@ -194,7 +186,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             }
             else if (items != null && 1 < items.Count)
             {
-                if (eChannelDataClass.meter.ToString() == item.Name || eChannelDataClass.meterType2.ToString() == item.Name)
+                if (eChannelDataClass.CLASS_A.ToString() == item.Name || eChannelDataClass.CLASS_B.ToString() == item.Name)
                 {
                     if (ChartPanelTypeEnum.EMPTY.ToString() == panel.Name ||
                         ChartPanelTypeEnum.ANALOG.ToString() == panel.Name ||
@@ -212,7 +204,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     else
                         e.Effect = DragDropEffects.None;
                 }
-                else if (eChannelDataClass.function.ToString() == item.Name || eChannelDataClass.trendsObject.ToString() == item.Name)
+                else if (eChannelDataClass.CLASS_C.ToString() == item.Name || eChannelDataClass.VOLTAGE_STABILITY_APP.ToString() == item.Name)
                 {
                     searchRow = row;
                     KeyValuePair<Int64, SignalTable> kP = this.signalList.Find(FindRow);
@@ -290,7 +282,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             }
             if (items == null || 1 == items.Count)
             {
-                if (eChannelDataClass.meter.ToString() == item.Name || eChannelDataClass.meterType2.ToString() == item.Name)
+                if (eChannelDataClass.CLASS_A.ToString() == item.Name || eChannelDataClass.CLASS_B.ToString() == item.Name)
                 {
                     if (ChartPanelTypeEnum.EMPTY.ToString() != panel.Name)
                     {
@@ -317,7 +309,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                 {
                                     diagrammInActX = st.Value.DiagramInChart;
                                     foreach (Control conDiag in panel.Controls)
-                                        if ("diagramToolBarPanel" == conDiag.Name && diagrammInActX == (int)conDiag.Tag && (eChannelDataType.analog == st.Value.CurveType || eChannelDataType.digital == st.Value.CurveType))
+                                        if ("diagramToolBarPanel" == conDiag.Name && diagrammInActX == (int)conDiag.Tag && (eChannelDataType.Analog == st.Value.CurveType || eChannelDataType.Digital == st.Value.CurveType))
                                         {
                                             Panel toolPan = (Panel)conDiag;
                                             ToolStrip tool = (ToolStrip)toolPan.Controls[0];
@@ -354,7 +346,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                         createChart(itemList, row, panel);
                     }
                 }
-                else if (eChannelDataClass.function.ToString() == item.Name)
+                else if (eChannelDataClass.CLASS_C.ToString() == item.Name)
                 {
                     if (ChartPanelTypeEnum.EMPTY.ToString() != panel.Name)
                     {
@@ -419,14 +411,14 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                         DrawFormula(panel, 0, tag.FunctionId);
                     }
                 }
-                else if (eChannelDataClass.trendsObject.ToString() == item.Name)
+                else if (eChannelDataClass.VOLTAGE_STABILITY_APP.ToString() == item.Name)
                 {
                     preparePanel(panel, item);
                     createNewPanel();
                     createNoseCurveChart(item, row, panel);
                 }
             }
-            else if (eChannelDataClass.meter.ToString() == item.Name || eChannelDataClass.meterType2.ToString() == item.Name)
+            else if (eChannelDataClass.CLASS_A.ToString() == item.Name || eChannelDataClass.CLASS_B.ToString() == item.Name)
             {
                 if (ChartPanelTypeEnum.EMPTY.ToString() != panel.Name)
                 {
@@ -453,7 +445,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                             {
                                 diagrammInActX = st.Value.DiagramInChart;
                                 foreach (Control conDiag in panel.Controls)
-                                    if ("setYaxisPictureBox" == conDiag.Name && (eChannelDataType.analog == st.Value.CurveType || eChannelDataType.digital == st.Value.CurveType))
+                                    if ("setYaxisPictureBox" == conDiag.Name && (eChannelDataType.Analog == st.Value.CurveType || eChannelDataType.Digital == st.Value.CurveType))
                                     {
                                         PictureBox setYpictureBox = (PictureBox)conDiag;
                                         setYpictureBox.Enabled = true;
@@ -496,7 +488,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             {
                 if (0 < idx && 16 > idx)
                 {
-                    if (eChannelDataClass.meter.ToString() == item.Name || eChannelDataClass.meterType2.ToString() == item.Name)
+                    if (eChannelDataClass.CLASS_A.ToString() == item.Name || eChannelDataClass.CLASS_B.ToString() == item.Name)
                     {
                         if (ChartPanelTypeEnum.EMPTY.ToString() != pan.Name)
                         {
@@ -518,7 +510,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                     {
                                         diagrammInActX = st.Value.DiagramInChart;
                                         foreach (Control conDiag in pan.Controls)
-                                            if ("setYaxisPictureBox" == conDiag.Name && (eChannelDataType.analog == st.Value.CurveType || eChannelDataType.digital == st.Value.CurveType))
+                                            if ("setYaxisPictureBox" == conDiag.Name && (eChannelDataType.Analog == st.Value.CurveType || eChannelDataType.Digital == st.Value.CurveType))
                                             {
                                                 PictureBox setYpictureBox = (PictureBox)conDiag;
                                                 setYpictureBox.Enabled = true;
@@ -549,22 +541,22 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 {
                     chartTable = cT;
                     item = cT.Items[0];
-                    if (eChannelDataType.phasor == cT.CurveType)
+                    if (eChannelDataType.Phasor == cT.CurveType)
                     {
                         this.initializePhasorChart(item, cT.Row, axctsChart);
                         break;
                     }
-                    if (eChannelDataType.analog == cT.CurveType)
+                    if (eChannelDataType.Analog == cT.CurveType)
                     {
                         this.initializeAnalogChart(item, cT.Row, axctsChart);
                         break;
                     }
-                    if (eChannelDataType.digital == cT.CurveType)
+                    if (eChannelDataType.Digital == cT.CurveType)
                     {
                         this.initializeAnalogChart(item, cT.Row, axctsChart);
                         break;
                     }
-                    if (eChannelDataType.trendObject == cT.CurveType)
+                    if (eChannelDataType.Nose == cT.CurveType)
                     {
                         this.initializeNoseCurveChart(item, cT.Row, axctsChart);
                         isNoseCurve = true;
@@ -580,12 +572,12 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     _detailedChartTableLayoutPanel.ScrollControlIntoView(dropedChartPanel);
                 }
                 ListViewItemTagData tag = (ListViewItemTagData)item.Tag;
-                if (addCurveEvent != null)
+                if (AddCurveEvent != null)
                 if (isNoseCurve)
                 {
                     try
                     {
-                        addCurveEvent(this, new DataEventArgs<Int64>(tag.NoseCurveId));
+                        AddCurveEvent(this, new DataEventArgs<Int64>(tag.NoseCurveId));
                     }
                     catch (Exception ex)
                     {
@@ -598,7 +590,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     {
                         try
                         {
-                            addCurveEvent(this, new DataEventArgs<Int64>(tag.MeasurementId));
+                            AddCurveEvent(this, new DataEventArgs<Int64>(tag.MeasurementId));
                         }
                         catch (Exception ex)
                         {

@@ -35,7 +35,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule.Types
         public CloseLimitViewTagData()
         {
             _measId = 0;
-            _measClass = eChannelDataClass.ANALOG; //set to analog as default
+            _measClass = eChannelDataClass.CLASS_A; //set to analog as default
         }
 
         public CloseLimitViewTagData(long measId, eChannelDataClass measClass)

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 #region CBM - timer sync
 using System.Timers;
 #endregion
-using AxCTSChart2_10_PQA;
 using CTSChartLib2_10_PQA;
 
 using Microsoft.Practices.CompositeUI;
@@ -16,15 +15,7 @@ using Microsoft.Practices.ObjectBuilder;
 using Microsoft.Practices.CompositeUI.UIElements;
 using Microsoft.Practices.CompositeUI.WinForms;
 using Microsoft.Practices.CompositeUI.SmartParts;
-using CustomControl.OrientedTextControls;
 using Siemens.Energy.Siguard.UI.Domain.ChartModule.Types;
-using Siemens.Energy.Siguard.UI.Infrastucture.ThreadSync;
-using Siemens.Energy.Siguard.UI.Infrastucture.EventPublication;
-using Siemens.Energy.Siguard.UI.Infrastucture;
-using SCSFContrib.CompositeUI.UIElements;
-using Siemens.Energy.Siguard.UI.ServicesInterface;
-using Siemens.Energy.Siguard.UI.Infrastucture.EventSynchronization;
-using Siemens.Energy.Siguard.UI.Domain.ChartModule.Interfaces;
 using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
 
 namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
@@ -136,7 +127,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                         p.Controls.Add(txtFactor);
                         txtFactor.BringToFront();
                     }                    
-                    else if (funcData.TypeInfos[count + 1].UnitName == UnitEnum.FREQUENCY)
+                    else if (funcData.TypeInfos[count + 1].UnitName == UnitEnum.Frequency)
                     {
                         TextBox txtFactor = new TextBox();                        
                         txtFactor.Text = "Enter value";                        
@@ -155,7 +146,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                         p.Controls.Add(txtFactor);
                         txtFactor.BringToFront();
                     }
-                    else if (funcData.TypeInfos[count + 1].Type == FormulaTypeEnum.Digital && funcData.TypeInfos[count + 1].UnitName == UnitEnum.DIGITAL)
+                    else if (funcData.TypeInfos[count + 1].Type == FormulaTypeEnum.Digital && funcData.TypeInfos[count + 1].UnitName == UnitEnum.No_Unit)
                     {
                         TextBox txtParameter = new TextBox();
                         txtParameter.Text = "Enter value or drag & drop measurement";
@@ -303,7 +294,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                         txtFactor.Text = fs.ParameterList[count].ParamFactor.ToString();
                         txtFactor.Name = (count + 1).ToString();                        
                         tagData.FunctionId = funcId;
-                        tagData.ParameterType = ParamTypeEnum.Factor;
+                        tagData.ParameterType = ParamTypeEnum.FACTOR;
                         tagData.MeasurementId = 0;
                         tagData.UnitId = 0;
                         txtFactor.Tag = tagData;
@@ -317,13 +308,13 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                         p.Controls.Add(txtFactor);
                         txtFactor.BringToFront();
                     }
-                    else if (funcData.TypeInfos[count + 1].UnitName == UnitEnum.FREQUENCY)
+                    else if (funcData.TypeInfos[count + 1].UnitName == UnitEnum.Frequency)
                     {
                         TextBox txtFactor = new TextBox();
                         txtFactor.Text = fs.ParameterList[count].ParamFactor.ToString();
                         txtFactor.Name = (count + 1).ToString();                        
                         tagData.FunctionId = funcId;
-                        tagData.ParameterType = ParamTypeEnum.Factor;
+                        tagData.ParameterType = ParamTypeEnum.FACTOR;
                         tagData.MeasurementId = 0;
                         tagData.UnitId = 6;
                         txtFactor.Tag = tagData;
@@ -338,22 +329,22 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                         p.Controls.Add(txtFactor);
                         txtFactor.BringToFront();
                     }
-                    else if (funcData.TypeInfos[count + 1].Type == FormulaTypeEnum.Digital && funcData.TypeInfos[count + 1].UnitName == UnitEnum.DIGITAL)
+                    else if (funcData.TypeInfos[count + 1].Type == FormulaTypeEnum.Digital && funcData.TypeInfos[count + 1].UnitName == UnitEnum.No_Unit)
                     {
                         TextBox txtParameter = new TextBox();
                         txtParameter.Name = (count + 1).ToString();                        
                         tagData.FunctionId = funcId;
-                        if (fs.ParameterList[count].ParamType == ParamTypeEnum.Measurement)
+                        if (fs.ParameterList[count].ParamType == ParamTypeEnum.MEASUREMENT_ID)
                         {
                             txtParameter.Text = fs.ParameterList[count].ParamName;
-                            tagData.ParameterType = ParamTypeEnum.Measurement;
+                            tagData.ParameterType = ParamTypeEnum.MEASUREMENT_ID;
                             tagData.MeasurementId = fs.ParameterList[count].ParamMeasID;
                             tagData.UnitId = fs.UnitList[count];
                         }                        
                         else
                         {
                             txtParameter.Text = fs.ParameterList[count].ParamFactor.ToString();
-                            tagData.ParameterType = ParamTypeEnum.Factor;
+                            tagData.ParameterType = ParamTypeEnum.FACTOR;
                             tagData.MeasurementId = 0;
                             tagData.UnitId = 0;
                         }
@@ -448,7 +439,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                         FormulaLabelTagData formulaTag = (FormulaLabelTagData)tb.Tag;
                         if (IsTextRegular(tb.Text))
                         {
-                            formulaTag.ParameterType = ParamTypeEnum.Factor;
+                            formulaTag.ParameterType = ParamTypeEnum.FACTOR;
                             formulaTag.MeasurementId = 0;
                             formulaTag.UnitId = 0;
                             tb.Tag = formulaTag;

@@ -18,22 +18,8 @@ using CTSChartLib2_10_PQA;
 
 namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 {
-	[SmartPartAttribute()]
 	public partial class DetailedChartView : UserControl, IDetailedChartView
 	{		
-		// chart count
-		private int _chartCount = 0;
-
-        private int searchRow = 0;
-
-        // presenter
-        private DetailedChartViewPresenter _presenter;
-        private int _rowHeight;
-        private ArrayList _curveCount;
-        private List<KeyValuePair<long, SignalTable>> signalList;
-        private List<KeyValuePair<long, SignalTable>> yAxisList;
-        private List<KeyValuePair<int, LimitInfoViewData>> workspaceList;
-	
         // Initialize chart of phasor type
         private void initializePhasorChart(ListViewItem item, int row, AxCTSChart axCTSChart)
         {
@@ -193,7 +179,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             signal.MeasurementId = itemTag.MeasurementId;
             signal.DetailedChartWorkspaceName = this.Parent.Name;
             signal.Row = row;
-            signal.CurveType = eChannelDataType.VM; // TD 11798
+            signal.CurveType = eChannelDataType.Phasor; // TD 11798
             signal.ChartInTable = _chartCount;
             signal.DiagramInChart = 1;
             signal.CurveInDiagram = Convert.ToInt32(_curveCount[row]);
@@ -251,7 +237,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 // Add signal to signal list
                 signalList.Add(new KeyValuePair<long, SignalTable>(itemTag.MeasurementId, signal));
             }
-            else if (eChannelDataClass.CLASS_LIVE.ToString() == item.Name)
+            else if (eChannelDataClass.CLASS_C.ToString() == item.Name)
             {
                 signalList.Add(new KeyValuePair<long, SignalTable>(-1, signal));
             }
@@ -430,7 +416,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 if (itemTag.LoadedFromFavorites)
                     SetYAxisFavorites(signal);  //Added SCR 2355 Favorites functionality is not perfect Rev 4.5
             }
-            else if (eChannelDataClass.CLASS_LIVE.ToString() == item.Name)
+            else if (eChannelDataClass.CLASS_C.ToString() == item.Name)
             {                
 
                 signalList.Add(new KeyValuePair<long, SignalTable>(-1, signal));
