@@ -36,6 +36,32 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
             }
         }
 
+        /// <summary>
+        /// Runs callbacks on the user-interface thread it was made on. (Mono's
+        /// WindowsFormsSynchronizationContext sends to the first such thread of the process only.)
+        /// </summary>
+        private sealed class ThreadContext : SynchronizationContext
+        {
+            [ThreadStatic]
+            private static ThreadContext _current;
+            private readonly System.Windows.Forms.Control _control = new System.Windows.Forms.Control();
+
+            private ThreadContext()
+            {
+                _control.CreateControl();
+            }
+
+            public static SynchronizationContext Current
+            {
+                get { return SynchronizationContext.Current == null ? null : _current ?? (_current = new ThreadContext()); }
+            }
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                _control.Invoke(d, state);
+            }
+        }
+
         private static readonly MethodInfo FireMethod = typeof(Publication).GetMethod("Fire");
 
         private readonly Dictionary<string, List<Subscription>> _subscriptions = new Dictionary<string, List<Subscription>>();
@@ -67,7 +93,7 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
                             Method = m,
                             WorkItem = workItem,
                             Thread = a.Thread,
-                            Context = SynchronizationContext.Current
+                            Context = ThreadContext.Current
                         };
                         string topic = a.Topic;
                         lock (_lock)
