@@ -30,35 +30,9 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
             public PublicationScope Scope;
             public EventBrokerService Broker;
 
-            public void Fire(object sender, EventArgs e)
+            public void Fire(object sender, object e)
             {
                 Broker.Fire(this, sender, e);
-            }
-        }
-
-        /// <summary>
-        /// Runs callbacks on the user-interface thread it was made on. (Mono's
-        /// WindowsFormsSynchronizationContext sends to the first such thread of the process only.)
-        /// </summary>
-        private sealed class ThreadContext : SynchronizationContext
-        {
-            [ThreadStatic]
-            private static ThreadContext _current;
-            private readonly System.Windows.Forms.Control _control = new System.Windows.Forms.Control();
-
-            private ThreadContext()
-            {
-                _control.CreateControl();
-            }
-
-            public static SynchronizationContext Current
-            {
-                get { return SynchronizationContext.Current == null ? null : _current ?? (_current = new ThreadContext()); }
-            }
-
-            public override void Send(SendOrPostCallback d, object state)
-            {
-                _control.Invoke(d, state);
             }
         }
 
@@ -93,7 +67,7 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
                             Method = m,
                             WorkItem = workItem,
                             Thread = a.Thread,
-                            Context = ThreadContext.Current
+                            Context = SynchronizationContext.Current
                         };
                         string topic = a.Topic;
                         lock (_lock)
@@ -122,7 +96,7 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
             }
         }
 
-        private void Fire(Publication p, object sender, EventArgs e)
+        private void Fire(Publication p, object sender, object e)
         {
             Subscription[] targets;
             lock (_lock)
