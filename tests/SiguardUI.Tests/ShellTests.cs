@@ -23,7 +23,7 @@ namespace SiguardUI.Tests
         [Fact]
         public void StartShowsTheShellWithItsSitesAndShellService()
         {
-            using (UiHarness ui = new UiHarness())
+            using (UiHarness ui = UiHarness.Simulated())
             {
                 ui.OnUi(delegate
                 {
@@ -34,8 +34,7 @@ namespace SiguardUI.Tests
                     Assert.Contains(status, ui.App.Shell.MainStatusStrip.Items.Cast<ToolStripItem>());
                     Assert.NotNull(root.Services.Get<ISkinObject>().GetNormalButtonBackgoundSkinColor());
 
-                    // the favourites tool bar: delete and save buttons and the favourites list
-                    Assert.Equal(3, ui.App.Shell.MainToolBar.Items.Count);
+                    // the favourites tool bar: delete and save buttons and the favourites list (the modules' buttons follow)
                     Assert.IsType<ToolStripComboBox>(ui.App.Shell.MainToolBar.Items[2]);
 
                     // views reach the dock workspace through the shell service
@@ -49,7 +48,7 @@ namespace SiguardUI.Tests
         [Fact]
         public void ClosingTheShellPublishesShellFormClosingAndEndsTheApplication()
         {
-            UiHarness ui = new UiHarness();
+            UiHarness ui = UiHarness.Simulated();
             ClosingListener listener = ui.OnUi(() => ui.App.RootWorkItem.Items.AddNew<ClosingListener>());
             ui.Close();
             Assert.True(listener.Heard);
