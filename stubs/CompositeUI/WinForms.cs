@@ -355,6 +355,11 @@ namespace Microsoft.Practices.CompositeUI.WinForms
     {
         private object _smartPart;
 
+        public SmartPartPlaceholder()
+        {
+            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+        }
+
         public string SmartPartName { get; set; }
 
         public object SmartPart

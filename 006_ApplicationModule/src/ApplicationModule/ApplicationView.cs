@@ -70,7 +70,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                     switch (e.Data)
                     {
                         case TreeTypes.NO_SE_Curve:
-                            apppart = _presenter.WorkItem.SmartParts.Get("AppDetails4NoseCurves");
+                            apppart = _presenter.WorkItem.SmartParts.Get("AppDetails4ISDs");
                             if (_presenter.WorkItem.RootWorkItem.Workspaces["ApplicationDetailWorkspace"].SmartParts.Contains(apppart))
                             {
                                 _presenter.WorkItem.RootWorkItem.Workspaces["ApplicationDetailWorkspace"].Hide(apppart);
@@ -80,12 +80,12 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                             {
                                 _presenter.WorkItem.RootWorkItem.Workspaces["ApplicationDetailWorkspace"].Hide(apppart);
                             }
-                            apppart = _presenter.WorkItem.SmartParts.Get("AppDetails4ISDs");
+                            apppart = _presenter.WorkItem.SmartParts.Get("AppDetails4NoseCurves");
                             _presenter.WorkItem.RootWorkItem.Workspaces["ApplicationDetailWorkspace"].Show(apppart);
                             ApplicationDetailsTabPageSelected_DoCleanup(TreeTypes.NO_SE_Curve, new EventArgs<TreeTypes>(TreeTypes.NO_SE_Curve));
                             break;
                         case TreeTypes.ISD:
-                            apppart = _presenter.WorkItem.SmartParts.Get("AppDetails4ISDs");
+                            apppart = _presenter.WorkItem.SmartParts.Get("AppDetails4NoseCurves");
                             if (_presenter.WorkItem.RootWorkItem.Workspaces["ApplicationDetailWorkspace"].SmartParts.Contains(apppart))
                             {
                                 _presenter.WorkItem.RootWorkItem.Workspaces["ApplicationDetailWorkspace"].Hide(apppart);
@@ -95,7 +95,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                             {
                                 _presenter.WorkItem.RootWorkItem.Workspaces["ApplicationDetailWorkspace"].Hide(apppart);
                             }
-                            apppart = _presenter.WorkItem.SmartParts.Get("AppDetails4NoseCurves");
+                            apppart = _presenter.WorkItem.SmartParts.Get("AppDetails4ISDs");
                             _presenter.WorkItem.RootWorkItem.Workspaces["ApplicationDetailWorkspace"].Show(apppart);
                             ApplicationDetailsTabPageSelected_DoCleanup(TreeTypes.ISD, new EventArgs<TreeTypes>(TreeTypes.ISD));
                             break;

@@ -3,7 +3,6 @@ using Microsoft.Practices.CompositeUI.EventBroker;
 using System.Windows.Forms;
 
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface;
-using Siemens.Energy.Siguard.Engineer.Infrastructure.Shared;
 
 using Siemens.Energy.Siguard.Engineer.Common;
 using Siemens.Energy.Siguard.Engineer.Common.Interfaces;

@@ -5,14 +5,10 @@ using Microsoft.Practices.CompositeUI.Commands;
 using Microsoft.Practices.CompositeUI.UIElements;
 
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface;
-using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface.Commanding;
 
 using Siemens.Energy.Siguard.Engineer.Common.Interfaces;
-using Siemens.Energy.Siguard.Engineer.Common.ModuleEventArgs;
 using Siemens.Energy.Siguard.Engineer.Common.Helper;
-using Siemens.Energy.Siguard.Engineer.Common.Constants;
 using Siemens.Energy.Siguard.Engineer.ApplicationModule.Constants;
-using Siemens.Energy.Siguard.Engineer.Common.Enums;
 
 namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
 {

@@ -11,5 +11,6 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule.Constants
         public const string SmartPart_ApplicationDetails4PSRs = "AppDetails4PSRs";
         public const string SmartPart_ApplicationDetailsTest = "AppDetailsTest";
         public const string SmartPart_ApplicationTreeView = "AppTreeView";
+        public const string ApplicationDetailWorkspace = "ApplicationDetailWorkspace";
 	}
 }

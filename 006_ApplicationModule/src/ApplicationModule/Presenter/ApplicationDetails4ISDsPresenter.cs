@@ -8,6 +8,9 @@ using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface;
 using Siemens.Energy.Siguard.Engineer.Common.Interfaces;
 using Siemens.Energy.Siguard.Engineer.Common.Library;
 using System.Globalization;
+using SJob = Siemens.Energy.Siguard.Engineer.Common.Interfaces.ISD.SJob;
+using SSite = Siemens.Energy.Siguard.Engineer.Common.Interfaces.ISD.SSite;
+using SInput = Siemens.Energy.Siguard.Engineer.Common.Interfaces.ISD.SInput;
 
 #endregion
 
@@ -82,13 +85,13 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                         {
                             break;
                         }
-                        if (job.Type == ISD.EType.eISD_FREQ_CHECK)
+                        if (job.Type == ISD.EType.Dynamic)
                         {
                             chkNoiseActive = Convert.ToBoolean(job.IsActive);
                             ThresholdUpper4Noise = job.Limits[0].Value;
                             Noise4HoldTime = job.FilterTimeConstant;
                         }
-                        if (job.Type == ISD.EType.eISD_PHASEREFERENCE_CHECK)
+                        if (job.Type == ISD.EType.Static)
                         {
                             QLimitActive = Convert.ToBoolean(job.IsActive);
                             ThresholdHigher4Q = job.Limits[0].Value;
@@ -104,7 +107,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                         {
                             break;
                         }
-                        if (job.Type == ISD.EType.eISD_PHASEREFERENCE_CHECK)
+                        if (job.Type == ISD.EType.Static)
                         {
                             chkISD_Allow_Freq_Reset_if_below_fmin = Convert.ToBoolean(job.Limits[0].IsActive);
                             chkISD_Allow_Freq_Reset_if_above_fmax = Convert.ToBoolean(job.Limits[1].IsActive);
@@ -131,7 +134,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                             {
                                 if (site.SiteID == input.RefSiteID)
                                 {
-                                    if (job.Type == ISD.EType.eISD_PHASEREFERENCE_CHECK)
+                                    if (job.Type == ISD.EType.Static)
                                     {
                                         QMeasurementID = input.RefID;
                                     }
@@ -211,19 +214,19 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                 {
                     switch (etype)
                     {
-                        case ISDsTypeOfInfo.cbMain:
+                        case ISDsTypeOfInfo.active:
                             if (item.IsActive != ischecked)
                             {
                                 fs = true;
                                 item.IsActive = ischecked;
                             }
                             break;
-                        case ISDsTypeOfInfo.QLimitActive:
+                        case ISDsTypeOfInfo.high2_static:
                             {
                                 bool csCLK = false;
                                 foreach (SJob job in item.Job)
                                 {
-                                    if (job.Type == ISD.EType.eISD_PHASEREFERENCE_CHECK)
+                                    if (job.Type == ISD.EType.Static)
                                     {
                                         if (job.Limits[1].IsActive != ischecked)
                                         {
@@ -248,7 +251,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                 int j = 0;
                                 foreach (SJob job in item.Job)
                                 {
-                                    if (job.Type == ISD.EType.eISD_PHASEREFERENCE_CHECK)
+                                    if (job.Type == ISD.EType.Static)
                                     {
                                         item.Job[j].IsActive = ischecked;
                                         break;
@@ -258,7 +261,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                 j = 0;
                                 foreach (SJob job in item.Job)
                                 {
-                                    if (job.Type == ISD.EType.eISD_PHASEREFERENCE_CHECK)
+                                    if (job.Type == ISD.EType.Static)
                                     {
                                         if (!csCLK)
                                         {
@@ -270,11 +273,11 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                 }
                                 break;
                             }
-                        case ISDsTypeOfInfo.cb_Noise:
+                        case ISDsTypeOfInfo.high1_dynamic:
                             {
                                 foreach (SJob job in item.Job)
                                 {
-                                    if (job.Type == ISD.EType.eISD_FREQ_CHECK)
+                                    if (job.Type == ISD.EType.Dynamic)
                                     {
                                         if (job.Limits[0].IsActive != ischecked)
                                         {
@@ -291,7 +294,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                 int j = 0;
                                 foreach (SJob job in item.Job)
                                 {
-                                    if (job.Type == ISD.EType.eISD_FREQ_CHECK)
+                                    if (job.Type == ISD.EType.Dynamic)
                                     {
                                         item.Job[j].IsActive = ischecked;
                                         break;
@@ -300,10 +303,10 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                 }
                                 break;
                             }
-                        case ISDsTypeOfInfo.cbNoise:
+                        case ISDsTypeOfInfo.high1_static:
                             foreach (SJob job in item.Job)
                             {
-                                if (job.Type == ISD.EType.eISD_PHASEREFERENCE_CHECK)
+                                if (job.Type == ISD.EType.Static)
                                 {
                                     if (job.Limits[0].IsActive != ischecked)
                                     {
@@ -350,7 +353,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                 {
                     switch (etype)
                     {
-                        case ISDsTypeOfInfo.tbName:
+                        case ISDsTypeOfInfo.Name:
                             {
                                 if (item.Name == svalue)
                                 {
@@ -361,11 +364,11 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                 appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                                 break;
                             }
-                        case ISDsTypeOfInfo.sample10:
+                        case ISDsTypeOfInfo.error_static:
                             {
                                 foreach (SJob job in item.Job)
                                 {
-                                    if (job.Type == ISD.EType.eISD_PHASEREFERENCE_CHECK)
+                                    if (job.Type == ISD.EType.Static)
                                     {
                                         if (job.Limits[1].Value.ToString(CultureInfo.InvariantCulture) != svalue)
                                         {
@@ -379,10 +382,10 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                 }
                                 break;
                             }
-                        case ISDsTypeOfInfo.sample11:
+                        case ISDsTypeOfInfo.warning_static:
                             foreach (SJob job in item.Job)
                             {
-                                if (job.Type == ISD.EType.eISD_PHASEREFERENCE_CHECK)
+                                if (job.Type == ISD.EType.Static)
                                 {
                                     if (job.Limits[0].Value.ToString(CultureInfo.InvariantCulture) != svalue)
                                     {
@@ -395,11 +398,11 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                 }
                             }
                             break;
-                        case ISDsTypeOfInfo.sample12:
+                        case ISDsTypeOfInfo.warning_dynamic:
                             {
                                 foreach(SJob job in item.Job)
                                 {
-                                    if (job.Type == ISD.EType.eISD_FREQ_CHECK)
+                                    if (job.Type == ISD.EType.Dynamic)
                                     {
                                         if (job.Limits[0].Value.ToString(CultureInfo.InvariantCulture) != svalue)
                                         {
@@ -413,12 +416,12 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                 }
                                 break;
                             }
-                        case ISDsTypeOfInfo.sample8:
+                        case ISDsTypeOfInfo.time_dynamic:
                             {
                                 j = 0;
                                 foreach (SJob job in item.Job)
                                 {
-                                    if (job.Type == ISD.EType.eISD_FREQ_CHECK)
+                                    if (job.Type == ISD.EType.Dynamic)
                                     {
                                         double x = job.FilterTimeConstant;
                                         if (x.ToString(CultureInfo.InvariantCulture) != svalue)
@@ -434,11 +437,11 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                 }
                                 break;
                             }
-                        case ISDsTypeOfInfo.sample9:
+                        case ISDsTypeOfInfo.time_static:
                             j = 0;
                             foreach (SJob job in item.Job)
                             {
-                                if (job.Type == ISD.EType.eISD_PHASEREFERENCE_CHECK)
+                                if (job.Type == ISD.EType.Static)
                                 {
                                     double x = job.FilterTimeConstant;
                                     if (x.ToString(CultureInfo.InvariantCulture) != svalue)
@@ -480,7 +483,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                 }
                 if (item.ID.ToString(CultureInfo.InvariantCulture) != id)
                     continue;
-                if (ISDsTypeOfInfo.cb_isActive == etype)
+                if (ISDsTypeOfInfo.site_is_active == etype)
                 {
                     int j = 0;
                     foreach (SSite site in item.Site)
@@ -642,8 +645,8 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                 {
                                     return false;
                                 }
-                                if ((job.Type == ISD.EType.eISD_FREQ_CHECK && etype == ISDsTypeOfInfo.IsQJob)
-                                    || (job.Type == ISD.EType.eISD_PHASEREFERENCE_CHECK && etype == ISDsTypeOfInfo.IsNoiseJob))
+                                if ((job.Type == ISD.EType.Dynamic && etype == ISDsTypeOfInfo.site_f)
+                                    || (job.Type == ISD.EType.Static && etype == ISDsTypeOfInfo.site_df_dt))
                                 {
                                     k++;
                                     continue;
@@ -658,7 +661,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                     if (SiteID == input.RefSiteID)
                                     {
                                         found_input = true;
-                                        if ((etype == ISDsTypeOfInfo.IsQJob) && (job.Type == ISD.EType.eISD_PHASEREFERENCE_CHECK))
+                                        if ((etype == ISDsTypeOfInfo.site_f) && (job.Type == ISD.EType.Static))
                                         {
                                             if (isd.Job[k].Input[l].RefID == fdfdt)
                                             {
@@ -669,7 +672,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                         }
                                         else
                                         {
-                                            if ((etype == ISDsTypeOfInfo.IsNoiseJob) && (job.Type == ISD.EType.eISD_FREQ_CHECK))
+                                            if ((etype == ISDsTypeOfInfo.site_df_dt) && (job.Type == ISD.EType.Dynamic))
                                             {
                                                 found_input = true;
                                                 if (isd.Job[k].Input[l].RefID == fdfdt)

@@ -13,6 +13,10 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
 		/// <summary>
 		/// The update is caused by explicit changes made by the user.
 		/// </summary>
-        UserEdit
+        UserEdit,
+
+        NewProject,
+
+        Save
     }
 }

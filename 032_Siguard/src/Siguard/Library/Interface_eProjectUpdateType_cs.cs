@@ -14,6 +14,10 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
         eGraphics,
         eDataDistribution,
         IGNORED,
-        STATION
+        STATION,
+        eUpdatePresentationLayer,
+        NOSEPROTCURVE_SETTINGS,
+        PSR_SETTINGS,
+        Save
     }
 }

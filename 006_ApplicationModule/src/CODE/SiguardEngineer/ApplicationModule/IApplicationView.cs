@@ -1,0 +1,6 @@
+namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
+{
+    public interface IApplicationView
+    {
+    }
+}
