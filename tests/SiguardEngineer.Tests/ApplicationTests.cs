@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -58,15 +59,22 @@ namespace SiguardEngineer.Tests
         private const string StaticLimits = "<Filter timeConstant=\"1\" /><Limits><High2 isActive=\"true\" value=\"0.5\" /><High1 isActive=\"true\" value=\"0.2\" /></Limits></Job>";
         private const string DynamicLimits = "<Filter timeConstant=\"0.2\" /><Limits><High1 isActive=\"true\" value=\"0.1\" /></Limits></Job></Jobs></ISD>";
 
-        /// <summary>Opens the project "Grid" written from Config, as File > Open does.</summary>
-        private static void Open(EngineerHarness engineer)
+        /// <summary>Writes the project "Grid" from Config and returns its .sef file.</summary>
+        private static string Write(EngineerHarness engineer)
         {
             string dir = engineer.ProjectDir("Grid");
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "Grid.sef"), "");
             File.Copy(Path.Combine(engineer.Root, "Engineer", "_Template", "PDP_Config.xsd"), Path.Combine(dir, "PDP_Config.xsd"));
             File.WriteAllText(Path.Combine(dir, "PDP_Config.xml"), Config);
-            Assert.True(engineer.OnUi(() => engineer.Project.OpenProject(Path.Combine(dir, "Grid.sef"))));
+            return Path.Combine(dir, "Grid.sef");
+        }
+
+        /// <summary>Opens the project "Grid" as the File > Open dialog does.</summary>
+        private static void Open(EngineerHarness engineer)
+        {
+            string sef = Write(engineer);
+            Assert.True(engineer.OnUi(() => engineer.Project.OpenProject(sef)));
         }
 
         private static T Field<T>(object owner, string name)
@@ -174,6 +182,33 @@ namespace SiguardEngineer.Tests
                 Assert.Equal(new[] { "Bus South", "Line North" }, Nodes(engineer, "treeViewNoseCurves"));
                 Assert.Equal(new[] { "Swing North", "Swing North/Job A" }, Nodes(engineer, "treeViewPSRs"));
             }
+        }
+
+        [Fact]
+        public void FileOpenAsksForTheProjectInTheProjectsFolder()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                string sef = Write(engineer);
+                engineer.App.Shell.BeginInvoke((Action)(() => engineer.App.RootWorkItem.Commands["Project_Open"].Execute()));
+                Form dialog = engineer.WaitForForm(f => f.Text == "Open");
+
+                engineer.OnUi(delegate
+                {
+                    Control[] controls = All(dialog).ToArray();
+                    Assert.Contains(controls, c => c.Text == "Projects");
+                    controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = sef;
+                    controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                });
+
+                EngineerHarness.WaitFor(() => Nodes(engineer, "treeViewISDs").Length == 2, 30000);
+                Assert.Equal("Grid", engineer.OnUi(() => engineer.Project.ProjectName));
+            }
+        }
+
+        private static IEnumerable<Control> All(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
 
         [Fact]
