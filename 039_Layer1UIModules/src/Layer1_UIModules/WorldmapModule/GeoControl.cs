@@ -290,21 +290,21 @@ namespace Siemens.Energy.Siguard.UI.Domain.WorldmapModule
                 {
                     Type = "";
                     Name = m.Name;
-                    if (m.CType == eChannelDataType.eChannelDataTypeAnalog)
+                    if (m.CType == eChannelDataType.Analog)
                     {
                        Type = "Analog";
 
                     }
 
-                    else if (m.CType == eChannelDataType.eChannelDataTypePhasor)
+                    else if (m.CType == eChannelDataType.Phasor)
                     {
                       Type = "Phasor";
                     }
-                    else if (m.CType == eChannelDataType.eChannelDataTypeDigital)
+                    else if (m.CType == eChannelDataType.Digital)
                     {
                         Type = "Digital";
                     }
-                    Unit = m.UType.Unit;
+                    Unit = m.UType != null ? m.UType.Unit : "";
                     found = true;
                     return found;
                 }
