@@ -5,6 +5,7 @@ using Microsoft.Practices.CompositeUI.EventBroker;
 using Siemens.Energy.Siguard.UI.Infrastructure.Library;
 using Microsoft.Practices.CompositeUI.Utility;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
+using Microsoft.Practices.CompositeUI.Services;
 using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
 using Siemens.Energy.Siguard.UI.Infrastructure.Interface;
 using Microsoft.Practices.CompositeUI.SmartParts;
