@@ -212,11 +212,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor
 
                 if (limChanged)
                 {
-                    LimitChangedEvent(this, new DataEventArgs<eLimitStatus>(eLimitStatus.UNSAVED_LIMIT));
+                    LimitChangedEvent(this, new DataEventArgs<eLimitStatus>(eLimitStatus.CHANGED_TO_NEW));
                 }
                 else
                 {
-                    LimitChangedEvent(this, new DataEventArgs<eLimitStatus>(eLimitStatus.NO_CHANGE));
+                    LimitChangedEvent(this, new DataEventArgs<eLimitStatus>(eLimitStatus.UNCHANGED));
                 }
             }
         }
@@ -358,9 +358,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor
                 }
 
                 if (limChanged)
-                    LimitChangedEvent(this, new DataEventArgs<eLimitStatus>(eLimitStatus.UNSAVED_LIMIT));
+                    LimitChangedEvent(this, new DataEventArgs<eLimitStatus>(eLimitStatus.CHANGED_TO_NEW));
                 else
-                    LimitChangedEvent(this, new DataEventArgs<eLimitStatus>(eLimitStatus.SAVED_LIMIT));
+                    LimitChangedEvent(this, new DataEventArgs<eLimitStatus>(eLimitStatus.CHANGED_TO_CONFIG));
                 m_LimitService.LimitChanged(limChanged);
             }
             return newColor;

@@ -18,7 +18,12 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types
         CREATED_CURVE,
         CREATED_VERTICAL,
         EDIT_VERTICAL,
-        FINISH_VERTICAL
+        FINISH_VERTICAL,
+        // states of the curve limit views and the limit editor (measurement limit module)
+        CloseCurveLimit,
+        LimitEditorLaunched,
+        ApplyAll,
+        CancelAll
     };
 
     #endregion

@@ -94,6 +94,9 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
         CLASS_C = 3,
         VOLTAGE_STABILITY_APP = 4,
         POWER_SYSTEM_STATUS_APP = 5,
+        // classes the measurement limit module keeps apart (a curve's own limits, a diagram of the manage diagrams screen)
+        CURVE = 6,
+        MANAGEDIAGRAMSMEAS = 7,
     }
 
     public enum eChannelDataType : int

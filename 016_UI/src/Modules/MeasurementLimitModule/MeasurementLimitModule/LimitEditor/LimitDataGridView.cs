@@ -109,11 +109,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor
           {
             switch (limit.Type)
             {
-              case eLimitType.MIN3:
+              case eLimitType.LOW_3:
                 limitEditorDataGridView.Rows[row].Cells[5].Value = newList[0] = limit.Value.ToString();
                 foreach (LimitData configLimit in measLimit.ConfigLimits)
                 {
-                  if (configLimit.Type == eLimitType.MIN3)
+                  if (configLimit.Type == eLimitType.LOW_3)
                   {
                     configList[0] = configLimit.Value.ToString();
                     if (limit.Value != configLimit.Value)
@@ -130,11 +130,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor
                 }
                 limitEditorDataGridView.Rows[row].Cells[4].Value = limit.Enabled;
                 break;
-              case eLimitType.MIN2:
+              case eLimitType.LOW_2:
                 limitEditorDataGridView.Rows[row].Cells[7].Value = newList[1] = limit.Value.ToString();
                 foreach (LimitData configLimit in measLimit.ConfigLimits)
                 {
-                  if (configLimit.Type == eLimitType.MIN2)
+                  if (configLimit.Type == eLimitType.LOW_2)
                   {
                     configList[1] = configLimit.Value.ToString();
                     if (limit.Value != configLimit.Value)
@@ -151,11 +151,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor
                 }
                 limitEditorDataGridView.Rows[row].Cells[6].Value = limit.Enabled;
                 break;
-              case eLimitType.MIN1:
+              case eLimitType.LOW_1:
                 limitEditorDataGridView.Rows[row].Cells[9].Value = newList[2] = limit.Value.ToString();
                 foreach (LimitData configLimit in measLimit.ConfigLimits)
                 {
-                  if (configLimit.Type == eLimitType.MIN1)
+                  if (configLimit.Type == eLimitType.LOW_1)
                   {
                     configList[2] = configLimit.Value.ToString();
                     if (limit.Value != configLimit.Value)
@@ -172,11 +172,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor
                 }
                 limitEditorDataGridView.Rows[row].Cells[8].Value = limit.Enabled;
                 break;
-              case eLimitType.MAX1:
+              case eLimitType.HIGH_1:
                 limitEditorDataGridView.Rows[row].Cells[11].Value = newList[3] = limit.Value.ToString();
                 foreach (LimitData configLimit in measLimit.ConfigLimits)
                 {
-                  if (configLimit.Type == eLimitType.MAX1)
+                  if (configLimit.Type == eLimitType.HIGH_1)
                   {
                     configList[3] = configLimit.Value.ToString();
                     if (limit.Value != configLimit.Value)
@@ -193,11 +193,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor
                 }
                 limitEditorDataGridView.Rows[row].Cells[10].Value = limit.Enabled;
                 break;
-              case eLimitType.MAX2:
+              case eLimitType.HIGH_2:
                 limitEditorDataGridView.Rows[row].Cells[13].Value = newList[4] = limit.Value.ToString();
                 foreach (LimitData configLimit in measLimit.ConfigLimits)
                 {
-                  if (configLimit.Type == eLimitType.MAX2)
+                  if (configLimit.Type == eLimitType.HIGH_2)
                   {
                     configList[4] = configLimit.Value.ToString();
                     if (limit.Value != configLimit.Value)
@@ -214,11 +214,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor
                 }
                 limitEditorDataGridView.Rows[row].Cells[12].Value = limit.Enabled;
                 break;
-              case eLimitType.MAX3:
+              case eLimitType.HIGH_3:
                 limitEditorDataGridView.Rows[row].Cells[15].Value = newList[5] = limit.Value.ToString();
                 foreach (LimitData configLimit in measLimit.ConfigLimits)
                 {
-                  if (configLimit.Type == eLimitType.MAX3)
+                  if (configLimit.Type == eLimitType.HIGH_3)
                   {
                     configList[5] = configLimit.Value.ToString();
                     if (limit.Value != configLimit.Value)
@@ -328,22 +328,22 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor
         switch (e.ColumnIndex)
         {
           case 5:
-            _newLimit.LimitType = eLimitType.MIN3;
+            _newLimit.LimitType = eLimitType.LOW_3;
             break;
           case 7:
-            _newLimit.LimitType = eLimitType.MIN2;
+            _newLimit.LimitType = eLimitType.LOW_2;
             break;
           case 9:
-            _newLimit.LimitType = eLimitType.MIN1;
+            _newLimit.LimitType = eLimitType.LOW_1;
             break;
           case 11:
-            _newLimit.LimitType = eLimitType.MAX1;
+            _newLimit.LimitType = eLimitType.HIGH_1;
             break;
           case 13:
-            _newLimit.LimitType = eLimitType.MAX2;
+            _newLimit.LimitType = eLimitType.HIGH_2;
             break;
           case 15:
-            _newLimit.LimitType = eLimitType.MAX3;
+            _newLimit.LimitType = eLimitType.HIGH_3;
             break;
         }
 
@@ -408,22 +408,22 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor
       switch (e.ColumnIndex)
       {
         case 4 :
-          _newLimit.LimitType = eLimitType.MIN3;
+          _newLimit.LimitType = eLimitType.LOW_3;
           break;
         case 6:
-          _newLimit.LimitType = eLimitType.MIN2;
+          _newLimit.LimitType = eLimitType.LOW_2;
           break;
         case 8:
-          _newLimit.LimitType = eLimitType.MIN1;
+          _newLimit.LimitType = eLimitType.LOW_1;
           break;
         case 10:
-          _newLimit.LimitType = eLimitType.MAX1;
+          _newLimit.LimitType = eLimitType.HIGH_1;
           break;
         case 12:
-          _newLimit.LimitType = eLimitType.MAX2;
+          _newLimit.LimitType = eLimitType.HIGH_2;
           break;
         case 14:
-          _newLimit.LimitType = eLimitType.MAX3;
+          _newLimit.LimitType = eLimitType.HIGH_3;
           break;
       }
 
@@ -530,22 +530,22 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor
         {
           switch (newLimit.LimitType)
           {
-            case eLimitType.MIN3:
+            case eLimitType.LOW_3:
               row.Cells[4].Style.BackColor = newColor;
               break;
-            case eLimitType.MIN2:
+            case eLimitType.LOW_2:
               row.Cells[6].Style.BackColor = newColor;
               break;
-            case eLimitType.MIN1:
+            case eLimitType.LOW_1:
               row.Cells[8].Style.BackColor = newColor;
               break;
-            case eLimitType.MAX1:
+            case eLimitType.HIGH_1:
               row.Cells[10].Style.BackColor = newColor;
               break;
-            case eLimitType.MAX2:
+            case eLimitType.HIGH_2:
               row.Cells[12].Style.BackColor = newColor;
               break;
-            case eLimitType.MAX3:
+            case eLimitType.HIGH_3:
               row.Cells[14].Style.BackColor = newColor;
               break;
           } // switch
@@ -566,22 +566,22 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor
         {
           switch (newLimit.LimitType)
           {
-            case eLimitType.MIN3:
+            case eLimitType.LOW_3:
               row.Cells[5].Style.BackColor = newColor;
               break;
-            case eLimitType.MIN2:
+            case eLimitType.LOW_2:
               row.Cells[7].Style.BackColor = newColor;
               break;
-            case eLimitType.MIN1:
+            case eLimitType.LOW_1:
               row.Cells[9].Style.BackColor = newColor;
               break;
-            case eLimitType.MAX1:
+            case eLimitType.HIGH_1:
               row.Cells[11].Style.BackColor = newColor;
               break;
-            case eLimitType.MAX2:
+            case eLimitType.HIGH_2:
               row.Cells[13].Style.BackColor = newColor;
               break;
-            case eLimitType.MAX3:
+            case eLimitType.HIGH_3:
               row.Cells[15].Style.BackColor = newColor;
               break;
           } // switch
@@ -623,22 +623,22 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor
       switch (col)
       {
         case 4:
-          _newLimit.LimitType = eLimitType.MIN3;
+          _newLimit.LimitType = eLimitType.LOW_3;
           break;
         case 6:
-          _newLimit.LimitType = eLimitType.MIN2;
+          _newLimit.LimitType = eLimitType.LOW_2;
           break;
         case 8:
-          _newLimit.LimitType = eLimitType.MIN1;
+          _newLimit.LimitType = eLimitType.LOW_1;
           break;
         case 10:
-          _newLimit.LimitType = eLimitType.MAX1;
+          _newLimit.LimitType = eLimitType.HIGH_1;
           break;
         case 12:
-          _newLimit.LimitType = eLimitType.MAX2;
+          _newLimit.LimitType = eLimitType.HIGH_2;
           break;
         case 14:
-          _newLimit.LimitType = eLimitType.MAX3;
+          _newLimit.LimitType = eLimitType.HIGH_3;
           break;
       }
 

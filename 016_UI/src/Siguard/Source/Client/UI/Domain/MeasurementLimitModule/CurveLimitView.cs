@@ -101,22 +101,22 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule {
         /// <param name="newColor">color setted to current cell</param>
         public void SetCheckBoxColor(eLimitType limitType, Color newColor) {
             switch (limitType) {
-                case eLimitType.MAX3:
+                case eLimitType.HIGH_3:
                     this.curveLimitDataGridView.Rows[0].Cells[1].Style.BackColor = newColor;
                     break;
-                case eLimitType.MAX2:
+                case eLimitType.HIGH_2:
                     this.curveLimitDataGridView.Rows[1].Cells[1].Style.BackColor = newColor;
                     break;
-                case eLimitType.MAX1:
+                case eLimitType.HIGH_1:
                     this.curveLimitDataGridView.Rows[2].Cells[1].Style.BackColor = newColor;
                     break;
-                case eLimitType.MIN1:
+                case eLimitType.LOW_1:
                     this.curveLimitDataGridView.Rows[3].Cells[1].Style.BackColor = newColor;
                     break;
-                case eLimitType.MIN2:
+                case eLimitType.LOW_2:
                     this.curveLimitDataGridView.Rows[4].Cells[1].Style.BackColor = newColor;
                     break;
-                case eLimitType.MIN3:
+                case eLimitType.LOW_3:
                     this.curveLimitDataGridView.Rows[5].Cells[1].Style.BackColor = newColor;
                     break;
                 default:
@@ -131,22 +131,22 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule {
         /// <param name="newColor">color setted to current cell</param>
         public void SetTextBoxColor(eLimitType limitType, Color newColor) {
             switch (limitType) {
-                case eLimitType.MAX3:
+                case eLimitType.HIGH_3:
                     this.curveLimitDataGridView.Rows[0].Cells[2].Style.BackColor = newColor;
                     break;
-                case eLimitType.MAX2:
+                case eLimitType.HIGH_2:
                     this.curveLimitDataGridView.Rows[1].Cells[2].Style.BackColor = newColor;
                     break;
-                case eLimitType.MAX1:
+                case eLimitType.HIGH_1:
                     this.curveLimitDataGridView.Rows[2].Cells[2].Style.BackColor = newColor;
                     break;
-                case eLimitType.MIN1:
+                case eLimitType.LOW_1:
                     this.curveLimitDataGridView.Rows[3].Cells[2].Style.BackColor = newColor;
                     break;
-                case eLimitType.MIN2:
+                case eLimitType.LOW_2:
                     this.curveLimitDataGridView.Rows[4].Cells[2].Style.BackColor = newColor;
                     break;
-                case eLimitType.MIN3:
+                case eLimitType.LOW_3:
                     this.curveLimitDataGridView.Rows[5].Cells[2].Style.BackColor = newColor;
                     break;
                 default:
@@ -159,11 +159,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule {
             _newLimit.MeasurementID = id;
             foreach (LimitData limitNew in newLimits) {
                 switch (limitNew.Type) {
-                    case eLimitType.MAX3:
+                    case eLimitType.HIGH_3:
                         this.curveLimitDataGridView.Rows[0].Cells[2].Value = _lastTextList[0] = limitNew.Value.ToString();
                         this.curveLimitDataGridView.Rows[0].Cells[1].Value = limitNew.Enabled;
                         foreach (LimitData limitConfigured in configLimits) {
-                            if (limitConfigured.Type == eLimitType.MAX3) {
+                            if (limitConfigured.Type == eLimitType.HIGH_3) {
                                 _configTextList[0] = limitConfigured.Value.ToString();
                                 if (limitNew.Value != limitConfigured.Value) {
                                     this.curveLimitDataGridView.Rows[0].Cells[2].ToolTipText = " configured limit \n " + ("" == _configTextList[0] ? "none" : _configTextList[0]);
@@ -172,11 +172,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule {
                             }
                         }
                         break;
-                    case eLimitType.MAX2:
+                    case eLimitType.HIGH_2:
                         this.curveLimitDataGridView.Rows[1].Cells[2].Value = _lastTextList[1] = limitNew.Value.ToString();
                         this.curveLimitDataGridView.Rows[1].Cells[1].Value = limitNew.Enabled;
                         foreach (LimitData limitConfigured in configLimits) {
-                            if (limitConfigured.Type == eLimitType.MAX2) {
+                            if (limitConfigured.Type == eLimitType.HIGH_2) {
                                 _configTextList[1] = limitConfigured.Value.ToString();
                                 if (limitNew.Value != limitConfigured.Value) {
                                     this.curveLimitDataGridView.Rows[1].Cells[2].ToolTipText = " configured limit \n " + ("" == _configTextList[1] ? "none" : _configTextList[1]);
@@ -185,11 +185,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule {
                             }
                         }
                         break;
-                    case eLimitType.MAX1:
+                    case eLimitType.HIGH_1:
                         this.curveLimitDataGridView.Rows[2].Cells[2].Value = _lastTextList[2] = limitNew.Value.ToString();
                         this.curveLimitDataGridView.Rows[2].Cells[1].Value = limitNew.Enabled;
                         foreach (LimitData limitConfigured in configLimits) {
-                            if (limitConfigured.Type == eLimitType.MAX1) {
+                            if (limitConfigured.Type == eLimitType.HIGH_1) {
                                 _configTextList[2] = limitConfigured.Value.ToString();
                                 if (limitNew.Value != limitConfigured.Value) {
                                     this.curveLimitDataGridView.Rows[2].Cells[2].ToolTipText = " configured limit \n " + ("" == _configTextList[2] ? "none" : _configTextList[2]);
@@ -198,11 +198,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule {
                             }
                         }
                         break;
-                    case eLimitType.MIN1:
+                    case eLimitType.LOW_1:
                         this.curveLimitDataGridView.Rows[3].Cells[2].Value = _lastTextList[3] = limitNew.Value.ToString();
                         this.curveLimitDataGridView.Rows[3].Cells[1].Value = limitNew.Enabled;
                         foreach (LimitData limitConfigured in configLimits) {
-                            if (limitConfigured.Type == eLimitType.MIN1) {
+                            if (limitConfigured.Type == eLimitType.LOW_1) {
                                 _configTextList[3] = limitConfigured.Value.ToString();
                                 if (limitNew.Value != limitConfigured.Value) {
                                     this.curveLimitDataGridView.Rows[3].Cells[2].ToolTipText = " configured limit \n " + ("" == _configTextList[3] ? "none" : _configTextList[3]);
@@ -211,11 +211,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule {
                             }
                         }
                         break;
-                    case eLimitType.MIN2:
+                    case eLimitType.LOW_2:
                         this.curveLimitDataGridView.Rows[4].Cells[2].Value = _lastTextList[4] = limitNew.Value.ToString();
                         this.curveLimitDataGridView.Rows[4].Cells[1].Value = limitNew.Enabled;
                         foreach (LimitData limitConfigured in configLimits) {
-                            if (limitConfigured.Type == eLimitType.MIN2) {
+                            if (limitConfigured.Type == eLimitType.LOW_2) {
                                 _configTextList[4] = limitConfigured.Value.ToString();
                                 if (limitNew.Value != limitConfigured.Value) {
                                     this.curveLimitDataGridView.Rows[4].Cells[2].ToolTipText = " configured limit \n " + ("" == _configTextList[4] ? "none" : _configTextList[4]);
@@ -224,11 +224,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule {
                             }
                         }
                         break;
-                    case eLimitType.MIN3:
+                    case eLimitType.LOW_3:
                         this.curveLimitDataGridView.Rows[5].Cells[2].Value = _lastTextList[5] = limitNew.Value.ToString();
                         this.curveLimitDataGridView.Rows[5].Cells[1].Value = limitNew.Enabled;
                         foreach (LimitData limitConfigured in configLimits) {
-                            if (limitConfigured.Type == eLimitType.MIN3) {
+                            if (limitConfigured.Type == eLimitType.LOW_3) {
                                 _configTextList[5] = limitConfigured.Value.ToString();
                                 if (limitNew.Value != limitConfigured.Value) {
                                     this.curveLimitDataGridView.Rows[5].Cells[2].ToolTipText = " configured limit \n " + ("" == _configTextList[5] ? "none" : _configTextList[5]);
@@ -268,22 +268,22 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule {
 
                         switch (e.RowIndex) {
                             case 0:
-                                _newLimit.LimitType = eLimitType.MAX3;
+                                _newLimit.LimitType = eLimitType.HIGH_3;
                                 break;
                             case 1:
-                                _newLimit.LimitType = eLimitType.MAX2;
+                                _newLimit.LimitType = eLimitType.HIGH_2;
                                 break;
                             case 2:
-                                _newLimit.LimitType = eLimitType.MAX1;
+                                _newLimit.LimitType = eLimitType.HIGH_1;
                                 break;
                             case 3:
-                                _newLimit.LimitType = eLimitType.MIN1;
+                                _newLimit.LimitType = eLimitType.LOW_1;
                                 break;
                             case 4:
-                                _newLimit.LimitType = eLimitType.MIN2;
+                                _newLimit.LimitType = eLimitType.LOW_2;
                                 break;
                             case 5:
-                                _newLimit.LimitType = eLimitType.MIN3;
+                                _newLimit.LimitType = eLimitType.LOW_3;
                                 break;
                         }
                         _lastTextList[e.RowIndex] = (string)textBoxCell.Value;
@@ -318,22 +318,22 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule {
                 }
                 switch (e.RowIndex) {
                     case 0:
-                        _newLimit.LimitType = eLimitType.MAX3;
+                        _newLimit.LimitType = eLimitType.HIGH_3;
                         break;
                     case 1:
-                        _newLimit.LimitType = eLimitType.MAX2;
+                        _newLimit.LimitType = eLimitType.HIGH_2;
                         break;
                     case 2:
-                        _newLimit.LimitType = eLimitType.MAX1;
+                        _newLimit.LimitType = eLimitType.HIGH_1;
                         break;
                     case 3:
-                        _newLimit.LimitType = eLimitType.MIN1;
+                        _newLimit.LimitType = eLimitType.LOW_1;
                         break;
                     case 4:
-                        _newLimit.LimitType = eLimitType.MIN2;
+                        _newLimit.LimitType = eLimitType.LOW_2;
                         break;
                     case 5:
-                        _newLimit.LimitType = eLimitType.MIN3;
+                        _newLimit.LimitType = eLimitType.LOW_3;
                         break;
                 }
                 if (_newLimit.StateChanged) {
