@@ -94,9 +94,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule
 			if (LimitChangedEvent != null)
 			{
 				if (m_LimitService.CheckTableLimitValues())	//Avtive limit values2.0
-					LimitChangedEvent(this, new DataEventArgs<eLimitStatus>(eLimitStatus.Active));
+					LimitChangedEvent(this, new DataEventArgs<eLimitStatus>(eLimitStatus.CHANGED_TO_NEW));
 				else
-					LimitChangedEvent(this, new DataEventArgs<eLimitStatus>(eLimitStatus.Inactive));
+					LimitChangedEvent(this, new DataEventArgs<eLimitStatus>(eLimitStatus.CHANGED_TO_CONFIG));
 			}
 
 			m_LimitService.CurveLimitViewLaunched();
@@ -164,22 +164,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule
 			// if any editor window is opened modify to the current values
 			m_LimitService.FinishLimitValues();
 
-			int limitViewCnt = WorkItem.SmartParts.Count;
-			IEnumerator itemEnumerator = WorkItem.Items.GetEnumerator();
-			do
+			foreach (CurveLimitView curveView in new List<CurveLimitView>(WorkItem.Items.FindByType<CurveLimitView>()))
 			{
-                KeyValuePair<String, Object> item = (KeyValuePair<String, Object>)itemEnumerator.Current;
-                if (item.Value is CurveLimitView)
-                {
-                    CurveLimitView curveView = (CurveLimitView)item.Value;
-                    WorkItem.Items.Remove(curveView);
-                    limitViewCnt--;
-                }
-                else
-                {
-                    itemEnumerator.MoveNext();
-                }                
-			} while (0 < limitViewCnt);
+                WorkItem.Items.Remove(curveView);
+                m_LimitService.CurveLimitViewClosed();
+			}
 
 			if (LimitChangedEvent != null)
 			{
