@@ -356,7 +356,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
                     {
                         if (limit.Type == eLimitType.LOW_1)
                         {
-                            var limitViol = createBit(eChannelDataBits.LimitLow1AvgViolated);
+                            var limitViol = createBit(eChannelDataBits.LimitLow1Violated);
                             var limitActi = createBit(eChannelDataBits.LimitLow1Active);
                             value.State |= limitActi;
                             value.State |= limitViol;
@@ -381,8 +381,8 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
                     {
                         if(limit.Type == eLimitType.HIGH_3)
                         {
-                            var limitViol = createBit(eChannelDataBits.LimitHigh1Violated);
-                            var limitActi = createBit(eChannelDataBits.LimitHigh1Active);
+                            var limitViol = createBit(eChannelDataBits.LimitHigh3Violated);
+                            var limitActi = createBit(eChannelDataBits.LimitHigh3Active);
                             value.State |= limitViol;
                             value.State |= limitActi;
                         }
@@ -395,8 +395,8 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
                         }
                         else if (limit.Type == eLimitType.HIGH_1)
                         {
-                            var limitViol = createBit(eChannelDataBits.LimitHigh3Violated);
-                            var limitActi = createBit(eChannelDataBits.LimitHigh3Active);
+                            var limitViol = createBit(eChannelDataBits.LimitHigh1Violated);
+                            var limitActi = createBit(eChannelDataBits.LimitHigh1Active);
                             value.State |= limitViol;
                             value.State |= limitActi;
                         }
