@@ -38,7 +38,7 @@ namespace SiguardUI.Tests
         }
 
         #region Helpers
-        private static IEnumerable<Control> All(Control root)
+        internal static IEnumerable<Control> All(Control root)
         {
             foreach (Control c in root.Controls)
             {
@@ -49,7 +49,7 @@ namespace SiguardUI.Tests
         }
 
         /// <summary>Raises a control's event as Windows would (its protected On... method).</summary>
-        private static void Raise(Control c, string method, EventArgs e)
+        internal static void Raise(Control c, string method, EventArgs e)
         {
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
         }
@@ -107,7 +107,7 @@ namespace SiguardUI.Tests
         }
 
         /// <summary>Opens a chart area, sets the time context and drags an item of the property list into it: the new chart.</summary>
-        private static AxCTSChart NewChart(UiHarness ui, string list, string item, bool online, out ChartView view)
+        internal static AxCTSChart NewChart(UiHarness ui, string list, string item, bool online, out ChartView view)
         {
             view = OpenChartArea(ui);
             SetTimeContext(ui, online);
@@ -121,7 +121,7 @@ namespace SiguardUI.Tests
         }
 
         /// <summary>Clicks a tool button of the detailed charts, or of a diagram's own tool bar, without waiting for the dialog it opens.</summary>
-        private static void ClickLater(UiHarness ui, ChartView view, string button)
+        internal static void ClickLater(UiHarness ui, ChartView view, string button)
         {
             ToolStripItem item = ui.OnUi(() => All(view).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).First(i => i.Name == button));
             ui.App.Shell.BeginInvoke((Action)item.PerformClick);

@@ -387,6 +387,7 @@ namespace SiguardUI.Tests
                     Assert.Equal(new[] { 250.0, 200.0 }, limits.Select(l => l.Value));
                     Assert.Empty(Get<IConfigurationService>(ui).GetLimit(31).Limits);
 
+                    Get<ILimitService>(ui).SetLimitChangedCallback(delegate { }); // as the limit views do before they pass an edited limit
                     Get<ILimitService>(ui).SetNewTableLimit(new NewLimitData { MeasurementID = 10, LimitType = eLimitType.HIGH_2, NewValue = 300, NewState = true });
                     IxChannelDataProvider provider = Get<IDPService>(ui).GetChannelDataProvider("CtsChartProvider");
                     ILimitData dynamic = ((ChannelDataProvider)provider).Processor.DynamicLimits(10).Single();
