@@ -113,7 +113,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
       {
         return kmlNode.Type;
       }
-      return eKmlNodeType.NONE;
+      return eKmlNodeType.NotUsed;
     }
   }
 }

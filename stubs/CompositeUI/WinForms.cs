@@ -355,6 +355,12 @@ namespace Microsoft.Practices.CompositeUI.WinForms
     {
         private object _smartPart;
 
+        /// <summary>Designers give placeholders a transparent back colour.</summary>
+        public SmartPartPlaceholder()
+        {
+            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+        }
+
         public string SmartPartName { get; set; }
 
         public object SmartPart

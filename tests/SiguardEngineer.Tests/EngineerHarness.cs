@@ -1,9 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Microsoft.Win32;
 using Siemens.Energy.Siguard.Engineer.Common.Interfaces;
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Shell;
@@ -36,6 +39,14 @@ namespace SiguardEngineer.Tests
             Directory.CreateDirectory(template);
             foreach (string file in Directory.GetFiles(ShippedTemplate()))
                 File.Copy(file, Path.Combine(template, Path.GetFileName(file)));
+            // the geo web server of each Engineer listens on a free port of its own
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            GeoPort = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            XDocument graphics = XDocument.Load(Path.Combine(template, "GraphicConfig.xml"));
+            graphics.Root.Add(new XElement("EngineerConfiguration", new XAttribute("Port", GeoPort), new XAttribute("ServiceName", "SiguardEngineer"), new XAttribute("Binding", "Local")));
+            graphics.Save(Path.Combine(template, "GraphicConfig.xml"));
             RegistryKey key = Registry.LocalMachine.CreateSubKey(KeyName);
             key.SetValue("InstallPath", Root);
             key.SetValue("ConfigPath", Root);
@@ -68,6 +79,9 @@ namespace SiguardEngineer.Tests
 
         public string Root { get; private set; }
 
+        /// <summary>The port of the Engineer's geo web server (its projects' GraphicConfig.xml names it).</summary>
+        public int GeoPort { get; private set; }
+
         public ShellApplication App { get; private set; }
 
         public bool Exited { get; private set; }
@@ -81,6 +95,18 @@ namespace SiguardEngineer.Tests
         public string ProjectDir(string name)
         {
             return Path.Combine(Root, "Engineer", "Projects", name);
+        }
+
+        /// <summary>A new project folder as the Engineer's template has it (project file, PDP schema,
+        /// graphic configuration) but without PDP_Config.xml, which the test writes.</summary>
+        public string NewProjectDir(string name)
+        {
+            string dir = ProjectDir(name);
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, name + ".sef"), "");
+            foreach (string file in new[] { "PDP_Config.xsd", "GraphicConfig.xml", "GraphicConfig.xsd" })
+                File.Copy(Path.Combine(Root, "Engineer", "_Template", file), Path.Combine(dir, file));
+            return dir;
         }
 
         private static string ShippedTemplate()

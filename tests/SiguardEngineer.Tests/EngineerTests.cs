@@ -162,10 +162,7 @@ namespace SiguardEngineer.Tests
         {
             using (EngineerHarness engineer = new EngineerHarness())
             {
-                string dir = engineer.ProjectDir("Grid");
-                Directory.CreateDirectory(dir);
-                File.WriteAllText(Path.Combine(dir, "Grid.sef"), "");
-                File.Copy(Path.Combine(engineer.Root, "Engineer", "_Template", "PDP_Config.xsd"), Path.Combine(dir, "PDP_Config.xsd"));
+                string dir = engineer.NewProjectDir("Grid");
                 File.WriteAllText(Path.Combine(dir, "PDP_Config.xml"),
                     "<PDP_CONFIG productName=\"SIGUARD-PDP\" ProjectName=\"Grid\" version=\"V2.00\">" +
                     "<PMUDevices><PMUDevice commType=\"tcp\" ipAddress=\"127.0.0.1:4712\" pmuDeviceID=\"7\" repRate=\"50\" timeout=\"2\" udpPort=\"0\" name=\"North\">" +

@@ -55,10 +55,7 @@ namespace SiguardEngineer.Tests
             });
             EngineerHarness.WaitFor(() => engineer.OnUi(() => view.Created), 30000);
 
-            string dir = engineer.ProjectDir("Grid");
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "Grid.sef"), "");
-            File.Copy(Path.Combine(engineer.Root, "Engineer", "_Template", "PDP_Config.xsd"), Path.Combine(dir, "PDP_Config.xsd"));
+            string dir = engineer.NewProjectDir("Grid");
             File.WriteAllText(Path.Combine(dir, "PDP_Config.xml"),
                 "<PDP_CONFIG productName=\"SIGUARD-PDP\" ProjectName=\"Grid\" version=\"V2.00\"><PMUDevices>" + devices + "</PMUDevices>" +
                 XDocument.Load(Path.Combine(engineer.Root, "Engineer", "_Template", "PDP_Config.xml")).Root.Element("UnitTypes") +

@@ -5,7 +5,6 @@ using Microsoft.Practices.CompositeUI.EventBroker;
 using System.Xml;
 
 
-using Siemens.Energy.Siguard.Engineer.Infrastructure.Services;
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface;
 
@@ -147,9 +146,9 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         public void CreateItemOrView()
         {
             eGeoTreeNodeType lType = _geoItemModel.NoteType(base.View.SelectedNode);
-            if (lType == eGeoTreeNodeType.GeoViewTreeNode)
+            if (lType == eGeoTreeNodeType.eRoot)
                 CreateView();
-            else if(lType == eGeoTreeNodeType.GeoItemTreeNode)
+            else if(lType == eGeoTreeNodeType.eView)
                 CreateItem();
         }
 
@@ -252,21 +251,21 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             {
                 _geoItemModel.SetSelectedNode(node);
                 eGeoTreeNodeType iValue = _geoItemModel.NoteType(node);
-                if (iValue == eGeoTreeNodeType.GeoElementTreeNode)
+                if (iValue == eGeoTreeNodeType.eItem)
                 {
                     base.View.EnableNewDuplicateButton(true);
                     base.View.EnableNewElementButton(false);
                     base.View.EnableKmlButton(true);
                     base.View.EnableDeleteElementButton(true);
                 }
-                else if (iValue == eGeoTreeNodeType.GeoItemTreeNode)
+                else if (iValue == eGeoTreeNodeType.eView)
                 {
                     base.View.EnableNewDuplicateButton(false);
                     base.View.EnableNewElementButton(false);
                     base.View.EnableKmlButton(true);
                     base.View.EnableDeleteElementButton(false);
                 }
-                else if (iValue == eGeoTreeNodeType.GeoViewTreeNode)
+                else if (iValue == eGeoTreeNodeType.eRoot)
                 {
                     base.View.EnableNewDuplicateButton(false);
                     base.View.EnableNewElementButton(false);
@@ -316,7 +315,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         {
             eGeoTreeNodeType newType = _geoItemModel.NoteType(node);
             int iPos = -1;
-            if (newType == eGeoTreeNodeType.GeoElementTreeNode)
+            if (newType == eGeoTreeNodeType.eItem)
             {
                 iPos = node.Parent.Nodes.IndexOf(node);
                 node = node.Parent;
@@ -362,7 +361,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             }
             else if (obj.GetDataPresent(typeof(ListView.SelectedListViewItemCollection)))
             {
-                if (newType == eGeoTreeNodeType.GeoElementTreeNode)
+                if (newType == eGeoTreeNodeType.eItem)
                 {
                     ListView.SelectedListViewItemCollection coll = (ListView.SelectedListViewItemCollection)obj.GetData(typeof(ListView.SelectedListViewItemCollection));
                 }
@@ -394,23 +393,23 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                     else if(obj.GetDataPresent(typeof(GeoItemProperties)))
                     {
                         CanCopy = true;
-                        if (newType == eGeoTreeNodeType.GeoItemTreeNode)
+                        if (newType == eGeoTreeNodeType.eView)
                             return true;
-                        else if (newType == eGeoTreeNodeType.GeoElementTreeNode)
+                        else if (newType == eGeoTreeNodeType.eItem)
                             return true;
-                        else if (newType == eGeoTreeNodeType.GeoViewTreeNode)
+                        else if (newType == eGeoTreeNodeType.eRoot)
                             return false;
                     }
                     else if(obj.GetDataPresent(typeof(GeoViewProperties)))
                     {
-                        if (newType == eGeoTreeNodeType.GeoItemTreeNode)
+                        if (newType == eGeoTreeNodeType.eView)
                             return true;
-                        else if(newType == eGeoTreeNodeType.GeoViewTreeNode)
+                        else if(newType == eGeoTreeNodeType.eRoot)
                             return true;
                     }
                     else if (obj.GetDataPresent(typeof(ListView.SelectedListViewItemCollection)))
                     {
-                        if (newType == eGeoTreeNodeType.GeoElementTreeNode)
+                        if (newType == eGeoTreeNodeType.eItem)
                             return true;
                     }
                 }

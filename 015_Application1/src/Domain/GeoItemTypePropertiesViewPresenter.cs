@@ -1,7 +1,6 @@
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.EventBroker;
 
-using Siemens.Energy.Siguard.Engineer.Infrastructure.Services;
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Constants;
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface;

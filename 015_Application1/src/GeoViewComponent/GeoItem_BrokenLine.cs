@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml;
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
 
-using SiguardEngineerCommonLibrary.Geometry;
 
 
 

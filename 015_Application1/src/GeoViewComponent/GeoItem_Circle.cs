@@ -6,7 +6,6 @@ using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
 namespace Siemens.Energy.Siguard.UI.Domain.Services
 #else
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
-using SiguardEngineerCommonLibrary.Geometry;
 
 
 namespace Siemens.Energy.Siguard.Engineer.Domain.Services

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Xml;
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
-using SiguardEngineerCommonLibrary.Geometry;
 
 
 namespace Siemens.Energy.Siguard.Engineer.Domain.Services
@@ -32,7 +31,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             if (Coordinates.Count() > 0)
             {
                 GPSData gpsCenter = Coordinates.First();
-                String circleStr = GeoVectorFactory.drawCircleSector(gpsCenter, m_Radius, m_Details, m_Start, m_End);
+                String circleStr = GeoVectorFactory.drawCircleSector(gpsCenter, m_Radius, m_Details, m_Start, m_End, 0);
 
 
                 XmlElement kmlPolygonExtrude = xmlDoc.CreateElement("extrude");

@@ -1,9 +1,6 @@
 using System;
 using System.Xml;
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
-using SiguardEngineerCommonLibrary.Geometry;
-using SiguardEngineerCommonLibrary.Utility;
-using SiguardEngineerCommonLibrary.XmlParser;
 
 namespace Siemens.Energy.Siguard.Engineer.Domain.Services
 {

@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
 
-using SiguardEngineerCommonLibrary.Geometry;
 
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
-using SiguardEngineerCommonLibrary.Geometry;
 
 
 namespace Siemens.Energy.Siguard.Engineer.Domain.Services

@@ -338,16 +338,16 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                     {
                         
                         if (this.compareProperties(pair.Value.Properties, this._GeoViews[pair.Key].Properties))
-                            this.UpdateProperties(pair.Value.Properties, true, Common.Interfaces.eProjectUpdateReason.PASTED);
+                            this.UpdateProperties(pair.Value.Properties, true, Common.Interfaces.eProjectUpdateReason.UndoRedo);
 
                         if (pair.Value.Parent != null && this._GeoViews[pair.Key].Parent != null && pair.Value.Parent.Properties.Id != this._GeoViews[pair.Key].Parent.Properties.Id)
-                            this.MoveView(pair.Value.Properties, pair.Value.Parent.Properties, Common.Interfaces.eProjectUpdateReason.PASTED, -1);
+                            this.MoveView(pair.Value.Properties, pair.Value.Parent.Properties, Common.Interfaces.eProjectUpdateReason.UndoRedo, -1);
                     }
                     else
                     {
                         if (pair.Value.Parent == null)
                             break;
-                        this.CreateView(pair.Value.Properties, pair.Value.Parent.Properties, -1, Common.Interfaces.eProjectUpdateReason.PASTED);
+                        this.CreateView(pair.Value.Properties, pair.Value.Parent.Properties, -1, Common.Interfaces.eProjectUpdateReason.UndoRedo);
                         break;
                     }
                 }
@@ -357,7 +357,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                         continue;
                     if (!geoViews.ContainsKey(pair.Key))
                     {
-                        this.DeleteView(pair.Value.Properties,  Common.Interfaces.eProjectUpdateReason.IMPORTED);
+                        this.DeleteView(pair.Value.Properties,  Common.Interfaces.eProjectUpdateReason.UndoRedo);
                         break;
                     }
                 }
@@ -367,21 +367,21 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                     if (this._GeoItems.ContainsKey(pair.Key))
                     {
                         if (this.compareProperties(pair.Value.Properties, this._GeoItems[pair.Key].Properties))
-                            this.UpdateProperties(pair.Value.Properties, true, Common.Interfaces.eProjectUpdateReason.PASTED);
+                            this.UpdateProperties(pair.Value.Properties, true, Common.Interfaces.eProjectUpdateReason.UndoRedo);
                         if (pair.Value.Parent != null && this._GeoItems[pair.Key].Parent != null && pair.Value.Parent.Properties.Id != this._GeoItems[pair.Key].Parent.Properties.Id)
-                            this.MoveItem(pair.Value.Properties, pair.Value.Parent.Properties, Common.Interfaces.eProjectUpdateReason.PASTED, -1);
+                            this.MoveItem(pair.Value.Properties, pair.Value.Parent.Properties, Common.Interfaces.eProjectUpdateReason.UndoRedo, -1);
                     }
                     else
                     {
                        
-                        this.CreateItem(pair.Value.Properties, pair.Value.Parent.Properties, -1, Common.Interfaces.eProjectUpdateReason.PASTED);
+                        this.CreateItem(pair.Value.Properties, pair.Value.Parent.Properties, -1, Common.Interfaces.eProjectUpdateReason.UndoRedo);
                     }
                 }
                 foreach (KeyValuePair<String, IxGeoItemEdit> pair in this._GeoItems)
                 {
                     if (!geoItems.ContainsKey(pair.Key))
                     {
-                        this.DeleteItem(pair.Value.Properties, Common.Interfaces.eProjectUpdateReason.PASTED);
+                        this.DeleteItem(pair.Value.Properties, Common.Interfaces.eProjectUpdateReason.UndoRedo);
                         break;
                     }
                 }
@@ -863,17 +863,8 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             m_GeoWebServerData.ServiceName = "SiguardEngineerWebServer";
 
             
-            bool isEngineering = false;
-            Process[] processes = null;
-
-            processes = Process.GetProcessesByName(Process.GetCurrentProcess().ProcessName);
-
-            foreach (Process process in processes)
-            {
-                if (process.ProcessName.IndexOf("Engineer") >= 0)
-                    isEngineering = true;
-                break;
-            }
+            // the program this code runs in (under mono the process is "mono")
+            bool isEngineering = typeof(GeoConfig).Assembly.GetName().Name.IndexOf("Engineer") >= 0;
 
             XmlNodeList nodelist = null;
 
@@ -1686,7 +1677,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             //wrap view in item to make it usable
             GeoItemProperties prop = new GeoItemProperties();
             ImportKmlProperties(prop, element);
-            CreateItem(prop, properties, -1, Common.Interfaces.eProjectUpdateReason.IMPORTED);
+            CreateItem(prop, properties, -1, Common.Interfaces.eProjectUpdateReason.UndoRedo);
         }
         public bool IsKmlProperty(XmlElement element)
         {
@@ -2402,8 +2393,8 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             if (_GeoItems.Count == 0 && _GeoItemTypes.Count == 0 && _GeoViews.Count == 0)
             { 
                 Siemens.Energy.Siguard.Engineer.Common.Interfaces.ValidationInfo vi = new Siguard.Engineer.Common.Interfaces.ValidationInfo(
-                    Siguard.Engineer.Common.Interfaces.eValidationMsgType.ERROR,
-                    Siguard.Engineer.Common.Interfaces.eValidationTopic.Graphic,
+                    Siguard.Engineer.Common.Interfaces.eValidationMsgType.Error,
+                    Siguard.Engineer.Common.Interfaces.eValidationTopic.eGraphics,
                     "No Graphic Data is Loaded");
                 infos.Add(vi);
 
@@ -2476,8 +2467,8 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                         if (!found)
                         {
                             Siemens.Energy.Siguard.Engineer.Common.Interfaces.ValidationInfo vi = new Siguard.Engineer.Common.Interfaces.ValidationInfo(
-                                Siguard.Engineer.Common.Interfaces.eValidationMsgType.WARNING,
-                                Siguard.Engineer.Common.Interfaces.eValidationTopic.Graphic,
+                                Siguard.Engineer.Common.Interfaces.eValidationMsgType.Warning,
+                                Siguard.Engineer.Common.Interfaces.eValidationTopic.eGraphics,
                                 "Graphics Element '" + item.Properties.Name + "' has a non existent Channel: " + mRef + " referenced.");
                             infos.Add(vi);
                         }
@@ -2509,16 +2500,16 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                         if (a == 0)
                         {
                             Siemens.Energy.Siguard.Engineer.Common.Interfaces.ValidationInfo vi = new Siguard.Engineer.Common.Interfaces.ValidationInfo(
-                                Siguard.Engineer.Common.Interfaces.eValidationMsgType.WARNING,
-                                Siguard.Engineer.Common.Interfaces.eValidationTopic.Graphic,
+                                Siguard.Engineer.Common.Interfaces.eValidationMsgType.Warning,
+                                Siguard.Engineer.Common.Interfaces.eValidationTopic.eGraphics,
                                 "Graphics Element '" + view.Properties.Name + "' is not Referenced");
                             infos.Add(vi);
                         }
                         if (a > 1)
                         {
                             Siemens.Energy.Siguard.Engineer.Common.Interfaces.ValidationInfo vi = new Siguard.Engineer.Common.Interfaces.ValidationInfo(
-                                Siguard.Engineer.Common.Interfaces.eValidationMsgType.WARNING,
-                                Siguard.Engineer.Common.Interfaces.eValidationTopic.Graphic,
+                                Siguard.Engineer.Common.Interfaces.eValidationMsgType.Warning,
+                                Siguard.Engineer.Common.Interfaces.eValidationTopic.eGraphics,
                                 "Graphics Element '" + view.Properties.Name + "' is referenced more than one time");
                             infos.Add(vi);
                         }
@@ -2531,8 +2522,8 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                 if (pair.Value > 1)
                 {
                     Siemens.Energy.Siguard.Engineer.Common.Interfaces.ValidationInfo vi = new Siguard.Engineer.Common.Interfaces.ValidationInfo(
-                        Siguard.Engineer.Common.Interfaces.eValidationMsgType.WARNING,
-                        Siguard.Engineer.Common.Interfaces.eValidationTopic.Graphic,
+                        Siguard.Engineer.Common.Interfaces.eValidationMsgType.Warning,
+                        Siguard.Engineer.Common.Interfaces.eValidationTopic.eGraphics,
                         "Graphics Element '" + pair.Key + "' Name is not Unique");
                     infos.Add(vi);
                 }

@@ -5,7 +5,6 @@ using System.Linq;
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
 using System.Xml;
 using EARTHLib;
-using Engineer.Util;
 
 namespace Siemens.Energy.Siguard.Engineer.Domain.Services
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml;
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
 using EARTHLib;
-using Engineer.Util;
 
 namespace Siemens.Energy.Siguard.Engineer.Domain.Services
 {

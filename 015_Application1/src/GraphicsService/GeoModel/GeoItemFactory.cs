@@ -1,4 +1,3 @@
-using Engineer.Util;
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
 
 namespace Siemens.Energy.Siguard.Engineer.Domain.Services

@@ -5,29 +5,42 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using EARTHLib;
+#if SIGUARD_UI
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
 
 namespace Siemens.Energy.Siguard.UI.Domain.Services
+#else
+using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
+
+namespace Siemens.Energy.Siguard.Engineer.Domain.Services
+#endif
 {
     /// <summary>
     /// The map control of the geo service: embeds Google Earth's render window in a panel, moves the Google
     /// Earth camera (centre, zoom, north, views, the items of channels, panel points and rectangles) and keeps
     /// the channels selected on the map by channel, view, point or rectangle; each selection is published
-    /// through the geo service.
+    /// through the geo service (the UI's; the Engineer's keeps them).
     /// </summary>
     public class GeoMainWidgetCtrl : IxGeoMainWidgetCtrl, IxGeoSelectionCtrl
     {
         private const double Speed = 1.0;
         private const int PickRadius = 5;
-        private readonly GeoService _service;
         private readonly GeoConfig _config;
         private readonly GoogleEarthInstance _instance;
         private readonly List<long> _selection = new List<long>();
         private Panel _panel;
+#if SIGUARD_UI
+        private readonly GeoService _service;
 
         public GeoMainWidgetCtrl(GeoService service, GeoConfig config, GoogleEarthInstance instance)
+            : this(config, instance)
         {
             _service = service;
+        }
+#endif
+
+        public GeoMainWidgetCtrl(GeoConfig config, GoogleEarthInstance instance)
+        {
             _config = config;
             _instance = instance;
         }
@@ -52,6 +65,13 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             _panel = ParentPanel;
             return _panel;
         }
+
+#if !SIGUARD_UI
+        void IxGeoMainWidgetCtrl.SetWidgetInPanel(Panel ParentPanel)
+        {
+            SetWidgetInPanel(ParentPanel);
+        }
+#endif
 
         /// <summary>Gives the render window back to Google Earth's main window, shown on its own.</summary>
         public void SetWidgetOutApp()
@@ -87,12 +107,25 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
         public void SetCamera(IEnumerable<long> ChannelIds)
         {
-            LookAt(_config.GetSubstationsFromChannels(ChannelIds).SelectMany(item => item.Coordinates), null);
+            LookAt(ItemsOf(ChannelIds).SelectMany(item => item.Coordinates), null);
         }
 
         public void CenterMap(IEnumerable<long> ChannelIds)
         {
-            LookAt(_config.GetSubstationsFromChannels(ChannelIds).SelectMany(item => item.Coordinates), Camera().Range);
+            LookAt(ItemsOf(ChannelIds).SelectMany(item => item.Coordinates), Camera().Range);
+        }
+
+        public void SetCamera(IxGeoCameraData data)
+        {
+            if (data != null)
+            {
+                _instance.SetCameraPosition(new CameraInfoGEClass
+                {
+                    FocusPointLatitude = data.Lat, FocusPointLongitude = data.Lon, FocusPointAltitude = data.Alt,
+                    FocusPointAltitudeMode = data.AltMode == "AbsoluteAltitudeGE" || data.AltMode == "absolute" ? AltitudeModeGE.AbsoluteAltitudeGE : AltitudeModeGE.RelativeToGroundAltitudeGE,
+                    Range = data.Range, Tilt = data.Tilt, Azimuth = data.Head
+                }, Speed);
+            }
         }
 
         public void SetCamera(string ViewName)
@@ -223,13 +256,13 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         public void AddSelection(IEnumerable<long> ChannelIds)
         {
             _selection.AddRange(ChannelIds.Where(id => !_selection.Contains(id)).ToList());
-            _service.SelectChannels(GetSelectedChannelIds());
+            Publish();
         }
 
         public void RemoveSelection(IEnumerable<long> ChannelIds)
         {
             _selection.RemoveAll(id => ChannelIds.Contains(id));
-            _service.SelectChannels(GetSelectedChannelIds());
+            Publish();
         }
 
         public void Select(string ViewName)
@@ -282,6 +315,38 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             RemoveSelection(GetSelectedChannelIds());
         }
         #endregion
+
+        private void Publish()
+        {
+#if SIGUARD_UI
+            _service.SelectChannels(GetSelectedChannelIds());
+#endif
+        }
+
+        /// <summary>The items showing the channels.</summary>
+        private IEnumerable<IxGeoItem> ItemsOf(IEnumerable<long> ChannelIds)
+        {
+#if SIGUARD_UI
+            return _config.GetSubstationsFromChannels(ChannelIds);
+#else
+            return _config.GetGeoItemsWithMeasurementIds(ChannelIds);
+#endif
+        }
+
+        public IxGpsData GetPointOnMap(int x, int y)
+        {
+            return PointAt(x, y);
+        }
+
+        /// <summary>Google Earth's own window stays hidden: its map is seen in the panel it is put in.</summary>
+        public void HideMainWidget()
+        {
+            Control main = Control.FromHandle(_instance.MainWidget);
+            if (main != null)
+            {
+                main.Hide();
+            }
+        }
 
         /// <summary>The point on the earth under a pixel of the map panel (Google Earth takes -1..1 across its render window, y upwards).</summary>
         private GPSData PointAt(int x, int y)

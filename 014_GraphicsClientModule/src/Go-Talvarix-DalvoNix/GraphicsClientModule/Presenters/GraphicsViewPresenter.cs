@@ -5,7 +5,6 @@ using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.SmartParts;
 using Microsoft.Practices.CompositeUI.UIElements;
 
-using Siemens.Energy.Siguard.Engineer.Interface;
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface;
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface.Services;
 using Siemens.Energy.Siguard.Engineer.Domain.Services;
@@ -31,6 +30,14 @@ namespace Siemens.Energy.Siguard.Engineer.GraphicsModule
 
         public void onDeactivateTab()
         {
+        }
+
+        /// <summary>F1 on the graphics tab: the Engineer's help (beside the program) at its graphics topic.</summary>
+        public void HelpRequested()
+        {
+            System.Windows.Forms.Help.ShowHelp(View as System.Windows.Forms.Control,
+                System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath), "SiguardEngineer.chm"),
+                System.Windows.Forms.HelpNavigator.KeywordIndex, "Graphics");
         }
 
         [EventSubscription("ProjectEventDataReady", ThreadOption.UserInterface)]

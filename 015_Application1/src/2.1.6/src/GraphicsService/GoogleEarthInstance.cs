@@ -109,11 +109,11 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             lock (GoogleEarth)
             {
                 GoogleEarthAppType = GoogleEarth.VersionAppType;
-                if (GoogleEarthAppType == EARTHLib.AppTypeGE.EnterpriseClientGE)
+                if (GoogleEarthAppType == EARTHLib.AppTypeGE.EnterpriseClientAppGE)
                 {
                     GoogleEarth.Login();
                 }
-                else if (GoogleEarthAppType == EARTHLib.AppTypeGE.ProGE)
+                else if (GoogleEarthAppType == EARTHLib.AppTypeGE.ProAppGE)
                 {
                     GoogleEarth.Login();
                 }

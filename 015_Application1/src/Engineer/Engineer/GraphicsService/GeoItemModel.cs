@@ -80,7 +80,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             GeoTreeNode findNode = _rootNode.FindChild(node);
             if(findNode != null)
                 return findNode.TreeType;
-            return eGeoTreeNodeType.undefined;
+            return eGeoTreeNodeType.eInvalid;
         }
         public void SetSelectedNode(TreeNode node)
         {
@@ -96,7 +96,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             GeoTreeNode treeNode = _rootNode.FindChild(parent);
             if (treeNode != null)
             {
-                IxGeoItem item = _geoConfig.CreateItem(properties, treeNode.View.Properties, -1, eProjectUpdateReason.Default);
+                IxGeoItem item = _geoConfig.CreateItem(properties, treeNode.View.Properties, -1, eProjectUpdateReason.UserEdit);
                 if(item != null)
                 {
                     Reload();
@@ -109,7 +109,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             GeoTreeNode treeNode = _rootNode.FindChild(parent);
             if (treeNode != null)
             {
-                IxGeoView view = _geoConfig.CreateView(properties, treeNode.View.Properties, -1, eProjectUpdateReason.Default);
+                IxGeoView view = _geoConfig.CreateView(properties, treeNode.View.Properties, -1, eProjectUpdateReason.UserEdit);
                 Reload();
                 _selectedNode = _rootNode.FindNode(view.Properties.Id);
             }
@@ -124,11 +124,11 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             {
                 if (oldTreeNode.View != null)
                 {
-                    _geoConfig.MoveView(oldTreeNode.View.Properties, newtreeNode.View.Properties, eProjectUpdateReason.Default,order);
+                    _geoConfig.MoveView(oldTreeNode.View.Properties, newtreeNode.View.Properties, eProjectUpdateReason.UserEdit,order);
                 }
                 else if (oldTreeNode.Item !=null)
                 {
-                    _geoConfig.MoveItem(oldTreeNode.Item.Properties, newtreeNode.View.Properties, eProjectUpdateReason.Default, order);
+                    _geoConfig.MoveItem(oldTreeNode.Item.Properties, newtreeNode.View.Properties, eProjectUpdateReason.UserEdit, order);
                 }
                 Reload();
                 _selectedNode = oldTreeNode;
@@ -147,11 +147,11 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                     oldTreeNode.Parent = newtreeNode;
                     if (oldTreeNode.View != null)
                     {
-                        _geoConfig.MoveView(oldTreeNode.View.Properties, newtreeNode.View.Properties, eProjectUpdateReason.Default, -1);
+                        _geoConfig.MoveView(oldTreeNode.View.Properties, newtreeNode.View.Properties, eProjectUpdateReason.UserEdit, -1);
                     }
                     else if (oldTreeNode.Item != null)
                     {
-                        _geoConfig.MoveItem(oldTreeNode.Item.Properties, newtreeNode.View.Properties, eProjectUpdateReason.Default, -1);
+                        _geoConfig.MoveItem(oldTreeNode.Item.Properties, newtreeNode.View.Properties, eProjectUpdateReason.UserEdit, -1);
                     }
                     _selectedNode = oldTreeNode;
                 }
@@ -202,6 +202,11 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             {
                 treeNode.Parent.RemoveChild(treeNode);
                 _copyNodes.Add(treeNode);
+                // what is cut leaves the configuration; a paste creates it again
+                if (treeNode.Item != null)
+                    _geoConfig.DeleteItem(treeNode.Item.Properties, eProjectUpdateReason.UserEdit);
+                else
+                    _geoConfig.DeleteView(treeNode.View.Properties, eProjectUpdateReason.UserEdit);
             }
         }
         public void Delete(IEnumerable<TreeNode> nodes)
@@ -219,11 +224,11 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                     
                         if (treeNode.Item != null)
                         {
-                            _geoConfig.DeleteItem(treeNode.Item.Properties, eProjectUpdateReason.Default);
+                            _geoConfig.DeleteItem(treeNode.Item.Properties, eProjectUpdateReason.UserEdit);
                         }
                         else
                         {
-                            _geoConfig.DeleteView(treeNode.View.Properties, eProjectUpdateReason.Default);
+                            _geoConfig.DeleteView(treeNode.View.Properties, eProjectUpdateReason.UserEdit);
                         }
                         treeNode.Dispose();
 
@@ -244,11 +249,11 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                     treeNode.Parent.RemoveChild(treeNode);
                     if (treeNode.View != null)
                     {
-                        _geoConfig.DeleteView(treeNode.View.Properties, eProjectUpdateReason.Default);
+                        _geoConfig.DeleteView(treeNode.View.Properties, eProjectUpdateReason.UserEdit);
                     }
                     else if (treeNode.Item != null)
                     {
-                        _geoConfig.DeleteItem(treeNode.Item.Properties, eProjectUpdateReason.Default);
+                        _geoConfig.DeleteItem(treeNode.Item.Properties, eProjectUpdateReason.UserEdit);
                     }
                     treeNode.Dispose();
 
@@ -273,15 +278,15 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             }
             else
             {
-                if (node.TreeType == eGeoTreeNodeType.Root)
+                if (node.TreeType == eGeoTreeNodeType.eRoot)
                 {
                     _geoConfig.ImportKml(node.View.Properties, element);
                 }
-                else if (node.TreeType == eGeoTreeNodeType.View)
+                else if (node.TreeType == eGeoTreeNodeType.eView)
                 {
                     _geoConfig.ImportKml(node.View.Properties, element);
                 }
-                else if (node.TreeType == eGeoTreeNodeType.Item)
+                else if (node.TreeType == eGeoTreeNodeType.eItem)
                 {
                     bool isMatch = _geoConfig.IsKmlProperty(element);
                     if (isMatch)
@@ -299,7 +304,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         {
             GeoTreeNode newTreeNode = _rootNode.FindChild(parent);
 
-            if (newTreeNode != null && newTreeNode.TreeType == eGeoTreeNodeType.Item)
+            if (newTreeNode != null && newTreeNode.TreeType == eGeoTreeNodeType.eItem)
             {
                 newTreeNode = newTreeNode.Parent;
             }
@@ -308,16 +313,16 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                 int currentOrder = order;
                 foreach (GeoTreeNode node in _copyNodes)
                 {
-                    if (node.TreeType == eGeoTreeNodeType.Item)
+                    if (node.TreeType == eGeoTreeNodeType.eItem)
                     {
                         node.Item.Properties.Id = "";
 
-                        _geoConfig.CreateItem(node.Item.Properties, newTreeNode.View.Properties, currentOrder, eProjectUpdateReason.Default);
+                        _geoConfig.CreateItem(node.Item.Properties, newTreeNode.View.Properties, currentOrder, eProjectUpdateReason.UserEdit);
                     }
                     else
                     {
                         node.View.Properties.Id = "";
-                        _geoConfig.CreateView(node.View.Properties, newTreeNode.View.Properties, currentOrder, eProjectUpdateReason.Default);
+                        _geoConfig.CreateView(node.View.Properties, newTreeNode.View.Properties, currentOrder, eProjectUpdateReason.UserEdit);
                     }
                     foreach(GeoTreeNode childNode in node.Children)
                     {
@@ -337,12 +342,12 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                 if (treeNode.Item != null)
                 {
                     treeNode.Item.Properties.Name = name;
-                    _geoConfig.UpdateProperties(treeNode.Item.Properties, true, eProjectUpdateReason.Default);
+                    _geoConfig.UpdateProperties(treeNode.Item.Properties, true, eProjectUpdateReason.UserEdit);
                 }
                 if (treeNode.View != null)
                 {
                     treeNode.View.Properties.Name = name;
-                    _geoConfig.UpdateProperties(treeNode.View.Properties, true, eProjectUpdateReason.Default);
+                    _geoConfig.UpdateProperties(treeNode.View.Properties, true, eProjectUpdateReason.UserEdit);
                 }
                 Reload();
             }
@@ -378,7 +383,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             GeoTreeNode treeNode = _rootNode.FindNode(properties.Id);
             if (treeNode != null)
             {
-                 _geoConfig.UpdateProperties(properties, leave, eProjectUpdateReason.Default);
+                 _geoConfig.UpdateProperties(properties, leave, eProjectUpdateReason.UserEdit);
 
                 Reload();
                 updated = true;
@@ -391,7 +396,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             GeoTreeNode treeNode = _rootNode.FindNode(properties.Id);
             if (treeNode != null)
             {
-                _geoConfig.UpdateProperties(properties, leave, eProjectUpdateReason.Default);
+                _geoConfig.UpdateProperties(properties, leave, eProjectUpdateReason.UserEdit);
 
                 Reload();
                 updated = true;
@@ -415,7 +420,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                 if (_selectedNode != null)
                 {
                     GeoTreeNode node = _selectedNode;
-                    if (_selectedNode.TreeType == eGeoTreeNodeType.Item)
+                    if (_selectedNode.TreeType == eGeoTreeNodeType.eItem)
                     {
                         node = _selectedNode.Parent;
                     }
@@ -433,7 +438,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                         itemProperties.TypeId = properties.Id;
                         itemProperties.TypeName = properties.Name;
 
-                        IxGeoItem item = _geoConfig.CreateItem(itemProperties, node.View.Properties, -1, eProjectUpdateReason.Default);
+                        IxGeoItem item = _geoConfig.CreateItem(itemProperties, node.View.Properties, -1, eProjectUpdateReason.UserEdit);
                         if (item != null)
                         {
                             Reload();
@@ -456,7 +461,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             if(treeNode != null && treeNode.Item != null)
             {
                 treeNode.Item.Properties.AddCoordinate(-1, gpsData.ToKmlString());
-                _geoConfig.UpdateProperties(treeNode.Item.Properties,true, eProjectUpdateReason.Default);
+                _geoConfig.UpdateProperties(treeNode.Item.Properties,true, eProjectUpdateReason.UserEdit);
 
                 Reload();
             }
@@ -467,7 +472,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             if (treeNode != null && treeNode.View != null)
             {
                 treeNode.View.Properties.AddCoordinate(-1, gpsData.ToKmlString());
-                _geoConfig.UpdateProperties(treeNode.View.Properties, true, eProjectUpdateReason.Default);
+                _geoConfig.UpdateProperties(treeNode.View.Properties, true, eProjectUpdateReason.UserEdit);
 
                 Reload();
             }
@@ -483,15 +488,15 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
 
         private void recursivePaste(GeoTreeNode node, GeoTreeNode parent)
         {
-            if (node.TreeType == eGeoTreeNodeType.Item)
+            if (node.TreeType == eGeoTreeNodeType.eItem)
             {
                 node.Item.Properties.Id = "";
-                _geoConfig.CreateItem(node.Item.Properties, parent.View.Properties, -1, eProjectUpdateReason.Default);
+                _geoConfig.CreateItem(node.Item.Properties, parent.View.Properties, -1, eProjectUpdateReason.UserEdit);
             }
             else
             {
                 node.View.Properties.Id = "";
-                _geoConfig.CreateView(node.View.Properties, parent.View.Properties, -1, eProjectUpdateReason.Default);
+                _geoConfig.CreateView(node.View.Properties, parent.View.Properties, -1, eProjectUpdateReason.UserEdit);
             }
             foreach (GeoTreeNode childNode in node.Children)
             {
@@ -531,11 +536,11 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                 if (_view != null)
                 {
                     if(_parent == null)
-                        return eGeoTreeNodeType.Root;
-                    return eGeoTreeNodeType.View;
+                        return eGeoTreeNodeType.eRoot;
+                    return eGeoTreeNodeType.eView;
                 }
-                if (_item != null) { return eGeoTreeNodeType.Item; }
-                return eGeoTreeNodeType.undefined;
+                if (_item != null) { return eGeoTreeNodeType.eItem; }
+                return eGeoTreeNodeType.eInvalid;
             }
         }
 

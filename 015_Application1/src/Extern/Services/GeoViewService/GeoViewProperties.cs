@@ -80,15 +80,15 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             {
                 result.Add(
                     new ValidationInfo(
-                        eValidationMsgType.VAL_ERROR, eValidationTopic.OMD, "No Id on Graphics Element"));
+                        eValidationMsgType.Error, eValidationTopic.eGraphics, "No Id on Graphics Element"));
             }
 
             if (this._name.Length == 0)
             {
                 result.Add(
                     new ValidationInfo(
-                        eValidationMsgType.VAL_ERROR, 
-                        eValidationTopic.OMD, 
+                        eValidationMsgType.Error, 
+                        eValidationTopic.eGraphics, 
                         "No Name on Graphics Element with Id: " + this._id));
             }
 
@@ -96,8 +96,8 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             {
                 result.Add(
                     new ValidationInfo(
-                        eValidationMsgType.VAL_WARNING, 
-                        eValidationTopic.OMD, 
+                        eValidationMsgType.Warning, 
+                        eValidationTopic.eGraphics, 
                         "Graphic Element '" + this._name + "' has no items to be displayed"));
             }
 
@@ -105,8 +105,8 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             {
                 result.Add(
                     new ValidationInfo(
-                        eValidationMsgType.VAL_ERROR, 
-                        eValidationTopic.OMD, 
+                        eValidationMsgType.Error, 
+                        eValidationTopic.eGraphics, 
                         "Graphic Element '" + this._name + "' has no NetworkLinkName"));
             }
 

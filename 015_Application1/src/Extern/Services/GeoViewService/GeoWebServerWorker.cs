@@ -122,7 +122,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             StringBuilder strBuilder = new StringBuilder();
             int maxBuffer = 7000;
             int count = 0;
-            while (this.m_Client.Available > 0 && count < maxBuffer)
+            while ((this.m_Client.Available > 0 || strBuilder.Length == 0) && count < maxBuffer)
             {
                 int cnt = this.m_Client.Available;
                 byte[] buffer = new byte[cnt];

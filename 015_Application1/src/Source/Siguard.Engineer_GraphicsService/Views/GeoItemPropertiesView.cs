@@ -9,7 +9,6 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
     using Microsoft.Practices.ObjectBuilder;
     using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
     using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface;
-    using Siemens.Energy.Siguard.Engineer.Widgets.GraphicsGeneric.JourneyManager;
     using System.Xml;
 using Microsoft.Practices.CompositeUI.EventBroker;
 

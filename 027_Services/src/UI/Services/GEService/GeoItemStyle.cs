@@ -2,14 +2,18 @@ using System;
 using System.Linq;
 using System.Xml;
 
+#if SIGUARD_UI
 namespace Siemens.Energy.Siguard.UI.Domain.Services
+#else
+namespace Siemens.Energy.Siguard.Engineer.Domain.Services
+#endif
 {
     public class GeoItemStyle : IxGeoItemStyle
     {
 
 
 
-        protected XmlDocument m_StyleElement = new XmlDocument();
+        public XmlDocument m_StyleElement = new XmlDocument();
         private string m_id = "";
         private string m_name = "";
 

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
-using Siemens.Energy.Siguard.Engineer.Services.Properties;
 using Microsoft.Practices.CompositeUI;
 namespace Siemens.Energy.Siguard.Engineer.Domain.Services
 {

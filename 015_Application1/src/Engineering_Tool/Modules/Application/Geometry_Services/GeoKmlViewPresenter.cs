@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
-using Siemens.Energy.Siguard.Engineer.Services.Properties;
 using Microsoft.Practices.CompositeUI;
 using System.Xml;
 using EARTHLib; //KML Specific Library
@@ -65,7 +64,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
 
             switch (type)
             {
-                case eKmlNodeType.PlaceMark:
+                case eKmlNodeType.Object:
                      return true;
 
                 case eKmlNodeType.Folder:

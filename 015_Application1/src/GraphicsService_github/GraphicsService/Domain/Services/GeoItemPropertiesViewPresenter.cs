@@ -11,9 +11,7 @@ using Siemens.Energy.Siguard.Engineer.Common.Interfaces;
 using Siemens.Energy.Siguard.Engineer.Common.Library;
 using Siemens.Energy.Siguard.Engineer.ProjectModule.Types;
 
-using EventArgs = Siemens.Energy.Siguard.Engineer.Infrastructure.Interface.EventArgs;
 using Microsoft.Practices.CompositeUI.Utility;
-using Siemens.Energy.Siguard.Engineer.Domain.ValueElements;
 
 namespace Siemens.Energy.Siguard.Engineer.Domain.Services
 {
@@ -88,10 +86,10 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         {
             try
             {
-                if (e.Data.Reason == eProjectUpdateReason.COMPONENT_ADDED_OR_DELETED)
+                if (e.Data.Reason == eProjectUpdateReason.UserEdit)
                 {
-                    if (e.Data.UpdateType == eProjectUpdateType.ADD_TYPE || 
-                        e.Data.UpdateType == eProjectUpdateType.DELETE_TYPE)
+                    if (e.Data.UpdateType == eProjectUpdateType.eChannelChanged || 
+                        e.Data.UpdateType == eProjectUpdateType.ePmu)
                     {
                         getMeasurements();
                         UpdateView();

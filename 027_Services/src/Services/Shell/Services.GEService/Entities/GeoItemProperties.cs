@@ -2,14 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+#if SIGUARD_UI
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
 
 namespace Siemens.Energy.Siguard.UI.Domain.Services
+#else
+using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
+
+namespace Siemens.Energy.Siguard.Engineer.Domain.Services
+#endif
 {
     /// <summary>
     /// This class contains description all various properties of a geoitem.
     /// </summary>
-    public class GeoItemProperties : IxGeoItemProperties, ICloneable
+    public partial class GeoItemProperties : IxGeoItemProperties, ICloneable
     {
         #region no frills protected members
 

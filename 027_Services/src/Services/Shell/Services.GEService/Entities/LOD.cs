@@ -1,14 +1,20 @@
 using System.Xml;
+#if SIGUARD_UI
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
 
 namespace Siemens.Energy.Siguard.UI.Domain.Services
+#else
+using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
+
+namespace Siemens.Energy.Siguard.Engineer.Domain.Services
+#endif
 {
     /// <summary>
     /// Level of detail of a geo item or view: the KML Region (LatLonAltBox, Lod) read from the geo configuration.
     /// </summary>
-    public class LOD : IxLevelOfDetail
+    public partial class LOD : IxLevelOfDetail
     {
-        private readonly XmlElement _region;
+        private XmlElement _region;
 
         public LOD(XmlElement region)
         {

@@ -13,17 +13,17 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         static KmlNodeFactory()
         {
             _acceptedNodes = new Dictionary<string, eKmlNodeType>();
-            _acceptedNodes.Add("kml", eKmlNodeType.kNTResource);
-            _acceptedNodes.Add("Folder", eKmlNodeType.kNTResource);
-            _acceptedNodes.Add("NetworkLink", eKmlNodeType.kNTResource);
-            _acceptedNodes.Add("Placemark", eKmlNodeType.kNTFeature);
-            _acceptedNodes.Add("coordinates", eKmlNodeType.kNTFeatureContent);
-            _acceptedNodes.Add("name", eKmlNodeType.kNTFeatureContent);
-            _acceptedNodes.Add("description", eKmlNodeType.kNTFeatureContent);
-            _acceptedNodes.Add("snippet", eKmlNodeType.kNTFeatureContent);
-            _acceptedNodes.Add("Region", eKmlNodeType.kNTFeatureContent);
-            _acceptedNodes.Add("LookAt", eKmlNodeType.kNTFeatureContent);
-            _acceptedNodes.Add("Camera", eKmlNodeType.kNTFeatureContent);
+            _acceptedNodes.Add("kml", eKmlNodeType.Folder);
+            _acceptedNodes.Add("Folder", eKmlNodeType.Folder);
+            _acceptedNodes.Add("NetworkLink", eKmlNodeType.Folder);
+            _acceptedNodes.Add("Placemark", eKmlNodeType.Object);
+            _acceptedNodes.Add("coordinates", eKmlNodeType.Property);
+            _acceptedNodes.Add("name", eKmlNodeType.Property);
+            _acceptedNodes.Add("description", eKmlNodeType.Property);
+            _acceptedNodes.Add("snippet", eKmlNodeType.Property);
+            _acceptedNodes.Add("Region", eKmlNodeType.Property);
+            _acceptedNodes.Add("LookAt", eKmlNodeType.Property);
+            _acceptedNodes.Add("Camera", eKmlNodeType.Property);
         }
 
         public static TreeNode CreateNode(XmlElement element)
@@ -94,7 +94,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             {
                 return _acceptedNodes[element.Name];
             }
-            return eKmlNodeType.kNTUnknown;
+            return eKmlNodeType.NotUsed;
         }
 
         private static void WorkNode(XmlElement element, KmlNode Parent)

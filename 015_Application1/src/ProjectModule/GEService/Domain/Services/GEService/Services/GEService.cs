@@ -408,10 +408,10 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         {
             try
             {
-                String reason = e.Data.Reason;
+                eProjectUpdateReason reason = e.Data.Reason;
                 eProjectUpdateType type = e.Data.UpdateType;
-                if (type == eProjectUpdateType.eUpdate ||
-                    type == eProjectUpdateType.eNew)
+                if (type == eProjectUpdateType.eChannelChanged ||
+                    type == eProjectUpdateType.ePmu)
                 {
                     _GeoItemModel.Reload();
                 }
@@ -506,9 +506,9 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         /// </summary>
         public void DataChanged(eProjectUpdateReason reason)
         {
-            if (reason == eProjectUpdateReason.eNone)
+            if (reason == eProjectUpdateReason.UserEdit)
             {
-                _configService.GraphicData.SaveChanges(eProjectUpdateType.eValidation);
+                _configService.GraphicData.SaveChanges(eProjectUpdateType.eGraphics);
             }
             else
             {
@@ -549,7 +549,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             }
             else
             {
-                ValidationInfo info = new ValidationInfo(eValidationMsgType.eError,
+                ValidationInfo info = new ValidationInfo(eValidationMsgType.Error,
                                                          eValidationTopic.eGraphics,
                                                          "No Graphics Data is loaded");
                 collection.Add(info);

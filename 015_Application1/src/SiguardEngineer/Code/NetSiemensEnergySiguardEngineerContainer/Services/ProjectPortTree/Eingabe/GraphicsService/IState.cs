@@ -3,7 +3,6 @@ using System;
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
 using Siemens.Energy.Siguard.Engineer.Domain.Services;
 using Siemens.Energy.Siguard.Engineer.Common.Library;
-using Siemens.SiguardEngineer.EarthImages;
 
 namespace Siemens.Energy.Siguard.Engineer.Domain.Services
 {
