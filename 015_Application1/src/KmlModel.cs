@@ -39,7 +39,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
     /// Property to access the complete list of kml nodes as
     /// TreeView nodes
     /// </summary>
-    public TreeNode RootNode { get { return _rootNode.Node; } }
+    public TreeNode RootNode { get { return _rootNode == null ? null : _rootNode.Node; } }
     /// <summary>
     /// Opening a Kml library to be added to the internal
     /// list of trees

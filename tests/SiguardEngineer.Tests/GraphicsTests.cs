@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using Siemens.Energy.Siguard.Engineer.Common.Interfaces;
 using Siemens.Energy.Siguard.Engineer.Domain.Services;
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
 using Siemens.Energy.Siguard.Engineer.GraphicsModule;
@@ -28,7 +29,8 @@ namespace SiguardEngineer.Tests
                 "<GeoItemType id=\"Substation\" name=\"Substation\" GeometryType=\"Placemark\"><StyleSets><Style id=\"SubstationStyle\"><IconStyle><color>ff00ff00</color></IconStyle></Style></StyleSets></GeoItemType>" +
                 "<GeoItemType id=\"Line\" name=\"Line\" GeometryType=\"Line\"><StyleSets><Style id=\"LineStyle\"><LineStyle><color>ff0000ff</color></LineStyle></Style></StyleSets></GeoItemType>" +
                 "</GeoItemTypes><GeoItems>" +
-                "<GeoItem id=\"North\" name=\"North\" GeoItemType=\"Substation\"><coordinates>11.0,49.4,0</coordinates><ChannelReferences><Channel id=\"1001\" /></ChannelReferences></GeoItem>" +
+                "<GeoItem id=\"North\" name=\"North\" GeoItemType=\"Substation\"><coordinates>11.0,49.4,0</coordinates><ChannelReferences><Channel id=\"1001\" /></ChannelReferences>" +
+                "<Region><LatLonAltBox><north>50</north><south>49</south><east>12</east><west>10</west></LatLonAltBox><Lod><minLodPixels>128</minLodPixels></Lod></Region></GeoItem>" +
                 "<GeoItem id=\"South\" name=\"South\" GeoItemType=\"Substation\"><coordinates>11.0,49.0,0</coordinates><ChannelReferences><Channel id=\"1002\" /></ChannelReferences></GeoItem>" +
                 "<GeoItem id=\"NS\" name=\"NS\" GeoItemType=\"Line\"><coordinates>11.0,49.4,0 11.0,49.0,0</coordinates><ChannelReferences><Channel id=\"1003\" /></ChannelReferences></GeoItem>" +
                 "</GeoItems><GeoViews>" +
@@ -123,6 +125,47 @@ namespace SiguardEngineer.Tests
             Drop(elements, to, engineer.App.RootWorkItem.Services.Get<IGEService>().GeItemModel.GetProperties(node), ctrl);
         }
 
+        private static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        private static void Raise(Control control, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
+        }
+
+        private static void Select(GeoItemTreeView elements, string path)
+        {
+            TreeView tree = Tree(elements);
+            tree.SelectedNode = Node(tree, path);
+        }
+
+        /// <summary>Clicks a button of a tool strip in the control.</summary>
+        private static void Click(Control parent, string button)
+        {
+            FindAll<ToolStrip>(parent).Select(t => t.Items[button]).Single(i => i != null).PerformClick();
+        }
+
+        private static IGEService Ge(EngineerHarness engineer)
+        {
+            return engineer.App.RootWorkItem.Services.Get<IGEService>();
+        }
+
+        private static void Mouse(Control control, string method, int x, int y)
+        {
+            Raise(control, method, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+        }
+
+        /// <summary>Draws a rubber band with the mouse from one corner to the other.</summary>
+        private static void Band(Control panel, int x1, int y1, int x2, int y2)
+        {
+            Raise(panel, "OnMouseEnter", EventArgs.Empty);
+            Mouse(panel, "OnMouseDown", x1, y1);
+            Mouse(panel, "OnMouseMove", x2, y2);
+            Mouse(panel, "OnMouseUp", x2, y2);
+        }
+
         [Fact]
         public void GraphicConfigLoadsIntoTheElementTree()
         {
@@ -178,6 +221,197 @@ namespace SiguardEngineer.Tests
                     Drop(elements, "root/Lines", ge.GeTypeModel.GetCurrentProperties(), false);
                 });
                 Assert.Equal("root(Grid(North,South),Lines(NS,New Line))", engineer.OnUi(() => Text(Tree(elements).Nodes[0])));
+            }
+        }
+    
+
+        [Fact]
+        public void ItemPropertiesAreEditedAndSavedInGraphicConfig()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                GraphicsView view = Open(engineer);
+                GeoItemPropertiesView props = Part<GeoItemPropertiesView>(view);
+                GeoEditView map = Part<GeoEditView>(view);
+                engineer.OnUi(() => Select(Part<GeoItemTreeView>(view), "root/Grid/North"));
+                IxGpsData picked = null;
+                IxGeoCameraData camera = engineer.OnUi(delegate
+                {
+                    TabControl tabs = Find<TabControl>(props, "PropertiesTab");
+                    TextBox name = Find<TextBox>(props, "_internalName");
+                    name.Text = "Northern";
+                    Raise(name, "OnLeave", EventArgs.Empty);
+
+                    // the camera where the map looks once zoomed in
+                    Click(map, "Zoom in");
+                    tabs.SelectedTab = Find<TabPage>(props, "GeoProps");
+                    Find<Button>(props, "SetCameraPosBtn").PerformClick();
+
+                    // the first coordinate picked in the middle of the map
+                    tabs.SelectedTab = Find<TabPage>(props, "GeoCoordinates");
+                    Find<DataGridView>(props, "_ElementCoordinatesGridView").Rows[0].Selected = true;
+                    Click(props, "ChangeCoordinate");
+                    Assert.True(map.TransPanel.Visible);
+                    Raise(map.TransPanel, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 100, 50, 0));
+                    picked = engineer.App.RootWorkItem.Services.Get<IGEService>().GeWidget.GetPointOnMap(100, 50);
+
+                    // a measurement dropped from the measurement list
+                    tabs.SelectedTab = Find<TabPage>(props, "MeasurementProps");
+                    ListView list = FindAll<ListView>(view).Single();
+                    list.Items.Cast<ListViewItem>().Single(i => i.Text == "U South").Selected = true;
+                    DataGridView channels = Find<DataGridView>(props, "_ElementMeasurementGridView");
+                    Raise(channels, "OnDragDrop", new DragEventArgs(new DataObject(list.SelectedItems), 1, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+                    return engineer.App.RootWorkItem.Services.Get<IGEService>().GeWidget.GetCamera();
+                });
+                Assert.True(engineer.OnUi(() => engineer.Project.SaveProject()));
+
+                XElement north = XDocument.Load(Path.Combine(engineer.ProjectDir("Grid"), "GraphicConfig.xml")).Descendants("GeoItem").Single(e => (string)e.Attribute("id") == "North");
+                Assert.Equal("Northern", (string)north.Attribute("name"));
+                Assert.Equal(camera.Range, (double)north.Element("LookAt").Element("range"), 3);
+                double[] coordinate = ((string)north.Element("coordinates")).Split(',').Select(v => double.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                Assert.Equal(picked.Lon, coordinate[0], 6);
+                Assert.Equal(picked.Lat, coordinate[1], 6);
+                Assert.Equal(new[] { "1001", "1002" }, north.Element("ChannelReferences").Elements("Channel").Select(c => (string)c.Attribute("id")));
+                Assert.Equal("128", (string)north.Element("Region").Element("Lod").Element("minLodPixels"));
+            }
+        }
+    
+
+        [Fact]
+        public void TheMapNavigatesSelectsDragsAndZooms()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                GeoEditView map = Part<GeoEditView>(Open(engineer));
+                IGEService ge = Ge(engineer);
+                engineer.OnUi(delegate
+                {
+                    TransparentPanel panel = map.TransPanel;
+                    // navigating, Google Earth takes the mouse; in the other modes the panel above it does
+                    Assert.False(panel.Visible);
+
+                    Click(map, "Select");
+                    Assert.True(panel.Visible);
+                    Band(panel, 0, 0, panel.Width - 1, panel.Height - 1);
+                    Assert.Equal(new long[] { 1001, 1002, 1003 }, ge.GeSelection.GetSelectedChannelIds().OrderBy(id => id));
+
+                    // a click in drag mode brings the point clicked into the middle
+                    Click(map, "Drag");
+                    IxGpsData target = ge.GeWidget.GetPointOnMap(30, 40);
+                    Raise(panel, "OnMouseEnter", EventArgs.Empty);
+                    Mouse(panel, "OnMouseDown", 30, 40);
+                    Mouse(panel, "OnMouseUp", 30, 40);
+                    Assert.Equal(target.Lat, ge.GeWidget.GetCamera().Lat, 6);
+                    Assert.Equal(target.Lon, ge.GeWidget.GetCamera().Lon, 6);
+
+                    // zooming to an area looks at its middle from nearer
+                    Click(map, "Zoom area");
+                    IxGpsData a = ge.GeWidget.GetPointOnMap(10, 10), b = ge.GeWidget.GetPointOnMap(110, 60);
+                    double range = ge.GeWidget.GetCamera().Range;
+                    Band(panel, 10, 10, 110, 60);
+                    Assert.Equal((a.Lat + b.Lat) / 2, ge.GeWidget.GetCamera().Lat, 6);
+                    Assert.True(ge.GeWidget.GetCamera().Range < range);
+
+                    range = ge.GeWidget.GetCamera().Range;
+                    Click(map, "Zoom in");
+                    Assert.True(ge.GeWidget.GetCamera().Range < range);
+                    Click(map, "Zoom out");
+                    Assert.Equal(range, ge.GeWidget.GetCamera().Range, 3);
+
+                    Click(map, "Navigate");
+                    Assert.False(panel.Visible);
+                });
+            }
+        }
+    
+
+        [Fact]
+        public void AKmlFileOpensInAWindowIsImportedAndClosed()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                GraphicsView view = Open(engineer);
+                GeoItemTreeView elements = Part<GeoItemTreeView>(view);
+                string file = Path.Combine(engineer.Root, "Stations.kml");
+                File.WriteAllText(file, "<kml xmlns=\"http://www.opengis.net/kml/2.2\"><Document><name>Stations</name>" +
+                    "<Placemark><name>West</name><Point><coordinates>10.5,49.2,0</coordinates></Point></Placemark></Document></kml>");
+
+                engineer.OnUi(() => Click(elements, "Open KML"));
+                Form window = engineer.WaitForForm(f => f.Controls.OfType<GeoKmlView>().Any());
+                GeoKmlView kml = engineer.OnUi(() => window.Controls.OfType<GeoKmlView>().Single());
+                engineer.OnUi(delegate
+                {
+                    FindAll<ToolStrip>(kml).Single().Items["FileName"].Text = file;
+                    Click(kml, "Open");
+                });
+                Assert.Equal("root(name: Stations,Placemark: (name: West,coordinates))", engineer.OnUi(() => Text(Tree(kml).Nodes[0])));
+
+                engineer.OnUi(delegate
+                {
+                    Tree(kml).SelectedNode = Tree(kml).Nodes[0].Nodes[1];
+                    Click(kml, "Import");
+                });
+                Assert.Equal("root(Grid(North,South),Lines(NS),West)", engineer.OnUi(() => Text(Tree(elements).Nodes[0])));
+
+                engineer.OnUi(() => Click(kml, "Close"));
+                EngineerHarness.WaitFor(() => engineer.OnUi(() => window.IsDisposed && kml.IsDisposed), 10000);
+                Assert.Null(engineer.OnUi(() => Ge(engineer).KmlModel.RootNode));
+            }
+        }
+    
+
+        [Fact]
+        public void AGeoEditIsUndoneAndRedone()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                GeoItemTreeView elements = Part<GeoItemTreeView>(Open(engineer));
+                Func<string> tree = () => engineer.OnUi(() => Text(Tree(elements).Nodes[0]));
+                // renamed in the tree as its user edits the label
+                engineer.OnUi(delegate
+                {
+                    TreeNode north = Node(Tree(elements), "root/Grid/North");
+                    Tree(elements).SelectedNode = north;
+                    north.BeginEdit();
+                    Tree(elements).Controls.OfType<TextBox>().Single().Text = "Northern";
+                    north.EndEdit(false);
+                });
+                Assert.Equal("root(Grid(Northern,South),Lines(NS))", tree());
+                Assert.True(engineer.OnUi(() => engineer.Project.CanUndo()));
+
+                engineer.OnUi(() => engineer.Project.UndoProject());
+                Assert.Equal("root(Grid(North,South),Lines(NS))", tree());
+                engineer.OnUi(() => engineer.Project.RedoProject());
+                Assert.Equal("root(Grid(Northern,South),Lines(NS))", tree());
+            }
+        }
+    
+
+        [Fact]
+        public void GeoValidationFindsMissingChannelsAndCoordinatesAndRepeatedNames()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                GraphicsView view = Open(engineer);
+                GeoItemTreeView elements = Part<GeoItemTreeView>(view);
+                // two new substations: no coordinates yet, the same name
+                engineer.OnUi(delegate
+                {
+                    TreeView types = Tree(Part<GeoItemTypeView>(view));
+                    types.SelectedNode = Node(types, "root/Substation");
+                    Drop(elements, "root/Grid", Ge(engineer).GeTypeModel.GetCurrentProperties(), false);
+                    Drop(elements, "root/Grid", Ge(engineer).GeTypeModel.GetCurrentProperties(), false);
+                });
+
+                IValidationService validation = engineer.App.RootWorkItem.Services.Get<IValidationService>();
+                engineer.OnUi(() => validation.StartValidation());
+                string[] messages = validation.GetValidationInfo().Where(i => i.Topic == eValidationTopic.eGraphics).Select(i => i.ValidationType + ": " + i.Message).ToArray();
+                Assert.Contains("Warning: Graphics Element 'NS' has a non existent Channel: 1003 referenced.", messages);
+                Assert.Contains("Warning: Graphic Element 'New Substation' has no coordinates", messages);
+                Assert.Contains("Warning: Graphics Element 'New Substation' Name is not Unique", messages);
+                Assert.DoesNotContain(messages, m => m.Contains("'North'") || m.Contains("'South'"));
+                // the element tree marks the element it finds incomplete
+                Assert.Equal("ErrorConfiguration", engineer.OnUi(() => Node(Tree(elements), "root/Grid").Nodes[2].ImageKey));
             }
         }
     }

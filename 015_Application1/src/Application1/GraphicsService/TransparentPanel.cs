@@ -68,6 +68,15 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
 
         protected override void OnPaintBackground(PaintEventArgs e)
         {
+            // mono's X11 windows ignore WS_EX_TRANSPARENT: the map lying beneath is drawn here
+            if (Environment.OSVersion.Platform == PlatformID.Unix && Parent != null)
+                foreach (Control beneath in Parent.Controls)
+                    if (beneath != this && beneath.Visible && beneath.Width > 0 && beneath.Height > 0)
+                        using (Bitmap image = new Bitmap(beneath.Width, beneath.Height))
+                        {
+                            beneath.DrawToBitmap(image, new Rectangle(0, 0, image.Width, image.Height));
+                            e.Graphics.DrawImage(image, beneath.Left - Left, beneath.Top - Top);
+                        }
             return;
         }
 
@@ -133,9 +142,8 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         {
             XRubberRectangle = true;
 
-            Graphics g = Graphics.FromHwnd(Handle);
-            RubberbandRects.RubberbandRectangle ru = new RubberbandRects.RubberbandRectangle();
-            ru.DrawXORRectangle(g, X1, Y1, X2, Y2);
+            // the XOR rectangle drawn by the framework (gdi32's raster operations are Windows-only)
+            ControlPaint.DrawReversibleFrame(RectangleToScreen(Rectangle.FromLTRB(Math.Min(X1, X2), Math.Min(Y1, Y2), Math.Max(X1, X2), Math.Max(Y1, Y2))), Color.Black, FrameStyle.Dashed);
 
         }
 

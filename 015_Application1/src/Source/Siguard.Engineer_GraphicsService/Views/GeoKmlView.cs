@@ -10,9 +10,9 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
     using Siemens.Energy.Siguard.Engineer.GraphicsService.Properties;
 
     /// <summary>
-    /// A KML file opened as a tree (also shown by Google Earth until it is closed): its selected node is
-    /// imported into the graphic configuration, or its placemarks and folders are dragged onto the
-    /// element tree or an element's properties. Close closes the file and the view.
+    /// A KML file opened as a tree: its selected node is imported into the graphic configuration, or its
+    /// placemarks and folders are dragged onto the element tree or an element's properties. Close closes
+    /// the file and the view.
     /// </summary>
     [SmartPart]
     public class GeoKmlView : UserControl, IGeoKmlView, ISmartPartInfoProvider
