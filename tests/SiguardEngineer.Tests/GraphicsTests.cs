@@ -100,29 +100,36 @@ namespace SiguardEngineer.Tests
         /// <summary>Selects the element as its user does and clicks a button of the element tree.</summary>
         private static void Click(GeoItemTreeView elements, string path, string button)
         {
-            TreeView tree = Tree(elements);
-            tree.SelectedNode = Node(tree, path);
-            FindAll<ToolStrip>(elements).Single().Items[button].PerformClick();
+            Select(elements, path);
+            Click(elements, button);
         }
 
-        /// <summary>Drops the data on the element at path, as a drag with the mouse ends there (Ctrl copies).</summary>
-        private static void Drop(Control view, string path, object data, bool ctrl)
+        /// <summary>Drops the data on the element at path, as a drag with the mouse ends there.</summary>
+        private static void Drop(Control view, string path, object data)
         {
             TreeView tree = Tree(view);
             Rectangle bounds = Node(tree, path).Bounds;
             Point at = tree.PointToScreen(new Point(bounds.X + 2, bounds.Y + bounds.Height / 2));
-            DragEventArgs e = new DragEventArgs(new DataObject(data), ctrl ? 9 : 1, at.X, at.Y, DragDropEffects.Copy | DragDropEffects.Move, DragDropEffects.None);
+            DragEventArgs e = new DragEventArgs(new DataObject(data), 1, at.X, at.Y, DragDropEffects.Copy | DragDropEffects.Move, DragDropEffects.None);
             typeof(Control).GetMethod("OnDragOver", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { e });
             Assert.NotEqual(DragDropEffects.None, e.Effect);
             typeof(Control).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { e });
         }
 
+        /// <summary>Drags an item type from the type tree (it becomes the current type) onto an element.</summary>
+        private static void DropType(EngineerHarness engineer, GraphicsView view, string type, string to)
+        {
+            TreeView types = Tree(Part<GeoItemTypeView>(view));
+            types.SelectedNode = Node(types, "root/" + type);
+            Drop(Part<GeoItemTreeView>(view), to, Ge(engineer).GeTypeModel.GetCurrentProperties());
+        }
+
         /// <summary>Drags an element of the element tree onto another, as ItemDrag starts it.</summary>
-        private static void Drag(EngineerHarness engineer, GeoItemTreeView elements, string from, string to, bool ctrl)
+        private static void Drag(EngineerHarness engineer, GeoItemTreeView elements, string from, string to)
         {
             TreeNode node = Node(Tree(elements), from);
             elements.GetType().GetField("_draggedNode", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(elements, node);
-            Drop(elements, to, engineer.App.RootWorkItem.Services.Get<IGEService>().GeItemModel.GetProperties(node), ctrl);
+            Drop(elements, to, Ge(engineer).GeItemModel.GetProperties(node));
         }
 
         private static T Find<T>(Control parent, string name) where T : Control
@@ -176,7 +183,6 @@ namespace SiguardEngineer.Tests
                 Assert.Equal("root(Substation,Line)", engineer.OnUi(() => Text(Tree(Part<GeoItemTypeView>(view)).Nodes[0])));
             }
         }
-    
 
         [Fact]
         public void ElementsAreCopiedCutPastedMovedDuplicatedAndDeleted()
@@ -195,7 +201,7 @@ namespace SiguardEngineer.Tests
                 Assert.Equal("root(Grid(North),Lines(NS,North,South))", tree());
 
                 // dragged onto another view the element moves there
-                engineer.OnUi(() => Drag(engineer, elements, "root/Lines/South", "root/Grid", false));
+                engineer.OnUi(() => Drag(engineer, elements, "root/Lines/South", "root/Grid"));
                 Assert.Equal("root(Grid(North,South),Lines(NS,North))", tree());
 
                 engineer.OnUi(() => Click(elements, "root/Grid/North", "Duplicate"));
@@ -213,17 +219,10 @@ namespace SiguardEngineer.Tests
             {
                 GraphicsView view = Open(engineer);
                 GeoItemTreeView elements = Part<GeoItemTreeView>(view);
-                engineer.OnUi(delegate
-                {
-                    TreeView types = Tree(Part<GeoItemTypeView>(view));
-                    types.SelectedNode = Node(types, "root/Line");
-                    IGEService ge = engineer.App.RootWorkItem.Services.Get<IGEService>();
-                    Drop(elements, "root/Lines", ge.GeTypeModel.GetCurrentProperties(), false);
-                });
+                engineer.OnUi(() => DropType(engineer, view, "Line", "root/Lines"));
                 Assert.Equal("root(Grid(North,South),Lines(NS,New Line))", engineer.OnUi(() => Text(Tree(elements).Nodes[0])));
             }
         }
-    
 
         [Fact]
         public void ItemPropertiesAreEditedAndSavedInGraphicConfig()
@@ -253,7 +252,7 @@ namespace SiguardEngineer.Tests
                     Click(props, "ChangeCoordinate");
                     Assert.True(map.TransPanel.Visible);
                     Raise(map.TransPanel, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 100, 50, 0));
-                    picked = engineer.App.RootWorkItem.Services.Get<IGEService>().GeWidget.GetPointOnMap(100, 50);
+                    picked = Ge(engineer).GeWidget.GetPointOnMap(100, 50);
 
                     // a measurement dropped from the measurement list
                     tabs.SelectedTab = Find<TabPage>(props, "MeasurementProps");
@@ -261,7 +260,7 @@ namespace SiguardEngineer.Tests
                     list.Items.Cast<ListViewItem>().Single(i => i.Text == "U South").Selected = true;
                     DataGridView channels = Find<DataGridView>(props, "_ElementMeasurementGridView");
                     Raise(channels, "OnDragDrop", new DragEventArgs(new DataObject(list.SelectedItems), 1, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
-                    return engineer.App.RootWorkItem.Services.Get<IGEService>().GeWidget.GetCamera();
+                    return Ge(engineer).GeWidget.GetCamera();
                 });
                 Assert.True(engineer.OnUi(() => engineer.Project.SaveProject()));
 
@@ -275,7 +274,6 @@ namespace SiguardEngineer.Tests
                 Assert.Equal("128", (string)north.Element("Region").Element("Lod").Element("minLodPixels"));
             }
         }
-    
 
         [Fact]
         public void TheMapNavigatesSelectsDragsAndZooms()
@@ -323,7 +321,6 @@ namespace SiguardEngineer.Tests
                 });
             }
         }
-    
 
         [Fact]
         public void AKmlFileOpensInAWindowIsImportedAndClosed()
@@ -358,7 +355,6 @@ namespace SiguardEngineer.Tests
                 Assert.Null(engineer.OnUi(() => Ge(engineer).KmlModel.RootNode));
             }
         }
-    
 
         [Fact]
         public void AGeoEditIsUndoneAndRedone()
@@ -385,7 +381,6 @@ namespace SiguardEngineer.Tests
                 Assert.Equal("root(Grid(Northern,South),Lines(NS))", tree());
             }
         }
-    
 
         [Fact]
         public void GeoValidationFindsMissingChannelsAndCoordinatesAndRepeatedNames()
@@ -395,13 +390,8 @@ namespace SiguardEngineer.Tests
                 GraphicsView view = Open(engineer);
                 GeoItemTreeView elements = Part<GeoItemTreeView>(view);
                 // two new substations: no coordinates yet, the same name
-                engineer.OnUi(delegate
-                {
-                    TreeView types = Tree(Part<GeoItemTypeView>(view));
-                    types.SelectedNode = Node(types, "root/Substation");
-                    Drop(elements, "root/Grid", Ge(engineer).GeTypeModel.GetCurrentProperties(), false);
-                    Drop(elements, "root/Grid", Ge(engineer).GeTypeModel.GetCurrentProperties(), false);
-                });
+                engineer.OnUi(() => DropType(engineer, view, "Substation", "root/Grid"));
+                engineer.OnUi(() => DropType(engineer, view, "Substation", "root/Grid"));
 
                 IValidationService validation = engineer.App.RootWorkItem.Services.Get<IValidationService>();
                 engineer.OnUi(() => validation.StartValidation());
