@@ -181,6 +181,9 @@ namespace SiguardEngineer.Tests
                 GraphicsView view = Open(engineer);
                 Assert.Equal("root(Grid(North,South),Lines(NS))", engineer.OnUi(() => Text(Tree(Part<GeoItemTreeView>(view)).Nodes[0])));
                 Assert.Equal("root(Substation,Line)", engineer.OnUi(() => Text(Tree(Part<GeoItemTypeView>(view)).Nodes[0])));
+                // Google Earth shows them, fetched from the geo web server at the port of the Engineer's own section
+                Assert.StartsWith("http://localhost:" + engineer.GeoPort + "/", engineer.OnUi(() => ((GeoConfig)Ge(engineer).GeModel).GeoRootView.Href));
+                Assert.NotNull(engineer.OnUi(() => GoogleEarthInstance.Instance.GetLayer("North")));
             }
         }
 
