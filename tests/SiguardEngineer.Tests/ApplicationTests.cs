@@ -62,10 +62,7 @@ namespace SiguardEngineer.Tests
         /// <summary>Writes the project "Grid" from Config and returns its .sef file.</summary>
         private static string Write(EngineerHarness engineer)
         {
-            string dir = engineer.ProjectDir("Grid");
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "Grid.sef"), "");
-            File.Copy(Path.Combine(engineer.Root, "Engineer", "_Template", "PDP_Config.xsd"), Path.Combine(dir, "PDP_Config.xsd"));
+            string dir = engineer.NewProjectDir("Grid");
             File.WriteAllText(Path.Combine(dir, "PDP_Config.xml"), Config);
             return Path.Combine(dir, "Grid.sef");
         }
@@ -75,6 +72,8 @@ namespace SiguardEngineer.Tests
         {
             string sef = Write(engineer);
             Assert.True(engineer.OnUi(() => engineer.Project.OpenProject(sef)));
+            // the user shows the Application tab (later modules add tabs after it)
+            engineer.OnUi(() => engineer.App.Shell.MainTabWorkspace.SelectedTab = engineer.App.Shell.MainTabWorkspace.TabPages.Cast<TabPage>().Single(t => t.Text == "Application"));
         }
 
         private static T Field<T>(object owner, string name)
