@@ -7,13 +7,14 @@ using Microsoft.Practices.CompositeUI.Commands;
 using Microsoft.Practices.CompositeUI.DataBinding;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.SmartParts;
+using Microsoft.Practices.ObjectBuilder;
 
 using Siemens.Energy.Siguard.Engineer.Common.Interfaces;
-using Common = Siemens.Energy.Siguard.Engineer.Common.Interfaces;
 using ESIL = Siemens.Energy.Siguard.Engineer.Infrastructure.Interface;
 
 namespace Siemens.Energy.Siguard.Engineer.ValidationModule
 {
+    using Common = Siemens.Energy.Siguard.Engineer.Common.Interfaces;
     /// <summary>
     /// UI component showing the validation messages
     /// </summary>
@@ -142,6 +143,18 @@ namespace Siemens.Energy.Siguard.Engineer.ValidationModule
             }
         }
         #endregion
+
+        private ValidationViewPresenter _presenter;
+
+        [CreateNew]
+        public ValidationViewPresenter Presenter
+        {
+            set
+            {
+                _presenter = value;
+                _presenter.View = this;
+            }
+        }
 
 
         #endregion

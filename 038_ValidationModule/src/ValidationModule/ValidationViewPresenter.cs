@@ -7,11 +7,11 @@ using Microsoft.Practices.CompositeUI.DataBinding;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Siemens.Energy.Siguard.Engineer.Common.Library;
 using ESIL = Siemens.Energy.Siguard.Engineer.Infrastructure.Interface;
-using Common = Siemens.Energy.Siguard.Engineer.Common.Interfaces;
 
 
 namespace Siemens.Energy.Siguard.Engineer.ValidationModule
 {
+    using Common = Siemens.Energy.Siguard.Engineer.Common.Interfaces;
     /// <summary>
     /// This class is the dispatcher/manager for our Validation feature. It who the presenter from MVP.
     /// </summary>
@@ -93,6 +93,7 @@ namespace Siemens.Energy.Siguard.Engineer.ValidationModule
             }
             View.ClearMessages();
             View.SetCount(errorcount, warningcount, infocount);
+            View.EndValidationInProgress();
             if (summMessage.Count != 0)
             {
                 //fill the view

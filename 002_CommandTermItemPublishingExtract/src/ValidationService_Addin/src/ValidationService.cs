@@ -45,7 +45,7 @@ namespace Siemens.Energy.Siguard.Engineer.ValidationService
         [EventSubscription("StartValidation", ThreadOption.Publisher)]
         public void OnStartValidation(Object sender, EventArgs eventArgs)
         {
-            
+            StartValidation();
         }
 
         /// <summary>

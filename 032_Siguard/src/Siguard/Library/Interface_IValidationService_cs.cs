@@ -22,7 +22,9 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
         eCalculation,   ///< The calculation definitions
         eDataDistribution,  ///< The istributions
         ePmu,           ///< The PMU configuration (IPs, protocol types etc.)
-        eGraphics       ///< The Graphics configuration
+        eGraphics,      ///< The Graphics configuration
+        Application = eApplication, Calculation = eCalculation, Communication = eDataDistribution,
+        Graphics = eGraphics, Pmu = ePmu, Project = eProject
     }
 
     /// <summary>

@@ -8,7 +8,6 @@ using Microsoft.Practices.ObjectBuilder;
 
 using System.Windows.Forms;
 using ESIL = Siemens.Energy.Siguard.Engineer.Infrastructure.Interface;
-using Common = Siemens.Energy.Siguard.Engineer.Common.Interfaces;
 
 using Siemens.Energy.Siguard.Engineer.Common.Helper;
 using Siemens.Energy.Siguard.Engineer.Common.Library;
@@ -16,6 +15,7 @@ using Siemens.Energy.Siguard.Engineer.Common.Library;
 
 namespace Siemens.Energy.Siguard.Engineer.ValidationModule
 {
+    using Common = Siemens.Energy.Siguard.Engineer.Common.Interfaces;
     public class Module : ModuleInit
     {
         WorkItem _rootWorkItem;
@@ -91,7 +91,7 @@ namespace Siemens.Energy.Siguard.Engineer.ValidationModule
             //_View = Show ValidationView in "Validation" Workspace
             _View = ShowViewInWorkspace<ValidationView>("ValidationWorkspace");
 
-            WorkItem.RootWorkItem.Commands["ShowValidation"].AddInvoker(_View.CollapseButton, "Click");
+            WorkItem.Commands["ShowValidation"].AddInvoker(_View.CollapseButton, "Click");
 
         }
 
@@ -124,7 +124,8 @@ namespace Siemens.Energy.Siguard.Engineer.ValidationModule
         [CommandHandler("ShowValidation")]
         public void ShowValidation(object sender, EventArgs e)
         {
-            eventToggleValidation(this, new ESIL.EventArgs<bool>(true));
+            // shows the panel when only its bar is left, else leaves only the bar
+            eventToggleValidation(this, new ESIL.EventArgs<bool>(_View.Height <= _View.CollapseButton.Parent.Height));
         }
 
 
