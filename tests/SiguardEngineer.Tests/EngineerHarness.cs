@@ -24,8 +24,9 @@ namespace SiguardEngineer.Tests
 
         static EngineerHarness()
         {
-            // mono keeps HKEY_LOCAL_MACHINE in files under MONO_REGISTRY_PATH (read at the first registry use)
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "SiguardEngineer.Tests.registry"));
+            // mono keeps HKEY_LOCAL_MACHINE in files under MONO_REGISTRY_PATH (read at the first registry use),
+            // one per test process, as other test processes may set the same key at the same time
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "SiguardEngineer.Tests.registry." + System.Diagnostics.Process.GetCurrentProcess().Id));
         }
 
         /// <summary>Starts the Engineer on a new PDP folder (Root) and waits until its shell is shown.</summary>
