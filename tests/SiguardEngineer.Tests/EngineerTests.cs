@@ -372,7 +372,7 @@ namespace SiguardEngineer.Tests
 
                 // well formed, but not what its schema allows
                 File.WriteAllText(Path.Combine(engineer.ProjectDir("Invalid"), "PDP_Config.xml"), "<PDP_CONFIG productName=\"SIGUARD-PDP\"><Measurements /></PDP_CONFIG>");
-                Assert.False(engineer.Answering(() => engineer.Project.OpenProject(Path.Combine(engineer.ProjectDir("Invalid"), "Invalid.sef")), DialogResult.OK, out message));
+                Assert.False(engineer.OnUi(() => engineer.Project.OpenProject(Path.Combine(engineer.ProjectDir("Invalid"), "Invalid.sef"))));
 
                 Assert.Empty(listener.Heard);
                 Assert.Empty(MeasurementList(engineer));

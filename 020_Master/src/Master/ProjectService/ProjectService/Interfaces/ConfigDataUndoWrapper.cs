@@ -37,7 +37,8 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
 
         public void Clear()
         {
-            _CurrentConfigData = null;
+            // an empty configuration, as before the first project: the validators that closing runs read it
+            _CurrentConfigData = new ConfigData();
             _CurrentPosition = 0;
             History.Clear();
             GeoHistory.Clear();
