@@ -469,13 +469,13 @@ namespace Siemens.Energy.Siguard.UI.Domain.PSSModule
             // Add both points
             switch (pssPoint.Quality)
             {
-              case eChannelDataQualityEnum.QUALITY_GOOD:
+              case eChannelDataQualityEnum.NO_ERROR:
                 {
                   pss.SetValue(pssPoint.dTime, pssPoint.MaxValue);
                   pss.SetValue(pssPoint.dTime, pssPoint.MinValue);
                   break;
                 }
-              case eChannelDataQualityEnum.QUALITY_DERIVED:
+              case eChannelDataQualityEnum.SYNC_ERROR:
                 {
                   pss.InvalidY = pssPoint.MinValue;
                   pss.SetValue(pssPoint.dTime, pssPoint.MinValue);
@@ -484,7 +484,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.PSSModule
                   pss.InvalidY = Double.MaxValue;
                   break;
                 }
-              case eChannelDataQualityEnum.QUALITY_INVALID:
+              case eChannelDataQualityEnum.DATA_INVALID_ERROR:
                 {
                   pss.SetValue(pssPoint.dTime, pssPoint.MinValue);
                   pss.SetValue(pssPoint.dTime, pssPoint.MaxValue);
@@ -492,7 +492,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.PSSModule
                   pss.DrawInvalidX(pssPoint.dTime);
                   break;
                 }
-              case eChannelDataQualityEnum.QUALITY_UNAVAILABLE:
+              case eChannelDataQualityEnum.PMU_ERROR:
               default:
                 break;
             }
@@ -502,12 +502,12 @@ namespace Siemens.Energy.Siguard.UI.Domain.PSSModule
             // Only add one point
             switch (pssPoint.Quality)
             {
-              case eChannelDataQualityEnum.QUALITY_GOOD:
+              case eChannelDataQualityEnum.NO_ERROR:
                 {
                   pss.SetValue(pssPoint.dTime, pssPoint.Value);
                 }
                 break;
-              case eChannelDataQualityEnum.QUALITY_DERIVED:
+              case eChannelDataQualityEnum.SYNC_ERROR:
                 {
                   pss.InvalidY = pssPoint.Value;
                   pss.SetValue(pssPoint.dTime, pssPoint.Value);
@@ -515,7 +515,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.PSSModule
                   pss.InvalidY = Double.MaxValue;
                 }
                 break;
-              case eChannelDataQualityEnum.QUALITY_INVALID:
+              case eChannelDataQualityEnum.DATA_INVALID_ERROR:
                 {
                   pss.SetValue(pssPoint.dTime, pssPoint.Value);
                   pss.AddInvalidX(pssPoint.dTime);

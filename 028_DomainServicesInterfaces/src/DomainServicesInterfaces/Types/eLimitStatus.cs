@@ -18,7 +18,14 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types
         CREATED_CURVE,
         CREATED_VERTICAL,
         EDIT_VERTICAL,
-        FINISH_VERTICAL
+        FINISH_VERTICAL,
+        // states of the PDP's limit handling the power system status view follows
+        TimeResyncReset,
+        StartUp,
+        ServerDown,
+        ChangeTo1000,
+        ChangeTo1001,
+        ChangeTo10
     };
 
     #endregion

@@ -5,16 +5,13 @@ using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.UIElements;
 using Siemens.Energy.Siguard.UI.Infrastructure.Interface;
 using Siemens.Energy.Siguard.UI.Infrastructure.Interface.Constants;
-using Siemens.Energy.Siguard.UI.Infrastructure.Interface.UIExtensionSites;
 
 namespace Siemens.Energy.Siguard.UI.Domain.PSSModule
 {
-    using Infrastructure.Interface.Commands;
     using Microsoft.Practices.CompositeUI.Collections;
     using Microsoft.Practices.ObjectBuilder;
     using System.Xml;
     using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
-    using Siemens.Energy.Siguard.UI.Infrastructure.Interface.UIExtensionSites.WorkspaceExtensions;
     using Siemens.Energy.Siguard.UI.Infrastructure.Interface.Services;
     using Siemens.Energy.Siguard.UI.Domain.PSSModule.Properties;
     using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types;
