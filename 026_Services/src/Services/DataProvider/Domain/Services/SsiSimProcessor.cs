@@ -20,6 +20,8 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
         public List<long> ChannelIds = new List<long>();
         public bool OfflineFetch = true;
+        // earlier ranges added to a running live request: fetched beside it, each finished on its own
+        public List<cbData> Beside = new List<cbData>();
     }
 
     public class SSIEventSimulator
@@ -190,7 +192,17 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
             lock (_Requester)
             {
-                if (_Requester.ContainsKey(cb))
+                if (_Requester.ContainsKey(cb) && _Requester[cb].Start && 2 == _Requester[cb].TimeTo && 2 != TimeTo)
+                {
+                    cbData beside = _Requester[cb].Beside.Find(b => b.Handle == Handle);
+                    if (beside == null)
+                    {
+                        beside = new cbData { TimeFrom = TimeFrom, TimeTo = TimeTo, CurrentTime = TimeFrom, Resolution = _Requester[cb].Resolution, Handle = Handle, Start = true };
+                        _Requester[cb].Beside.Add(beside);
+                    }
+                    beside.ChannelIds.Add(ChannelId);
+                }
+                else if (_Requester.ContainsKey(cb))
                 {
                     _Requester[cb].ChannelIds.Add(ChannelId);
                     _Requester[cb].TimeFrom = TimeFrom;
@@ -249,6 +261,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 if (_Requester.ContainsKey(cb))
                 {
                     _Requester[cb].Start = false;
+                    _Requester[cb].Beside.Clear();
                 }
             }
         }
@@ -260,6 +273,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 if (_Requester.ContainsKey(cb))
                 {
                     _Requester[cb].Start = false;
+                    _Requester[cb].Beside.Clear();
                     _Requester[cb].ChannelIds.Clear();
                     _Requester[cb].Start = false;
                     cb.OnRequestMessage(1, 0);
@@ -268,7 +282,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         }
         private void Work()
         {
-            Dictionary<SSIManagedLibrary.IxChannelDataCallback, SSIManagedLibrary.IxChannelDataContainer> Data2Send = new Dictionary<IxChannelDataCallback, IxChannelDataContainer>();
+            List<KeyValuePair<IxChannelDataCallback, IxChannelDataContainer>> Data2Send = new List<KeyValuePair<IxChannelDataCallback, IxChannelDataContainer>>();
             long timeStart = 0, timeSend = 0;
             long time_cycl = 25, time_max = 50;
             DateTime now;
@@ -282,14 +296,14 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                     timeStart = now.Ticks;
                     lock (_Requester)
                     {
-                        foreach (var item in _Requester)
+                        foreach (var item in Requests())
                         {
                             if (item.Value.Start == true)
                             {
                                 SSIManagedLibrary.IxChannelDataContainer container = createContainer(item.Value);
                                 if (container.TimeStamps().Count() > 0)
                                 {
-                                    Data2Send.Add(item.Key, container);
+                                    Data2Send.Add(new KeyValuePair<IxChannelDataCallback, IxChannelDataContainer>(item.Key, container));
                                 }
                             }
                         }
@@ -304,11 +318,12 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                     List<KeyValuePair<IxChannelDataCallback, cbData>> requesters;
                     lock (_Requester)
                     {
-                        requesters = _Requester.ToList();
+                        requesters = Requests();
                     }
                     foreach (var item in requesters)
                     {
-                        if (item.Value.Start == true && item.Value.TimeTo != 2 && item.Value.TimeTo < item.Value.CurrentTime)
+                        // a request up to now (To 1) finishes there, a bounded one at its end
+                        if (item.Value.Start == true && item.Value.TimeTo != 2 && (1 == item.Value.TimeTo ? item.Value.CurrentTime >= timeSend : item.Value.TimeTo < item.Value.CurrentTime))
                         {
                             item.Value.Start = false;
                             item.Key.OnRequestMessage(SsiResponseMessageTypes.mtRequestFinished, item.Value.Handle);
@@ -326,6 +341,19 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             }
         }
 
+        /// <summary>The requests of all requesters, with the ranges fetched beside their live requests (finished ones dropped).</summary>
+        private List<KeyValuePair<IxChannelDataCallback, cbData>> Requests()
+        {
+            List<KeyValuePair<IxChannelDataCallback, cbData>> requests = new List<KeyValuePair<IxChannelDataCallback, cbData>>();
+            foreach (var item in _Requester)
+            {
+                requests.Add(item);
+                item.Value.Beside.RemoveAll(b => !b.Start);
+                requests.AddRange(item.Value.Beside.Select(b => new KeyValuePair<IxChannelDataCallback, cbData>(item.Key, b)));
+            }
+            return requests;
+        }
+
         private SSIManagedLibrary.IxChannelDataContainer createContainer(cbData data)
         {
             SSIManagedLibrary.ChannelDataContainer container = new ChannelDataContainer();
@@ -339,7 +367,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
                 for (k = 0; data.CurrentTime < now && k < j; k++)
                 {
-                    data.CurrentTime += data.Resolution * 100000;
+                    data.CurrentTime += data.Resolution * TimeSpan.TicksPerMillisecond;
                     v = values[(k % (maxValues - 1))];
                     a = angles[(k % (maxValues - 1))];
 
