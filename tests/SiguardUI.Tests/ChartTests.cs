@@ -19,6 +19,7 @@ using Siemens.Energy.Siguard.UI.Infrastructure.Interface.Services;
 using Siemens.Energy.Siguard.UI.Infrastructure.Library.UI;
 using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
 using Xunit;
+using static SiguardUI.Tests.UiHarness;
 using Point = System.Drawing.Point;
 
 namespace SiguardUI.Tests
@@ -38,22 +39,6 @@ namespace SiguardUI.Tests
         }
 
         #region Helpers
-        private static IEnumerable<Control> All(Control root)
-        {
-            foreach (Control c in root.Controls)
-            {
-                yield return c;
-                foreach (Control d in All(c))
-                    yield return d;
-            }
-        }
-
-        /// <summary>Raises a control's event as Windows would (its protected On... method).</summary>
-        private static void Raise(Control c, string method, EventArgs e)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
-        }
-
         /// <summary>Opens a chart area with the toolbar button.</summary>
         private static ChartView OpenChartArea(UiHarness ui)
         {
@@ -64,10 +49,11 @@ namespace SiguardUI.Tests
             });
         }
 
-        /// <summary>Sets the time context through the power system status service, as its view (021, not in the
-        /// build yet) does: the last minute, online or not.</summary>
+        /// <summary>Sets the time context as the power system status view (021) does: its range selector on one minute
+        /// (the resolution of a minute), then the last minute through its PSS service, online or not.</summary>
         private static void SetTimeContext(UiHarness ui, bool online)
         {
+            new PowerSystemStatusTests.PssView(ui).SelectRange("1 Minute");
             ui.OnUi(delegate
             {
                 IPSSService pss = ui.App.RootWorkItem.Services.Get<IPSSService>();

@@ -236,6 +236,10 @@ namespace SiguardUI.Tests
                 EventClient client = new EventClient();
                 EventList list = new EventList();
                 long from = DateTime.UtcNow.Ticks - 30 * Minute;
+                // the event provider starts online (alarms are announced live) while the PSS view starts offline: online and
+                // back offline as with the view's button, then the range in the past
+                ui.OnUi(() => Get<IPSSService>(ui).ToggleSiguardContext());
+                ui.OnUi(() => Get<IPSSService>(ui).ToggleSiguardContext());
                 ui.OnUi(() => Get<IPSSService>(ui).LocatorChange(PastLocator(from, 10 * Minute)));
 
                 // while no list shows all events, the alarm indicator the service module started announces new ones

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -96,6 +98,23 @@ namespace SiguardUI.Tests
                     throw new TimeoutException("Condition not met in " + milliseconds + " ms.");
                 Thread.Sleep(50);
             }
+        }
+
+        /// <summary>A control's controls, and theirs.</summary>
+        public static IEnumerable<Control> All(Control root)
+        {
+            foreach (Control c in root.Controls)
+            {
+                yield return c;
+                foreach (Control d in All(c))
+                    yield return d;
+            }
+        }
+
+        /// <summary>Raises a control's event as Windows would (its protected On... method).</summary>
+        public static void Raise(Control c, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
         }
 
         /// <summary>Runs an action on the UI thread and returns its result.</summary>
