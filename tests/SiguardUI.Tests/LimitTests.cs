@@ -62,15 +62,15 @@ namespace SiguardUI.Tests
                 ChartView view;
                 AxCTSChart chart = FrequencyChart(ui, out view);
                 ILimitService limits = ui.OnUi(() => ui.App.RootWorkItem.Services.Get<ILimitService>());
-                ToolStripItem finish = ui.OnUi(() => ChartTests.All(view).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => "finishLimitButton" == i.Name));
+                ToolStripItem finish = ui.OnUi(() => UiHarness.All(view).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => "finishLimitButton" == i.Name));
                 CurveLimitView curve = ui.OnUi(delegate
                 {
                     Point inDiagram = new Point(chart.Width / 2, chart.Height / 2);
-                    ChartTests.Raise(chart, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, inDiagram.X, inDiagram.Y, 0));
+                    UiHarness.Raise(chart, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, inDiagram.X, inDiagram.Y, 0));
                     chart.ContextMenuStrip.Show(chart, inDiagram);
                     ((ToolStripMenuItem)chart.ContextMenuStrip.Items[0]).DropDownItems.Cast<ToolStripItem>().Single(i => "A Frequency" == i.Text).PerformClick();
                     chart.ContextMenuStrip.Close();
-                    return ChartTests.All(view).OfType<CurveLimitView>().Single();
+                    return UiHarness.All(view).OfType<CurveLimitView>().Single();
                 });
                 ui.OnUi(delegate
                 {
@@ -88,7 +88,7 @@ namespace SiguardUI.Tests
                     Assert.True(finish.Enabled);
                     finish.PerformClick();
 
-                    Assert.Empty(ChartTests.All(view).OfType<CurveLimitView>());
+                    Assert.Empty(UiHarness.All(view).OfType<CurveLimitView>());
                     Assert.Equal(1, chart.Diagram(0).NumSignals);
                     Assert.Empty(limits.CurveLimitList);
                     Assert.False(limits.CurveLimitViewEnabled);

@@ -23,7 +23,14 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types
         CloseCurveLimit,
         LimitEditorLaunched,
         ApplyAll,
-        CancelAll
+        CancelAll,
+        // states of the PDP's limit handling the power system status view follows
+        TimeResyncReset,
+        StartUp,
+        ServerDown,
+        ChangeTo1000,
+        ChangeTo1001,
+        ChangeTo10
     };
 
     #endregion
