@@ -63,7 +63,9 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
 		public enum EType
 		{
 			Static,
-			Dynamic
+			Dynamic,
+			FREQ = Static,	// the frequency job: two static limits
+			DFdT = Dynamic	// the df/dt job: one limit
 		}
 		#endregion
 		#region public member data

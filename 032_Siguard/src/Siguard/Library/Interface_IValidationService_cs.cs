@@ -9,7 +9,8 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
     {
         Info,
         Warning,
-        Error
+        Error,
+        INFO = Info, WARNING = Warning, ERROR = Error
     }
 
     /// <summary>
@@ -22,7 +23,8 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
         eCalculation,   ///< The calculation definitions
         eDataDistribution,  ///< The istributions
         ePmu,           ///< The PMU configuration (IPs, protocol types etc.)
-        eGraphics       ///< The Graphics configuration
+        eGraphics,      ///< The Graphics configuration
+        APPLICATIONS = eApplication, PDCSERVERS = eDataDistribution
     }
 
     /// <summary>
