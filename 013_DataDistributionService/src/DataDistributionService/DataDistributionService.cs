@@ -80,7 +80,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionService
             ValidationInfo validationInfo;
             if (ProjectData == null)
             {
-                validationInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.DataDistribution,
+                validationInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eDataDistribution,
                                 "No Data is loaded");
                 retVal.Add(validationInfo);
                 return retVal;
@@ -95,7 +95,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionService
                 // Check doublette pdc server names
                 if (ProjectData.PDCServerNameIsDuplicate(Server.PDCServerName, Server.internalPDCServerID.ToString()))
                 {
-                    validationInfo = new ValidationInfo(eValidationMsgType.Warning, eValidationTopic.DataDistribution,
+                    validationInfo = new ValidationInfo(eValidationMsgType.Warning, eValidationTopic.eDataDistribution,
                                       " Duplicate PDCServer-Name: " + Server.PDCServerName);
                     retVal.Add(validationInfo);
                 }
@@ -110,7 +110,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionService
                     if (ProjectData.PMUStationNameIsDuplicate(pmu.stationName, Server.internalPDCServerID.ToString(),
                                                               pmuSrvr.ToString()))
                     {
-                        validationInfo = new ValidationInfo(eValidationMsgType.Warning, eValidationTopic.DataDistribution, String.Format(" Dupliate PMUServer Name PDC-Server: {0} Stationname: {1} "
+                        validationInfo = new ValidationInfo(eValidationMsgType.Warning, eValidationTopic.eDataDistribution, String.Format(" Dupliate PMUServer Name PDC-Server: {0} Stationname: {1} "
                                                                    , Server.PDCServerName, pmu.stationName));
                         retVal.Add(validationInfo);
                     }
@@ -118,7 +118,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionService
                     if (ProjectData.PMUServerIDIsDuplicate(Server.internalPDCServerID.ToString(), pmu.PMUServerID.ToString(),
                                                         pmuSrvr.ToString()))
                     {
-                        validationInfo = new ValidationInfo(eValidationMsgType.Warning, eValidationTopic.DataDistribution, String.Format(" Dupliate PMUServerID PDC-Server: {0} Stationname: {1}", Server.PDCServerName,
+                        validationInfo = new ValidationInfo(eValidationMsgType.Warning, eValidationTopic.eDataDistribution, String.Format(" Dupliate PMUServerID PDC-Server: {0} Stationname: {1}", Server.PDCServerName,
                                                                    pmu.stationName));
                         retVal.Add(validationInfo);
                     }

@@ -25,12 +25,10 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Library
 
 	/// <summary>
 	/// Levels of the data distribution tree: its root, the PDC servers and their PMU servers.
+	/// The tree's selection texts start with these names and the detail presenter strips them,
+	/// so PDC and PMU are of one length.
 	/// </summary>
-	public enum DD_LEVEL
-	{
-		DD_ROOT, DD_AGGREGATION_POINT, DD_INTERNAL_PDC_SERVER,
-		RSG = DD_ROOT, PDC = DD_AGGREGATION_POINT, PMU = DD_INTERNAL_PDC_SERVER
-	}
+	public enum DD_LEVEL { RSG, PDC, PMU }
 
 	/// <summary>
 	/// Image indexes of the data distribution tree.

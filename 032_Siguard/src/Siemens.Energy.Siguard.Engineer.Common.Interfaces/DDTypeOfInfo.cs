@@ -22,6 +22,24 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
     MeasurementName = 15,
     Type = 16,
     fnom = 17,
-    unknown = 18
+    unknown = 18,
+
+    // the names the data distribution view sends and its presenter switches on
+    PDCSERVER = PDCServerName, PDCID_USER = PDCServerID, PMUID_USER = PMUServerID,
+    PDCServerIPAddr = LocalIPAddress, PDCIPADDRESS = LocalIPAddress,
+    PDCServerPort = LocalPort, PDCLOCALPORT = LocalPort,
+    PDCServerRemotePort = RemotePort, PDCREMOTEPORT = RemotePort,
+    PDCServerRemoteIPAddr = RemoteIPAddress, PDCREMOTEADDRESS = RemoteIPAddress,
+    PDCServerInternalName = InternalName, PDCNAME = InternalName,
+    PDCServerReportingRate = ReportingRate, REPRATE = ReportingRate,
+    PDCServerComType = CommunicationType, COMMTYPE = CommunicationType,
+    PMUStationName = StationName, STATIONNAME = StationName,
+    PMUNominal = fnom, FNOM = fnom,
+    MCSubstMagn = SubstMagn, VSUBSTRLI = SubstMagn,
+    MCSubstAngle = SubstAngle, VSUBSTANG = SubstAngle,
+    MCsignalname = ChannelName, NAME = ChannelName,
+    PDCServerSingalName = MeasurementName, MEASUREMENT = MeasurementName,
+    MCMeasurementMode = Type, TYPE = Type,
+    MCTypeOfInfoUndefined = unknown
   }
 }

@@ -122,13 +122,13 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
 
                     if (treenodecurrent_dd.Parent == null)
                     {
-                        s = DD_LEVEL.DD_ROOT.ToString();
+                        s = DD_LEVEL.RSG.ToString();
                     }
                     else
                     {
                         s = treenodecurrent_dd.Parent.Parent == null
-                            ? " " + DD_LEVEL.DD_AGGREGATION_POINT
-                            : " " + DD_LEVEL.DD_INTERNAL_PDC_SERVER + " @" + treenodecurrent_dd.Parent.Tag;
+                            ? " " + DD_LEVEL.PDC
+                            : " " + DD_LEVEL.PMU + " @" + treenodecurrent_dd.Parent.Tag;
                     }
 
                     s += " @" + treenodecurrent_dd.Tag + " ";
@@ -137,12 +137,12 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
 
                     s = s.Trim();
 
-                    if (s.IndexOf(DD_LEVEL.DD_AGGREGATION_POINT.ToString()) == 0)
+                    if (s.IndexOf(DD_LEVEL.PDC.ToString()) == 0)
                     {
                         treenodecurrent_dd.ImageIndex = (treenodecurrent_dd.ImageIndex == (int)tvIcons.tiValidateError ? (int)tvIcons.tiValidateError : (int)tvIcons.DMSmlImgIndx);
                         treenodecurrent_dd.SelectedImageIndex = (treenodecurrent_dd.ImageIndex == (int)tvIcons.tiValidateError ? (int)tvIcons.tiValidateError : (int)tvIcons.DMSmlImgIndx);
                     }
-                    else if (s.IndexOf(DD_LEVEL.DD_INTERNAL_PDC_SERVER.ToString()) == 0)
+                    else if (s.IndexOf(DD_LEVEL.PMU.ToString()) == 0)
                     {
                         treenodecurrent_dd.ImageIndex = (treenodecurrent_dd.ImageIndex == (int)tvIcons.tiValidateError ? (int)tvIcons.tiValidateError : (int)tvIcons.MGmlImgIndx);
                         treenodecurrent_dd.SelectedImageIndex = (treenodecurrent_dd.ImageIndex == (int)tvIcons.tiValidateError ? (int)tvIcons.tiValidateError : (int)tvIcons.MGmlImgIndx);
@@ -211,13 +211,13 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
 
                 if (treenodecurrent_dd.Parent == null)
                 {
-                    s = DD_LEVEL.DD_ROOT.ToString();
+                    s = DD_LEVEL.RSG.ToString();
                 }
                 else
                 {
                     s = treenodecurrent_dd.Parent.Parent == null
-                        ? " " + DD_LEVEL.DD_AGGREGATION_POINT
-                      : " " + DD_LEVEL.DD_INTERNAL_PDC_SERVER + " " + treenodecurrent_dd.Parent.Tag;
+                        ? " " + DD_LEVEL.PDC
+                      : " " + DD_LEVEL.PMU + " " + treenodecurrent_dd.Parent.Tag;
                 }
 
                 s += " " + treenodecurrent_dd.Tag + " ";
@@ -379,13 +379,13 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
 
             if ( treenodecurrent_dd.Parent == null)
             {
-                s = DD_LEVEL.DD_ROOT.ToString();
+                s = DD_LEVEL.RSG.ToString();
             }
             else
             {
                 s = treenodecurrent_dd.Parent.Parent == null
-                    ? " " + DD_LEVEL.DD_AGGREGATION_POINT
-                  : " " + DD_LEVEL.DD_INTERNAL_PDC_SERVER + " @" + treenodecurrent_dd.Parent.Tag;
+                    ? " " + DD_LEVEL.PDC
+                  : " " + DD_LEVEL.PMU + " @" + treenodecurrent_dd.Parent.Tag;
             }
 
             string ss = s;
@@ -396,12 +396,12 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
 
             s = s.Trim();
 
-            if (s.IndexOf(DD_LEVEL.DD_AGGREGATION_POINT.ToString()) == 0)
+            if (s.IndexOf(DD_LEVEL.PDC.ToString()) == 0)
             {
                 treenodecurrent_dd.ImageIndex = (treenodecurrent_dd.ImageIndex == (int)tvIcons.tiValidateError ? (int)tvIcons.tiValidateError : (int)tvIcons.DMSmlImgIndx);
                 treenodecurrent_dd.SelectedImageIndex = (treenodecurrent_dd.ImageIndex == (int)tvIcons.tiValidateError ? (int)tvIcons.tiValidateError : (int)tvIcons.DMSmlImgIndx);
             }
-            else if (s.IndexOf(DD_LEVEL.DD_INTERNAL_PDC_SERVER.ToString()) == 0)
+            else if (s.IndexOf(DD_LEVEL.PMU.ToString()) == 0)
             {
                 treenodecurrent_dd.ImageIndex = (treenodecurrent_dd.ImageIndex == (int)tvIcons.tiValidateError ? (int)tvIcons.tiValidateError : (int)tvIcons.MGmlImgIndx);
                 treenodecurrent_dd.SelectedImageIndex = (treenodecurrent_dd.ImageIndex == (int)tvIcons.tiValidateError ? (int)tvIcons.tiValidateError : (int)tvIcons.MGmlImgIndx);
@@ -421,13 +421,13 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
 
             if ( treenodecurrent_dd.Parent == null)
             {
-                s = DD_LEVEL.DD_ROOT.ToString() ;
+                s = DD_LEVEL.RSG.ToString() ;
             }
             else
             {
                 s = treenodecurrent_dd.Parent.Parent == null
-                    ? " " + DD_LEVEL.DD_AGGREGATION_POINT
-                  : " " + DD_LEVEL.DD_INTERNAL_PDC_SERVER + " @" + treenodecurrent_dd.Parent.Tag;
+                    ? " " + DD_LEVEL.PDC
+                  : " " + DD_LEVEL.PMU + " @" + treenodecurrent_dd.Parent.Tag;
             }
 
            s += " @" + treenodecurrent_dd.Tag + " " + treenodecurrent_dd.FullPath;
@@ -445,13 +445,13 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
 
             if (treenodecurrent_dd.Parent == null)
             {
-                s = DD_LEVEL.DD_ROOT.ToString();
+                s = DD_LEVEL.RSG.ToString();
             }
             else
             {
                 s = treenodecurrent_dd.Parent.Parent == null
-                    ? " " + DD_LEVEL.DD_AGGREGATION_POINT
-                  : " " + DD_LEVEL.DD_INTERNAL_PDC_SERVER + " @" + treenodecurrent_dd.Parent.Tag;
+                    ? " " + DD_LEVEL.PDC
+                  : " " + DD_LEVEL.PMU + " @" + treenodecurrent_dd.Parent.Tag;
             }
 
             s += " @" + treenodecurrent_dd.Tag + " " + treenodecurrent_dd.FullPath;
@@ -470,13 +470,13 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
 
             if ( treenodecurrent_dd.Parent == null)
             {
-                s = DD_LEVEL.DD_ROOT.ToString();
+                s = DD_LEVEL.RSG.ToString();
             }
             else
             {
                 s = treenodecurrent_dd.Parent.Parent == null
-                    ? " " + DD_LEVEL.DD_AGGREGATION_POINT
-                  : " " + DD_LEVEL.DD_INTERNAL_PDC_SERVER + " @" + treenodecurrent_dd.Parent.Tag;
+                    ? " " + DD_LEVEL.PDC
+                  : " " + DD_LEVEL.PMU + " @" + treenodecurrent_dd.Parent.Tag;
             }
 
             s += " @" + treenodecurrent_dd.Tag + " " + treenodecurrent_dd.FullPath;
@@ -587,13 +587,13 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
 
                 if (treenodecurrent_dd.Parent == null)
                 {
-                    s = DD_LEVEL.DD_ROOT.ToString();
+                    s = DD_LEVEL.RSG.ToString();
                 }
                 else
                 {
                     s = treenodecurrent_dd.Parent.Parent == null
-                        ? " " + DD_LEVEL.DD_AGGREGATION_POINT
-                      : " " + DD_LEVEL.DD_INTERNAL_PDC_SERVER + " @" + treenodecurrent_dd.Parent.Tag;
+                        ? " " + DD_LEVEL.PDC
+                      : " " + DD_LEVEL.PMU + " @" + treenodecurrent_dd.Parent.Tag;
                 }
 
                 s += " @" + treenodecurrent_dd.Tag + " " + treenodecurrent_dd.FullPath;
@@ -602,12 +602,12 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
 
                 s = s.Trim();
 
-                if (s.IndexOf(DD_LEVEL.DD_AGGREGATION_POINT.ToString()) == 0)
+                if (s.IndexOf(DD_LEVEL.PDC.ToString()) == 0)
                 {
                     treenodecurrent_dd.ImageIndex = (treenodecurrent_dd.ImageIndex == (int)tvIcons.tiValidateError ? (int)tvIcons.tiValidateError : (int)tvIcons.DMSmlImgIndx);
                     treenodecurrent_dd.SelectedImageIndex = (treenodecurrent_dd.ImageIndex == (int)tvIcons.tiValidateError ? (int)tvIcons.tiValidateError : (int)tvIcons.DMSmlImgIndx);
                 }
-                else if (s.IndexOf(DD_LEVEL.DD_INTERNAL_PDC_SERVER.ToString()) == 0)
+                else if (s.IndexOf(DD_LEVEL.PMU.ToString()) == 0)
                 {
                     treenodecurrent_dd.ImageIndex = (treenodecurrent_dd.ImageIndex == (int)tvIcons.tiValidateError ? (int)tvIcons.tiValidateError : (int)tvIcons.MGmlImgIndx);
                     treenodecurrent_dd.SelectedImageIndex = (treenodecurrent_dd.ImageIndex == (int)tvIcons.tiValidateError ? (int)tvIcons.tiValidateError : (int)tvIcons.MGmlImgIndx);
@@ -638,13 +638,13 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
 
                 if (treenodecurrent_dd.Parent == null)
                 {
-                    s = DD_LEVEL.DD_ROOT.ToString();
+                    s = DD_LEVEL.RSG.ToString();
                 }
                 else
                 {
                     s = treenodecurrent_dd.Parent.Parent == null
-                        ? " " + DD_LEVEL.DD_AGGREGATION_POINT
-                      : " " + DD_LEVEL.DD_INTERNAL_PDC_SERVER + " @" + treenodecurrent_dd.Parent.Tag;
+                        ? " " + DD_LEVEL.PDC
+                      : " " + DD_LEVEL.PMU + " @" + treenodecurrent_dd.Parent.Tag;
                 }
 
                 s += " @" + treenodecurrent_dd.Tag + " " + treenodecurrent_dd.FullPath;
@@ -665,13 +665,13 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
 
                 if (treenodecurrent_dd.Parent == null)
                 {
-                    s = DD_LEVEL.DD_ROOT.ToString();
+                    s = DD_LEVEL.RSG.ToString();
                 }
                 else
                 {
                     s = treenodecurrent_dd.Parent.Parent == null
-                        ? " " + DD_LEVEL.DD_AGGREGATION_POINT
-                      : " " + DD_LEVEL.DD_INTERNAL_PDC_SERVER + " @" + treenodecurrent_dd.Parent.Tag;
+                        ? " " + DD_LEVEL.PDC
+                      : " " + DD_LEVEL.PMU + " @" + treenodecurrent_dd.Parent.Tag;
                 }
 
                 s += " @" + treenodecurrent_dd.Tag + " " + treenodecurrent_dd.FullPath;
@@ -697,13 +697,13 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
 
             if (treenodecurrent_dd.Parent == null)
             {
-                s = DD_LEVEL.DD_ROOT.ToString();
+                s = DD_LEVEL.RSG.ToString();
             }
             else
             {
                 s = treenodecurrent_dd.Parent.Parent == null
-                    ? " " + DD_LEVEL.DD_AGGREGATION_POINT
-                  : " " + DD_LEVEL.DD_INTERNAL_PDC_SERVER + " @" + treenodecurrent_dd.Parent.Tag;
+                    ? " " + DD_LEVEL.PDC
+                  : " " + DD_LEVEL.PMU + " @" + treenodecurrent_dd.Parent.Tag;
             }
 
             s += " @" + treenodecurrent_dd.Tag + " " + treenodecurrent_dd.FullPath;

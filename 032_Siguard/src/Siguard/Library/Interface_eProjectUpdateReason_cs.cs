@@ -13,6 +13,11 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
 		/// <summary>
 		/// The update is caused by explicit changes made by the user.
 		/// </summary>
-        UserEdit
+        UserEdit,
+
+		/// <summary>
+		/// The project is being saved.
+		/// </summary>
+        Save
     }
 }

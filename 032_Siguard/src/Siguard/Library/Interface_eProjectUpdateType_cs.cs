@@ -14,6 +14,9 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
         eGraphics,
         eDataDistribution,
         IGNORED,
-        STATION
+        STATION,
+        GridLines,      ///< the project is saved: views show their current item again
+        All = eAny,
+        IEC61850 = eDataDistribution
     }
 }

@@ -27,6 +27,18 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
     PHASOR_CARTESIAN_CURRENT = 10,
     PHASOR_CARTESIAN_VOLTAGE = 11,
     PHASOR_POLAR_CURRENT = 12,
-    PHASOR_POLAR_VOLTAGE = 13
+    PHASOR_POLAR_VOLTAGE = 13,
+    magnitude = 14,
+    angle = 15,
+    frequencyDeviation = 16,
+
+    // the names the data distribution view and its presenter use
+    status = Digital, STATUS = Digital,
+    frequency = Freq, FREQUENCY = Freq,
+    rocof = DFreq, ROCOF = DFreq,
+    NOT_KNOWN = undefined,
+    phasor_magnitude = PHASOR_POLAR_VOLTAGE, MagPhas = PHASOR_POLAR_VOLTAGE,
+    phasor_angle = PHASOR_POLAR_CURRENT, MagApp = PHASOR_POLAR_CURRENT,
+    Real = magnitude, Imaginary = angle, DFDT = frequencyDeviation
   }
 }

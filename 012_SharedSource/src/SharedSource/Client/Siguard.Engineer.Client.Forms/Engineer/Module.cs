@@ -7,7 +7,6 @@ using Microsoft.Practices.ObjectBuilder;
 using Siemens.Energy.Siguard.Engineer.Common.Interfaces;
 using Siemens.Energy.Siguard.Engineer.DataDistributionModule.Constants;
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface;
-using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface.Commands;
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface.Constants;
 
 using CommandNames = Siemens.Energy.Siguard.Engineer.DataDistributionModule.Constants.CommandNames;

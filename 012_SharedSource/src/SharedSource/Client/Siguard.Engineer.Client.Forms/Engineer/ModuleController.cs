@@ -5,8 +5,6 @@ using Microsoft.Practices.CompositeUI.Commands;
 using Microsoft.Practices.CompositeUI.SmartParts;
 
 
-using Siemens.Energy.Siguard.Engineer.Common.Constants;
-using Siemens.Energy.Siguard.Engineer.Common.Enums;
 using Siemens.Energy.Siguard.Engineer.Common.Interfaces;
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface;
 using Siemens.Energy.Siguard.Engineer.DataDistributionModule.Constants;

@@ -320,7 +320,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                     {
                         ConfigData.PDCServers[pdc_position].CommType = value;
                         changed = true;
-                        if (ConfigData.PDCServers[pdc_position].CommType == PMUDev.eCommTypes.ETHERNET_TCP.ToString())
+                        if (ConfigData.PDCServers[pdc_position].CommType == PMUDev.eCommTypes.tcp.ToString())
                             ConfigData.PDCServers[pdc_position].remotePort = 0;
                     }
                     break;
@@ -472,7 +472,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                     break;
                 if (m.ID == measurementid)
                 {
-                    if (m.Type == Common.Interfaces.Measurement.MTypes.BINARY)
+                    if (m.Type == Common.Interfaces.Measurement.MTypes.Digital)
                         return ChannelType.STATUS;
                     switch (m.RefUnitTypeId)
                     {
@@ -516,7 +516,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                             {
                                 return ChannelType.DFDT;
                             }
-                        case Common.Interfaces.Calculation.CTypes.LogOp:
+                        case Common.Interfaces.Calculation.CTypes.CalculatedDigital:
                             {
                                 return ChannelType.STATUS;
                             }
