@@ -217,10 +217,10 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                 {
                     s = treenodecurrent_dd.Parent.Parent == null
                         ? " " + DD_LEVEL.PDC
-                      : " " + DD_LEVEL.PMU + " " + treenodecurrent_dd.Parent.Tag;
+                      : " " + DD_LEVEL.PMU + " @" + treenodecurrent_dd.Parent.Tag;
                 }
 
-                s += " " + treenodecurrent_dd.Tag + " ";
+                s += " @" + treenodecurrent_dd.Tag + " ";
 
                 int nCurrentPMUServerIndx = NodeTree.ExtractIndex4PMUServer(s);
                 int nCurrentInternalPDCServerID = NodeTree.ExtractinternalPDCServerID(s);

@@ -294,7 +294,6 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
             }
           }
           if (lPDC != null)
-            if (lConfigData.NoPDCServers >= Convert.ToInt32(ID))
             {
               if (PDCServerNameIsDuplicate(lPDC.PDCServerName, lPDC.internalPDCServerID.ToString()))
               {
