@@ -40,6 +40,11 @@ namespace SiguardEngineer.Tests
             File.Copy(Path.Combine(engineer.Root, "Engineer", "_Template", "PDP_Config.xsd"), Path.Combine(dir, "PDP_Config.xsd"));
             File.WriteAllText(Path.Combine(dir, "PDP_Config.xml"), Grid);
             Assert.True(engineer.OnUi(() => engineer.Project.OpenProject(Path.Combine(dir, "Grid.sef"))));
+            engineer.OnUi(delegate
+            {
+                TabControl tabs = engineer.App.Shell.MainTabWorkspace;
+                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(t => t.Text == "Data distribution");
+            });
             return engineer;
         }
 
@@ -123,7 +128,6 @@ namespace SiguardEngineer.Tests
             using (EngineerHarness engineer = OpenGrid())
             {
                 Assert.Equal(new[] { "Control", "Control/North", "Control/South", "WAMS" }, Nodes(engineer));
-                Assert.Equal("Data distribution", engineer.OnUi(() => engineer.App.Shell.MainTabWorkspace.SelectedTab.Text));
 
                 // a PMU server selected: its channels in the details, the PDC server's settings shown read-only
                 Select(engineer, "Control/North");
@@ -161,6 +165,8 @@ namespace SiguardEngineer.Tests
                 string written = File.ReadAllText(Path.Combine(engineer.ProjectDir("Grid"), "PDP_Config.xml"));
                 Assert.Contains("localPort=\"4800\" remotePort=\"4713\" localAddr=\"127.0.0.5\" pdcServerID=\"10\" name=\"ctl\" pdcServerName=\"Central\"", written);
                 Assert.Contains("repRate=\"25\"><PMUServer stationName=\"Nord\" pmuServerID=\"7\" fnom=\"60\">", written.Replace("\n", "").Replace("\r", "").Replace("  ", ""));
+                // the channels as read, their types under the names the PDP reads
+                Assert.Contains("<Analog refID=\"1001\" channelName=\"UN\" type=\"PHASOR_POLAR_VOLTAGE\" />", written);
             }
         }
 

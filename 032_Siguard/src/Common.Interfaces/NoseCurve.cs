@@ -10,7 +10,6 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
 		{
 			NC1PMU,	// 1PMU linebased nose curve
 			NC2PMU,	// 2PMU busbased nose curve
-			VSC = NC2PMU,	// the voltage stability curve: the 2PMU nose curve
 		};
 		#endregion
 

@@ -63,9 +63,7 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
 		public enum EType
 		{
 			Static,
-			Dynamic,
-			FREQ = Static,	// the frequency job: two static limits
-			DFdT = Dynamic	// the df/dt job: one limit
+			Dynamic
 		}
 		#endregion
 		#region public member data

@@ -93,7 +93,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
         {
             sProjectUpdateData data = new sProjectUpdateData();
             data.Reason = eProjectUpdateReason.Save;
-            data.UpdateType = eProjectUpdateType.GridLines;
+            data.UpdateType = eProjectUpdateType.Save;
 
             this.OnUpdateProjectData(this, new DataEventArgs<sProjectUpdateData>(data));
         }
@@ -106,8 +106,8 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
         {
             this.Cursor = Cursors.Default;
 
-            if (e.Data.UpdateType != eProjectUpdateType.GridLines &&
-                e.Data.UpdateType != eProjectUpdateType.All)
+            if (e.Data.UpdateType != eProjectUpdateType.Save &&
+                e.Data.UpdateType != eProjectUpdateType.eAny)
             {
                 return;
             }

@@ -9,8 +9,7 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
     {
         Info,
         Warning,
-        Error,
-        INFO = Info, WARNING = Warning, ERROR = Error
+        Error
     }
 
     /// <summary>
@@ -23,8 +22,7 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
         eCalculation,   ///< The calculation definitions
         eDataDistribution,  ///< The istributions
         ePmu,           ///< The PMU configuration (IPs, protocol types etc.)
-        eGraphics,      ///< The Graphics configuration
-        APPLICATIONS = eApplication, PDCSERVERS = eDataDistribution
+        eGraphics       ///< The Graphics configuration
     }
 
     /// <summary>

@@ -15,8 +15,6 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
         eDataDistribution,
         IGNORED,
         STATION,
-        GridLines,      ///< the project is saved: views show their current item again
-        All = eAny,
-        IEC61850 = eDataDistribution
+        Save
     }
 }

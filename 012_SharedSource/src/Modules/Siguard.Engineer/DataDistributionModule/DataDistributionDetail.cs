@@ -244,9 +244,9 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                 ChannelType ct = _presenter.GetChannelType(MeasurementId);
                 switch (ct)
                 {
-                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.status:
-                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.frequency:
-                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.rocof:
+                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.Digital:
+                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.Freq:
+                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.DFreq:
                         dgvChannels.Rows[newRow].Cells[COL4Type].ReadOnly = false;
                         dgvChannels.Rows[newRow].Cells[COL4Type].Style.BackColor = Color.White;
                         dgvChannels.Rows[newRow].Cells[COL4Type].Value = type;
@@ -307,8 +307,8 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                             dgvChannels.Rows[newRow].Cells[COL4ChannelName].Style.BackColor = Color.White;
                         }
                         break;
-                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.phasor_magnitude:
-                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.phasor_angle:
+                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.PHASOR_POLAR_VOLTAGE:
+                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.PHASOR_POLAR_CURRENT:
                         dgvChannels.Rows[newRow].Cells[COL4Type].ReadOnly = true;
                         dgvChannels.Rows[newRow].Cells[COL4Type].Style.BackColor = Color.LightGray;
                         dgvChannels.Rows[newRow].Cells[COL4SubstAngle].ReadOnly = false;
@@ -445,13 +445,13 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                 switch (ct)
                 {
                     case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.frequencyDeviation:
-                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.frequency:
-                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.phasor_angle:
-                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.phasor_magnitude:
-                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.status:
+                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.Freq:
+                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.PHASOR_POLAR_CURRENT:
+                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.PHASOR_POLAR_VOLTAGE:
+                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.Digital:
                     case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.angle:
                     case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.magnitude:
-                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.rocof:
+                    case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.DFreq:
                         e.Effect = DragDropEffects.Copy;
                         break;
                     default:
@@ -507,9 +507,9 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                     {
                         switch (ct)
                         {
-                            case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.status:
-                            case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.frequency:
-                            case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.rocof:
+                            case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.Digital:
+                            case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.Freq:
+                            case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.DFreq:
                                 dgvChannels.Rows[rowindex].Cells[COL4Type].Value = ct.ToString();
                                 dgvChannels.Rows[rowindex].Cells[COL4Type].ReadOnly = false;
                                 dgvChannels.Rows[rowindex].Cells[COL4SubstAngle].ReadOnly = true;
@@ -548,8 +548,8 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                                 dgvChannels.Rows[rowindex].Cells[COL4SubstAngle].Value = string.Empty;
                                 dgvChannels.Rows[rowindex].Cells[COL4ChannelName].ReadOnly = false;
                                 break;
-                            case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.phasor_magnitude:
-                            case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.phasor_angle:
+                            case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.PHASOR_POLAR_VOLTAGE:
+                            case Siemens.Energy.Siguard.Engineer.Common.Interfaces.ChannelType.PHASOR_POLAR_CURRENT:
                                 dgvChannels.Rows[rowindex].Cells[COL4Type].ReadOnly = true;
                                 dgvChannels.Rows[rowindex].Cells[COL4SubstAngle].ReadOnly = false;
                                 dgvChannels.Rows[rowindex].Cells[COL4SubstMagn].ReadOnly = false;

@@ -31,14 +31,8 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
     magnitude = 14,
     angle = 15,
     frequencyDeviation = 16,
-
-    // the names the data distribution view and its presenter use
-    status = Digital, STATUS = Digital,
-    frequency = Freq, FREQUENCY = Freq,
-    rocof = DFreq, ROCOF = DFreq,
-    NOT_KNOWN = undefined,
-    phasor_magnitude = PHASOR_POLAR_VOLTAGE, MagPhas = PHASOR_POLAR_VOLTAGE,
-    phasor_angle = PHASOR_POLAR_CURRENT, MagApp = PHASOR_POLAR_CURRENT,
-    Real = magnitude, Imaginary = angle, DFDT = frequencyDeviation
+    Real = 17,
+    Imaginary = 18,
+    DFDT = 19
   }
 }

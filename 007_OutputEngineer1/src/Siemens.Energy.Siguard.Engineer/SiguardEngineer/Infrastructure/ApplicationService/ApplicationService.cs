@@ -181,7 +181,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
 
       if (lConfigData == null)
       {
-        ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.INFO, eValidationTopic.APPLICATIONS, "No Data is loaded");
+        ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Info, eValidationTopic.eApplication, "No Data is loaded");
         lValidationInfo.Add(lInfo);
         return lValidationInfo;
       }
@@ -199,13 +199,13 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
             {
               if (PDCServerNameIsDuplicate(pdc.name, pdc.internalPDCServerID.ToString()))
               {
-                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.PDCSERVERS,
+                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eDataDistribution,
                 " PDCServerName is duplicate  " + pdc.name);
                 lValidationInfo.Add(lInfo);
               }
               if (PDCServerIDIsDuplicate(pdc.PDCServerID.ToString(), pdc.internalPDCServerID.ToString()))
               {
-                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.PDCSERVERS,
+                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eDataDistribution,
                 " PDCServerID is duplicate  " + pdc.PDCServerID.ToString());
                 lValidationInfo.Add(lInfo);
               }
@@ -219,13 +219,13 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
                 {
                   if (PMUStationNameIsDuplicate(pMUServer.stationName, pdc.internalPDCServerID.ToString(), j.ToString()))
                   {
-                    ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.PDCSERVERS,
+                    ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eDataDistribution,
                     " Stationname of PMU is duplicate:  " + pMUServer.stationName);
                     lValidationInfo.Add(lInfo);
                   }
                   if (PMUServerIDIsDuplicate(pMUServer.PMUServerID.ToString(), pdc.internalPDCServerID.ToString(), j.ToString()))
                   {
-                    ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.PDCSERVERS,
+                    ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eDataDistribution,
                     " PMUServerID is duplicate  " + pMUServer.PMUServerID.ToString());
                     lValidationInfo.Add(lInfo);
                   }
@@ -237,7 +237,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
                       break;
                     if (pMUServerMC.refID == 0)
                     {
-                      ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.PDCSERVERS,
+                      ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eDataDistribution,
                       " (Communication) '0' is an invalid value. ");
                       lValidationInfo.Add(lInfo);
                     }
@@ -245,7 +245,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
                     {
                       if (!IsValid(pMUServerMC.refID))
                       {
-                        ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.PDCSERVERS,
+                        ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eDataDistribution,
                         " (Communication) The element you are referring to no longer exists. " + pMUServerMC.refID.ToString());
                         lValidationInfo.Add(lInfo);
                       }
@@ -272,7 +272,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
 
       if (lConfigData == null)
       {
-        ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.INFO, eValidationTopic.APPLICATIONS, "No Data is loaded");
+        ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Info, eValidationTopic.eApplication, "No Data is loaded");
         lValidationInfo.Add(lInfo);
         return lValidationInfo;
       }
@@ -297,22 +297,22 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
             {
               if (PDCServerNameIsDuplicate(lPDC.PDCServerName, lPDC.internalPDCServerID.ToString()))
               {
-                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.PDCSERVERS, "name of PDCServer is duplicate: " + lPDC.PDCServerName);
+                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eDataDistribution, "name of PDCServer is duplicate: " + lPDC.PDCServerName);
                 lValidationInfo.Add(lInfo);
               }
               if (PDCInternalNameIsDuplicate(lPDC.name, lPDC.internalPDCServerID.ToString()))
               {
-                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.PDCSERVERS, "internal name of PDCServer is duplicate: " + lPDC.name);
+                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eDataDistribution, "internal name of PDCServer is duplicate: " + lPDC.name);
                 lValidationInfo.Add(lInfo);
               }
               if (PDCServerIDIsDuplicate(lPDC.PDCServerID.ToString(), lPDC.internalPDCServerID.ToString()))
               {
-                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.PDCSERVERS, "ID of PDCServer is duplicate: " + lPDC.PDCServerID.ToString());
+                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eDataDistribution, "ID of PDCServer is duplicate: " + lPDC.PDCServerID.ToString());
                 lValidationInfo.Add(lInfo);
               }
               if (Remote_identical_2_LocalAddress(lPDC.internalPDCServerID.ToString()))
               {
-                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.WARNING, eValidationTopic.PDCSERVERS,
+                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Warning, eValidationTopic.eDataDistribution,
                 " Remote and Local Address are identical: " + lPDC.PDCServerName);
                 lValidationInfo.Add(lInfo);
               }
@@ -338,19 +338,19 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
             {
               if (lConfigData.ISDNameIsDuplicate(lISD.Name, lISD.ID.ToString(CultureInfo.InvariantCulture)))
               {
-                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                 " Name of ISD is not unique: " + lISD.Name);
                 lValidationInfo.Add(lInfo);
               }
               if (string.IsNullOrEmpty(lISD.Name))
               {
-                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                 " Name of ISD is empty: " + lISD.Name);
                 lValidationInfo.Add(lInfo);
               }
               if (lISD.NoSites < 1)
               {
-                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                 " You should define at least 2 sites  " + (string.IsNullOrEmpty(lISD.Name) ? " " : "for" + lISD.Name));
                 lValidationInfo.Add(lInfo);
               }
@@ -369,23 +369,23 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
                   {
                     if (lSite.SiteID == lInput.RefSiteID)
                     {
-                      if ((lJob.Type == ISD.EType.FREQ) && (lInput.RefID != 0))
+                      if ((lJob.Type == ISD.EType.Static) && (lInput.RefID != 0))
                       {
                         f_1 = lInput.RefID;
                         if (!IsValidf(f_1))
                         {
-                          ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                          ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                           " The element you are referring to no longer exists. " + f_1.ToString());
                           lValidationInfo.Add(lInfo);
                         }
                         break;
                       }
-                      if ((lInput.RefID != 0) & (lJob.Type == ISD.EType.DFdT))
+                      if ((lInput.RefID != 0) & (lJob.Type == ISD.EType.Dynamic))
                       {
                         df_dt_1 = lInput.RefID;
                         if (!IsValiddfdt(df_dt_1))
                         {
-                          ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                          ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                           " The element you are referring to no longer exists. " + df_dt_1.ToString());
                           lValidationInfo.Add(lInfo);
                         }
@@ -397,13 +397,13 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
                 }
                 if (f_1 == 0)
                 {
-                  ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                  ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                   " You should define a Measurement for this Site ([Hz])");
                   lValidationInfo.Add(lInfo);
                 }
                 if (df_dt_1 == 0)
                 {
-                  ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                  ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                   " You should define a Measurement for this Site ([Hz/s])");
                   lValidationInfo.Add(lInfo);
                 }
@@ -415,23 +415,23 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
                 {
                   if (lJob.Limits[0].Value == 0d)
                   {
-                    ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                    ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                     " You should not use a value of ZERO in case the Limit is active . " + lISD.Name);
                     lValidationInfo.Add(lInfo);
                   }
                 }
                 if (lJob.FilterTimeConstant == 0d)
                 {
-                  ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                  ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                   " You should not use a value of ZERO for Time Constants. ");
                   lValidationInfo.Add(lInfo);
                 }
-                if (lJob.Type != ISD.EType.DFdT)
+                if (lJob.Type != ISD.EType.Dynamic)
                   if (lJob.Limits[1].IsActive)
                   {
                     if (lJob.Limits[1].Value == 0d)
                     {
-                      ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                      ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                       " You should not use a value of ZERO in case the Limit is active . " + lISD.Name);
                       lValidationInfo.Add(lInfo);
                     }
@@ -448,19 +448,19 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
             {
               if (lConfigData.NCNameIsDuplicate(lNC.Name, lNC.ID.ToString(CultureInfo.InvariantCulture)))
               {
-                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                 " Name of NoseCurve is not unique: " + lNC.Name);
                 lValidationInfo.Add(lInfo);
               }
               if (string.IsNullOrEmpty(lNC.Name))
               {
-                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                 " Name of VSC is empty: " + lNC.Name);
                 lValidationInfo.Add(lInfo);
               }
               if (lNC.CIRefID == 0)
               {
-                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                 " The Element Iin must not be empty.  ");
                 lValidationInfo.Add(lInfo);
               }
@@ -468,14 +468,14 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
               {
                 if (!IsValidCurrent(lNC.CIRefID))
                 {
-                  ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                  ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                   " The element you are referring to no longer exists. " + lNC.CIRefID.ToString());
                   lValidationInfo.Add(lInfo);
                 }
               }
               if (lNC.VIRefID == 0)
               {
-                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                 " The Element Vin must not be empty.  ");
                 lValidationInfo.Add(lInfo);
               }
@@ -483,16 +483,16 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
               {
                 if (!IsValidVoltage(lNC.VIRefID))
                 {
-                  ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                  ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                   " The element you are referring to no longer exists. " + lNC.VIRefID.ToString());
                   lValidationInfo.Add(lInfo);
                 }
               }
-              if (lNC.Type == NoseCurve.NCType.VSC)
+              if (lNC.Type == NoseCurve.NCType.NC2PMU)
               {
                 if (lNC.CORefID == 0)
                 {
-                  ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                  ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                   " The element Iout must not be empty. ");
                   lValidationInfo.Add(lInfo);
                 }
@@ -500,14 +500,14 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
                 {
                   if (!IsValidCurrent(lNC.CORefID))
                   {
-                    ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                    ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                     " The element you are referring to no longer exists. " + lNC.CORefID.ToString());
                     lValidationInfo.Add(lInfo);
                   }
                 }
                 if (lNC.VORefID == 0)
                 {
-                  ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                  ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                   " The Element Vout must not be empty.  ");
                   lValidationInfo.Add(lInfo);
                 }
@@ -515,7 +515,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
                 {
                   if (!IsValidVoltage(lNC.VORefID))
                   {
-                    ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.ERROR, eValidationTopic.APPLICATIONS,
+                    ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Error, eValidationTopic.eApplication,
                     " The element you are referring to no longer exists. " + lNC.VORefID.ToString());
                     lValidationInfo.Add(lInfo);
                   }
@@ -605,7 +605,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
 
       if (lConfigData == null)
       {
-        ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.INFO, eValidationTopic.APPLICATIONS, "No Data is loaded");
+        ValidationInfo lInfo = new ValidationInfo(eValidationMsgType.Info, eValidationTopic.eApplication, "No Data is loaded");
         lValidationInfo.Add(lInfo);
         return lValidationInfo;
       }

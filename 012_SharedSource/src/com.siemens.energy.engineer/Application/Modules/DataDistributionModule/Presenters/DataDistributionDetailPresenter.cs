@@ -34,7 +34,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                 if (d.NewPDCServer() == true)
                 {
                     base.View.EggPtr();
-                    d.SaveChanges(eProjectUpdateType.IEC61850);
+                    d.SaveChanges(eProjectUpdateType.eDataDistribution);
                     changed = true;
                 }
             }
@@ -45,7 +45,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                 if (d.NewPMUServer(internalPDCServerID) == true)
                 {
                     base.View.EggPtr();
-                    d.SaveChanges(eProjectUpdateType.IEC61850);
+                    d.SaveChanges(eProjectUpdateType.eDataDistribution);
                     changed = true;
                 }
             }
@@ -63,7 +63,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                 if (d.DuplicatePDCServer(internalPDCServerID) == true)
                 {
                     base.View.EggPtr();
-                    d.SaveChanges(eProjectUpdateType.IEC61850);
+                    d.SaveChanges(eProjectUpdateType.eDataDistribution);
                     changed = true;
                 }
             }
@@ -75,7 +75,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                 if (d.DuplicatePMUServer(internalPDCServerID, pmu_position) == true)
                 {
                     base.View.EggPtr();
-                    d.SaveChanges(eProjectUpdateType.IEC61850);
+                    d.SaveChanges(eProjectUpdateType.eDataDistribution);
                     changed = true;
                 }
             }
@@ -92,7 +92,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                 if (d.DeletePDCServer(ExtractinternalPDCServerID(what)) == true)
                 {
                     base.View.EggPtr();
-                    d.SaveChanges(eProjectUpdateType.IEC61850);
+                    d.SaveChanges(eProjectUpdateType.eDataDistribution);
                     changed = true;
                 }
             }
@@ -104,7 +104,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                 if (d.DeletePMUServer(internalPDCServerID, pmu_position) == true)
                 {
                     base.View.EggPtr();
-                    d.SaveChanges(eProjectUpdateType.IEC61850);
+                    d.SaveChanges(eProjectUpdateType.eDataDistribution);
                     changed = true;
                 }
             }
@@ -244,8 +244,8 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                     double.TryParse(value, out tmp);
                     switch (ConfigData.PDCServers[pdc_position].PMUServers[pmu_position].PMUServerMCs[mcid].channelType)
                     {
-                        case Common.Interfaces.ChannelType.MagPhas:
-                        case Common.Interfaces.ChannelType.MagApp:
+                        case Common.Interfaces.ChannelType.PHASOR_POLAR_VOLTAGE:
+                        case Common.Interfaces.ChannelType.PHASOR_POLAR_CURRENT:
                             if (string.IsNullOrEmpty(value) && ConfigData.PDCServers[pdc_position].PMUServers[pmu_position].PMUServerMCs[mcid].ValueSubstMagnIsUsed)
                             {
                                 ConfigData.PDCServers[pdc_position].PMUServers[pmu_position].PMUServerMCs[mcid].ValueSubstMagnIsUsed = false;
@@ -279,7 +279,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
             if (changed)
             {
                 base.View.EggPtr();
-                ConfigData.SaveChanges(eProjectUpdateType.IEC61850);
+                ConfigData.SaveChanges(eProjectUpdateType.eDataDistribution);
             }
             return true;
         }
@@ -415,7 +415,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
             if (changed)
             {
                 base.View.EggPtr();
-                ConfigData.SaveChanges(eProjectUpdateType.IEC61850);
+                ConfigData.SaveChanges(eProjectUpdateType.eDataDistribution);
             }
             return true;
         }
@@ -454,7 +454,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                         base.View.EggPtr();
                         ConfigData.PDCServers[pdc_position].PMUServers[pmu_position].PMUServerMCs[mcid].refID = (uint)MeasurementId;
                         ConfigData.PDCServers[pdc_position].PMUServers[pmu_position].PMUServerMCs[mcid].channelType = GetChannelType(MeasurementId);
-                        ConfigData.SaveChanges(eProjectUpdateType.IEC61850);
+                        ConfigData.SaveChanges(eProjectUpdateType.eDataDistribution);
                     }
                     break;
             }
@@ -473,24 +473,24 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                 if (m.ID == measurementid)
                 {
                     if (m.Type == Common.Interfaces.Measurement.MTypes.Digital)
-                        return ChannelType.STATUS;
+                        return ChannelType.Digital;
                     switch (m.RefUnitTypeId)
                     {
                         case 8:
                             {
-                                return ChannelType.ROCOF;
+                                return ChannelType.DFreq;
                             }
                         case 7:
                             {
-                                return ChannelType.FREQUENCY;
+                                return ChannelType.Freq;
                             }
                         case 1:
                             {
-                                return ChannelType.MagApp;
+                                return ChannelType.PHASOR_POLAR_CURRENT;
                             }
                         case 2:
                             {
-                                return ChannelType.MagPhas;
+                                return ChannelType.PHASOR_POLAR_VOLTAGE;
                             }
                         default:
                             break;
@@ -518,7 +518,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                             }
                         case Common.Interfaces.Calculation.CTypes.CalculatedDigital:
                             {
-                                return ChannelType.STATUS;
+                                return ChannelType.Digital;
                             }
                         default:
                             break;
@@ -526,7 +526,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                     break;
                 }
             }
-            return ChannelType.NOT_KNOWN;
+            return ChannelType.undefined;
         }
         #endregion  // UPDATE
 
@@ -633,8 +633,8 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                                         base.View.ShowInformation4ThisMeasurementUsingNames(name, type, vsubst, vsubstang, refName, i, m.refID);
                                         break;
                                     }
-                                case Common.Interfaces.ChannelType.MagPhas:
-                                case Common.Interfaces.ChannelType.MagApp:
+                                case Common.Interfaces.ChannelType.PHASOR_POLAR_VOLTAGE:
+                                case Common.Interfaces.ChannelType.PHASOR_POLAR_CURRENT:
                                     {
                                         type = m.channelType.ToString();
                                         if (m.ValueSubstMagnIsUsed)
@@ -648,7 +648,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                                         base.View.ShowInformation4ThisMeasurementUsingNames(name, type, vsubstmag, vsubstang, refName, i, m.refID);
                                         break;
                                     }
-                                case Common.Interfaces.ChannelType.ROCOF:
+                                case Common.Interfaces.ChannelType.DFreq:
                                     {
                                         type = "Hz/s";
                                         if (m.ValueSubstIsUsed)
@@ -658,7 +658,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                                         base.View.ShowInformation4ThisMeasurementUsingNames(name, type, vsubst, vsubstang, refName, i, m.refID);
                                         break;
                                     }
-                                case Common.Interfaces.ChannelType.FREQUENCY:
+                                case Common.Interfaces.ChannelType.Freq:
                                     {
                                         type = "Hz";
                                         if (m.ValueSubstIsUsed)
@@ -668,7 +668,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                                         base.View.ShowInformation4ThisMeasurementUsingNames(name, type, vsubst, vsubstang, refName, i, m.refID);
                                         break;
                                     }
-                                case Common.Interfaces.ChannelType.STATUS:
+                                case Common.Interfaces.ChannelType.Digital:
                                     {
                                         type = "Binary";
                                         if (m.ValueSubstIsUsed)
@@ -678,7 +678,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                                         base.View.ShowInformation4ThisMeasurementUsingNames(name, type, vsubst, vsubstang, refName, i, m.refID);
                                         break;
                                     }
-                                case Common.Interfaces.ChannelType.NOT_KNOWN:
+                                case Common.Interfaces.ChannelType.undefined:
                                 default:
                                     {
                                         base.View.ShowInformation4ThisMeasurementUsingNames(name, type, vsubst, vsubstang, refName, i, m.refID);
@@ -708,7 +708,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
             if (d.DeleteMC(internalPDCServerID, pmu_position, mc_position))
             {
                 base.View.EggPtr();
-                d.SaveChanges(eProjectUpdateType.IEC61850);
+                d.SaveChanges(eProjectUpdateType.eDataDistribution);
                 return true;
             }
 
@@ -721,7 +721,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
             if (d.upMC(internalPDCServerID, pmu_position, mc_position))
             {
                 base.View.EggPtr();
-                d.SaveChanges(eProjectUpdateType.IEC61850);
+                d.SaveChanges(eProjectUpdateType.eDataDistribution);
                 return true;
             }
 
@@ -734,7 +734,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
             if (d.downMC(internalPDCServerID, pmu_position, mc_position))
             {
                 base.View.EggPtr();
-                d.SaveChanges(eProjectUpdateType.IEC61850);
+                d.SaveChanges(eProjectUpdateType.eDataDistribution);
                 return true;
             }
             return false;
