@@ -17,6 +17,9 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
 
         NewProject,
 
+		/// <summary>
+		/// The project is being saved.
+		/// </summary>
         Save
     }
 }

@@ -27,6 +27,12 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
     PHASOR_CARTESIAN_CURRENT = 10,
     PHASOR_CARTESIAN_VOLTAGE = 11,
     PHASOR_POLAR_CURRENT = 12,
-    PHASOR_POLAR_VOLTAGE = 13
+    PHASOR_POLAR_VOLTAGE = 13,
+    magnitude = 14,
+    angle = 15,
+    frequencyDeviation = 16,
+    Real = 17,
+    Imaginary = 18,
+    DFDT = 19
   }
 }
