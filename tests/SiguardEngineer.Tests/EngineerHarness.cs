@@ -58,7 +58,8 @@ namespace SiguardEngineer.Tests
             _thread.SetApartmentState(ApartmentState.STA);
             _thread.IsBackground = true;
             _thread.Start();
-            WaitFor(() => _failure != null || Exited || (App != null && App.Shell != null && App.Shell.IsHandleCreated && App.Shell.Visible), 60000);
+            // mono marks the shell's handle created before it records the thread that owns it (InvokeRequired)
+            WaitFor(() => _failure != null || Exited || (App != null && App.Shell != null && App.Shell.IsHandleCreated && App.Shell.Visible && App.Shell.InvokeRequired), 60000);
             if (_failure != null)
                 throw new Exception("The Engineer failed to start: " + _failure, _failure);
         }
