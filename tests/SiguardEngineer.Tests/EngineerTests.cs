@@ -66,13 +66,13 @@ namespace SiguardEngineer.Tests
             }
         }
 
-        private static bool Create(EngineerHarness engineer, string name)
+        internal static bool Create(EngineerHarness engineer, string name)
         {
             return engineer.OnUi(() => engineer.Project.CreateProject(name));
         }
 
         /// <summary>What the PMU configuration does: a PMU device whose PMU measures one voltage phasor.</summary>
-        private static uint AddMeasurement(EngineerHarness engineer, string name)
+        internal static uint AddMeasurement(EngineerHarness engineer, string name)
         {
             return engineer.OnUi(delegate
             {

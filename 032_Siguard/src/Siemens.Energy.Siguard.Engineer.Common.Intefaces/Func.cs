@@ -18,7 +18,8 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
 			CPhasor,
 			VPhasor,
 			Analog,
-			Digital
+			Digital,
+			AnlogByPhasor
 		}
 		#endregion
 		#region public member data

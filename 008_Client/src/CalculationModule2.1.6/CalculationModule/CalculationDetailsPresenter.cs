@@ -373,13 +373,13 @@ namespace Siemens.Energy.Siguard.Engineer.CalculationModule
                 MyCalculation.RefFunctionID = (short)MyFunc.FunctionID;
                 switch (MyFunc.OutType)
                 {
-                    case Func.EInOutType.typAnalog:
+                    case Func.EInOutType.Analog:
                         if (MyCalculation.RefUnitTypeId < 3 || MyCalculation.RefUnitTypeId > 8)
                         {
                             MyCalculation.RefUnitTypeId = MyFunc.RefUnitTypeID;
                         }
                         break;
-                    case Func.EInOutType.typPhasor:
+                    case Func.EInOutType.Phasor:
                         if (MyCalculation.RefUnitTypeId == 1 || MyCalculation.RefUnitTypeId == 2)
                         {
                             // breaks the switch-case !
@@ -801,10 +801,10 @@ namespace Siemens.Energy.Siguard.Engineer.CalculationModule
                 {
                     switch (this._CalculationService.AllFunctions[i].InType[Index])
                     {
-                        case Func.EInOutType.typPhasor: { sRetVal = "Phasor"; break; }
-                        case Func.EInOutType.typAnalog: { sRetVal = "Analog"; break; }
-                        case Func.EInOutType.typVRMS: { sRetVal = "V"; break; }
-                        case Func.EInOutType.typBRMS: { sRetVal = "A"; break; }
+                        case Func.EInOutType.Phasor: { sRetVal = "Phasor"; break; }
+                        case Func.EInOutType.Analog: { sRetVal = "Analog"; break; }
+                        case Func.EInOutType.VPhasor: { sRetVal = "V"; break; }
+                        case Func.EInOutType.CPhasor: { sRetVal = "A"; break; }
                     }
                     break;
                 }

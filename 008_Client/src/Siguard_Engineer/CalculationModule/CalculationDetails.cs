@@ -750,9 +750,9 @@ namespace Siemens.Energy.Siguard.Engineer.CalculationModule
                 case Func.EInOutType.Analog:
                     m_NewCalculation.Type = Calculation.CTypes.Analog;
                     break;
-                case Func.EInOutType.Ampere:
+                case Func.EInOutType.CPhasor:
                 case Func.EInOutType.Phasor:
-                case Func.EInOutType.Voltage :
+                case Func.EInOutType.VPhasor :
                     m_NewCalculation.Type = Calculation.CTypes.Measure;
                     break;
                 case Func.EInOutType.AnlogByPhasor:
@@ -815,6 +815,8 @@ namespace Siemens.Energy.Siguard.Engineer.CalculationModule
         }
         private void CBCalculationFormula_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (CBCalculationFormula.SelectedIndex < 0)
+                return; // mono raises SelectedIndexChanged when Items.Clear() drops the selection, .NET does not
             string sSelectedText = (string)CBCalculationFormula.SelectedItem;
             m_DescriptionOfSelectedFunction = sSelectedText;
             m_NewCalculation = HCloner.DeepCopy(_presenter.GetActuallCalculation());

@@ -577,7 +577,8 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
 		public const short cMaxRefIDs = 10;
 		public const int cMaxLimits = 6;
 
-        public enum CTypes { Undefined, CalculatedPhasor, CalculatedAnalog, CalculatedDigital };
+        public enum CTypes { Undefined, CalculatedPhasor, CalculatedAnalog, CalculatedDigital,
+            Null = Undefined, Measure = CalculatedPhasor, Analog = CalculatedAnalog, Analog_By_Phasors = CalculatedAnalog };
 
 		public Calculation.CTypes Type;
 		public bool Archive;

@@ -14,6 +14,8 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
         eGraphics,
         eDataDistribution,
         IGNORED,
-        STATION
+        STATION,
+        UPDATE_CALCULATION,
+        UPDATE_CALCULATION_FACTOR
     }
 }
