@@ -203,6 +203,26 @@ namespace SiguardEngineer.Tests
         }
 
         [Fact]
+        public void ANewCalculationIsSavedBeforeItsFormulaIsChosen()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                Station(engineer, "Early");
+                Tab tab = new Tab(engineer);
+                engineer.OnUi(() => tab.Click("toolStripNewButton"));
+
+                // a failed save shows a message box: the save would not complete
+                IAsyncResult saving = engineer.App.Shell.BeginInvoke((Func<bool>)engineer.Project.SaveProject);
+                EngineerHarness.WaitFor(() => saving.IsCompleted || engineer.OnUi(() => Application.OpenForms.Count) > 1, 30000);
+                Assert.True(saving.IsCompleted);
+
+                XElement calc = XDocument.Load(Path.Combine(engineer.ProjectDir("Early"), "PDP_Config.xml")).Descendants("CalculatedAnalog").Last();
+                Assert.Equal("Calculation 1", (string)calc.Attribute("name"));
+                Assert.Equal("0", (string)calc.Element("Function").Attribute("refFunctionID"));
+            }
+        }
+
+        [Fact]
         public void ACalculationIsDuplicatedAndTheCopyDeleted()
         {
             using (EngineerHarness engineer = new EngineerHarness())

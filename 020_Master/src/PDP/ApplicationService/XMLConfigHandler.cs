@@ -1757,6 +1757,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                                 calcType = keCalculatedPhasor;
                                 break;
                             }
+                            default: // a calculation whose unit (so its kind) is not chosen yet
                             case Calculation.CTypes.CalculatedAnalog:
                             {
                                  calcType = keCalculatedAnalog;
