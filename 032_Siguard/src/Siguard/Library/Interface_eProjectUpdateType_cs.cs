@@ -18,6 +18,8 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
         eUpdatePresentationLayer,
         NOSEPROTCURVE_SETTINGS,
         PSR_SETTINGS,
-        Save
+        Save,
+        UPDATE_CALCULATION,
+        UPDATE_CALCULATION_FACTOR
     }
 }
