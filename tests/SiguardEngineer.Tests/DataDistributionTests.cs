@@ -34,10 +34,7 @@ namespace SiguardEngineer.Tests
         private static EngineerHarness OpenGrid()
         {
             EngineerHarness engineer = new EngineerHarness();
-            string dir = engineer.ProjectDir("Grid");
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "Grid.sef"), "");
-            File.Copy(Path.Combine(engineer.Root, "Engineer", "_Template", "PDP_Config.xsd"), Path.Combine(dir, "PDP_Config.xsd"));
+            string dir = engineer.NewProjectDir("Grid");
             File.WriteAllText(Path.Combine(dir, "PDP_Config.xml"), Grid);
             Assert.True(engineer.OnUi(() => engineer.Project.OpenProject(Path.Combine(dir, "Grid.sef"))));
             engineer.OnUi(delegate
