@@ -60,6 +60,11 @@ namespace Stubs.SharedMemory
             return Marshal.ReadInt16(view, header + index * record + record - 2);
         }
 
+        public void ClearAction(int index)
+        {
+            Marshal.WriteInt16(view, header + index * record + record - 2, 0);
+        }
+
         private IntPtr WriteEntry(int index, ushort id, ushort port, string ip, string name, int counter)
         {
             IntPtr entry = view + header + index * record;

@@ -120,7 +120,8 @@ namespace SiguardEngineer.Tests
             {
                 OpenProject(engineer, "Twice", "North", 7, "South", 7);
 
-                engineer.OnUi(() => Save(engineer));
+                // the toolbar's Validate button validates without saving
+                engineer.OnUi(() => engineer.App.Shell.MainToolBar.Items.Cast<ToolStripItem>().Single(i => i.Text == "Validate").PerformClick());
 
                 string[] lines = Lines(engineer);
                 Assert.Contains("Error (PMU) : ID 7 of PMU device North is not unique!", lines);

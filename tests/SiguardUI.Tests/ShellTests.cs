@@ -28,6 +28,7 @@ namespace SiguardUI.Tests
                 ui.OnUi(delegate
                 {
                     var root = ui.App.RootWorkItem;
+                    Assert.True(ui.App.Shell.MainStatusStrip.Visible && ui.App.Shell.MainStatusStrip.Height > 0);
                     ToolStripMenuItem menu = root.UIExtensionSites["MainMenu"].Add(new ToolStripMenuItem("Trace"));
                     Assert.Contains(menu, ui.App.Shell.MainMenuStrip.Items.Cast<ToolStripItem>());
                     ToolStripLabel status = root.UIExtensionSites["MainStatus"].Add(new ToolStripLabel("Ready"));

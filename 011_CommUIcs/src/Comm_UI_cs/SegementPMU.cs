@@ -65,7 +65,7 @@ namespace PMU_Comm_UI_cs
                 throw new SharedMemoryException("Unable to map shared memory segment. GetLastError = " + lastError);
             }
 
-            segmentSize = (int)Marshal.ReadIntPtr(nativePointer);
+            segmentSize = Marshal.ReadInt32(nativePointer);
             segmentName = MAPFILENAME;
         }
 
@@ -77,7 +77,7 @@ namespace PMU_Comm_UI_cs
         public int getSegmentSize()
         {
 
-            segmentSize = (int)Marshal.ReadIntPtr(nativePointer);
+            segmentSize = Marshal.ReadInt32(nativePointer);
 
             return segmentSize;
         }
@@ -107,11 +107,11 @@ namespace PMU_Comm_UI_cs
 
             //Read PMU ID
             Pntr = nativePointer + Offset;
-            strPMUID = ((UInt16)(int)Marshal.ReadIntPtr(Pntr)).ToString();
+            strPMUID = ((UInt16)Marshal.ReadInt16(Pntr)).ToString();
 
             //Read Port
             Pntr = nativePointer + Offset + 2;
-            strPort = ((UInt16)(int)Marshal.ReadIntPtr(Pntr)).ToString();
+            strPort = ((UInt16)Marshal.ReadInt16(Pntr)).ToString();
 
             //Read IP Address
             Pntr = nativePointer + Offset + 2 + 2;

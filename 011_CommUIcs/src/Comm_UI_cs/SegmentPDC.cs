@@ -55,7 +55,7 @@ namespace PMU_Comm_UI_cs
                 throw new SharedMemoryException("Unable to map shared memory segment PDC. GetLastError = " + lastError);
             }
 
-            segmentSize = (int)Marshal.ReadIntPtr(nativePointer);
+            segmentSize = Marshal.ReadInt32(nativePointer);
             segmentName = MAPFILENAME;
         }
 
@@ -67,7 +67,7 @@ namespace PMU_Comm_UI_cs
         public int getSegmentSize()
         {
 
-            segmentSize = (int)Marshal.ReadIntPtr(nativePointer);
+            segmentSize = Marshal.ReadInt32(nativePointer);
 
             return segmentSize;
         }
@@ -122,11 +122,11 @@ namespace PMU_Comm_UI_cs
 
             //Read PDC ID
             Pntr = nativePointer + Offset;
-            strPDCID = ((UInt16)(int)Marshal.ReadIntPtr(Pntr)).ToString();
+            strPDCID = ((UInt16)Marshal.ReadInt16(Pntr)).ToString();
 
             //Read Port
             Pntr = nativePointer + Offset + 2;
-            strPort = ((UInt16)(int)Marshal.ReadIntPtr(Pntr)).ToString();
+            strPort = ((UInt16)Marshal.ReadInt16(Pntr)).ToString();
 
             //Read IP Address
             Pntr = nativePointer + Offset + 2 + 2;

@@ -748,15 +748,15 @@ namespace Siemens.Energy.Siguard.Engineer.CalculationModule
             switch (MyFunction.OutType)
             {
                 case Func.EInOutType.Analog:
-                    m_NewCalculation.Type = Calculation.CTypes.Analog;
+                    m_NewCalculation.Type = Calculation.CTypes.CalculatedAnalog;
                     break;
                 case Func.EInOutType.CPhasor:
                 case Func.EInOutType.Phasor:
                 case Func.EInOutType.VPhasor :
-                    m_NewCalculation.Type = Calculation.CTypes.Measure;
+                    m_NewCalculation.Type = Calculation.CTypes.CalculatedPhasor;
                     break;
                 case Func.EInOutType.AnlogByPhasor:
-                    m_NewCalculation.Type = Calculation.CTypes.Analog_By_Phasors;
+                    m_NewCalculation.Type = Calculation.CTypes.CalculatedAnalog;
                     break;
             }
             LFormulaDescription.Text = MyFunction.Formula;
@@ -823,7 +823,7 @@ namespace Siemens.Energy.Siguard.Engineer.CalculationModule
             if (m_DescriptionOfSelectedFunction == " Undefined")
             {
                 m_NewCalculation.RefUnitTypeId = (int)Unittype.Unit.Undefined;
-                m_NewCalculation.Type = Calculation.CTypes.Null;
+                m_NewCalculation.Type = Calculation.CTypes.Undefined;
                 m_NewCalculation.NoRefIDs = -1;
                 for (int i = 0; i < 6; i++)
                 {
@@ -1151,11 +1151,11 @@ namespace Siemens.Energy.Siguard.Engineer.CalculationModule
             {
                 case (int)Unittype.Unit.Undefined:
                 case (int)Unittype.Unit.Percent:
-                    m_NewCalculation.Type = Calculation.CTypes.Null;
+                    m_NewCalculation.Type = Calculation.CTypes.Undefined;
                     break;
                 case (int)Unittype.Unit.Ampere:
                 case (int)Unittype.Unit.Voltage:
-                    m_NewCalculation.Type = Calculation.CTypes.Measure;
+                    m_NewCalculation.Type = Calculation.CTypes.CalculatedPhasor;
                     break;
                 case (int)Unittype.Unit.Watt:
                 case (int)Unittype.Unit.Var:
@@ -1163,7 +1163,7 @@ namespace Siemens.Energy.Siguard.Engineer.CalculationModule
                 case (int)Unittype.Unit.Va:
                 case (int)Unittype.Unit.Hertz:
                 case (int)Unittype.Unit.FrequencyChange:
-                    m_NewCalculation.Type = Calculation.CTypes.Analog;
+                    m_NewCalculation.Type = Calculation.CTypes.CalculatedAnalog;
                     break;
             }
         }

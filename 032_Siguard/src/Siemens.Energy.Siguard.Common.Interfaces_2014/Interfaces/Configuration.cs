@@ -577,8 +577,7 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
 		public const short cMaxRefIDs = 10;
 		public const int cMaxLimits = 6;
 
-        public enum CTypes { Undefined, CalculatedPhasor, CalculatedAnalog, CalculatedDigital, Uneph1, Uslpu,
-            Null = Undefined, Measure = CalculatedPhasor, Analog = CalculatedAnalog, Analog_By_Phasors = CalculatedAnalog };
+        public enum CTypes { Undefined, CalculatedPhasor, CalculatedAnalog, CalculatedDigital, Uneph1, Uslpu };
 
 		public Calculation.CTypes Type;
 		public bool Archive;

@@ -79,6 +79,7 @@ namespace Siemens.Energy.Siguard.Engineer.ValidationModule
         private void ExtendToolStrip()
         {
             UiExtensionHelper.AddSeperator("MainToolbar");
+            UiExtensionHelper.AddToolStripButton("MainToolbar", "Validate", null, "Validation_StartValidation");
 
             //status Label
             _StatusLabel = UiExtensionHelper.AddToolStripLabel(

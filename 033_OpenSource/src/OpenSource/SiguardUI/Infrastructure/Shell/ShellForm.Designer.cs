@@ -41,6 +41,7 @@ namespace Siemens.Energy.Siguard.UI.Infrastructure.Shell
             // 
             // _mainStatusStrip
             // 
+            this._mainStatusStrip.AutoSize = false;
             this._mainStatusStrip.Location = new System.Drawing.Point(0, 746);
             this._mainStatusStrip.Name = "_mainStatusStrip";
             this._mainStatusStrip.Size = new System.Drawing.Size(1024, 22);
