@@ -93,6 +93,8 @@ namespace SiguardUI.Tests
                     Assert.Empty(limits.CurveLimitList);
                     Assert.False(limits.CurveLimitViewEnabled);
                     Assert.Empty(ui.App.RootWorkItem.WorkItems.FindByType<ControlledWorkItem<LimitModule>>().Single().Items.FindByType<CurveLimitView>());
+                    // the chart takes a limit again
+                    Assert.True(UiHarness.All(view).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => "editLimitButton" == i.Name).Enabled);
                 });
             }
         }

@@ -347,6 +347,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     this.editLimitButton.Enabled = true;
                     this.finishLimitButton.Enabled = true;
                     break;
+                // the measurement limit module's states once its curve limit views are closed or finished
+                case Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types.eLimitStatus.CloseCurveLimit:
+                case Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types.eLimitStatus.LimitEditorLaunched:
+                case Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types.eLimitStatus.ApplyAll:
+                case Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types.eLimitStatus.CancelAll:
                 case Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types.eLimitStatus.CREATED_CURVE:
                     this.editLimitButton.Enabled = true;
                     this.finishLimitButton.Enabled = false;
