@@ -203,11 +203,15 @@ namespace SiguardUI.Tests
             using (MapUi map = new MapUi())
             {
                 GeographicalView view = map.Open();
-                Color before = Centre(map.LookAt(view, 20));
+                Bitmap before = map.LookAt(view, 20);
 
-                // the zone of station A's channels spans the station and the line from it
+                // the zone of station A's channels spans the station and the line from it (an area, not the line's pixels)
                 map.Announce(new EventData { Time = DateTime.UtcNow.Ticks, ElementType = eEventElement.eISD, Incidence = eEventIncidence.eISDActualNetworkSplit, Transition = eEventTransition.Appearing, Message = "ZONE id:10 id:20" });
-                UiHarness.WaitFor(() => Centre(map.LookAt(view, 20)) != before, 10000);
+                UiHarness.WaitFor(delegate
+                {
+                    Bitmap after = map.LookAt(view, 20);
+                    return Enumerable.Range(0, after.Width * after.Height).Count(i => after.GetPixel(i % after.Width, i / after.Width) != before.GetPixel(i % after.Width, i / after.Width)) > 100;
+                }, 10000);
             }
         }
 
