@@ -15,6 +15,12 @@ namespace Stubs.PdpHost
         // eConnStat: eStart 1, eStop 2, eStatOnline 3, eStatStopped 6; eConnStatPDC: eStatOnline 1, eStatStopped 4
         private const short Start = 1, Stop = 2;
 
+        // the state a Start or Stop action asks for, else the state as it is
+        private static short Answer(short action, short state, short online, short stopped)
+        {
+            return action == Start ? online : action == Stop ? stopped : state;
+        }
+
         private static void Main(string[] args)
         {
             string[][] pmus = args.Where(a => a.StartsWith("pmu:")).Select(a => a.Split(':')).ToArray();
@@ -31,18 +37,14 @@ namespace Stubs.PdpHost
                 {
                     for (int i = 0; i < pmus.Length; i++)
                     {
-                        short action = pdp.ReadAction(i);
-                        pmuStates[i] = action == Start ? (short)3 : action == Stop ? (short)6 : pmuStates[i];
+                        pmuStates[i] = Answer(pdp.TakeAction(i), pmuStates[i], 3, 6);
                         stamps[i] = pmuStates[i] == 3 ? DateTime.UtcNow.Ticks : stamps[i];
                         pdp.WritePmu(i, ushort.Parse(pmus[i][1]), ushort.Parse(pmus[i][4]), pmus[i][3], pmus[i][2], 0, stamps[i], pmuStates[i]);
-                        pdp.ClearAction(i);
                     }
                     for (int i = 0; i < pdcs.Length; i++)
                     {
-                        short action = pdcServer.ReadAction(i);
-                        pdcStates[i] = action == Start ? (short)1 : action == Stop ? (short)4 : pdcStates[i];
+                        pdcStates[i] = Answer(pdcServer.TakeAction(i), pdcStates[i], 1, 4);
                         pdcServer.WritePdc(i, ushort.Parse(pdcs[i][1]), ushort.Parse(pdcs[i][4]), pdcs[i][3], pdcs[i][2], 0, 0, pdcStates[i]);
-                        pdcServer.ClearAction(i);
                     }
                     Thread.Sleep(1000);
                 }

@@ -60,9 +60,12 @@ namespace Stubs.SharedMemory
             return Marshal.ReadInt16(view, header + index * record + record - 2);
         }
 
-        public void ClearAction(int index)
+        // Reads the action code and clears it, as the PDP does once it has acted on it.
+        public short TakeAction(int index)
         {
+            short action = ReadAction(index);
             Marshal.WriteInt16(view, header + index * record + record - 2, 0);
+            return action;
         }
 
         private IntPtr WriteEntry(int index, ushort id, ushort port, string ip, string name, int counter)

@@ -34,7 +34,6 @@ namespace WindowsFormsApplication1
             if (!btnStart.Enabled)
                 return;
             worker.PMUName = settings["NAME"];
-            worker.FreqAct = worker.FNom;
             tbAddress.Text = settings["IPADDR"];
             tbPort.Text = settings["PORT"];
             cbProtocol.SelectedIndex = (settings["IPTYPE"] == "UDP") ? 1 : 0;

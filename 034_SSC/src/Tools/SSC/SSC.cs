@@ -532,7 +532,6 @@ namespace Siemens.Energy.SIGUARD.PDP.Tools
 		private static bool start(String cmd, String opt)
 		{
 			bool success = false ;
-			System.Diagnostics.Process p = new System.Diagnostics.Process(); 
 			if (verbose)
 				Console.WriteLine("Running " + cmd + " " + opt) ;
 			if (!debugme) 
