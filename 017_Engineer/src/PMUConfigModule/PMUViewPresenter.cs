@@ -815,9 +815,9 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
         {
             if (skipMGridCellValueChangedEvent == true)
                 return;
-            if (e.RowIndex == base.View.MeasurementGrid.NewRowIndex)  // mono tells the new row's value before it commits the row: take it then
+            if (e.RowIndex == base.View.MeasurementGrid.NewRowIndex)  // mono tells the new row's value before it commits the row: take it then (not if the row was cancelled)
             {
-                base.View.MeasurementGrid.BeginInvoke((Action)(() => MeasurementGrid_CellValueChanged(sender, e)));
+                base.View.MeasurementGrid.BeginInvoke((Action)(() => { if (e.RowIndex != base.View.MeasurementGrid.NewRowIndex) MeasurementGrid_CellValueChanged(sender, e); }));
                 return;
             }
 

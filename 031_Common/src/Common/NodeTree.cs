@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Text.RegularExpressions;
 
 namespace Siemens.Energy.Siguard.Engineer.Common.Library
 {
@@ -47,8 +46,6 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Library
 	/// </summary>
 	public interface INode : IEnumerable
 	{
-		object Data { get; }
-
 		INode Parent { get; }
 
 		IEnumerable<INode> DirectChildren { get; }
@@ -93,11 +90,6 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Library
 		public INode Root
 		{
 			get { return this; }
-		}
-
-		public object Data
-		{
-			get { return _element; }
 		}
 
 		public INode Parent
@@ -173,20 +165,6 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Library
 		public override string ToString()
 		{
 			return _parent == null ? ROOT : _element.ToString();
-		}
-
-		/// <summary>The internal PDC server ID in a node text: the first "@n".</summary>
-		public static int ExtractinternalPDCServerID(string s)
-		{
-			Match m = Regex.Match(s, "@([0-9]+)");
-			return m.Success ? Convert.ToInt32(m.Groups[1].Value) : -1;
-		}
-
-		/// <summary>The PMU server index in a node text: the last "@n".</summary>
-		public static int ExtractIndex4PMUServer(string s)
-		{
-			MatchCollection mc = Regex.Matches(s, "@([0-9]+)");
-			return mc.Count > 0 ? Convert.ToInt32(mc[mc.Count - 1].Groups[1].Value) : -1;
 		}
 	}
 }

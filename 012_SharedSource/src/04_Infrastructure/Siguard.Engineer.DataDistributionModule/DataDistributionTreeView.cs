@@ -222,8 +222,8 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
 
                 s += " @" + treenodecurrent_dd.Tag + " ";
 
-                int nCurrentPMUServerIndx = NodeTree.ExtractIndex4PMUServer(s);
-                int nCurrentInternalPDCServerID = NodeTree.ExtractinternalPDCServerID(s);
+                int nCurrentPMUServerIndx = this._presenter.ApplicationService.ExtractIndex4PMUServer(s);
+                int nCurrentInternalPDCServerID = this._presenter.ApplicationService.ExtractinternalPDCServerID(s);
 
                 foreach (TreeNode iaNode in TreeView.Nodes)   // type levell
                 {

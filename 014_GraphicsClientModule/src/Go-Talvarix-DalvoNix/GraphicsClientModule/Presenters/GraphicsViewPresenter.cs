@@ -32,12 +32,12 @@ namespace Siemens.Energy.Siguard.Engineer.GraphicsModule
         {
         }
 
-        /// <summary>F1 on the graphics tab: the Engineer's help (beside the program) at its graphics topic.</summary>
+        /// <summary>F1 on the graphics tab: the Engineer's help (beside the program, see EngineerHelp) at its chapter.</summary>
         public void HelpRequested()
         {
             System.Windows.Forms.Help.ShowHelp(View as System.Windows.Forms.Control,
-                System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath), "SiguardEngineer.chm"),
-                System.Windows.Forms.HelpNavigator.KeywordIndex, "Graphics");
+                System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath), Siemens.Energy.Siguard.Engineer.Common.Library.EngineerHelp.HelpFileName),
+                System.Windows.Forms.HelpNavigator.TopicId, Siemens.Energy.Siguard.Engineer.Common.Library.EngineerHelp.HelpChapter);
         }
 
         [EventSubscription("ProjectEventDataReady", ThreadOption.UserInterface)]

@@ -164,7 +164,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule
 			// if any editor window is opened modify to the current values
 			m_LimitService.FinishLimitValues();
 
-			foreach (CurveLimitView curveView in new List<CurveLimitView>(WorkItem.Items.FindByType<CurveLimitView>()))
+			foreach (CurveLimitView curveView in WorkItem.Items.FindByType<CurveLimitView>())
 			{
                 WorkItem.Items.Remove(curveView);
                 m_LimitService.CurveLimitViewClosed();

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces; 
 using Siemens.Energy.Siguard.UI.SSIManagedLibrary ; 
 using System.Xml;
@@ -211,7 +210,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             geoProperties.MaxCoordinates = 50000;
             geoProperties.TypeId = "IsdZone";
             geoProperties.TypeName = "IsdZone";
-            geoProperties.SetCoordinates(Polygone.Cast<IxGpsData>());
+            geoProperties.SetCoordinates(GPSData.convertToInterface(Polygone));
 
             GeoItem_Polygone geo = new GeoItem_Polygone(geoProperties, geoType);
                   

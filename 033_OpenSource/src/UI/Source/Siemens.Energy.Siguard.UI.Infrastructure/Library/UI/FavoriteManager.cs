@@ -59,7 +59,6 @@ namespace Siemens.Energy.Siguard.UI.Infrastructure.Library.UI
                 if (Directory.Exists(FavoritesFolder))
                     foreach (string file in Directory.GetFiles(FavoritesFolder, "*" + FileExtension))
                         names.Add(Path.GetFileNameWithoutExtension(file));
-                names.Sort(StringComparer.OrdinalIgnoreCase);
                 return names;
             }
         }
