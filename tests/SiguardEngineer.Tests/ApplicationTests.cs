@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Microsoft.Practices.CompositeUI;
@@ -12,6 +10,7 @@ using Siemens.Energy.Siguard.Engineer.ApplicationModule;
 using Siemens.Energy.Siguard.Engineer.Common.Library;
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface;
 using Xunit;
+using static SiguardEngineer.Tests.EngineerHarness;
 
 namespace SiguardEngineer.Tests
 {
@@ -59,31 +58,13 @@ namespace SiguardEngineer.Tests
         private const string StaticLimits = "<Filter timeConstant=\"1\" /><Limits><High2 isActive=\"true\" value=\"0.5\" /><High1 isActive=\"true\" value=\"0.2\" /></Limits></Job>";
         private const string DynamicLimits = "<Filter timeConstant=\"0.2\" /><Limits><High1 isActive=\"true\" value=\"0.1\" /></Limits></Job></Jobs></ISD>";
 
-        /// <summary>Writes the project "Grid" from Config and returns its .sef file.</summary>
-        private static string Write(EngineerHarness engineer)
-        {
-            string dir = engineer.NewProjectDir("Grid");
-            File.WriteAllText(Path.Combine(dir, "PDP_Config.xml"), Config);
-            return Path.Combine(dir, "Grid.sef");
-        }
-
-        /// <summary>Opens the project "Grid" as the File > Open dialog does.</summary>
+        /// <summary>Opens the project "Grid" from Config as the File > Open dialog does.</summary>
         private static void Open(EngineerHarness engineer)
         {
-            string sef = Write(engineer);
-            Assert.True(engineer.OnUi(() => engineer.Project.OpenProject(sef)));
+            engineer.WriteProject("Grid", Config);
+            engineer.OpenProject("Grid");
             // the user shows the Application tab (later modules add tabs after it)
-            engineer.OnUi(() => engineer.App.Shell.MainTabWorkspace.SelectedTab = engineer.App.Shell.MainTabWorkspace.TabPages.Cast<TabPage>().Single(t => t.Text == "Application"));
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-        }
-
-        private static void Raise(Control control, string handler, EventArgs e)
-        {
-            typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
+            engineer.ShowTab<ApplicationView>("Application");
         }
 
         private static WorkItem Module(EngineerHarness engineer)
@@ -188,7 +169,7 @@ namespace SiguardEngineer.Tests
         {
             using (EngineerHarness engineer = new EngineerHarness())
             {
-                string sef = Write(engineer);
+                string sef = engineer.WriteProject("Grid", Config);
                 engineer.App.Shell.BeginInvoke((Action)(() => engineer.App.RootWorkItem.Commands["Project_Open"].Execute()));
                 Form dialog = engineer.WaitForForm(f => f.Text == "Open");
 
@@ -203,11 +184,6 @@ namespace SiguardEngineer.Tests
                 EngineerHarness.WaitFor(() => Nodes(engineer, "treeViewISDs").Length == 2, 30000);
                 Assert.Equal("Grid", engineer.OnUi(() => engineer.Project.ProjectName));
             }
-        }
-
-        private static IEnumerable<Control> All(Control parent)
-        {
-            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
 
         [Fact]

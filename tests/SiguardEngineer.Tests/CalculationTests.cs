@@ -2,20 +2,18 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Siemens.Energy.Siguard.Engineer.CalculationModule;
 using Siemens.Energy.Siguard.Engineer.Common.Interfaces;
 using Siemens.Energy.Siguard.Engineer.ProjectModule;
 using Xunit;
+using static SiguardEngineer.Tests.EngineerHarness;
 
 namespace SiguardEngineer.Tests
 {
     public class CalculationTests
     {
-        private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
         /// <summary>The calculation tab as its user works it: call its members on the UI thread.</summary>
         private sealed class Tab
         {
@@ -25,30 +23,18 @@ namespace SiguardEngineer.Tests
 
             public Tab(EngineerHarness engineer)
             {
+                CalculationView view = engineer.ShowTab<CalculationView>("Calculation");
                 engineer.OnUi(delegate
                 {
-                    TabControl tabs = engineer.App.Shell.MainTabWorkspace;
-                    tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(p => p.Text == "Calculation");
-                    CalculationView view = (CalculationView)tabs.SelectedTab.Controls[0];
-                    Tree = Find<CalculationTreeView>(view);
-                    Details = Find<CalculationDetails>(view);
-                    Measurements = (ListView)Find<MeasurementListView>(view).Controls[0];
+                    Tree = All(view).OfType<CalculationTreeView>().FirstOrDefault();
+                    Details = All(view).OfType<CalculationDetails>().FirstOrDefault();
+                    Measurements = (ListView)All(view).OfType<MeasurementListView>().FirstOrDefault().Controls[0];
                 });
-            }
-
-            private static T Find<T>(Control parent) where T : Control
-            {
-                return parent as T ?? parent.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(c => c != null);
-            }
-
-            public T Get<T>(Control view, string field)
-            {
-                return (T)view.GetType().GetField(field, Members).GetValue(view);
             }
 
             public TreeView TreeView
             {
-                get { return Get<TreeView>(Tree, "CalculatedMeaseumentsTreeView"); }
+                get { return Field<TreeView>(Tree, "CalculatedMeaseumentsTreeView"); }
             }
 
             public string[] Nodes
@@ -70,18 +56,18 @@ namespace SiguardEngineer.Tests
 
             public void Click(string button)
             {
-                Get<ToolStripButton>(Tree, button).PerformClick();
+                Field<ToolStripButton>(Tree, button).PerformClick();
             }
 
             /// <summary>The mouse moves over the details: they store what was edited.</summary>
             public void MouseMove()
             {
-                Raise(Get<Control>(Details, "panel2"), "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 1, 1, 0));
+                Raise(Field<Control>(Details, "panel2"), "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 1, 1, 0));
             }
 
             public void Type(string field, string text)
             {
-                TextBoxBase box = Get<TextBoxBase>(Details, field);
+                TextBoxBase box = Field<TextBoxBase>(Details, field);
                 Raise(box, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
                 box.Text = text;
                 MouseMove();
@@ -93,16 +79,11 @@ namespace SiguardEngineer.Tests
                 foreach (ListViewItem item in Measurements.Items)
                     item.Selected = item.Text == measurement;
                 DragEventArgs drag = new DragEventArgs(new DataObject(Measurements.SelectedItems), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None);
-                Control entry = Get<Control>(Details, "EBCalcFormulaEntry" + input);
+                Control entry = Field<Control>(Details, "EBCalcFormulaEntry" + input);
                 Raise(entry, "OnDragEnter", drag);
                 Assert.Equal(DragDropEffects.Copy, drag.Effect);
                 Raise(entry, "OnDragDrop", drag);
                 MouseMove();
-            }
-
-            private static void Raise(Control control, string method, EventArgs e)
-            {
-                typeof(Control).GetMethod(method, Members).Invoke(control, new object[] { e });
             }
         }
 
@@ -145,7 +126,7 @@ namespace SiguardEngineer.Tests
                 Assert.True(engineer.OnUi(() => engineer.Project.SaveProject()));
                 engineer.OnUi(() => engineer.Project.CloseProject());
 
-                Assert.True(engineer.OnUi(() => engineer.Project.OpenProject(Path.Combine(engineer.ProjectDir("Trees"), "Trees.sef"))));
+                engineer.OpenProject("Trees");
 
                 Tab tab = new Tab(engineer);
                 engineer.OnUi(delegate
@@ -154,15 +135,10 @@ namespace SiguardEngineer.Tests
                     Assert.Equal(new[] { "Ua", "Ub" }, tab.Nodes);
                     Assert.Equal(new object[] { ua, ub }, tab.TreeView.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Tag));
                     Assert.Equal("Ub = 2 * a - b", tab.Node("Ub").ToolTipText);
-                    Assert.True(Get(tab, "toolStripNewButton").Enabled);
-                    Assert.False(Get(tab, "toolStripDeleteButton").Enabled);
+                    Assert.True(Field<ToolStripButton>(tab.Tree, "toolStripNewButton").Enabled);
+                    Assert.False(Field<ToolStripButton>(tab.Tree, "toolStripDeleteButton").Enabled);
                 });
             }
-        }
-
-        private static ToolStripButton Get(Tab tab, string button)
-        {
-            return tab.Get<ToolStripButton>(tab.Tree, button);
         }
 
         [Fact]
@@ -177,15 +153,15 @@ namespace SiguardEngineer.Tests
                 {
                     tab.Click("toolStripNewButton");
                     Assert.Equal(new[] { "Calculation 1" }, tab.Nodes);
-                    Assert.Equal("Calculation 1", tab.Get<TextBox>(tab.Details, "EBCalcName").Text);
+                    Assert.Equal("Calculation 1", Field<TextBox>(tab.Details, "EBCalcName").Text);
 
-                    tab.Get<ComboBox>(tab.Details, "CBCalculationFormula").SelectedItem = "Difference of two phasors";
-                    Assert.Equal("Phasor", tab.Get<Label>(tab.Details, "LInput1").Text);
+                    Field<ComboBox>(tab.Details, "CBCalculationFormula").SelectedItem = "Difference of two phasors";
+                    Assert.Equal("Phasor", Field<Label>(tab.Details, "LInput1").Text);
                     tab.Drop("U2", 1);
                     tab.Drop("U1", 2);
-                    Assert.Equal("U1", tab.Get<TextBox>(tab.Details, "EBCalcFormulaEntry2").Text);
+                    Assert.Equal("U1", Field<TextBox>(tab.Details, "EBCalcFormulaEntry2").Text);
                     tab.Type("EBCalcFactor", "0.5");
-                    tab.Get<CheckBox>(tab.Details, "CheckboxCalculationArchive").Checked = true;
+                    Field<CheckBox>(tab.Details, "CheckboxCalculationArchive").Checked = true;
                     tab.MouseMove();
                 });
                 engineer.OnUi(() => engineer.App.RootWorkItem.Commands["Project_Save"].Execute());
@@ -294,7 +270,7 @@ namespace SiguardEngineer.Tests
                         tab.Type("EBCalcName", refused);
                         Assert.Equal(new[] { "A", "B" }, tab.Nodes);
                     }
-                    Assert.NotEqual(Color.White, tab.Get<TextBox>(tab.Details, "EBCalcName").BackColor);
+                    Assert.NotEqual(Color.White, Field<TextBox>(tab.Details, "EBCalcName").BackColor);
 
                     tab.Type("EBCalcName", "C");
                     Assert.Equal(new[] { "A", "C" }, tab.Nodes);

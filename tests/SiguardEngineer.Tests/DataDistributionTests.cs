@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Siemens.Energy.Siguard.Engineer.Common.Interfaces;
 using Siemens.Energy.Siguard.Engineer.Common.Library;
 using Siemens.Energy.Siguard.Engineer.DataDistributionModule;
 using Xunit;
+using static SiguardEngineer.Tests.EngineerHarness;
 
 namespace SiguardEngineer.Tests
 {
@@ -34,41 +34,25 @@ namespace SiguardEngineer.Tests
         private static EngineerHarness OpenGrid()
         {
             EngineerHarness engineer = new EngineerHarness();
-            string dir = engineer.NewProjectDir("Grid");
-            File.WriteAllText(Path.Combine(dir, "PDP_Config.xml"), Grid);
-            Assert.True(engineer.OnUi(() => engineer.Project.OpenProject(Path.Combine(dir, "Grid.sef"))));
-            engineer.OnUi(delegate
-            {
-                TabControl tabs = engineer.App.Shell.MainTabWorkspace;
-                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(t => t.Text == "Data distribution");
-            });
+            engineer.WriteProject("Grid", Grid);
+            engineer.OpenProject("Grid");
+            engineer.ShowTab<DataDistributionView>("Data distribution");
             return engineer;
         }
 
-        private static T Find<T>(Control parent) where T : Control
+        private static DataDistributionTreeView Trees(EngineerHarness engineer)
         {
-            foreach (Control child in parent.Controls)
-            {
-                T found = child as T ?? Find<T>(child);
-                if (found != null)
-                    return found;
-            }
-            return null;
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+            return All(engineer.App.Shell).OfType<DataDistributionTreeView>().FirstOrDefault();
         }
 
         private static TreeView Tree(EngineerHarness engineer)
         {
-            return Field<TreeView>(Find<DataDistributionTreeView>(engineer.App.Shell), "treeViewDD");
+            return Field<TreeView>(Trees(engineer), "treeViewDD");
         }
 
         private static DataDistributionDetail Detail(EngineerHarness engineer)
         {
-            return Find<DataDistributionDetail>(engineer.App.Shell);
+            return All(engineer.App.Shell).OfType<DataDistributionDetail>().FirstOrDefault();
         }
 
         /// <summary>The tree's nodes below its root, as "PDC server/PMU server".</summary>
@@ -94,7 +78,7 @@ namespace SiguardEngineer.Tests
         /// <summary>Clicks a button or menu item of the tree's toolbar or context menu.</summary>
         private static void Click(EngineerHarness engineer, string item)
         {
-            engineer.OnUi(() => Field<ToolStripItem>(Find<DataDistributionTreeView>(engineer.App.Shell), item).PerformClick());
+            engineer.OnUi(() => Field<ToolStripItem>(Trees(engineer), item).PerformClick());
         }
 
         /// <summary>Types a value into a field of the details and leaves it.</summary>
@@ -104,7 +88,7 @@ namespace SiguardEngineer.Tests
             {
                 Control box = Field<Control>(Detail(engineer), field);
                 box.Text = text;
-                typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { EventArgs.Empty });
+                Raise(box, "OnLeave", EventArgs.Empty);
                 return box;
             });
         }
@@ -229,7 +213,7 @@ namespace SiguardEngineer.Tests
                 DataGridView channels = Field<DataGridView>(detail, "dgvChannels");
                 System.Drawing.Rectangle cell = channels.GetCellDisplayRectangle(1, row, false);
                 MouseEventArgs right = new MouseEventArgs(MouseButtons.Right, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
-                typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(channels, new object[] { right });
+                Raise(channels, "OnMouseDown", right);
                 ContextMenuStrip menu = Field<ContextMenuStrip>(detail, "contextMenuStrip1");
                 menu.Items[item].PerformClick();
                 menu.Close();

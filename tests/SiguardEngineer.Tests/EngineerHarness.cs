@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -10,6 +11,7 @@ using System.Xml.Linq;
 using Microsoft.Win32;
 using Siemens.Energy.Siguard.Engineer.Common.Interfaces;
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Shell;
+using Xunit;
 
 namespace SiguardEngineer.Tests
 {
@@ -36,7 +38,7 @@ namespace SiguardEngineer.Tests
         public EngineerHarness()
         {
             Root = Path.Combine(Path.GetTempPath(), "SiguardEngineer.Tests." + Guid.NewGuid().ToString("N"));
-            string template = Path.Combine(Root, "Engineer", "_Template");
+            string template = TemplateDir;
             Directory.CreateDirectory(template);
             foreach (string file in Directory.GetFiles(ShippedTemplate()))
                 File.Copy(file, Path.Combine(template, Path.GetFileName(file)));
@@ -93,6 +95,18 @@ namespace SiguardEngineer.Tests
             get { return App.RootWorkItem.Services.Get<IProjectService>(); }
         }
 
+        /// <summary>The Engineer's project template (PDP_Config.xml and .xsd, GraphicConfig.xml and .xsd).</summary>
+        public string TemplateDir
+        {
+            get { return Path.Combine(Root, "Engineer", "_Template"); }
+        }
+
+        /// <summary>The unit types of the template's PDP_Config.xml.</summary>
+        public XElement TemplateUnitTypes
+        {
+            get { return XDocument.Load(Path.Combine(TemplateDir, "PDP_Config.xml")).Root.Element("UnitTypes"); }
+        }
+
         /// <summary>The folder of the named project.</summary>
         public string ProjectDir(string name)
         {
@@ -107,8 +121,35 @@ namespace SiguardEngineer.Tests
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, name + ".sef"), "");
             foreach (string file in new[] { "PDP_Config.xsd", "GraphicConfig.xml", "GraphicConfig.xsd" })
-                File.Copy(Path.Combine(Root, "Engineer", "_Template", file), Path.Combine(dir, file));
+                File.Copy(Path.Combine(TemplateDir, file), Path.Combine(dir, file));
             return dir;
+        }
+
+        /// <summary>A new project folder (see NewProjectDir) with the given PDP_Config.xml; returns its .sef file.</summary>
+        public string WriteProject(string name, string config)
+        {
+            string dir = NewProjectDir(name);
+            File.WriteAllText(Path.Combine(dir, "PDP_Config.xml"), config);
+            return Path.Combine(dir, name + ".sef");
+        }
+
+        /// <summary>Opens the named project as File > Open does.</summary>
+        public void OpenProject(string name)
+        {
+            Assert.True(OnUi(() => Project.OpenProject(Path.Combine(ProjectDir(name), name + ".sef"))));
+        }
+
+        /// <summary>Shows the main tab of that title as its user does and returns its view once the view is created.</summary>
+        public T ShowTab<T>(string title) where T : Control
+        {
+            T view = OnUi(delegate
+            {
+                TabPage page = App.Shell.MainTabWorkspace.TabPages.Cast<TabPage>().Single(p => p.Text == title);
+                App.Shell.MainTabWorkspace.SelectedTab = page;
+                return page.Controls.OfType<T>().Single();
+            });
+            WaitFor(() => OnUi(() => view.Created), 30000);
+            return view;
         }
 
         private static string ShippedTemplate()
@@ -133,6 +174,29 @@ namespace SiguardEngineer.Tests
             }
         }
 
+        /// <summary>A control's controls, and theirs.</summary>
+        public static IEnumerable<Control> All(Control root)
+        {
+            foreach (Control c in root.Controls)
+            {
+                yield return c;
+                foreach (Control d in All(c))
+                    yield return d;
+            }
+        }
+
+        /// <summary>Raises a control's event as Windows would (its protected On... method).</summary>
+        public static void Raise(Control c, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
+        }
+
+        /// <summary>A field of an object, public or not.</summary>
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
+        }
+
         /// <summary>Runs an action on the UI thread and returns its result.</summary>
         public T OnUi<T>(Func<T> action)
         {
@@ -150,7 +214,7 @@ namespace SiguardEngineer.Tests
         {
             IAsyncResult pending = App.Shell.BeginInvoke(action);
             Form box = WaitForForm(f => f.GetType().Name == "MessageBoxForm");
-            message = OnUi(() => (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
+            message = OnUi(() => Field<string>(box, "msgbox_text"));
             OnUi(() => box.DialogResult = answer);
             return (T)App.Shell.EndInvoke(pending);
         }

@@ -151,7 +151,7 @@ namespace SiguardEngineer.Tests
                 string dir = engineer.ProjectDir("Station1");
                 foreach (string file in new[] { "Station1.sef", "PDP_Config.xml", "PDP_Config.xsd", "GraphicConfig.xml", "GraphicConfig.xsd" })
                     Assert.True(File.Exists(Path.Combine(dir, file)), file);
-                Assert.Equal(File.ReadAllText(Path.Combine(engineer.Root, "Engineer", "_Template", "GraphicConfig.xml")), File.ReadAllText(Path.Combine(dir, "GraphicConfig.xml")));
+                Assert.Equal(File.ReadAllText(Path.Combine(engineer.TemplateDir, "GraphicConfig.xml")), File.ReadAllText(Path.Combine(dir, "GraphicConfig.xml")));
                 Assert.Contains("\"Station1\"", engineer.OnUi(() => engineer.App.Shell.Text));
                 Assert.Equal(9, engineer.OnUi(() => engineer.Project.PMUConfigData.NoUnitTypes));
             }
@@ -162,20 +162,19 @@ namespace SiguardEngineer.Tests
         {
             using (EngineerHarness engineer = new EngineerHarness())
             {
-                string dir = engineer.NewProjectDir("Grid");
-                File.WriteAllText(Path.Combine(dir, "PDP_Config.xml"),
+                string sef = engineer.WriteProject("Grid",
                     "<PDP_CONFIG productName=\"SIGUARD-PDP\" ProjectName=\"Grid\" version=\"V2.00\">" +
                     "<PMUDevices><PMUDevice commType=\"tcp\" ipAddress=\"127.0.0.1:4712\" pmuDeviceID=\"7\" repRate=\"50\" timeout=\"2\" udpPort=\"0\" name=\"North\">" +
                     "<PMU pmuID=\"1\" name=\"N1\"><RefMObject index=\"1\" refID=\"1001\" /></PMU></PMUDevice></PMUDevices>" +
                     "<Measurements><Phasor archive=\"true\" id=\"1001\" name=\"U North\" refUnitTypeID=\"2\" unitMultiplier=\"0\" /></Measurements>" +
                     "</PDP_CONFIG>");
 
-                Assert.True(engineer.OnUi(() => engineer.Project.OpenProject(Path.Combine(dir, "Grid.sef"))));
+                engineer.OpenProject("Grid");
 
                 Assert.Equal("Grid", engineer.OnUi(() => engineer.Project.ProjectName));
                 Assert.Equal("North", engineer.OnUi(() => engineer.Project.PMUConfigData.PMUDevs[0].name));
                 Assert.Equal(new[] { "U North/1001" }, MeasurementList(engineer));
-                Assert.Contains("1001,", File.ReadAllText(Path.Combine(dir, "Grid.sef")));
+                Assert.Contains("1001,", File.ReadAllText(sef));
             }
         }
 
@@ -196,7 +195,7 @@ namespace SiguardEngineer.Tests
                 Assert.False(engineer.OnUi(() => engineer.Project.CanSave()));
 
                 // open what was written and write it again: the same file
-                Assert.True(engineer.OnUi(() => engineer.Project.OpenProject(Path.Combine(engineer.ProjectDir("Saved"), "Saved.sef"))));
+                engineer.OpenProject("Saved");
                 Assert.True(engineer.OnUi(() => engineer.Project.SaveProject()));
                 Assert.Equal(written, WithoutComment(config));
             }

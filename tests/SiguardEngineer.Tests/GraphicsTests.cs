@@ -10,6 +10,7 @@ using Siemens.Energy.Siguard.Engineer.Domain.Services;
 using Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces;
 using Siemens.Energy.Siguard.Engineer.GraphicsModule;
 using Xunit;
+using static SiguardEngineer.Tests.EngineerHarness;
 
 namespace SiguardEngineer.Tests
 {
@@ -44,43 +45,22 @@ namespace SiguardEngineer.Tests
         /// <summary>Opens a project "Grid" with the geo data above and shows the graphics tab.</summary>
         private static GraphicsView Open(EngineerHarness engineer)
         {
-            GraphicsView view = engineer.OnUi(delegate
-            {
-                TabPage page = engineer.App.Shell.MainTabWorkspace.TabPages.Cast<TabPage>().Single(p => p.Text == "Graphics");
-                engineer.App.Shell.MainTabWorkspace.SelectedTab = page;
-                return page.Controls.OfType<GraphicsView>().Single();
-            });
-            EngineerHarness.WaitFor(() => engineer.OnUi(() => view.Created), 30000);
-
-            string dir = engineer.NewProjectDir("Grid");
-            File.WriteAllText(Path.Combine(dir, "GraphicConfig.xml"), Graphics(engineer.GeoPort));
-            File.WriteAllText(Path.Combine(dir, "PDP_Config.xml"),
-                "<PDP_CONFIG productName=\"SIGUARD-PDP\" ProjectName=\"Grid\" version=\"V2.00\">" +
-                XDocument.Load(Path.Combine(engineer.Root, "Engineer", "_Template", "PDP_Config.xml")).Root.Element("UnitTypes") +
-                "<Measurements>" + Measurements + "</Measurements></PDP_CONFIG>");
-            Assert.True(engineer.OnUi(() => engineer.Project.OpenProject(Path.Combine(dir, "Grid.sef"))));
+            GraphicsView view = engineer.ShowTab<GraphicsView>("Graphics");
+            engineer.WriteProject("Grid", "<PDP_CONFIG productName=\"SIGUARD-PDP\" ProjectName=\"Grid\" version=\"V2.00\">" +
+                engineer.TemplateUnitTypes + "<Measurements>" + Measurements + "</Measurements></PDP_CONFIG>");
+            File.WriteAllText(Path.Combine(engineer.ProjectDir("Grid"), "GraphicConfig.xml"), Graphics(engineer.GeoPort));
+            engineer.OpenProject("Grid");
             return view;
         }
 
         private static T Part<T>(GraphicsView view) where T : Control
         {
-            return FindAll<T>(view).Single();
-        }
-
-        private static System.Collections.Generic.IEnumerable<T> FindAll<T>(Control parent) where T : Control
-        {
-            foreach (Control c in parent.Controls)
-            {
-                if (c is T)
-                    yield return (T)c;
-                foreach (T inner in FindAll<T>(c))
-                    yield return inner;
-            }
+            return All(view).OfType<T>().Single();
         }
 
         private static TreeView Tree(Control view)
         {
-            return FindAll<TreeView>(view).Single();
+            return All(view).OfType<TreeView>().Single();
         }
 
         /// <summary>The tree as text: "node(child,child(grandchild))".</summary>
@@ -111,9 +91,9 @@ namespace SiguardEngineer.Tests
             Rectangle bounds = Node(tree, path).Bounds;
             Point at = tree.PointToScreen(new Point(bounds.X + 2, bounds.Y + bounds.Height / 2));
             DragEventArgs e = new DragEventArgs(new DataObject(data), 1, at.X, at.Y, DragDropEffects.Copy | DragDropEffects.Move, DragDropEffects.None);
-            typeof(Control).GetMethod("OnDragOver", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { e });
+            Raise(tree, "OnDragOver", e);
             Assert.NotEqual(DragDropEffects.None, e.Effect);
-            typeof(Control).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { e });
+            Raise(tree, "OnDragDrop", e);
         }
 
         /// <summary>Drags an item type from the type tree (it becomes the current type) onto an element.</summary>
@@ -137,11 +117,6 @@ namespace SiguardEngineer.Tests
             return (T)parent.Controls.Find(name, true).Single();
         }
 
-        private static void Raise(Control control, string method, EventArgs e)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
-        }
-
         private static void Select(GeoItemTreeView elements, string path)
         {
             TreeView tree = Tree(elements);
@@ -151,7 +126,7 @@ namespace SiguardEngineer.Tests
         /// <summary>Clicks a button of a tool strip in the control.</summary>
         private static void Click(Control parent, string button)
         {
-            FindAll<ToolStrip>(parent).Select(t => t.Items[button]).Single(i => i != null).PerformClick();
+            All(parent).OfType<ToolStrip>().Select(t => t.Items[button]).Single(i => i != null).PerformClick();
         }
 
         private static IGEService Ge(EngineerHarness engineer)
@@ -259,7 +234,7 @@ namespace SiguardEngineer.Tests
 
                     // a measurement dropped from the measurement list
                     tabs.SelectedTab = Find<TabPage>(props, "MeasurementProps");
-                    ListView list = FindAll<ListView>(view).Single();
+                    ListView list = All(view).OfType<ListView>().Single();
                     list.Items.Cast<ListViewItem>().Single(i => i.Text == "U South").Selected = true;
                     DataGridView channels = Find<DataGridView>(props, "_ElementMeasurementGridView");
                     Raise(channels, "OnDragDrop", new DragEventArgs(new DataObject(list.SelectedItems), 1, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
@@ -341,7 +316,7 @@ namespace SiguardEngineer.Tests
                 GeoKmlView kml = engineer.OnUi(() => window.Controls.OfType<GeoKmlView>().Single());
                 engineer.OnUi(delegate
                 {
-                    FindAll<ToolStrip>(kml).Single().Items["FileName"].Text = file;
+                    All(kml).OfType<ToolStrip>().Single().Items["FileName"].Text = file;
                     Click(kml, "Open");
                 });
                 Assert.Equal("root(name: Stations,Placemark: (name: West,coordinates))", engineer.OnUi(() => Text(Tree(kml).Nodes[0])));

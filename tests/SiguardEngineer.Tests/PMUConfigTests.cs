@@ -4,15 +4,14 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
-using System.Xml.Linq;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.Utility;
 using Siemens.Energy.Siguard.Engineer.Common.Interfaces;
 using Siemens.Energy.Siguard.Engineer.PMUConfigModule;
 using Xunit;
+using static SiguardEngineer.Tests.EngineerHarness;
 
 namespace SiguardEngineer.Tests
 {
@@ -47,20 +46,10 @@ namespace SiguardEngineer.Tests
         private static PMUView Open(EngineerHarness engineer, string devices, string measurements)
         {
             // the tab shown, its view loaded (the X server maps it after the shell is shown)
-            PMUView view = engineer.OnUi(delegate
-            {
-                TabPage page = engineer.App.Shell.MainTabWorkspace.TabPages.Cast<TabPage>().Single(p => p.Text == "PMU");
-                engineer.App.Shell.MainTabWorkspace.SelectedTab = page;
-                return page.Controls.OfType<PMUView>().Single();
-            });
-            EngineerHarness.WaitFor(() => engineer.OnUi(() => view.Created), 30000);
-
-            string dir = engineer.NewProjectDir("Grid");
-            File.WriteAllText(Path.Combine(dir, "PDP_Config.xml"),
-                "<PDP_CONFIG productName=\"SIGUARD-PDP\" ProjectName=\"Grid\" version=\"V2.00\"><PMUDevices>" + devices + "</PMUDevices>" +
-                XDocument.Load(Path.Combine(engineer.Root, "Engineer", "_Template", "PDP_Config.xml")).Root.Element("UnitTypes") +
-                "<Measurements>" + measurements + "</Measurements></PDP_CONFIG>");
-            Assert.True(engineer.OnUi(() => engineer.Project.OpenProject(Path.Combine(dir, "Grid.sef"))));
+            PMUView view = engineer.ShowTab<PMUView>("PMU");
+            engineer.WriteProject("Grid", "<PDP_CONFIG productName=\"SIGUARD-PDP\" ProjectName=\"Grid\" version=\"V2.00\"><PMUDevices>" + devices + "</PMUDevices>" +
+                engineer.TemplateUnitTypes + "<Measurements>" + measurements + "</Measurements></PDP_CONFIG>");
+            engineer.OpenProject("Grid");
             return view;
         }
 
@@ -74,7 +63,7 @@ namespace SiguardEngineer.Tests
         {
             Control box = Find<Control>(view, field);
             box.Text = text;
-            typeof(Control).GetMethod("OnValidated", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { EventArgs.Empty });
+            Raise(box, "OnValidated", EventArgs.Empty);
         }
 
         private static void Click(PMUView view, string button)
@@ -232,7 +221,7 @@ namespace SiguardEngineer.Tests
                 engineer.OnUi(delegate
                 {
                     grid.Rows[0].Selected = true;
-                    typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new KeyEventArgs(Keys.Delete) });
+                    Raise(grid, "OnKeyDown", new KeyEventArgs(Keys.Delete));
                 });
 
                 Assert.Equal(new[] { "U North 2" }, engineer.OnUi(() => GridColumn(view, "MmName")));

@@ -26,22 +26,16 @@ namespace SiguardEngineer.Tests
         /// returns the path of its PDP_Config.xml.</summary>
         private static string OpenProject(EngineerHarness engineer, string name, params object[] devices)
         {
-            string dir = engineer.ProjectDir(name), template = Path.Combine(engineer.Root, "Engineer", "_Template");
-            Directory.CreateDirectory(dir);
-            foreach (string file in Directory.GetFiles(template))
-                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
-            File.WriteAllText(Path.Combine(dir, name + ".sef"), "");
-            string config = Path.Combine(dir, "PDP_Config.xml");
             string pmus = "", measurements = "";
             for (int i = 0; i < devices.Length; i += 2)
             {
                 pmus += string.Format(Device, devices[i], devices[i + 1], 4712 + i);
                 measurements += string.Format(Phasor, devices[i], 4712 + i);
             }
-            File.WriteAllText(config, File.ReadAllText(config).Replace("</UnitTypes>",
+            engineer.WriteProject(name, File.ReadAllText(Path.Combine(engineer.TemplateDir, "PDP_Config.xml")).Replace("</UnitTypes>",
                 "</UnitTypes><PMUDevices>" + pmus + "</PMUDevices><Measurements>" + measurements + "</Measurements>"));
-            Assert.True(engineer.OnUi(() => engineer.Project.OpenProject(Path.Combine(dir, name + ".sef"))));
-            return config;
+            engineer.OpenProject(name);
+            return Path.Combine(engineer.ProjectDir(name), "PDP_Config.xml");
         }
 
         private static void Save(EngineerHarness engineer)
