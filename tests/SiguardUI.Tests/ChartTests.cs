@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using AxCTSChartLib2_10_PQA;
 using CTSChartLib2_10_PQA;
-using Microsoft.Practices.CompositeUI.EventBroker;
-using Microsoft.Practices.CompositeUI.Utility;
 using Siemens.Energy.Siguard.UI.Domain.ChartModule;
 using Siemens.Energy.Siguard.UI.Domain.ChartModule.AxisDialogForm;
 using Siemens.Energy.Siguard.UI.Domain.ChartModule.PhasorTrailDialogForm;
@@ -27,17 +24,6 @@ namespace SiguardUI.Tests
     /// <summary>The chart module (010) from the UI's start on the PDP simulator: chart area, property list, charts.</summary>
     public class ChartTests
     {
-        public class LimitEditorListener
-        {
-            public LimitInfoViewData Heard;
-
-            [EventSubscription("CreateCurveLimitEvent")]
-            public void OnCreateCurveLimit(object sender, DataEventArgs<LimitInfoViewData> e)
-            {
-                Heard = e.Data;
-            }
-        }
-
         #region Helpers
         /// <summary>Opens a chart area with the toolbar button.</summary>
         private static ChartView OpenChartArea(UiHarness ui)
@@ -109,8 +95,14 @@ namespace SiguardUI.Tests
         /// <summary>Clicks a tool button of the detailed charts, or of a diagram's own tool bar, without waiting for the dialog it opens.</summary>
         internal static void ClickLater(UiHarness ui, ChartView view, string button)
         {
-            ToolStripItem item = ui.OnUi(() => All(view).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).First(i => i.Name == button));
+            ToolStripItem item = ui.OnUi(() => ToolItem(view, button));
             ui.App.Shell.BeginInvoke((Action)item.PerformClick);
+        }
+
+        /// <summary>The item of that name on the tool bars of a chart area.</summary>
+        internal static ToolStripItem ToolItem(ChartView view, string name)
+        {
+            return All(view).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => i.Name == name);
         }
 
         /// <summary>A dialog shown over the shell.</summary>
@@ -122,7 +114,7 @@ namespace SiguardUI.Tests
         }
 
         /// <summary>The x pixel of a time in a chart's first diagram.</summary>
-        private static int PixelOf(AxCTSChart chart, double x)
+        internal static int PixelOf(AxCTSChart chart, double x)
         {
             int left = 0, top = 0, right = 0, bottom = 0;
             chart.GetCTSDiagramsWindowRect(0, ref left, ref top, ref right, ref bottom);
@@ -327,34 +319,6 @@ namespace SiguardUI.Tests
                 ui.OnUi(() => message.Close());
                 UiHarness.WaitFor(() => ui.OnUi(() => 0 == formula.Controls.OfType<Label>().Count()), 10000);
                 Assert.Empty(ui.OnUi(() => All(view).OfType<DetailedChartView>().Single().ChannelIds));
-            }
-        }
-
-        [Fact]
-        public void EditLimitsFromTheChartsContextMenuOpensTheLimitEditorOfTheCurve()
-        {
-            using (UiHarness ui = UiHarness.Simulated())
-            {
-                ChartView view = OpenChartArea(ui);
-                LimitEditorListener listener = ui.OnUi(() => ui.App.RootWorkItem.Items.AddNew<LimitEditorListener>());
-                Drop(ui, view, "AllMeasurements", "A Frequency");
-                AxCTSChart chart = Charts(ui, view, 1)[0];
-                ui.OnUi(delegate
-                {
-                    Point inDiagram = new Point(chart.Width / 2, chart.Height / 2);
-                    Raise(chart, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, inDiagram.X, inDiagram.Y, 0));
-                    chart.ContextMenuStrip.Show(chart, inDiagram);
-                    ToolStripMenuItem editLimits = chart.ContextMenuStrip.Items.Cast<ToolStripMenuItem>().Single();
-                    Assert.Equal("Edit limits", editLimits.Text);
-                    editLimits.DropDownItems.Cast<ToolStripItem>().Single(i => "A Frequency" == i.Text).PerformClick();
-                    chart.ContextMenuStrip.Close();
-
-                    Assert.Equal(40, listener.Heard.Id);
-                    Assert.Same(chart, listener.Heard.Chart);
-                    Assert.Equal(1, listener.Heard.SignalNumber);
-                    Assert.Contains(listener.Heard.LimitViewWorkspace, All(view));
-                    Assert.True(All(view).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => "finishLimitButton" == i.Name).Visible);
-                });
             }
         }
 

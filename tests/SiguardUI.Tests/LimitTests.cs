@@ -2,7 +2,10 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using AxCTSChartLib2_10_PQA;
+using Microsoft.Practices.CompositeUI.EventBroker;
+using Microsoft.Practices.CompositeUI.Utility;
 using Siemens.Energy.Siguard.UI.Domain.ChartModule;
+using Siemens.Energy.Siguard.UI.Domain.ChartModule.Types;
 using Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule;
 using Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
@@ -16,6 +19,17 @@ namespace SiguardUI.Tests
     /// <summary>The measurement limit module (016) from the UI's start on the PDP simulator: curve limits beside a chart, the limit editor.</summary>
     public class LimitTests
     {
+        public class LimitEditorListener
+        {
+            public LimitInfoViewData Heard;
+
+            [EventSubscription("CreateCurveLimitEvent")]
+            public void OnCreateCurveLimit(object sender, DataEventArgs<LimitInfoViewData> e)
+            {
+                Heard = e.Data;
+            }
+        }
+
         // rows of the curve limit view (Max3..Min3) and columns of the limit editor (Id, name, type, unit, Min3..Max3 check and value)
         private const int CurveMax1Row = 2;
         private const int EditorMax1Column = 11;
@@ -62,14 +76,24 @@ namespace SiguardUI.Tests
                 ChartView view;
                 AxCTSChart chart = FrequencyChart(ui, out view);
                 ILimitService limits = ui.OnUi(() => ui.App.RootWorkItem.Services.Get<ILimitService>());
-                ToolStripItem finish = ui.OnUi(() => UiHarness.All(view).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => "finishLimitButton" == i.Name));
+                ToolStripItem finish = ui.OnUi(() => ChartTests.ToolItem(view, "finishLimitButton"));
+                LimitEditorListener listener = ui.OnUi(() => ui.App.RootWorkItem.Items.AddNew<LimitEditorListener>());
                 CurveLimitView curve = ui.OnUi(delegate
                 {
                     Point inDiagram = new Point(chart.Width / 2, chart.Height / 2);
                     UiHarness.Raise(chart, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, inDiagram.X, inDiagram.Y, 0));
                     chart.ContextMenuStrip.Show(chart, inDiagram);
-                    ((ToolStripMenuItem)chart.ContextMenuStrip.Items[0]).DropDownItems.Cast<ToolStripItem>().Single(i => "A Frequency" == i.Text).PerformClick();
+                    ToolStripMenuItem editLimits = chart.ContextMenuStrip.Items.Cast<ToolStripMenuItem>().Single();
+                    Assert.Equal("Edit limits", editLimits.Text);
+                    editLimits.DropDownItems.Cast<ToolStripItem>().Single(i => "A Frequency" == i.Text).PerformClick();
                     chart.ContextMenuStrip.Close();
+
+                    // the limit editor of the curve is asked for (CreateCurveLimitEvent)
+                    Assert.Equal(40, listener.Heard.Id);
+                    Assert.Same(chart, listener.Heard.Chart);
+                    Assert.Equal(1, listener.Heard.SignalNumber);
+                    Assert.Contains(listener.Heard.LimitViewWorkspace, UiHarness.All(view));
+                    Assert.True(finish.Visible);
                     return UiHarness.All(view).OfType<CurveLimitView>().Single();
                 });
                 ui.OnUi(delegate
@@ -94,7 +118,7 @@ namespace SiguardUI.Tests
                     Assert.False(limits.CurveLimitViewEnabled);
                     Assert.Empty(ui.App.RootWorkItem.WorkItems.FindByType<ControlledWorkItem<LimitModule>>().Single().Items.FindByType<CurveLimitView>());
                     // the chart takes a limit again
-                    Assert.True(UiHarness.All(view).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => "editLimitButton" == i.Name).Enabled);
+                    Assert.True(ChartTests.ToolItem(view, "editLimitButton").Enabled);
                 });
             }
         }

@@ -109,7 +109,7 @@ namespace SiguardUI.Tests
             using (UiHarness ui = UiHarness.Simulated())
             {
                 PssView pss = new PssView(ui);
-                ServicesTests.Listener listener = ui.OnUi(() => ui.App.RootWorkItem.Items.AddNew<ServicesTests.Listener>());
+                ServicesTests.Listener listener = ServicesTests.Listen(ui);
                 long right = pss.DataProviderLocator.Right;
 
                 pss.SelectRange("1 Hour");
@@ -125,10 +125,9 @@ namespace SiguardUI.Tests
                     AxCTSChart chart = pss.Chart;
                     int left = 0, top = 0, plotRight = 0, bottom = 0;
                     chart.GetCTSDiagramsWindowRect(0, ref left, ref top, ref plotRight, ref bottom);
-                    Func<double, int> pixel = x => left + (int)Math.Round((x - chart.XBegin) / (chart.XEnd - chart.XBegin) * (plotRight - left));
                     int y = (top + bottom) / 2;
-                    int to = pixel(chart.XBegin + (chart.XEnd - chart.XBegin) / 4);
-                    Raise(chart, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, pixel(chart.Cursor1XValue), y, 0));
+                    int to = ChartTests.PixelOf(chart, chart.XBegin + (chart.XEnd - chart.XBegin) / 4);
+                    Raise(chart, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, ChartTests.PixelOf(chart, chart.Cursor1XValue), y, 0));
                     Raise(chart, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, to, y, 0));
                     Raise(chart, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to, y, 0));
                     double quarter = chart.XBegin + (chart.XEnd - chart.XBegin) / 4, pixelWidth = (chart.XEnd - chart.XBegin) / (plotRight - left);
@@ -204,11 +203,16 @@ namespace SiguardUI.Tests
                 UiHarness.WaitFor(() => ui.OnUi(() => pss.Service<IDPService>().IsPdpStateUp), 10000);
                 Label title = ui.OnUi(() => All(pss.View).OfType<Label>().Single(l => l.Text == "PSS"));
                 IxSsiCommandClient pdp = ui.OnUi(() => (IxSsiCommandClient)pss.Service<IDPService>());
+                ServicesTests.Listener listener = ServicesTests.Listen(ui);
 
                 ui.OnUi(() => pdp.OnPdpMessage(ePdpState.Down));
                 Assert.Equal(Color.FromArgb(255, 20, 147), ui.OnUi(() => title.BackColor));
+                Assert.False(ui.OnUi(() => pss.Service<IPSSService>().IsServerUp));
                 ui.OnUi(() => pdp.OnPdpMessage(ePdpState.Up));
                 Assert.Equal(Color.LightGray, ui.OnUi(() => title.BackColor));
+                Assert.True(ui.OnUi(() => pss.Service<IPSSService>().IsServerUp));
+                // the state reaches its topic
+                Assert.Equal(new[] { false, true }, ui.OnUi(() => listener.PdpStates.ToArray()));
             }
         }
 

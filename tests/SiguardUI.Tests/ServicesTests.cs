@@ -111,7 +111,7 @@ namespace SiguardUI.Tests
             return ui.App.RootWorkItem.Services.Get<T>();
         }
 
-        private static Listener Listen(UiHarness ui)
+        internal static Listener Listen(UiHarness ui)
         {
             return ui.OnUi(() => ui.App.RootWorkItem.Items.AddNew<Listener>());
         }
@@ -431,40 +431,5 @@ namespace SiguardUI.Tests
             }
         }
 
-        [Fact]
-        public void PdpServerStateAndLicenceReachTheirTopics()
-        {
-            using (UiHarness ui = UiHarness.Simulated())
-            {
-                UiHarness.WaitFor(() => Get<IDPService>(ui).IsPdpStateUp, 10000);
-                Listener listener = Listen(ui);
-                IxSsiCommandClient ssiClient = (IxSsiCommandClient)Get<IDPService>(ui);
-                ui.OnUi(delegate
-                {
-                    ssiClient.OnPdpMessage(ePdpState.Down);
-                    Assert.False(Get<IPSSService>(ui).IsServerUp);
-                    ssiClient.OnPdpMessage(ePdpState.Up);
-                    Assert.True(Get<IPSSService>(ui).IsServerUp);
-                    Assert.Equal(new[] { false, true }, listener.PdpStates);
-
-                    Assert.False(Get<IDPService>(ui).IsLicenseInvalid);
-                    ssiClient.OnPdpMessage(ePdpState.NoLicense);
-                    Assert.True(Get<IDPService>(ui).IsLicenseInvalid);
-                    Assert.Equal(1, listener.LicenseInvalid);
-                });
-            }
-        }
-
-        [Fact]
-        public void ClosingTheShellDisposesTheServices()
-        {
-            UiHarness ui = UiHarness.Simulated();
-            DPService dp = (DPService)Get<IDPService>(ui);
-            ui.Close();
-            Assert.True(ui.Exited);
-            Assert.True(dp.GlobalDisposeStarted);
-            Assert.Empty(dp.ChannelDataProvider);
-            Assert.Null(dp.GetChannelDataProvider("CtsChartProvider"));
-        }
     }
 }

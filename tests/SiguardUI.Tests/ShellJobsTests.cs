@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Siemens.Energy.Siguard.UI.Domain.Services;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
+using Siemens.Energy.Siguard.UI.Infrastructure.Library.UI;
 using Siemens.Energy.Siguard.UI.Infrastructure.Shell;
 using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
 using Xunit;
@@ -102,9 +103,8 @@ namespace SiguardUI.Tests
         /// <summary>Points ApplicationData (where the favourites are kept) at a fresh folder.</summary>
         private static string FreshFavoritesFolder()
         {
-            string config = Path.Combine(Path.GetTempPath(), "siguard-favs-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
-            return Path.Combine(Path.Combine(config, "SIGUARD"), "Favorites");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "siguard-favs-" + Guid.NewGuid().ToString("N")));
+            return FavoriteManager.FavoritesFolder;
         }
 
         private static ToolStripComboBox FavoriteList(UiHarness ui)
@@ -206,9 +206,13 @@ namespace SiguardUI.Tests
         {
             using (UiHarness ui = UiHarness.Simulated())
             {
+                ServicesTests.Listener listener = ServicesTests.Listen(ui);
+                Assert.False(ui.OnUi(() => DataProvider(ui).IsLicenseInvalid));
                 ((IxSsiCommandClient)DataProvider(ui)).OnPdpMessage(ePdpState.NoLicense);
                 ui.OnUi(delegate
                 {
+                    // the state reaches its topic
+                    Assert.Equal(1, listener.LicenseInvalid);
                     LicenseCheckDialog dlg = ui.App.Shell.Windowworkspace.SmartParts.OfType<LicenseCheckDialog>().Single();
                     Assert.Equal("SIGUARD PDP UI - License check failed", dlg.FindForm().Text);
                     ((Button)dlg.Controls["button1"]).PerformClick();

@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Practices.CompositeUI.EventBroker;
+using Siemens.Energy.Siguard.UI.Domain.Services;
+using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
 using Siemens.Energy.Siguard.UI.Infrastructure.Interface.Services;
 using Xunit;
 
@@ -53,9 +55,14 @@ namespace SiguardUI.Tests
         {
             UiHarness ui = UiHarness.Simulated();
             ClosingListener listener = ui.OnUi(() => ui.App.RootWorkItem.Items.AddNew<ClosingListener>());
+            DPService dp = (DPService)ui.App.RootWorkItem.Services.Get<IDPService>();
             ui.Close();
             Assert.True(listener.Heard);
             Assert.True(ui.Exited);
+            // the services are disposed
+            Assert.True(dp.GlobalDisposeStarted);
+            Assert.Empty(dp.ChannelDataProvider);
+            Assert.Null(dp.GetChannelDataProvider("CtsChartProvider"));
         }
     }
 }

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using Siemens.Energy.Siguard.UI.Domain.Services;
@@ -107,13 +106,12 @@ namespace SiguardUI.Tests
         /// <summary>Raises the mouse events a user's drag makes on the map's transparent panel.</summary>
         private static void Drag(TransparentPanel panel, Point from, Point to)
         {
-            Action<string, EventArgs> raise = (name, e) => typeof(Control).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(panel, new object[] { e });
-            raise("OnMouseEnter", EventArgs.Empty);
-            raise("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+            UiHarness.Raise(panel, "OnMouseEnter", EventArgs.Empty);
+            UiHarness.Raise(panel, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
             Point middle = new Point((from.X + to.X) / 2, (from.Y + to.Y) / 2);
-            raise("OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, middle.X, middle.Y, 0));
-            raise("OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
-            raise("OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
+            UiHarness.Raise(panel, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, middle.X, middle.Y, 0));
+            UiHarness.Raise(panel, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
+            UiHarness.Raise(panel, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
         }
 
         [Fact]
