@@ -106,8 +106,7 @@ namespace Microsoft.Practices.CompositeUI
                 {
                     Type registerAs = a.RegisterAs ?? t;
                     _rootWorkItem.Services.AddOnDemand(t, registerAs);
-                    if (!a.AddOnDemand)
-                        eager.Add(registerAs);
+                    eager.Add(registerAs);
                 }
             }
             foreach (Type registerAs in eager)

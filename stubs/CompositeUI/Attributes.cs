@@ -18,18 +18,7 @@ namespace Microsoft.Practices.CompositeUI
 {
     /// <summary>A property or parameter that receives a service of the WorkItem (or of its parents).</summary>
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Parameter)]
-    public sealed class ServiceDependencyAttribute : Attribute
-    {
-        private bool _required = true;
-
-        public Type Type { get; set; }
-
-        public bool Required
-        {
-            get { return _required; }
-            set { _required = value; }
-        }
-    }
+    public sealed class ServiceDependencyAttribute : Attribute { }
 
     /// <summary>A class registered as a service of the root WorkItem when its assembly is loaded.</summary>
     [AttributeUsage(AttributeTargets.Class)]
@@ -43,8 +32,6 @@ namespace Microsoft.Practices.CompositeUI
         }
 
         public Type RegisterAs { get; private set; }
-
-        public bool AddOnDemand { get; set; }
     }
 
     /// <summary>Thrown when a required service is missing.</summary>

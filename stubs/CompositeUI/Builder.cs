@@ -50,12 +50,8 @@ namespace Microsoft.Practices.CompositeUI
 
         private static object Resolve(WorkItem workItem, Type type, ICustomAttributeProvider member)
         {
-            object[] sd = member.GetCustomAttributes(typeof(ServiceDependencyAttribute), true);
-            if (sd.Length > 0)
-            {
-                ServiceDependencyAttribute a = (ServiceDependencyAttribute)sd[0];
-                return workItem.Services.Get(a.Type ?? type, a.Required);
-            }
+            if (member.IsDefined(typeof(ServiceDependencyAttribute), true))
+                return workItem.Services.Get(type, true);
             if (member.IsDefined(typeof(CreateNewAttribute), true))
                 return workItem.Items.AddNew(type);
             return workItem.Services.Get(type, false);

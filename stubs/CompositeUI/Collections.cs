@@ -95,11 +95,6 @@ namespace Microsoft.Practices.CompositeUI
             return parent != null ? parent.Get(id) : default(TItem);
         }
 
-        public TTypedItem Get<TTypedItem>(string id) where TTypedItem : TItem
-        {
-            return (TTypedItem)Get(id);
-        }
-
         public bool Contains(string id)
         {
             return Get(id) != null;
@@ -131,9 +126,6 @@ namespace Microsoft.Practices.CompositeUI
         public TItem AddNew(Type typeToBuild, string id)
         {
             object item = Builder.Create(_workItem, typeToBuild);
-            WorkItem child = item as WorkItem;
-            if (child != null)
-                child.SetParent(_workItem);
             Add((TItem)item, id);
             return (TItem)item;
         }
@@ -243,12 +235,12 @@ namespace Microsoft.Practices.CompositeUI
             _workItem = workItem;
         }
 
-        internal void Add(Type serviceType, object serviceInstance, bool buildUp)
+        public void Add(Type serviceType, object serviceInstance)
         {
             if (_services.ContainsKey(serviceType) || _onDemand.ContainsKey(serviceType))
                 throw new ArgumentException("A service of this type already exists: " + serviceType.FullName + ".");
             _services[serviceType] = serviceInstance;
-            if (buildUp && !ReferenceEquals(serviceInstance, _workItem) && !IsBuilt(serviceInstance) && !_workItem.Items.ContainsObject(serviceInstance))
+            if (!ReferenceEquals(serviceInstance, _workItem) && !IsBuilt(serviceInstance) && !_workItem.Items.ContainsObject(serviceInstance))
             {
                 ManagedEntry entry = new ManagedEntry { Item = serviceInstance };
                 _built.Add(entry);
@@ -266,12 +258,7 @@ namespace Microsoft.Practices.CompositeUI
 
         public void Add<TService>(TService serviceInstance)
         {
-            Add(typeof(TService), serviceInstance, true);
-        }
-
-        public void Add(Type serviceType, object serviceInstance)
-        {
-            Add(serviceType, serviceInstance, true);
+            Add(typeof(TService), serviceInstance);
         }
 
         public TService AddNew<TService>()
@@ -287,7 +274,7 @@ namespace Microsoft.Practices.CompositeUI
         public object AddNew(Type serviceType, Type registerAs)
         {
             object instance = Builder.Create(_workItem, serviceType);
-            Add(registerAs, instance, true);
+            Add(registerAs, instance);
             return instance;
         }
 
@@ -308,25 +295,9 @@ namespace Microsoft.Practices.CompositeUI
             _onDemand[registerAs] = serviceType;
         }
 
-        public bool Contains<TService>()
-        {
-            return Contains(typeof(TService));
-        }
-
-        public bool Contains(Type serviceType)
-        {
-            return _services.ContainsKey(serviceType) || _onDemand.ContainsKey(serviceType)
-                || (_workItem.Parent != null && _workItem.Parent.Services.Contains(serviceType));
-        }
-
         public TService Get<TService>()
         {
             return (TService)Get(typeof(TService), false);
-        }
-
-        public TService Get<TService>(bool ensureExists)
-        {
-            return (TService)Get(typeof(TService), ensureExists);
         }
 
         public object Get(Type serviceType)
@@ -350,17 +321,6 @@ namespace Microsoft.Practices.CompositeUI
             if (ensureExists)
                 throw new ServiceMissingException(serviceType);
             return null;
-        }
-
-        public void Remove<TService>()
-        {
-            Remove(typeof(TService));
-        }
-
-        public void Remove(Type serviceType)
-        {
-            _services.Remove(serviceType);
-            _onDemand.Remove(serviceType);
         }
 
         internal void TearDownAll()

@@ -12,17 +12,10 @@ namespace Microsoft.Practices.CompositeUI.Commands
 
     public class Command
     {
-        private sealed class Invoker
-        {
-            public object Target;
-            public EventInfo Event;
-            public Delegate Handler;
-        }
-
         private static readonly MethodInfo OnInvokedMethod =
             typeof(Command).GetMethod("OnInvoked", BindingFlags.Instance | BindingFlags.NonPublic);
 
-        private readonly List<Invoker> _invokers = new List<Invoker>();
+        private readonly List<object> _invokers = new List<object>();
         private CommandStatus _status = CommandStatus.Enabled;
 
         public Command()
@@ -44,10 +37,10 @@ namespace Microsoft.Practices.CompositeUI.Commands
             set
             {
                 _status = value;
-                foreach (Invoker i in _invokers)
+                foreach (object invoker in _invokers)
                 {
-                    ToolStripItem item = i.Target as ToolStripItem;
-                    Control control = i.Target as Control;
+                    ToolStripItem item = invoker as ToolStripItem;
+                    Control control = invoker as Control;
                     if (item != null)
                     {
                         item.Enabled = value == CommandStatus.Enabled;
@@ -75,19 +68,7 @@ namespace Microsoft.Practices.CompositeUI.Commands
                 throw new ArgumentException("The invoker has no event " + eventName + ".");
             Delegate handler = Delegate.CreateDelegate(ev.EventHandlerType, this, OnInvokedMethod);
             ev.AddEventHandler(invoker, handler);
-            _invokers.Add(new Invoker { Target = invoker, Event = ev, Handler = handler });
-        }
-
-        public void RemoveInvoker(object invoker, string eventName)
-        {
-            foreach (Invoker i in _invokers.ToArray())
-            {
-                if (ReferenceEquals(i.Target, invoker) && i.Event.Name == eventName)
-                {
-                    i.Event.RemoveEventHandler(invoker, i.Handler);
-                    _invokers.Remove(i);
-                }
-            }
+            _invokers.Add(invoker);
         }
 
         private void OnInvoked(object sender, EventArgs e)

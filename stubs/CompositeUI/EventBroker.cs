@@ -155,9 +155,6 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
         public EventTopicException(string topic, IList<Exception> exceptions)
             : base("One or more subscribers of topic " + topic + " failed: " + exceptions[0].Message, exceptions[0])
         {
-            Exceptions = exceptions;
         }
-
-        public IList<Exception> Exceptions { get; private set; }
     }
 }

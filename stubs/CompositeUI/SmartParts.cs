@@ -105,7 +105,6 @@ namespace Microsoft.Practices.CompositeUI.SmartParts
     {
         private readonly IComposableWorkspace<TSmartPart, TSmartPartInfo> _workspace;
         private readonly List<TSmartPart> _smartParts = new List<TSmartPart>();
-        private readonly Dictionary<TSmartPart, TSmartPartInfo> _infos = new Dictionary<TSmartPart, TSmartPartInfo>();
         private object _active;
 
         public WorkspaceComposer(IComposableWorkspace<TSmartPart, TSmartPartInfo> workspace)
@@ -118,20 +117,9 @@ namespace Microsoft.Practices.CompositeUI.SmartParts
             get { return new List<object>(_smartParts.ConvertAll(s => (object)s)).AsReadOnly(); }
         }
 
-        public ReadOnlyCollection<TSmartPart> TypedSmartParts
-        {
-            get { return _smartParts.AsReadOnly(); }
-        }
-
         public object ActiveSmartPart
         {
             get { return _active; }
-        }
-
-        public TSmartPartInfo InfoOf(TSmartPart smartPart)
-        {
-            TSmartPartInfo info;
-            return _infos.TryGetValue(smartPart, out info) ? info : default(TSmartPartInfo);
         }
 
         public static TSmartPartInfo Convert(ISmartPartInfo info)
@@ -175,7 +163,6 @@ namespace Microsoft.Practices.CompositeUI.SmartParts
                 return;
             }
             _smartParts.Add(typed);
-            _infos[typed] = info;
             Control control = smartPart as Control;
             if (control != null)
                 control.Disposed += OnSmartPartDisposed;
@@ -196,7 +183,6 @@ namespace Microsoft.Practices.CompositeUI.SmartParts
         private void Forget(TSmartPart typed)
         {
             _smartParts.Remove(typed);
-            _infos.Remove(typed);
             Control control = (object)typed as Control;
             if (control != null)
                 control.Disposed -= OnSmartPartDisposed;
@@ -234,9 +220,7 @@ namespace Microsoft.Practices.CompositeUI.SmartParts
         public void ApplySmartPartInfo(object smartPart, ISmartPartInfo smartPartInfo)
         {
             TSmartPart typed = (TSmartPart)smartPart;
-            TSmartPartInfo info = Convert(smartPartInfo);
-            _infos[typed] = info;
-            _workspace.OnApplySmartPartInfo(typed, info);
+            _workspace.OnApplySmartPartInfo(typed, Convert(smartPartInfo));
         }
 
         public void Hide(object smartPart)

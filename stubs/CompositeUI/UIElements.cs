@@ -10,8 +10,6 @@ namespace Microsoft.Practices.CompositeUI.UIElements
     public interface IUIElementAdapter
     {
         object Add(object uiElement);
-
-        void Remove(object uiElement);
     }
 
     /// <summary>Adds tool strip items to an item collection (of a ToolStrip, MenuStrip, StatusStrip or a
@@ -30,11 +28,6 @@ namespace Microsoft.Practices.CompositeUI.UIElements
             _items.Add((ToolStripItem)uiElement);
             return uiElement;
         }
-
-        public void Remove(object uiElement)
-        {
-            _items.Remove((ToolStripItem)uiElement);
-        }
     }
 
     public class UIExtensionSite : IEnumerable<object>
@@ -52,28 +45,6 @@ namespace Microsoft.Practices.CompositeUI.UIElements
             _adapter.Add(uiElement);
             _items.Add(uiElement);
             return uiElement;
-        }
-
-        public bool Contains(object uiElement)
-        {
-            return _items.Contains(uiElement);
-        }
-
-        public int Count
-        {
-            get { return _items.Count; }
-        }
-
-        public void Remove(object uiElement)
-        {
-            _adapter.Remove(uiElement);
-            _items.Remove(uiElement);
-        }
-
-        public void Clear()
-        {
-            foreach (object o in _items.ToArray())
-                Remove(o);
         }
 
         public IEnumerator<object> GetEnumerator()
@@ -135,11 +106,6 @@ namespace Microsoft.Practices.CompositeUI.UIElements
                     return _workItem.Parent.UIExtensionSites[siteName];
                 throw new KeyNotFoundException("No UI extension site " + siteName + ".");
             }
-        }
-
-        public void UnregisterSite(string siteName)
-        {
-            _sites.Remove(siteName);
         }
 
         public IEnumerator<string> GetEnumerator()

@@ -31,7 +31,7 @@ namespace Microsoft.Practices.CompositeUI
             _workspaces = new ManagedObjectCollection<IWorkspace>(this, o => o is IWorkspace, false);
             _commands = new ManagedObjectCollection<Command>(this, o => o is Command, true);
             _uiExtensionSites = new UIExtensionSiteCollection(this);
-            _services.Add(typeof(WorkItem), this, false);
+            _services.Add(typeof(WorkItem), this);
         }
 
         public string ID { get; internal set; }
@@ -107,11 +107,6 @@ namespace Microsoft.Practices.CompositeUI
                 if (w == other)
                     return true;
             return false;
-        }
-
-        public void Terminate()
-        {
-            Dispose();
         }
 
         public void Dispose()
