@@ -12,11 +12,8 @@ namespace Microsoft.Practices.CompositeUI.WinForms
 {
     public class WindowSmartPartInfo : SmartPartInfo
     {
-        private bool _controlBox = true;
         private bool _maximizeBox = true;
         private bool _minimizeBox = true;
-
-        public bool ControlBox { get { return _controlBox; } set { _controlBox = value; } }
 
         public bool MaximizeBox { get { return _maximizeBox; } set { _maximizeBox = value; } }
 
@@ -25,24 +22,6 @@ namespace Microsoft.Practices.CompositeUI.WinForms
         public int Height { get; set; }
 
         public int Width { get; set; }
-
-        public Icon Icon { get; set; }
-
-        public Point Location { get; set; }
-
-        public bool Modal { get; set; }
-    }
-
-    public enum TabPosition { Beginning, End }
-
-    public class TabSmartPartInfo : SmartPartInfo
-    {
-        private bool _activateTab = true;
-        private TabPosition _position = TabPosition.End;
-
-        public bool ActivateTab { get { return _activateTab; } set { _activateTab = value; } }
-
-        public TabPosition Position { get { return _position; } set { _position = value; } }
     }
 
     public class DeckWorkspace : Control, IComposableWorkspace<Control, SmartPartInfo>
@@ -119,17 +98,11 @@ namespace Microsoft.Practices.CompositeUI.WinForms
         private readonly Dictionary<Control, Form> _windows = new Dictionary<Control, Form>();
         private readonly IWin32Window _owner;
 
-        public WindowWorkspace() : this(null)
-        {
-        }
-
         public WindowWorkspace(IWin32Window owner)
         {
             _owner = owner;
             _composer = new WorkspaceComposer<Control, WindowSmartPartInfo>(this);
         }
-
-        protected Dictionary<Control, Form> Windows { get { return _windows; } }
 
         public event EventHandler<WorkspaceCancelEventArgs> SmartPartClosing;
 
@@ -165,28 +138,17 @@ namespace Microsoft.Practices.CompositeUI.WinForms
                     e.Cancel = !_composer.Close(smartPart);
             };
             form.FormClosed += delegate { Forget(smartPart); };
-            if (smartPartInfo.Modal)
-                form.ShowDialog(_owner);
-            else
-                form.Show(_owner);
+            form.Show(_owner);
         }
 
-        /// <summary>Sets the window's caption, size, boxes, icon and place from the smart part info.</summary>
+        /// <summary>Sets the window's caption, size and boxes from the smart part info.</summary>
         protected virtual void ApplyWindowProperties(Form form, WindowSmartPartInfo info)
         {
             form.Text = info.Title ?? string.Empty;
-            form.ControlBox = info.ControlBox;
             form.MaximizeBox = info.MaximizeBox;
             form.MinimizeBox = info.MinimizeBox;
-            if (info.Icon != null)
-                form.Icon = info.Icon;
             if (info.Width > 0 && info.Height > 0)
                 form.ClientSize = new Size(info.Width, info.Height);
-            if (info.Location != Point.Empty)
-            {
-                form.StartPosition = FormStartPosition.Manual;
-                form.Location = info.Location;
-            }
         }
 
         /// <summary>The window was closed by its user: the smart part leaves the workspace.</summary>
@@ -245,14 +207,14 @@ namespace Microsoft.Practices.CompositeUI.WinForms
         }
     }
 
-    public class TabWorkspace : TabControl, IComposableWorkspace<Control, TabSmartPartInfo>
+    public class TabWorkspace : TabControl, IComposableWorkspace<Control, SmartPartInfo>
     {
-        private readonly WorkspaceComposer<Control, TabSmartPartInfo> _composer;
+        private readonly WorkspaceComposer<Control, SmartPartInfo> _composer;
         private readonly Dictionary<Control, TabPage> _pages = new Dictionary<Control, TabPage>();
 
         public TabWorkspace()
         {
-            _composer = new WorkspaceComposer<Control, TabSmartPartInfo>(this);
+            _composer = new WorkspaceComposer<Control, SmartPartInfo>(this);
         }
 
         public event EventHandler<WorkspaceCancelEventArgs> SmartPartClosing;
@@ -275,16 +237,13 @@ namespace Microsoft.Practices.CompositeUI.WinForms
 
         public void Show(object smartPart) { _composer.Show(smartPart); }
 
-        public virtual void OnShow(Control smartPart, TabSmartPartInfo smartPartInfo)
+        public virtual void OnShow(Control smartPart, SmartPartInfo smartPartInfo)
         {
             TabPage page = new TabPage(smartPartInfo.Title ?? smartPart.Text);
             smartPart.Dock = DockStyle.Fill;
             page.Controls.Add(smartPart);
             _pages[smartPart] = page;
-            if (smartPartInfo.Position == TabPosition.Beginning)
-                TabPages.Insert(0, page);
-            else
-                TabPages.Add(page);
+            TabPages.Add(page);
         }
 
         public virtual void OnActivate(Control smartPart)
@@ -298,7 +257,7 @@ namespace Microsoft.Practices.CompositeUI.WinForms
             }
         }
 
-        public virtual void OnApplySmartPartInfo(Control smartPart, TabSmartPartInfo smartPartInfo)
+        public virtual void OnApplySmartPartInfo(Control smartPart, SmartPartInfo smartPartInfo)
         {
             TabPage page;
             if (_pages.TryGetValue(smartPart, out page) && smartPartInfo.Title != null)
@@ -374,21 +333,7 @@ namespace Microsoft.Practices.CompositeUI.WinForms
                 _smartPart = value;
                 control.Dock = DockStyle.Fill;
                 Controls.Add(control);
-                if (SmartPartShown != null)
-                    SmartPartShown(this, new SmartPartPlaceHolderEventArgs(control));
             }
         }
-
-        public event EventHandler<SmartPartPlaceHolderEventArgs> SmartPartShown;
-    }
-
-    public class SmartPartPlaceHolderEventArgs : EventArgs
-    {
-        public SmartPartPlaceHolderEventArgs(Control smartPart)
-        {
-            SmartPart = smartPart;
-        }
-
-        public Control SmartPart { get; private set; }
     }
 }
