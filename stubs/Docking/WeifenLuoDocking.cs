@@ -20,10 +20,6 @@ namespace WeifenLuo.WinFormsUI.Docking
             _content = content;
         }
 
-        public DockContent Content { get { return _content; } }
-
-        public Form Form { get { return _content; } }
-
         public DockPanel DockPanel { get; internal set; }
 
         public string TabText { get; set; }
@@ -78,7 +74,6 @@ namespace WeifenLuo.WinFormsUI.Docking
         public void Show(DockPanel dockPanel, DockState dockState)
         {
             _handler.DockPanel = dockPanel;
-            dockPanel.Add(this);
             if (_handler.DockState == dockState)
                 dockPanel.Place(this);
             else
@@ -95,7 +90,7 @@ namespace WeifenLuo.WinFormsUI.Docking
         {
             base.OnFormClosed(e);
             if (_handler.DockPanel != null)
-                _handler.DockPanel.Remove(this);
+                _handler.DockPanel.Unplace(this);
         }
     }
 
@@ -106,7 +101,6 @@ namespace WeifenLuo.WinFormsUI.Docking
         private readonly TabControl _documents = new TabControl();
         private readonly TabControl _bottom = new TabControl();
         private readonly Splitter _splitter = new Splitter();
-        private readonly List<DockContent> _contents = new List<DockContent>();
         private readonly Dictionary<DockContent, TabPage> _pages = new Dictionary<DockContent, TabPage>();
 
         public DockPanel()
@@ -138,25 +132,6 @@ namespace WeifenLuo.WinFormsUI.Docking
             return null;
         }
 
-        public IList<DockContent> Contents { get { return _contents.AsReadOnly(); } }
-
-        public DockContent ActiveDocument
-        {
-            get { return ContentOf(_documents.SelectedTab); }
-        }
-
-        internal void Add(DockContent content)
-        {
-            if (!_contents.Contains(content))
-                _contents.Add(content);
-        }
-
-        internal void Remove(DockContent content)
-        {
-            _contents.Remove(content);
-            Unplace(content);
-        }
-
         internal void Select(DockContent content)
         {
             TabPage page;
@@ -166,7 +141,7 @@ namespace WeifenLuo.WinFormsUI.Docking
                 content.BringToFront();
         }
 
-        private void Unplace(DockContent content)
+        internal void Unplace(DockContent content)
         {
             TabPage page;
             if (_pages.TryGetValue(content, out page))
