@@ -144,7 +144,6 @@ namespace CTSChartLib2_10_PQA
     {
         private readonly List<KeyValuePair<double, double>> _points = new List<KeyValuePair<double, double>>();
         private readonly List<KeyValuePair<double, double>> _trail = new List<KeyValuePair<double, double>>();
-        private readonly List<double> _invalidX = new List<double>();
         private readonly List<double> _drawInvalidX = new List<double>();
         private short _trailPoints;
 
@@ -279,10 +278,9 @@ namespace CTSChartLib2_10_PQA
             }
         }
 
+        /// <summary>Only the invalid x values given to DrawInvalidX are marked.</summary>
         public void AddInvalidX(double x)
         {
-            lock (_points)
-                _invalidX.Add(x);
         }
 
         public void DrawInvalidX(double x)
@@ -293,8 +291,6 @@ namespace CTSChartLib2_10_PQA
 
         public void RemoveAllInvalidX()
         {
-            lock (_points)
-                _invalidX.Clear();
         }
 
         public void RemoveAllDrawInvalidX()
@@ -357,25 +353,23 @@ namespace CTSChartLib2_10_PQA
             set
             {
                 lock (_signals)
-                {
-                    while (_signals.Count < value)
-                        _signals.Add(new TSSignalData());
-                    if (_signals.Count > Math.Max((short)0, value))
-                        _signals.RemoveRange(Math.Max((short)0, value), _signals.Count - Math.Max((short)0, value));
-                }
+                    Resize(_signals, Math.Max((short)0, value), () => new TSSignalData());
             }
         }
 
         public short NumYAxis
         {
             get { return (short)_yAxes.Count; }
-            set
-            {
-                while (_yAxes.Count < value)
-                    _yAxes.Add(new TSAxisData());
-                if (_yAxes.Count > value && 0 <= value)
-                    _yAxes.RemoveRange(value, _yAxes.Count - value);
-            }
+            set { Resize(_yAxes, value, () => new TSAxisData()); }
+        }
+
+        /// <summary>Adds new items up to count or cuts the list to count; a negative count leaves it as it is.</summary>
+        internal static void Resize<T>(List<T> list, int count, Func<T> create)
+        {
+            while (list.Count < count)
+                list.Add(create());
+            if (0 <= count && list.Count > count)
+                list.RemoveRange(count, list.Count - count);
         }
 
         public TSSIGNAL Signals(short index)
