@@ -546,17 +546,23 @@ namespace EARTHLib
             }
 
             // areas, then lines, then points on top
+            List<Action>[] passes = { new List<Action>(), new List<Action>(), new List<Action>() };
             lock (Lock)
-                for (int pass = 0; pass < 3; pass++)
-                    foreach (XmlDocument doc in _loaded)
-                        foreach (XmlElement top in Features(doc.DocumentElement))
-                            Draw(g, top, screen, pass);
+            {
+                foreach (XmlDocument doc in _loaded)
+                    foreach (XmlElement top in Features(doc.DocumentElement))
+                        Draw(g, top, screen, passes);
+                foreach (List<Action> pass in passes)
+                    foreach (Action draw in pass)
+                        draw();
+            }
             FeatureGE balloon = _balloon;
             if (balloon != null)
                 g.DrawString(balloon.Name, SystemFonts.DefaultFont, Brushes.Black, 4, 4);
         }
 
-        private void Draw(Graphics g, XmlElement feature, Func<double, double, PointF> screen, int pass)
+        /// <summary>Adds the drawing of the feature's geometries to their passes.</summary>
+        private void Draw(Graphics g, XmlElement feature, Func<double, double, PointF> screen, List<Action>[] passes)
         {
             if (Text(feature, "visibility") == "0")
                 return;
@@ -565,11 +571,11 @@ namespace EARTHLib
                 XmlDocument linked = Linked(LinkOf(feature));
                 if (linked != null)
                     foreach (XmlElement top in Features(linked.DocumentElement))
-                        Draw(g, top, screen, pass);
+                        Draw(g, top, screen, passes);
                 return;
             }
             foreach (XmlElement child in Features(feature))
-                Draw(g, child, screen, pass);
+                Draw(g, child, screen, passes);
             if (feature.LocalName != "Placemark")
                 return;
 
@@ -580,25 +586,25 @@ namespace EARTHLib
                     .Select(v => v.Split(',')).Where(v => v.Length >= 2)
                     .Select(v => screen(double.Parse(v[1], CultureInfo.InvariantCulture), double.Parse(v[0], CultureInfo.InvariantCulture))).ToArray();
                 string kind = ((XmlElement)geometry.ParentNode).LocalName;
-                int geometryPass = points.Length == 1 ? 2 : kind == "LinearRing" ? 0 : 1;
-                if (geometryPass != pass)
-                    continue;
-                if (points.Length == 1)
+                passes[points.Length == 1 ? 2 : kind == "LinearRing" ? 0 : 1].Add(delegate
                 {
-                    using (Brush brush = new SolidBrush(ColorOf(style, "IconStyle", Color.White)))
-                        g.FillEllipse(brush, points[0].X - 5, points[0].Y - 5, 10, 10);
-                    g.DrawString(Text(feature, "name") ?? string.Empty, SystemFonts.DefaultFont, Brushes.Black, points[0].X + 7, points[0].Y - 7);
-                }
-                else if (kind == "LinearRing" && points.Length > 2)
-                {
-                    using (Brush brush = new SolidBrush(ColorOf(style, "PolyStyle", Color.FromArgb(128, Color.White))))
-                        g.FillPolygon(brush, points);
-                }
-                else if (points.Length > 1)
-                {
-                    using (Pen pen = new Pen(ColorOf(style, "LineStyle", Color.White), 2))
-                        g.DrawLines(pen, points);
-                }
+                    if (points.Length == 1)
+                    {
+                        using (Brush brush = new SolidBrush(ColorOf(style, "IconStyle", Color.White)))
+                            g.FillEllipse(brush, points[0].X - 5, points[0].Y - 5, 10, 10);
+                        g.DrawString(Text(feature, "name") ?? string.Empty, SystemFonts.DefaultFont, Brushes.Black, points[0].X + 7, points[0].Y - 7);
+                    }
+                    else if (kind == "LinearRing" && points.Length > 2)
+                    {
+                        using (Brush brush = new SolidBrush(ColorOf(style, "PolyStyle", Color.FromArgb(128, Color.White))))
+                            g.FillPolygon(brush, points);
+                    }
+                    else if (points.Length > 1)
+                    {
+                        using (Pen pen = new Pen(ColorOf(style, "LineStyle", Color.White), 2))
+                            g.DrawLines(pen, points);
+                    }
+                });
             }
         }
 
