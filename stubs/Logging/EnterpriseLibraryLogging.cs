@@ -20,10 +20,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging
 
         public string Title { get; set; }
 
-        public int Priority { get; set; }
-
-        public int EventId { get; set; }
-
         public DateTime TimeStamp { get; set; }
 
         public ICollection<string> Categories { get { return _categories; } }
@@ -41,16 +37,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging
         public static void Write(LogEntry log)
         {
             Trace.WriteLine(log.ToString());
-        }
-
-        public static void Write(object message)
-        {
-            Trace.WriteLine(message);
-        }
-
-        public static void Write(object message, string category)
-        {
-            Trace.WriteLine(message, category);
         }
     }
 }
