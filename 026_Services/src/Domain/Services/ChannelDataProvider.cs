@@ -1268,17 +1268,18 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             {
                 return;
             }
+            // the service's events run on the UI thread, which waits for _Buffer in clearProvider: raise them unlocked
+            if (hasRawClients())
+            {
+                trace_IncEvent();
+                _lastUpdate = container;
+                _service.Dispatch(this, true);
+            }
+            bool timeChanged = false;
             lock (_Buffer)
             {
                 trace_newcontainer(container);
                 trace_startNewContainer();
-
-                if (hasRawClients())
-                {
-                    trace_IncEvent();
-                    _lastUpdate = container;
-                    _service.Dispatch(this, true);
-                }
 
                 trace_startBuffer();
                 _Buffer.addContainer(container);
@@ -1325,13 +1326,20 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                     trace_stopCache();
                     trace_cache();
                     trace_IncEvent();
-                    _service.OnTimeChange(_Cache.MaxTime);
-                    if (!_bDispatchingEventSent)
-                    {
-                        _bDispatchingEventSent = true;
-                        _service.Dispatch(this, false);
-                    }
+                    timeChanged = true;
                 }
+            }
+            if (timeChanged)
+                dispatchTimeChange();
+        }
+
+        private void dispatchTimeChange()
+        {
+            _service.OnTimeChange(_Cache.MaxTime);
+            if (!_bDispatchingEventSent)
+            {
+                _bDispatchingEventSent = true;
+                _service.Dispatch(this, false);
             }
         }
 
@@ -1807,6 +1815,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
         private void flushBuffer()
         {
+            bool timeChanged = false;
             lock (_Buffer)
             {
                 if (_Buffer.TimeStamps().Count() > 0 )
@@ -1840,15 +1849,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                     trace_stopCache();
                     trace_cache();
                     trace_IncEvent();
-                    _service.OnTimeChange(_Cache.MaxTime);
-                    
-                    if (!_bDispatchingEventSent)
-                    {
-                        _bDispatchingEventSent = true;
-                        _service.Dispatch(this, false);
-                    }
+                    timeChanged = true;
                 }
             }
+            if (timeChanged)
+                dispatchTimeChange();
         }
 
 
