@@ -80,7 +80,8 @@ namespace SiguardEngineer.Tests
         /// <summary>The texts of the nodes under the root of a tree ("PSR/job" for nodes below them).</summary>
         private static string[] Nodes(EngineerHarness engineer, string tree)
         {
-            return engineer.OnUi(() => Field<TreeView>(Trees(engineer), tree).Nodes[0].Nodes.Cast<TreeNode>()
+            // before a project is loaded the tree has no root yet
+            return engineer.OnUi(() => Field<TreeView>(Trees(engineer), tree).Nodes.Cast<TreeNode>().Take(1).SelectMany(root => root.Nodes.Cast<TreeNode>())
                 .SelectMany(n => new[] { n.Text }.Concat(n.Nodes.Cast<TreeNode>().Select(c => n.Text + "/" + c.Text))).ToArray());
         }
 
