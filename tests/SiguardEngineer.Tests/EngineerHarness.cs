@@ -12,6 +12,7 @@ using Microsoft.Win32;
 using Siemens.Energy.Siguard.Engineer.Common.Interfaces;
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Shell;
 using Xunit;
+using Siguard.Tests.Shared;
 
 namespace SiguardEngineer.Tests
 {
@@ -227,24 +228,13 @@ namespace SiguardEngineer.Tests
             return found;
         }
 
-        /// <summary>Whether the UI thread runs a dialog's modal loop rather than the shell's (mono keeps the loop's
-        /// context per thread). Call on the UI thread.</summary>
-        private bool InDialogLoop()
-        {
-            Type thread = typeof(Application).GetNestedType("MWFThread", BindingFlags.NonPublic);
-            object current = thread.GetProperty("Current", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
-            ApplicationContext context = (ApplicationContext)thread.GetProperty("Context", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(current);
-            return context != null && context.MainForm != App.Shell;
-        }
-
         /// <summary>Closes the shell as its user would and waits until the Engineer has ended.</summary>
         public void Close()
         {
             if (!Exited)
             {
-                // a dialog that a test closed leaves its modal loop at the next window message; a shell closed inside
-                // that loop (mono) loses the application's quit message: a repaint lets the loop end first
-                WaitFor(() => OnUi(() => { App.Shell.Invalidate(); return !InDialogLoop(); }), 10000);
+                // a dialog closed by a test may still run its modal loop: let it end first (see DialogLoop)
+                WaitFor(() => OnUi(() => { App.Shell.Invalidate(); return !DialogLoop.Runs(App.Shell); }), 10000);
                 App.Shell.BeginInvoke((Action)delegate { App.Shell.Close(); });
                 if (!_thread.Join(60000))
                     throw new TimeoutException("The Engineer did not end after its shell was closed.");
