@@ -84,13 +84,19 @@ namespace Siemens.Energy.SIGUARD.PDP.Tools
       {
         foreach (Process prc in prcLst)
         {
-          prcName = prc.ProcessName;
-          if (prcName.StartsWith("mono") && File.Exists("/proc/" + prc.Id + "/cmdline"))
+          try
           {
-            // under mono the process is "mono": the program is the .exe on its command line
-            String exe = Array.Find(File.ReadAllText("/proc/" + prc.Id + "/cmdline").Split('\0'), arg => arg.EndsWith(".exe", StringComparison.OrdinalIgnoreCase));
-            prcName = exe == null ? prcName : Path.GetFileNameWithoutExtension(exe);
+            // mono reads a process's name when asked (Windows takes it with the list): one that has ended since is passed over
+            prcName = prc.ProcessName;
+            if (prcName.StartsWith("mono") && File.Exists("/proc/" + prc.Id + "/cmdline"))
+            {
+              // under mono the process is "mono": the program is the .exe on its command line
+              String exe = Array.Find(File.ReadAllText("/proc/" + prc.Id + "/cmdline").Split('\0'), arg => arg.EndsWith(".exe", StringComparison.OrdinalIgnoreCase));
+              prcName = exe == null ? prcName : Path.GetFileNameWithoutExtension(exe);
+            }
           }
+          catch (InvalidOperationException) { continue; }
+          catch (IOException) { continue; }
           if (prcName.ToLower() == prcW.ToLower())
           {
             ret = true;
