@@ -27,7 +27,8 @@ if [ -z "$assemblies" ]; then echo "0 passed, 0 failed"; exit 0; fi
 log=$(mktemp)
 rc=0
 for a in $assemblies; do
-  timeout 1800 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" "$a" -noappdomain -parallel none -nologo 2>&1 | tee -a "$log"
+  # timeout runs mono itself: a hung mono is killed, and the pipe to tee closes with it
+  xvfb-run -a -s "-screen 0 1280x1024x24" timeout -k 30 1200 mono "$runner" "$a" -noappdomain -parallel none -nologo 2>&1 | tee -a "$log"
   [ "${PIPESTATUS[0]}" = 0 ] || rc=1
 done
 read total failed < <(grep -o 'Total: *[0-9]*, Errors: *[0-9]*, Failed: *[0-9]*, Skipped: *[0-9]*' "$log" |

@@ -238,6 +238,10 @@ namespace SiguardEngineer.Tests
                 App.Shell.BeginInvoke((Action)delegate { App.Shell.Close(); });
                 if (!_thread.Join(60000))
                     throw new TimeoutException("The Engineer did not end after its shell was closed.");
+                // what the ended program left (fonts, graphics, images) is finalized now, while none of its threads draws:
+                // at a test process's exit on CI, libgdiplus freed a font twice on the finalizer thread
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
             }
             if (_failure != null)
                 throw new Exception("The Engineer failed: " + _failure, _failure);

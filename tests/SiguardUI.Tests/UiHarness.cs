@@ -138,6 +138,10 @@ namespace SiguardUI.Tests
                 WaitFor(() => OnUi(() => { App.Shell.Invalidate(); return !DialogLoop.Runs(App.Shell); }), 10000);
                 App.Shell.BeginInvoke((Action)delegate { App.Shell.Close(); });
                 WaitFor(() => Exited, 60000);
+                // what the ended program left (fonts, graphics, images) is finalized now, while none of its threads draws:
+                // at a test process's exit on CI, libgdiplus freed a font twice on the finalizer thread
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
             }
             if (_failure != null)
                 throw new Exception("The UI failed: " + _failure, _failure);
