@@ -239,7 +239,7 @@ namespace SiguardEngineer.Tests
                 if (!_thread.Join(60000))
                     throw new TimeoutException("The Engineer did not end after its shell was closed.");
                 // what the ended program left (fonts, graphics, images) is finalized now, while none of its threads draws:
-                // at a test process's exit on CI, libgdiplus freed a font twice on the finalizer thread
+                // at a test process's exit on CI, libgdiplus aborted on a double free while deleting a font (not seen here)
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
             }

@@ -139,7 +139,7 @@ namespace SiguardUI.Tests
                 App.Shell.BeginInvoke((Action)delegate { App.Shell.Close(); });
                 WaitFor(() => Exited, 60000);
                 // what the ended program left (fonts, graphics, images) is finalized now, while none of its threads draws:
-                // at a test process's exit on CI, libgdiplus freed a font twice on the finalizer thread
+                // at a test process's exit on CI, libgdiplus aborted on a double free while deleting a font (not seen here)
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
             }
