@@ -548,10 +548,6 @@ namespace WindowsFormsApplication1
 		UInt16 phasorCount = (UInt16)PhasorsTableTmp.Rows.Count;
 		UInt16 analogCount = (UInt16)AnalogTableTmp.Rows.Count;
 		UInt16 digitalCount = (UInt16)DigitalTable.Rows.Count;
-        #region SIMULATION DATA INDEX CALC
-		timeIndex++;
-		if(timeIndex>=timeIndexMax) timeIndex = 0;
-        #endregion
 		if(PhasorFloat)
 		{
 			DataFrameSize += phasorCount * 8;
@@ -630,6 +626,10 @@ namespace WindowsFormsApplication1
 			dfdt = deltaF;
             #endregion
          }
+        #region SIMULATION DATA INDEX CALC
+		timeIndex++;
+		if(timeIndex>=timeIndexMax) timeIndex = 0;
+        #endregion
 
 		UInt16 ifreq;
 		if(FreqFloat)
