@@ -79,6 +79,9 @@ namespace PMU_Comm_UI.Tests
                     Assert.Equal(new[] { "PMU East", "13", "127.0.0.1", "4714", "stopped", "Start", "0", "0" }, Texts(rows[2], boxes));
                     Assert.Equal(Color.LightGreen, rows[0].Controls["textPMUStatus"].BackColor);
                     Assert.Equal(Color.Red, rows[1].Controls["textPMUStatus"].BackColor);
+                    // each value stands under its header: a header sits where its box sits in the row
+                    Assert.Equal(new[] { "lblStartStop", "lblRcvErrCnt", "DeltaRecTime" }.Select(h => ui.Controls[h].Left),
+                        new[] { "buttonStartStop", "textRcvErrCnt", "textTimeStamp" }.Select(b => rows[0].Controls[b].Left));
                     return true;
                 });
             }

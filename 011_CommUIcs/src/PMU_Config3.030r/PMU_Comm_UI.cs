@@ -843,7 +843,7 @@ namespace PMU_Comm_UI_cs
             // CommUI
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.AutoScroll = true;
             this.ClientSize = new System.Drawing.Size(750, 173);
             this.Controls.Add(this.DeltaRecTime);
