@@ -341,9 +341,13 @@ namespace SiguardUI.Tests
                     Assert.Equal(new[] { "40", "10" }, saved.SelectNodes("//ChartView/DetailedChartView/Chart/Diagram/Signal/@id").Cast<XmlNode>().Select(n => n.Value));
 
                     ui.OnUi(() => favourites.LoadFavorite(name));
-                    ChartView rebuilt = ui.OnUi(() => ui.App.Shell.DockWorkspace.SmartParts.OfType<ChartView>().Last());
+                    // the chart area open before is closed: the favourite's one is the only one
+                    ChartView rebuilt = ui.OnUi(() => ui.App.Shell.DockWorkspace.SmartParts.OfType<ChartView>().Single());
                     Assert.NotSame(view, rebuilt);
                     AxCTSChart[] charts = Charts(ui, rebuilt, 2);
+                    ui.OnUi(() => favourites.SaveFavorite(name));
+                    saved.Load(Path.Combine(FavoriteManager.FavoritesFolder, name + ".xml"));
+                    Assert.Equal(2, saved.SelectNodes("//ChartView/DetailedChartView/Chart/Diagram/Signal").Count);
                     ui.OnUi(delegate
                     {
                         Assert.Equal(new long[] { 40, 10 }, All(rebuilt).OfType<DetailedChartView>().Single().ChannelIds);

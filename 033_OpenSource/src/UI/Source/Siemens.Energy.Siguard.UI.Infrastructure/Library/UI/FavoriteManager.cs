@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
+using Siemens.Energy.Siguard.UI.Infrastructure.Interface;
 using Siemens.Energy.Siguard.UI.Infrastructure.Interface.Services;
 using Siemens.Energy.Siguard.UI.Infrastructure.Library.CABExtension;
 using WeifenLuo.WinFormsUI.Docking;
@@ -118,6 +119,12 @@ namespace Siemens.Energy.Siguard.UI.Infrastructure.Library.UI
             Dictionary<long, string> dockStates = new Dictionary<long, string>();
             foreach (XmlElement element in doc.GetElementsByTagName("SmartPart"))
                 dockStates[long.Parse(element.GetAttribute("id"))] = element.GetAttribute("dockState");
+
+            // the modules' views (chart areas, world map) are rebuilt by their serializers: close the open ones first
+            foreach (IxFavSerializer serializer in _serializers)
+                if (serializer is WorkItemController)
+                    foreach (Control view in ((WorkItemController)serializer).WorkItem.SmartParts.FindByType<Control>())
+                        _dockWorkspace.Close(view);
 
             foreach (IxFavSerializer serializer in _serializers)
             {
