@@ -145,7 +145,12 @@ namespace SiguardUI.Tests
                     IxChannelDataContainer samples = cache.GetCacheCopy();
                     return samples.TimeStamps().Select(t => samples.Values(t)).Any(v => v.ContainsKey(40) && high1 == (v[40].State & high1));
                 }, 20000);
-                ui.OnUi(editor.Close);
+                ui.OnUi(delegate
+                {
+                    Find<Button>(editor, "saveButton").PerformClick();
+                    // once the editor is closed the chart opens it again
+                    Assert.True(ChartTests.ToolItem(ui.App.Shell.DockWorkspace.SmartParts.OfType<ChartView>().Single(), "editLimitButton").Enabled);
+                });
             }
         }
 

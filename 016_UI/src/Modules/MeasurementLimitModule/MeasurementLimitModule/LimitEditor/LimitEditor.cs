@@ -1,7 +1,10 @@
 using System;
 using System.Windows.Forms;
 using Microsoft.Practices.CompositeUI;
+using Microsoft.Practices.CompositeUI.EventBroker;
+using Microsoft.Practices.CompositeUI.Utility;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
+using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types;
 
 namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor
 {
@@ -12,6 +15,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor
     public class LimitEditor : Form
     {
         private ILimitService m_LimitService;
+        private eLimitStatus _closeStatus = eLimitStatus.CancelAll;
+
+        //event to indicate the end of the limit editing (the charts take limits again)
+        [EventPublication("LimitChangedEvent", PublicationScope.Global)]
+        public event EventHandler<DataEventArgs<eLimitStatus>> LimitChangedEvent;
 
         [ServiceDependency]
         public ILimitService M_LimitService
@@ -45,6 +53,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor
         private void saveButton_Click(object sender, EventArgs e)
         {
             m_LimitService.FinishLimitValues();
+            _closeStatus = eLimitStatus.ApplyAll;
             Close();
         }
 
@@ -56,6 +65,8 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             m_LimitService.LimitEditorClosed();
+            if (LimitChangedEvent != null)
+                LimitChangedEvent(this, new DataEventArgs<eLimitStatus>(_closeStatus));
             base.OnFormClosed(e);
         }
 
