@@ -270,6 +270,38 @@ namespace SiguardUI.Tests
         }
 
         [Fact]
+        public void PhasorChosenInThePropertyListBecomesTheReferencePhasor()
+        {
+            using (UiHarness ui = UiHarness.Simulated())
+            {
+                ChartView view;
+                AxCTSChart chart = NewChart(ui, "AllMeasurements", "A Voltage L1", true, out view);
+                IChartService charts = ui.OnUi(() => ui.App.RootWorkItem.Services.Get<IChartService>());
+                ListView list = ui.OnUi(() => All(view).OfType<ListView>().Single(l => l.Name == "AllMeasurements"));
+                Func<string, ListViewItem> choose = name => ui.OnUi(delegate
+                {
+                    list.FocusedItem = list.Items.Cast<ListViewItem>().Single(i => i.Text == name);
+                    Raise(list, "OnItemActivate", EventArgs.Empty);
+                    return list.FocusedItem;
+                });
+                choose("A Frequency");
+                Assert.Equal(-1, charts.ReferencePhasor);
+                Assert.Equal("x", choose("A Voltage L1").SubItems[3].Text);
+                Assert.Equal(10, charts.ReferencePhasor);
+                // its own pointer turns to 0 degrees
+                KeyValuePair<double, double>[] points = null, trail;
+                double[] invalid;
+                UiHarness.WaitFor(delegate
+                {
+                    ((TSSignalData)Signal(ui, chart, 0, 0)).Snapshot(out points, out trail, out invalid);
+                    return 2 == points.Length && 0 < points[1].Key && Math.Abs(points[1].Value) < 1e-6 * points[1].Key;
+                }, 20000);
+                Assert.Equal("", choose("A Voltage L1").SubItems[3].Text);
+                Assert.Equal(-1, charts.ReferencePhasor);
+            }
+        }
+
+        [Fact]
         public void NoseCurveChartShowsTheCurveAndTheOperationPoint()
         {
             using (UiHarness ui = UiHarness.Simulated())

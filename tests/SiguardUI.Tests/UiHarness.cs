@@ -115,7 +115,7 @@ namespace SiguardUI.Tests
         /// <summary>Raises a control's event as Windows would (its protected On... method).</summary>
         public static void Raise(Control c, string method, EventArgs e)
         {
-            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
+            c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
         }
 
         /// <summary>Runs an action on the UI thread and returns its result.</summary>

@@ -91,6 +91,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule {
         public void RefPhasorChanged() {
             View.SetRefPhasorColumn(m_ChartService.ReferencePhasor);
         }
+
+        public void ChangeReferencePhasor(long id) {
+            m_ChartService.ReferencePhasor = (id == m_ChartService.ReferencePhasor) ? -1 : id;
+            m_ChartService.ReferencePhasorChanged();
+        }
         
 
         #region Private Methodes

@@ -40,6 +40,8 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             AddList("SelectedMeasurements", "Selected measurements", "Name", "Type", "Unit", "Ref");
             AddList("Formulas", "Formulas", "Name", "Formula", "Type", "Unit");
             AddList("NoseCurves", "Nose curves", "Name");
+            this._listViews[0].ItemActivate += new EventHandler(measurementList_ItemActivate);
+            this._listViews[1].ItemActivate += new EventHandler(measurementList_ItemActivate);
             this.Controls.Add(this._layoutPanel);
             this.Name = "PropertyListView";
             this.Size = new System.Drawing.Size(160, 400);
@@ -259,6 +261,16 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
         {
             ListView listView = (ListView)sender;
             listView.DoDragDrop(listView.SelectedItems, DragDropEffects.Copy);
+        }
+
+        /// <summary>
+        /// A phasor chosen (double-click) becomes the reference phasor, or stops being it.
+        /// </summary>
+        private void measurementList_ItemActivate(object sender, EventArgs e)
+        {
+            ListViewItem item = ((ListView)sender).FocusedItem;
+            if (eChannelDataType.Phasor.ToString() == item.SubItems[1].Text)
+                _presenter.ChangeReferencePhasor(((ListViewItemTagData)item.Tag).MeasurementId);
         }
 
         private void listView_ColumnClick(object sender, ColumnClickEventArgs e)
