@@ -96,8 +96,8 @@ namespace SiguardEngineer.Tests
             return view.MeasurementGrid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => Convert.ToString(r.Cells[column].Value)).ToArray();
         }
 
-        /// <summary>Edits a cell of the measurement grid as its user does (the new row included).</summary>
-        private static void EditCell(PMUView view, int row, string column, object value)
+        /// <summary>Edits a cell of the measurement grid as its user does (the new row included), left with the key given.</summary>
+        private static void EditCell(PMUView view, int row, string column, object value, Keys leave = Keys.None)
         {
             DataGridView grid = view.MeasurementGrid;
             grid.CurrentCell = grid[column, row];
@@ -106,8 +106,11 @@ namespace SiguardEngineer.Tests
             if (grid.EditingControl != null)
                 grid.EditingControl.Text = Convert.ToString(value);
             else
-                grid.CurrentCell.Value = value;
-            grid.EndEdit();
+                ((IDataGridViewEditingCell)grid.CurrentCell).EditingCellFormattedValue = value;
+            if (leave != Keys.None)
+                Raise(grid, "OnKeyDown", new KeyEventArgs(leave));
+            else
+                grid.EndEdit();
         }
 
         private static IConfigData Config(EngineerHarness engineer)
@@ -193,10 +196,11 @@ namespace SiguardEngineer.Tests
                 engineer.OnUi(delegate
                 {
                     Select(view, "North/N2");
-                    EditCell(view, grid.NewRowIndex, "MmName", "U North 2");
+                    EditCell(view, grid.NewRowIndex, "MmName", "U North 2", Keys.Tab);
                 });
                 engineer.OnUi(delegate
                 {
+                    EditCell(view, 0, "MmHigh2Val", "1.2", Keys.Enter);
                     EditCell(view, 1, "MmUnit", "V");
                     EditCell(view, 1, "MmNominalAct", true);
                     EditCell(view, 1, "MmNominalVal", "110");
@@ -230,6 +234,22 @@ namespace SiguardEngineer.Tests
                 Assert.Equal(1003u, engineer.OnUi(() => engineer.Project.GetUniqueId()));
             }
         }
+        [Fact]
+        public void CloseEmptiesThePMUTab()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                PMUView view = Open(engineer, Devices, Measurements);
+                engineer.OnUi(() => Select(view, "North/N1"));
+
+                engineer.OnUi(() => engineer.App.RootWorkItem.Commands["Project_Close"].Execute());
+
+                Assert.Equal("", engineer.OnUi(() => Tree(view)));
+                Assert.Equal(0, engineer.OnUi(() => view.MeasurementGrid.RowCount));
+                Assert.Equal("", engineer.OnUi(() => Find<TextBox>(view, "tbPMUName").Text));
+            }
+        }
+
         [Fact]
         public void NewDuplicateAndDeletePMUDevicesAndPMUs()
         {

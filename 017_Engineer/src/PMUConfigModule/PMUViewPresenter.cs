@@ -139,6 +139,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
         }
 
         [EventSubscription("ProjectEventDataReady")]
+        [EventSubscription("ProjectEventDataEmpty")]
         public void OnUpdateProjectData(object sender, EventArgs e)
         {
             base.View.ViewEnabled = true;
@@ -786,7 +787,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
         private void MeasurementGrid_CurrentCellChanged(object sender, EventArgs e)
         {
             DataGridViewCell meas = base.View.MeasurementGrid.CurrentCell;
-            if (meas != null && meas.RowIndex != -1 && meas.RowIndex != base.View.MeasurementGrid.RowCount - 1 && !skipMGridCellValueChangedEvent)     // sorting has no effect because the headers are not in the range of these ifs
+            if (meas != null && meas.RowIndex != -1 && meas.RowIndex != base.View.MeasurementGrid.RowCount - 1 && !skipMGridCellValueChangedEvent && base.View.MeasurementGrid[((int)dgvPMUsColIdx.MmID), meas.RowIndex].Value != null)     // sorting has no effect because the headers are not in the range of these ifs
             {
                 uint selMID = UInt32.Parse(base.View.MeasurementGrid[((int)dgvPMUsColIdx.MmID), meas.RowIndex].Value.ToString());
                 short Kpmus = -1;
@@ -1148,16 +1149,24 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
             }
             if (needsTreeUpdate == true && suppressSaveChanges == false)
             {
-                cd.SaveChanges(eProjectUpdateType.eChannelChanged);
-                if (firstRefAdded == true || forceTreeViewUpdate == true)
+                Action save = delegate
                 {
-                    _pmuConfigService.UpdatePMUDevsTreeView();
-                    if (idxPMUDev != -1 && idxPMU != -1)
+                    cd.SaveChanges(eProjectUpdateType.eChannelChanged);
+                    if (firstRefAdded == true || forceTreeViewUpdate == true)
                     {
-                        base.View.PmuTreeView.SelectedNode = _pmuConfigService.FindTreeNodeByTag(cd.PMUDevs[idxPMUDev].PMUs[idxPMU]);
+                        _pmuConfigService.UpdatePMUDevsTreeView();
+                        if (idxPMUDev != -1 && idxPMU != -1)
+                        {
+                            base.View.PmuTreeView.SelectedNode = _pmuConfigService.FindTreeNodeByTag(cd.PMUDevs[idxPMUDev].PMUs[idxPMU]);
+                        }
+                        forceTreeViewUpdate = false;
                     }
-                    forceTreeViewUpdate = false;
-                }
+                };
+                // mono commits an edit inside its move to the next cell, which it has taken already: the grid is rebuilt after the move
+                if (base.View.MeasurementGrid.IsCurrentCellInEditMode)
+                    base.View.MeasurementGrid.BeginInvoke(save);
+                else
+                    save();
             }
         }
 
