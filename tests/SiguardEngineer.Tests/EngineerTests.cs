@@ -193,6 +193,9 @@ namespace SiguardEngineer.Tests
                 string written = WithoutComment(config);
                 Assert.Contains("name=\"U1\"", written);
                 Assert.False(engineer.OnUi(() => engineer.Project.CanSave()));
+                // an undo after the save can be saved
+                engineer.OnUi(() => engineer.Project.UndoProject());
+                Assert.True(engineer.OnUi(() => engineer.Project.CanSave()));
 
                 // open what was written and write it again: the same file
                 engineer.OpenProject("Saved");
@@ -240,6 +243,26 @@ namespace SiguardEngineer.Tests
                 Assert.Empty(MeasurementList(engineer));
                 Assert.False(engineer.OnUi(() => engineer.Project.CanUndo()));
                 Assert.Equal("Currently No Project Loaded", engineer.OnUi(() => engineer.Project.Validate().Single().Message));
+            }
+        }
+
+        [Fact]
+        public void ARefusedNewLeavesTheOpenProjectToBeSaved()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                Assert.True(Create(engineer, "ProjB"));
+                Assert.True(Create(engineer, "ProjA"));
+                AddMeasurement(engineer, "U1");
+                string other = File.ReadAllText(Path.Combine(engineer.ProjectDir("ProjB"), "PDP_Config.xml"));
+
+                string message;
+                Assert.False(engineer.Answering(() => engineer.Project.CreateProject("ProjB"), DialogResult.OK, out message));
+                Assert.Contains("cannot create the same project", message);
+                engineer.OnUi(() => engineer.App.RootWorkItem.Commands["Project_Save"].Execute());
+
+                Assert.Equal(other, File.ReadAllText(Path.Combine(engineer.ProjectDir("ProjB"), "PDP_Config.xml")));
+                Assert.Contains("name=\"U1\"", File.ReadAllText(Path.Combine(engineer.ProjectDir("ProjA"), "PDP_Config.xml")));
             }
         }
 
@@ -293,6 +316,14 @@ namespace SiguardEngineer.Tests
                 int pages = PageCount(engineer);
                 Assert.True(pages > 1);
                 Assert.Equal(pages, PageCount(engineer));
+
+                // File > Print, OK on a machine without a printer: reported, and the Engineer goes on
+                engineer.App.Shell.BeginInvoke((Action)(() => engineer.App.RootWorkItem.Commands["Project_Print"].Execute()));
+                Form print = engineer.WaitForForm(f => f.Text == "Print");
+                string message;
+                engineer.Answering(() => { EngineerHarness.All(print).OfType<Button>().Single(b => b.Text == "OK").PerformClick(); return true; }, DialogResult.OK, out message);
+                Assert.Contains("No printers are installed", message);
+                Assert.False(engineer.Exited);
             }
         }
 

@@ -6,6 +6,7 @@ using Microsoft.Practices.CompositeUI.Commands;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.WinForms;
 using Siemens.Energy.Siguard.Engineer.Common.Interfaces;
+using Siemens.Energy.Siguard.Engineer.Common.Library;
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface;
 using Siemens.Energy.Siguard.Engineer.Infrastructure.Interface.Constants;
 
@@ -109,7 +110,16 @@ namespace Siemens.Energy.Siguard.Engineer.Infrastructure.Shell
                 document.PrintPage += ProjectService.printPage;
                 dialog.Document = document;
                 if (dialog.ShowDialog(this) == DialogResult.OK)
-                    document.Print();
+                {
+                    try
+                    {
+                        document.Print();
+                    }
+                    catch (InvalidPrinterException ex)
+                    {
+                        ErrorInfoHandler.Show(ex.Message, "Print");
+                    }
+                }
             }
         }
 

@@ -656,6 +656,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
 
             if (bNotEmpty == true)
             {
+                can_save = true;
                 sProjectUpdateData aUpdateData = new sProjectUpdateData();
                 aUpdateData.Reason = eProjectUpdateReason.UndoRedo;
                 aUpdateData.UpdateType = _HistoryDecorator.CurrentUpdateType;
@@ -671,6 +672,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
 
             if (bNotEmpty == true)
             {
+                can_save = true;
                 sProjectUpdateData aUpdateData = new sProjectUpdateData();
                 aUpdateData.Reason = eProjectUpdateReason.UndoRedo;
                 aUpdateData.UpdateType = _HistoryDecorator.CurrentUpdateType;
@@ -734,7 +736,6 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                 // Build a path name with the given project name
                 string filename = rootPath + _StandardProjectsDir + ProjectName + Path.DirectorySeparatorChar + ProjectName + _MyExtension;
 
-                setProjectNameFromFileName(filename);
                 FileStream fs;
 
                 #region Build local Template file names
@@ -750,8 +751,9 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                 // else error message => this Project is already there and 
                 // Project is not saved under different name thus
 
-                if (!Directory.Exists(projectPath))
+                if (!Directory.Exists(Path.GetDirectoryName(filename)))
                 {
+                    setProjectNameFromFileName(filename);
                     Directory.CreateDirectory(projectPath);
                 }
                 else
