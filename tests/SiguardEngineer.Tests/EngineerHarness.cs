@@ -44,10 +44,7 @@ namespace SiguardEngineer.Tests
             foreach (string file in Directory.GetFiles(ShippedTemplate()))
                 File.Copy(file, Path.Combine(template, Path.GetFileName(file)));
             // the geo web server of each Engineer listens on a free port of its own
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            GeoPort = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            GeoPort = FreePort();
             XDocument graphics = XDocument.Load(Path.Combine(template, "GraphicConfig.xml"));
             graphics.Root.Add(new XElement("EngineerConfiguration", new XAttribute("Port", GeoPort), new XAttribute("ServiceName", "SiguardEngineer"), new XAttribute("Binding", "Local")));
             graphics.Save(Path.Combine(template, "GraphicConfig.xml"));
@@ -151,6 +148,16 @@ namespace SiguardEngineer.Tests
             });
             WaitFor(() => OnUi(() => view.Created), 30000);
             return view;
+        }
+
+        /// <summary>A port of this machine that nothing listens on now.</summary>
+        public static int FreePort()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            return port;
         }
 
         private static string ShippedTemplate()

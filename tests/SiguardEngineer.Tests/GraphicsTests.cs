@@ -163,6 +163,24 @@ namespace SiguardEngineer.Tests
         }
 
         [Fact]
+        public void AProjectOpenedAfterAnotherIsServedOnItsPort()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                Open(engineer);
+                int port = FreePort();
+                engineer.WriteProject("Other", File.ReadAllText(Path.Combine(engineer.ProjectDir("Grid"), "PDP_Config.xml")));
+                File.WriteAllText(Path.Combine(engineer.ProjectDir("Other"), "GraphicConfig.xml"), Graphics(port));
+
+                engineer.OpenProject("Other");
+
+                string href = engineer.OnUi(() => ((GeoConfig)Ge(engineer).GeModel).GeoRootView.Href);
+                Assert.StartsWith("http://localhost:" + port + "/", href);
+                Assert.Contains("SiguardLayerroot.kml", new System.Net.WebClient().DownloadString(href));
+            }
+        }
+
+        [Fact]
         public void ElementsAreCopiedCutPastedMovedDuplicatedAndDeleted()
         {
             using (EngineerHarness engineer = new EngineerHarness())

@@ -1908,7 +1908,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             attributeName1.InnerText = _EngineeringIconPath.Replace(Siemens.Energy.Siguard.Engineer.Common.Library.RegistryHandler.getPath(Siemens.Energy.Siguard.Engineer.Common.Library.RegistryHandler.KeySelector.InstallationPath), "%InstallPath%");
             xmlSubnode.Attributes.Append(attributeName1);
             XmlAttribute attributeName2 = xmlDoc.CreateAttribute("Port");
-            attributeName2.InnerText = _EngineerPort.ToString();
+            attributeName2.InnerText = m_GeoWebServerData.Port.ToString();
 
             xmlSubnode.Attributes.Append(attributeName2);
             return xmlSubnode;

@@ -62,6 +62,8 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                 _rootView.SetGeoItemUpdateSink(this);
             }
             _geoModel = model;
+            _geoWebserver = new LocalGeoWebServer(_geoModel.GeoWebServerData);
+            _geoWebserver.run();
         }
 
         /// <summary>
