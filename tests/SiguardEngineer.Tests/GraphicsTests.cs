@@ -170,13 +170,16 @@ namespace SiguardEngineer.Tests
                 Open(engineer);
                 int port = FreePort();
                 engineer.WriteProject("Other", File.ReadAllText(Path.Combine(engineer.ProjectDir("Grid"), "PDP_Config.xml")));
-                File.WriteAllText(Path.Combine(engineer.ProjectDir("Other"), "GraphicConfig.xml"), Graphics(port));
+                File.WriteAllText(Path.Combine(engineer.ProjectDir("Other"), "GraphicConfig.xml"), Graphics(port).Replace("North", "East"));
 
                 engineer.OpenProject("Other");
 
                 string href = engineer.OnUi(() => ((GeoConfig)Ge(engineer).GeModel).GeoRootView.Href);
                 Assert.StartsWith("http://localhost:" + port + "/", href);
                 Assert.Contains("SiguardLayerroot.kml", new System.Net.WebClient().DownloadString(href));
+                // the map shows the second project's elements, no longer the first's
+                Assert.NotNull(engineer.OnUi(() => GoogleEarthInstance.Instance.GetLayer("East")));
+                Assert.Null(engineer.OnUi(() => GoogleEarthInstance.Instance.GetLayer("North")));
             }
         }
 

@@ -56,14 +56,14 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         public void Reinitialize(GeoConfig model)
         {
             _geoWebserver.Clear();
+            _geoWebserver = new LocalGeoWebServer(model.GeoWebServerData);
+            _geoWebserver.run();
             if (_rootView != null)
             {
                 _rootView.delete();
                 _rootView.SetGeoItemUpdateSink(this);
             }
             _geoModel = model;
-            _geoWebserver = new LocalGeoWebServer(_geoModel.GeoWebServerData);
-            _geoWebserver.run();
         }
 
         /// <summary>

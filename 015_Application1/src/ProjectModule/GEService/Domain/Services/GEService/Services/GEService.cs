@@ -128,7 +128,8 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                 _GeoDataProvider.Reinitialize(_GeoModel);
             }
             _GeoDataProvider.PrepareViews();
-
+            if (_bReady)
+                _instance.PushFile(_GeoModel.GeoRootView.Href);
         }
 
         /// <summary>
