@@ -200,10 +200,13 @@ namespace SiguardUI.Tests
                 ChannelClient client = new ChannelClient();
                 long start = DateTime.UtcNow.Ticks;
                 ui.OnUi(() => ChartOnline(ui, client, start, 10L));
-                UiHarness.WaitFor(() => client.Of(10).Any(v => v.Time > start), 20000);
-                
+                // the minute before start is caught up well before 5 s: what follows comes live, a sample or two at a time
+                long live = start + 5 * TimeSpan.TicksPerSecond;
+                UiHarness.WaitFor(() => client.Of(10).Count(v => v.Time > live) >= 20, 20000);
+
                 Assert.All(client.Of(10), v => Assert.Equal(eChannelDataType.Phasor, v.Type));
-                Assert.Contains(client.Of(10), v => v.Angle != 0.0);
+                IxChannelData[] values = client.Of(10).Where(v => v.Time > live).ToArray();
+                Assert.True(values.Count(v => v.Value != 0.0 && v.Angle != 0.0) > values.Length / 2);
             }
         }
 

@@ -368,8 +368,8 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 for (k = 0; data.CurrentTime < now && k < j; k++)
                 {
                     data.CurrentTime += data.Resolution * TimeSpan.TicksPerMillisecond;
-                    v = values[(k % (maxValues - 1))];
-                    a = angles[(k % (maxValues - 1))];
+                    v = values[(int)(data.CurrentTime / (data.Resolution * TimeSpan.TicksPerMillisecond) % (maxValues - 1))];
+                    a = angles[(int)(data.CurrentTime / (data.Resolution * TimeSpan.TicksPerMillisecond) % (maxValues - 1))];
 
                     foreach (long id in data.ChannelIds)
                     {
