@@ -3,7 +3,8 @@
 // into SiguardUI, beside the SSI managed library (035) whose interfaces it implements. It keeps a TCP
 // connection attempt to the configured PDP server running and reports what it finds as the native
 // client's status codes (SsiResponseMessageTypes): connected or disconnected, the PDP up or down. It
-// holds no data, functions or time slices; requests are answered "disconnected" while no server is up.
+// holds no data, functions or time slices (its formulas, ManagedFormula, take the configuration's functions);
+// requests are answered "disconnected" while no server is up.
 using System;
 using System.Collections.Generic;
 using System.Net.Sockets;
@@ -108,7 +109,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedWrapper
 
         public IxFormula CreateFormula(long ChannelId, int FunctionId, IEnumerable<ParamData> Parameter)
         {
-            return null;
+            return new ManagedFormula(ChannelId, FunctionId, Parameter);
         }
 
         public List<IxFunctionData> GetFunctionList()

@@ -211,6 +211,32 @@ namespace SiguardUI.Tests
         }
 
         [Fact]
+        public void FormulasAreComputedOnChannelsOfTheirOwn()
+        {
+            using (UiHarness ui = UiHarness.Simulated())
+            {
+                // "Sum of two values" (a+b) as the chart's formula editor asks for it: the measurements, then the factor
+                List<ParamData> sum = new List<ParamData>
+                {
+                    new ParamData { ParamType = ParamTypeEnum.MEASUREMENT_ID, ParamMeasID = 40 },
+                    new ParamData { ParamType = ParamTypeEnum.MEASUREMENT_ID, ParamMeasID = 101 },
+                    new ParamData { ParamType = ParamTypeEnum.FACTOR, ParamFactor = 2 }
+                };
+                IChartService charts = Get<IChartService>(ui);
+                long id = ui.OnUi(() => charts.GetFormulaMeasurementId("SumF", 9, 1, sum));
+                Assert.NotEqual(id, ui.OnUi(() => charts.GetFormulaMeasurementId("SumF2", 9, 1, sum)));
+                ChannelClient client = new ChannelClient();
+                ui.OnUi(() => ChartOnline(ui, client, DateTime.UtcNow.Ticks, id, 40, 101));
+
+                UiHarness.WaitFor(() => client.Of(id).Length > 10, 20000);
+                IxChannelData[] values = client.Of(id);
+                IxChannelData[] a = client.Of(40), b = client.Of(101);
+                Assert.All(values, v => Assert.Equal(2 * (a.First(x => x.Time == v.Time).Value + b.First(x => x.Time == v.Time).Value), v.Value, 6));
+                Assert.Contains(values, v => v.Value != 0);
+            }
+        }
+
+        [Fact]
         public void ArchiveRequestFinishesSoTheNextRangeIsFetched()
         {
             using (UiHarness ui = UiHarness.Simulated())

@@ -8,6 +8,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 {
     public class SsiSimCommandFacade : SSIManagedLibrary.IxSsiCommandFacade
     {
+        // ids of the channels made here (formulas), above those of the configuration
+        private long _uniqueId = 1000000;
+
         public void SetCallback(SSIManagedLibrary.IxSsiCommandClient client)
         {
             // the simulated PDP is up: reported once the UI has started, as a server's answer would come
@@ -73,7 +76,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
         public long GetUniqueId()
         {
-            return 0;
+            return ++_uniqueId;
         }
 
         public void FreeUniqueId(long id)

@@ -40,7 +40,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         }
         public SSIManagedLibrary.IxFormula CreateFormula(long ChannelId, int FormulaId, IEnumerable<SSIManagedLibrary.ParamData> Parameter)
         {
-            return null;
+            return new SSIManagedWrapper.ManagedFormula(ChannelId, FormulaId, Parameter);
         }
         public SSIManagedLibrary.IxFormula CreateFormula(long ChannelId, string FormulaName, IEnumerable<SSIManagedLibrary.ParamData> Parameter)
         {
