@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -65,6 +66,27 @@ namespace SiguardUI.Tests
                     filter.Value = "";
                     Assert.All(rows, r => Assert.True(r.Visible));
                 });
+            }
+        }
+
+        [Fact]
+        public void ClickingTheTimeHeaderSortsTheRowsUpThenDownUnderTheFilterRow()
+        {
+            using (UiHarness ui = UiHarness.Simulated())
+            {
+                EventListView events = View<EventListView>(ui);
+                MoveLocator(ui, DateTime.UtcNow.Ticks - TimeSpan.TicksPerHour);
+                UiHarness.WaitFor(() => Rows(ui, events) > 10, 30000);
+                foreach (SortOrder order in new[] { SortOrder.Ascending, SortOrder.Descending })
+                    ui.OnUi(delegate
+                    {
+                        Rectangle header = Grid(events).GetCellDisplayRectangle(0, -1, false);
+                        UiHarness.Raise(Grid(events), "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, header.X + 5, header.Y + 5, 0));
+                        long[] times = Grid(events).Rows.Cast<DataGridViewRow>().Skip(1).Select(r => (long)r.Cells["Time"].Value).ToArray();
+                        Assert.Equal(SortOrder.Ascending == order ? times.OrderBy(t => t) : times.OrderByDescending(t => t), times);
+                        Assert.IsType<ComboBoxCellFilter>(Grid(events).Rows[0].Cells["Name"]);
+                        Assert.Equal(order, Grid(events).Columns["Time"].HeaderCell.SortGlyphDirection);
+                    });
             }
         }
 

@@ -357,7 +357,12 @@ namespace Siemens.Energy.Siguard.UI.Domain.AlarmEventModule
         public override void Sort(DataGridViewColumn dataGridViewColumn, System.ComponentModel.ListSortDirection direction)
         {
             SortOrderDirection = direction;
-            base.Sort(dataGridViewColumn, direction);
+            // mono's Sort(column, direction) parses the formatted times as numbers and never asks OnSortCompare:
+            // the filter row (row 0) first, then the rows by their time value in the direction
+            int sign = direction == ListSortDirection.Ascending ? 1 : -1;
+            base.Sort(Comparer<DataGridViewRow>.Create((x, y) => x == y ? 0 : x.Index == 0 ? -1 : y.Index == 0 ? 1 :
+                sign * ((long)x.Cells[dataGridViewColumn.Index].Value).CompareTo((long)y.Cells[dataGridViewColumn.Index].Value)));
+            dataGridViewColumn.HeaderCell.SortGlyphDirection = direction == ListSortDirection.Ascending ? SortOrder.Ascending : SortOrder.Descending;
             CheckTimeFrame();
             _sortNeeded = true;
        }
@@ -629,19 +634,18 @@ namespace Siemens.Energy.Siguard.UI.Domain.AlarmEventModule
 
         protected override void OnColumnHeaderMouseClick(DataGridViewCellMouseEventArgs e)
         {
+            // sorted with a comparer, the grid keeps no sorted column: the arrow shown is the list's direction (mono sorts on any button)
+            SortOrder shown = Columns[e.ColumnIndex].HeaderCell.SortGlyphDirection;
             base.OnColumnHeaderMouseClick(e);
-            if (e.Button == MouseButtons.Left)
+            if (Columns[e.ColumnIndex].SortMode == DataGridViewColumnSortMode.Automatic)
             {
-                if (Columns[e.ColumnIndex].SortMode == DataGridViewColumnSortMode.Automatic)
+                if (e.Button == MouseButtons.Left ? shown == SortOrder.Ascending : shown == SortOrder.Descending)
                 {
-                    if (SortOrder == SortOrder.Descending)
-                    {
-                        _sortOrderDirection = ListSortDirection.Descending;
-                    }
-                    else
-                    {
-                        _sortOrderDirection = ListSortDirection.Ascending;
-                    }
+                    Sort(Columns[e.ColumnIndex], ListSortDirection.Descending);
+                }
+                else
+                {
+                    Sort(Columns[e.ColumnIndex], ListSortDirection.Ascending);
                 }
             }
             if (e.Button == MouseButtons.Right)
