@@ -320,7 +320,7 @@ namespace SiguardUI.Tests
         }
 
         [Fact]
-        public void FormulaEditorTakesTheDraggedMeasurementsItsInputsAccept()
+        public void FormulaEditorTakesDraggedMeasurementsAndDrawsTheFormulasCurve()
         {
             using (UiHarness ui = UiHarness.Simulated())
             {
@@ -343,8 +343,16 @@ namespace SiguardUI.Tests
                 Drop(ui, view, "AllMeasurements", "A Frequency", first);
                 Assert.Equal("A Frequency", ui.OnUi(() => first.Text));
                 Assert.Equal(DragDropEffects.None, Drop(ui, view, "AllMeasurements", "A Voltage L1", second).Effect);
-                // the last parameter would complete the formula, whose channel ServicesTests follows: a formula curve is not
-                // dropped here, as closing its chart at the end asks the limit service for a curve limit view never opened
+
+                // the last parameter completes the formula: its curve, on a class C channel of its own, is drawn
+                ui.App.Shell.BeginInvoke((Action)delegate { Drop(ui, view, "AllMeasurements", "A Frequency", second); });
+                TSSIGNAL curve = Signal(ui, Charts(ui, view, 1)[0], 0, 0);
+                UiHarness.WaitFor(() => 0 < curve.GetNumData(), 20000);
+                Assert.Equal("Double frequency", ui.OnUi(() => curve.Name));
+                Assert.NotEqual(40, ui.OnUi(() => All(view).OfType<DetailedChartView>().Single().ChannelIds.Single()));
+                // closing its diagram takes the formula's limit entries with it
+                ui.OnUi(() => ToolItem(view, "closeDiagramButton").PerformClick());
+                Assert.Empty(ui.OnUi(() => All(view).OfType<DetailedChartView>().Single().ChannelIds));
             }
         }
 

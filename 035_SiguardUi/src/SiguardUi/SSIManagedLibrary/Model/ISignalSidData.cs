@@ -94,9 +94,8 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
         CLASS_C = 3,
         VOLTAGE_STABILITY_APP = 4,
         POWER_SYSTEM_STATUS_APP = 5,
-        // classes the measurement limit module keeps apart (a curve's own limits, a diagram of the manage diagrams screen)
+        // a class the measurement limit module keeps apart (a curve's own limits)
         CURVE = 6,
-        MANAGEDIAGRAMSMEAS = 7,
     }
 
     public enum eChannelDataType : int

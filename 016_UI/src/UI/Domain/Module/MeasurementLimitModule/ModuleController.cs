@@ -120,7 +120,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule
 			if (m_LimitService != null)
 			{                                
                 // Remove limit table measurements only in Manage Diagram screen
-                if ((eChannelDataClass.MANAGEDIAGRAMSMEAS == class1) & closeLimitViewData.DiagramClosed)
+                if ((eChannelDataClass.CLASS_C == class1) & closeLimitViewData.DiagramClosed)
                 {
                     // remove limit table entry
                     foreach (LimitTable table in m_LimitService.CurveLimitList)
