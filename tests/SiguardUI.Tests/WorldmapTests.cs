@@ -120,11 +120,12 @@ namespace SiguardUI.Tests
             using (MapUi map = new MapUi())
             {
                 GeographicalView view = map.Open();
+                // the service publishes GeoReady (the map takes the earth) before it notes itself ready
+                UiHarness.WaitFor(() => map.Ui.OnUi(() => map.Geo.Ready()), 10000);
                 map.Ui.OnUi(delegate
                 {
                     Assert.False(map.OpenButton.Enabled);
                     Assert.Equal(GoogleEarthInstance.Instance.RenderWidget, view.GeParentPanel.Controls[0].Handle);
-                    Assert.True(map.Geo.Ready());
                 });
 
                 Control render = map.Ui.OnUi(() => view.GeParentPanel.Controls[0]);
