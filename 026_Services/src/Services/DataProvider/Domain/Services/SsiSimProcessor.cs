@@ -368,8 +368,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 for (k = 0; data.CurrentTime < now && k < j; k++)
                 {
                     data.CurrentTime += data.Resolution * TimeSpan.TicksPerMillisecond;
-                    v = values[(int)(data.CurrentTime / (data.Resolution * TimeSpan.TicksPerMillisecond) % (maxValues - 1))];
-                    a = angles[(int)(data.CurrentTime / (data.Resolution * TimeSpan.TicksPerMillisecond) % (maxValues - 1))];
+                    int i = (int)(data.CurrentTime / (data.Resolution * TimeSpan.TicksPerMillisecond) % (maxValues - 1));
+                    v = values[i];
+                    a = angles[i];
 
                     foreach (long id in data.ChannelIds)
                     {
