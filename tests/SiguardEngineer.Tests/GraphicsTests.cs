@@ -163,7 +163,7 @@ namespace SiguardEngineer.Tests
         }
 
         [Fact]
-        public void AProjectOpenedAfterAnotherIsServedOnItsPort()
+        public void AProjectOpenedOrMadeAfterAnotherIsServedOnItsPort()
         {
             using (EngineerHarness engineer = new EngineerHarness())
             {
@@ -180,6 +180,25 @@ namespace SiguardEngineer.Tests
                 // the map shows the second project's elements, no longer the first's
                 Assert.NotNull(engineer.OnUi(() => GoogleEarthInstance.Instance.GetLayer("East")));
                 Assert.Null(engineer.OnUi(() => GoogleEarthInstance.Instance.GetLayer("North")));
+
+                // File > New then takes the template's graphics and port, not the open project's
+                Assert.True(EngineerTests.Create(engineer, "PC"));
+                EngineerTests.AddMeasurement(engineer, "U1");
+                engineer.OnUi(() => engineer.App.RootWorkItem.Commands["Project_Save"].Execute());
+
+                href = engineer.OnUi(() => ((GeoConfig)Ge(engineer).GeModel).GeoRootView.Href);
+                Assert.StartsWith("http://localhost:" + engineer.GeoPort + "/", href);
+                Assert.Contains("SiguardLayerroot.kml", new System.Net.WebClient().DownloadString(href));
+                Assert.Null(engineer.OnUi(() => GoogleEarthInstance.Instance.GetLayer("East")));
+                XDocument saved = XDocument.Load(Path.Combine(engineer.ProjectDir("PC"), "GraphicConfig.xml"));
+                Assert.Equal(engineer.GeoPort.ToString(), saved.Descendants("EngineerConfiguration").Single().Attribute("Port").Value);
+                Assert.Empty(saved.Descendants("GeoItem"));
+                Assert.Empty(saved.Descendants("GeoItemType"));
+                // a graphic configuration that names no port (as the shipped template) is served on the default port
+                string unnamed = Path.Combine(engineer.Root, "Unnamed.xml");
+                File.WriteAllText(unnamed, "<GeoConfiguration />");
+                engineer.OnUi(() => ((GeoConfig)Ge(engineer).GeModel).LoadConfguration(new System.Collections.Generic.List<string> { unnamed }));
+                Assert.StartsWith("http://localhost:8080/", engineer.OnUi(() => ((GeoConfig)Ge(engineer).GeModel).GeoRootView.Href));
             }
         }
 

@@ -240,13 +240,23 @@ namespace SiguardEngineer.Tests
             using (EngineerHarness engineer = new EngineerHarness())
             {
                 PMUView view = Open(engineer, Devices, Measurements);
+                string config = File.ReadAllText(Path.Combine(engineer.ProjectDir("Grid"), "PDP_Config.xml"));
                 engineer.OnUi(() => Select(view, "North/N1"));
+                engineer.OnUi(() => Type(view, "tbPMUDevName", "Renamed"));
+                Assert.True(engineer.OnUi(() => engineer.Project.CanSave()));
 
                 engineer.OnUi(() => engineer.App.RootWorkItem.Commands["Project_Close"].Execute());
 
                 Assert.Equal("", engineer.OnUi(() => Tree(view)));
                 Assert.Equal(0, engineer.OnUi(() => view.MeasurementGrid.RowCount));
                 Assert.Equal("", engineer.OnUi(() => Find<TextBox>(view, "tbPMUName").Text));
+                // as at start-up: nothing to edit, nothing to save
+                Assert.False(engineer.OnUi(() => view.Enabled));
+                Assert.False(engineer.OnUi(() => engineer.Project.CanSave()));
+                Assert.Equal(config, File.ReadAllText(Path.Combine(engineer.ProjectDir("Grid"), "PDP_Config.xml")));
+                engineer.OpenProject("Grid");
+                Assert.True(engineer.OnUi(() => view.Enabled));
+                Assert.StartsWith("North(", engineer.OnUi(() => Tree(view)));
             }
         }
 

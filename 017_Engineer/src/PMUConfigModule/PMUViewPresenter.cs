@@ -138,8 +138,14 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
             base.View.ViewEnabled = false;
         }
 
-        [EventSubscription("ProjectEventDataReady")]
         [EventSubscription("ProjectEventDataEmpty")]
+        public void OnProjectEmpty(object sender, EventArgs e)
+        {
+            OnUpdateProjectData(sender, e);
+            base.View.ViewEnabled = false;  // as at start-up: no project to edit
+        }
+
+        [EventSubscription("ProjectEventDataReady")]
         public void OnUpdateProjectData(object sender, EventArgs e)
         {
             base.View.ViewEnabled = true;

@@ -405,6 +405,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             _GeoItemTypes.Clear();
             _GeoViews.Clear();
             _TempView = null;
+            _currentLoadedGeoItemTypes = null;
         }
         #endregion
 
@@ -859,7 +860,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         private void xExtractWebServerProperties(XmlDocument xmlDoc) 
         { 
             m_GeoWebServerData.Binding =  "Local";
-          
+            m_GeoWebServerData.Port = 8080;
             m_GeoWebServerData.ServiceName = "SiguardEngineerWebServer";
 
             

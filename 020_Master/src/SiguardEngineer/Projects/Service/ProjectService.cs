@@ -358,6 +358,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
             bool bRet = createProjectFiles(projName);
             if (bRet)
             {
+                ProjectEmpty(this, new EventArgs());
                 bRet = openProjectFile(sefPath);
                 if (bRet)
                 {
@@ -639,6 +640,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
         {
             _HistoryDecorator.Clear();
             _bProjectLoaded = false;
+            can_save = false;
 
             ProjectEmpty(this, new EventArgs());
             StartValidation(this, new EventArgs());
