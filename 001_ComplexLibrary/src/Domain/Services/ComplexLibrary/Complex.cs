@@ -190,6 +190,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services.ComplexLibrary
         // square root
         public static Complex sqrt(Complex c)
         {
+            c = Norm(new Complex(c));
             return new Complex(Math.Sqrt(c.mag), (c.ang / 2.0));
         }
 
