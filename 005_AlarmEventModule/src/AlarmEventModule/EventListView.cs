@@ -351,10 +351,13 @@ namespace Siemens.Energy.Siguard.UI.Domain.AlarmEventModule
 
                         if (((long)obj[0]) > (long)eventList.Rows[j].Cells[0].Value)
                         {
-                            eventList.Rows.Add(row);
+                            if (j == eventList.RowCount - 1)
+                                eventList.Rows.Add(row);
+                            else
+                                eventList.Rows.Insert(j + 1, row);
                             if (_presenter.Online)
                             {
-                                _lastAddedRowIndex = j;
+                                _lastAddedRowIndex = j + 1;
                             }
                             break;
                         }
