@@ -288,7 +288,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.AlarmEventModule
                     {
                         foreach (DataGridViewRow otherRow in Rows)
                         {
-                            if (((otherRow.Index != row.Index) && (otherRow.Cells[cell.ColumnIndex].Value == cellValue)) || ((string)cbCell.Value == (string)cellValue))
+                            if (((otherRow.Index != row.Index) && object.Equals(otherRow.Cells[cell.ColumnIndex].Value, cellValue)) || ((string)cbCell.Value == (string)cellValue))
                             {
                                 valueExists = true;
                             }
@@ -331,6 +331,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.AlarmEventModule
                     XmlElement element = (XmlElement)xml;
                     XmlAttribute attribute = element.GetAttributeNode("Name");
                     DataGridViewColumn column = this.Columns[attribute.Value];
+                    if (column == null)
+                    {
+                        continue;
+                    }
                     attribute = element.GetAttributeNode("DisplayIndex");
                     column.DisplayIndex = int.Parse(attribute.Value, CultureInfo.InvariantCulture);
                     attribute = element.GetAttributeNode("Visible");
