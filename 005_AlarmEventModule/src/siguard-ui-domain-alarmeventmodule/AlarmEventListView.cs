@@ -337,7 +337,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.AlarmEventModule
                             ++i;
                             if ((long)obj[_colTimeIndex] > (long)eventList.Rows[j].Cells[_colTimeIndex].Value)
                             {
-                                eventList.Rows.Add(row);
+                                eventList.Rows.Insert(j + 1, row);
                                 break;
                             }
                         }
