@@ -208,6 +208,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
             {
                 if (appdata.NoISDs < i)
                 {
+                    donotlistentotextchange = false;
                     return false;
                 }
                 if (item.ID.ToString(CultureInfo.InvariantCulture) == id)
@@ -325,9 +326,9 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                 i++;
             }
         nodata:
+            donotlistentotextchange = false;
             if (fs)
             {
-                donotlistentotextchange = false;
                 View.EggPtr();
                 appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
             }
@@ -372,8 +373,10 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                     {
                                         if (job.Limits[1].Value.ToString(CultureInfo.InvariantCulture) != svalue)
                                         {
-                                            if (Double.TryParse(svalue, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out job.Limits[1].Value))
+                                            double v;
+                                            if (Double.TryParse(svalue, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out v))
                                             {
+                                                job.Limits[1].Value = v;
                                                 View.EggPtr();
                                                 appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                                             }
@@ -389,8 +392,10 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                 {
                                     if (job.Limits[0].Value.ToString(CultureInfo.InvariantCulture) != svalue)
                                     {
-                                        if (Double.TryParse(svalue, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out job.Limits[0].Value))
+                                        double v;
+                                        if (Double.TryParse(svalue, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out v))
                                         {
+                                            job.Limits[0].Value = v;
                                             View.EggPtr();
                                             appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                                         }
@@ -406,8 +411,10 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                     {
                                         if (job.Limits[0].Value.ToString(CultureInfo.InvariantCulture) != svalue)
                                         {
-                                            if (Double.TryParse(svalue, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out job.Limits[0].Value))
+                                            double v;
+                                            if (Double.TryParse(svalue, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out v))
                                             {
+                                                job.Limits[0].Value = v;
                                                 View.EggPtr();
                                                 appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                                             }
@@ -426,8 +433,10 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                         double x = job.FilterTimeConstant;
                                         if (x.ToString(CultureInfo.InvariantCulture) != svalue)
                                         {
-                                            if (Double.TryParse(svalue, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out item.Job[j].FilterTimeConstant))
+                                            double v;
+                                            if (Double.TryParse(svalue, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out v))
                                             {
+                                                item.Job[j].FilterTimeConstant = v;
                                                 View.EggPtr();
                                                 appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                                             }
@@ -446,8 +455,10 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                     double x = job.FilterTimeConstant;
                                     if (x.ToString(CultureInfo.InvariantCulture) != svalue)
                                     {
-                                        if (Double.TryParse(svalue, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out item.Job[j].FilterTimeConstant))
+                                        double v;
+                                        if (Double.TryParse(svalue, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out v))
                                         {
+                                            item.Job[j].FilterTimeConstant = v;
                                             View.EggPtr();
                                             appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                                         }
