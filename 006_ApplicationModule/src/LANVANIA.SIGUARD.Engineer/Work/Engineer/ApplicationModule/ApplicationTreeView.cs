@@ -234,12 +234,12 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
             ProjectUpdateData.UpdateType = eProjectUpdateType.Save;
             OnUpdateProjectData(this, new DataEventArgs<sProjectUpdateData>(ProjectUpdateData));
 
-            if ((treetypecurrent == TreeTypes.ISD ? this.treenodecurrent_isd : this.treenodecurrent_nc) == null)
+            if ((treetypecurrent == TreeTypes.ISD ? this.treenodecurrent_isd : (treetypecurrent == TreeTypes.PSR ? this.treenodecurrent_psr : this.treenodecurrent_nc)) == null)
             {
                 return;
             }
             this.ApplicationDetailsTreeNodeSelected(treetypecurrent,
-                new Siemens.Energy.Siguard.Engineer.Infrastructure.Interface.EventArgs<string>((treetypecurrent == TreeTypes.ISD ? treenodecurrent_isd.Tag.ToString() : treenodecurrent_nc.Tag.ToString())));
+                new Siemens.Energy.Siguard.Engineer.Infrastructure.Interface.EventArgs<string>((treetypecurrent == TreeTypes.ISD ? treenodecurrent_isd.Tag.ToString() : (treetypecurrent == TreeTypes.PSR ? treenodecurrent_psr.Tag.ToString() : treenodecurrent_nc.Tag.ToString()))));
         }
 
         [EventSubscription("ProjectUpdate")]
@@ -407,8 +407,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                 zTreeNode.SelectedImageIndex = FOLDER_IMAGE_INDEX;
                                 foreach (TreeNode zTreeNode_Child in zTreeNode.Nodes)
                                 {
-                                    if (this.treenodecurrent_nc != null && zTreeNode_Child.Tag.ToString() == this.treenodecurrent_nc.Tag.ToString()
-                                        && TreeView.SelectedNode != null)
+                                    if (this.treenodecurrent_nc != null && zTreeNode_Child.Tag.ToString() == this.treenodecurrent_nc.Tag.ToString())
                                     {
                                         TreeView.SelectedNode = zTreeNode_Child;
                                         this.treenodecurrent_nc = TreeView.SelectedNode;
@@ -714,10 +713,16 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
             switch (treetypecurrent)
             {
                 case TreeTypes.ISD:
-                    this.ApplicationDetailsTest(treetypecurrent, new Siemens.Energy.Siguard.Engineer.Infrastructure.Interface.EventArgs<string>(this.treenodecurrent_isd.Tag.ToString()));
+                    if (this.treenodecurrent_isd != null)
+                    {
+                        this.ApplicationDetailsTest(treetypecurrent, new Siemens.Energy.Siguard.Engineer.Infrastructure.Interface.EventArgs<string>(this.treenodecurrent_isd.Tag.ToString()));
+                    }
                     break;
                 case TreeTypes.NOSECURVE:
-                    this.ApplicationDetailsTest(TreeTypes.NOSECURVE, new Siemens.Energy.Siguard.Engineer.Infrastructure.Interface.EventArgs<string>(this.treenodecurrent_nc.Tag.ToString()));
+                    if (this.treenodecurrent_nc != null)
+                    {
+                        this.ApplicationDetailsTest(TreeTypes.NOSECURVE, new Siemens.Energy.Siguard.Engineer.Infrastructure.Interface.EventArgs<string>(this.treenodecurrent_nc.Tag.ToString()));
+                    }
                     break;
                 case TreeTypes.PSR:
                     this.ApplicationDetailsTest(TreeTypes.PSR, new Siemens.Energy.Siguard.Engineer.Infrastructure.Interface.EventArgs<string>(this.treenodecurrent_psr.Tag.ToString()));
@@ -826,7 +831,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                     }
                     break;
                 case TreeTypes.PSR:
-                    this.ApplicationDetailsTreeNodeNew(treetypecurrent, new Siemens.Energy.Siguard.Engineer.Infrastructure.Interface.EventArgs<string>(treenodecurrent_psr.Tag.ToString()));
+                    this.ApplicationDetailsTreeNodeNew(treetypecurrent, new Siemens.Energy.Siguard.Engineer.Infrastructure.Interface.EventArgs<string>(treenodecurrent_psr == null ? "ROOT" : treenodecurrent_psr.Tag.ToString()));
                     break;
                 default:
                     break;
