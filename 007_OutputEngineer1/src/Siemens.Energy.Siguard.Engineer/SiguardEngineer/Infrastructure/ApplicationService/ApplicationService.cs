@@ -640,7 +640,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationService
         i++;
         if (i > lConfigData.NoPDCServers)
           break;
-        interimResult = Validate_item(TreeTypes.PDC, pdc.PDCServerID);
+        interimResult = Validate_item(TreeTypes.PDC, (uint)pdc.internalPDCServerID);
         foreach (ValidationInfo interimResult1 in interimResult)
         {
           lValidationInfo.Add(interimResult1);
