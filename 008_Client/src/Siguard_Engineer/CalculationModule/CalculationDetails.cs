@@ -1018,6 +1018,12 @@ namespace Siemens.Energy.Siguard.Engineer.CalculationModule
                         break;
                 }
 
+                if ((sParameterType == "Analog" || sParameterType == "Phasor")
+                    && ValidateInput(sParameterType, e, iParameterNumber + 1)
+                    && CheckInputParametersOnInsertedMeasurement(sUnitTypeOfSelectedDevice, shUnitTypeId, sParameterType))
+                {
+                    sParameterType = sUnitTypeOfSelectedDevice;
+                }
                 if (sParameterType == sUnitTypeOfSelectedDevice)
                 {
                     // save the input informations
@@ -1110,8 +1116,7 @@ namespace Siemens.Energy.Siguard.Engineer.CalculationModule
                     case "Degree":
                     case "Hz":
                     case "Hz/s":
-                        bReturn = CheckInputParametersOnInsertedMeasurement
-                            (sUnitTypeOfSelectedDevice, shUnitTypeId, "Analog");
+                        bReturn = true;
                         break;
                 }
             }
@@ -1121,8 +1126,7 @@ namespace Siemens.Energy.Siguard.Engineer.CalculationModule
                 {
                     case "A":
                     case "V":
-                        bReturn = CheckInputParametersOnInsertedMeasurement
-                            (sUnitTypeOfSelectedDevice, shUnitTypeId, "Phasor");
+                        bReturn = true;
                         break;
                 }
             }
