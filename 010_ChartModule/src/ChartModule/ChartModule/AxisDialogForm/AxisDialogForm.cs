@@ -42,6 +42,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule.AxisDialogForm
             this._cancelButton = new Button();
             this._layoutPanel.Dock = DockStyle.Fill;
             this._layoutPanel.ColumnCount = 4;
+            this._layoutPanel.RowCount = 1;
             this._layoutPanel.AutoScroll = true;
             this._layoutPanel.Controls.Add(new Label() { Text = "Curve", AutoSize = true }, 0, 0);
             this._layoutPanel.Controls.Add(new Label() { Text = "Scaling", AutoSize = true }, 1, 0);
@@ -101,6 +102,17 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule.AxisDialogForm
 
         private void okButton_Click(object sender, EventArgs e)
         {
+            for (int i = 0; i < _axisData.Count; i++)
+            {
+                double min, max;
+                if (YAxisSettingsEnum.MANUAL == (YAxisSettingsEnum)_modeBoxes[i].SelectedIndex &&
+                    (!double.TryParse(_minBoxes[i].Text, NumberStyles.Float, CultureInfo.CurrentCulture, out min) ||
+                     !double.TryParse(_maxBoxes[i].Text, NumberStyles.Float, CultureInfo.CurrentCulture, out max) || min >= max))
+                {
+                    MessageBox.Show("Enter a minimum below the maximum.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return;
+                }
+            }
             for (int i = 0; i < _axisData.Count; i++)
             {
                 double min, max;
