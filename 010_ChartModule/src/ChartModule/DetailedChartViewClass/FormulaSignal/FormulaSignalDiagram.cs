@@ -49,6 +49,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
 
             }
 
+            if (signalRow.Value == null)
+            {
+                return;
+            }
+
             Control cont = _detailedChartTableLayoutPanel.GetControlFromPosition(0, row);
             _detailedChartTableLayoutPanel.Controls.Remove(cont);
             _detailedChartTableLayoutPanel.RowStyles[chartrow].Height = _rowHeight;
