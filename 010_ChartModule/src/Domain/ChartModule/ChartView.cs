@@ -143,7 +143,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     ? global::Siemens.Energy.Siguard.UI.Domain.ChartModule.Properties.Resources.ObjectClose
                     : global::Siemens.Energy.Siguard.UI.Domain.ChartModule.Properties.Resources.ColumnsHide;
 
-                if (measList.Width < Width - ChartSplitContainer.Panel2MinSize)
+                if (measList.Width >= ChartSplitContainer.Panel1MinSize && measList.Width <= ChartSplitContainer.Width - ChartSplitContainer.SplitterWidth - ChartSplitContainer.Panel2MinSize)
                 {
                     ChartSplitContainer.SplitterDistance = measList.Width;
                 }
