@@ -108,7 +108,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                     yAxis.Begin = signalTable.Value.YAxisMin;
                                     yAxis.End = signalTable.Value.YAxisMax;
                                 } else {
-                                    if ((yMin != null) && (yMax != null) && (YAxisSettingsEnum.DYNAMIC == signalTable.Value.YAxisSetting)) {
+                                    if ((yMin != null) && (yMax != null) && (YAxisSettingsEnum.MAXIMIZED == signalTable.Value.YAxisSetting)) {
                                         yMin = Math.Min(signal.GetMinYValue(chart.XBegin, chart.XEnd), (double) yMin);
                                         yMax = Math.Max(signal.GetMaxYValue(chart.XBegin, chart.XEnd), (double) yMax);
                                     // Align 0-axis for y-axis to 0.
@@ -325,7 +325,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                         }
                                     }
                                     // Draw the point
-                                    double tempRealTime = (item.Real / yAxis.End) * chart.XEnd;
+                                    double tempRealTime = (null != yAxis) ? (item.Real / yAxis.End) * chart.XEnd : item.Real;
                                     switch (item.Quality) {
                                         case eChannelDataQualityEnum.NO_ERROR:
                                             signal.ClearAll();
@@ -388,7 +388,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                         }
                                     }
                                     // Draw the point
-                                    double tempRealTime = (item.Real / yAxis.End) * chart.XEnd;
+                                    double tempRealTime = (null != yAxis) ? (item.Real / yAxis.End) * chart.XEnd : item.Real;
                                     switch (item.Quality) {
                                         case eChannelDataQualityEnum.NO_ERROR:
                                             signal.ClearAll();
