@@ -74,7 +74,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
         /// <param name="fav">favorites object</param>
         private void BuildValidFav(DetChartView fav)
         {
-            bool signalFound = false; // only true if a signal ID from the fav-object does not exist in the system
+            bool signalFound = false; // only true if a missing signal, an empty diagram or an empty chart was removed from the fav-object
 
             do
             {
@@ -94,13 +94,19 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                             }
                         }
                         if (d.Signals.Count == 0)       // if no signal is left, delete the diagram
+                        {
                             c.Diagrams.Remove(d);
+                            signalFound = true;
+                        }
 
                         if (signalFound)
                             break;
                     }
                     if (c.Diagrams.Count == 0)          // if no diagram is left, delete the chart
+                    {
                         fav.Charts.Remove(c);
+                        signalFound = true;
+                    }
 
                     if (signalFound)
                         break;
