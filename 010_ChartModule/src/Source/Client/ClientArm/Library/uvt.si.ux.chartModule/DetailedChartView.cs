@@ -367,7 +367,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                         Label lblDropTarget = new Label();
                         lblDropTarget.Text = fs.ParameterList[count].ParamName;
                         lblDropTarget.Name = (count + 1).ToString();
+                        tagData = new FormulaLabelTagData();
                         tagData.FunctionId = funcId;
+                        tagData.ParameterType = ParamTypeEnum.MEASUREMENT_ID;
                         tagData.MeasurementId = fs.ParameterList[count].ParamMeasID;
                         tagData.UnitId = fs.UnitList[count];
                         lblDropTarget.Tag = tagData;
