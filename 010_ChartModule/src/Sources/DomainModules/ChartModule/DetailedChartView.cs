@@ -152,6 +152,8 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                     }
                                 }
 
+                                if (null != workAxis)
+                                {
                                 double tmp = measurement.Real / workAxis.End * workChart.XEnd;
                                 switch (measurement.Quality)
                                 {
@@ -170,6 +172,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                                         break;
                                     default:
                                         break;
+                                }
                                 }
                             }
                             else
