@@ -224,11 +224,18 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
 
                 int nCurrentPMUServerIndx = this._presenter.ApplicationService.ExtractIndex4PMUServer(s);
                 int nCurrentInternalPDCServerID = this._presenter.ApplicationService.ExtractinternalPDCServerID(s);
+                int nCurrentLevel = treenodecurrent_dd.Level;
+                string sCurrentTag = treenodecurrent_dd.Tag.ToString();
 
                 foreach (TreeNode iaNode in TreeView.Nodes)   // type levell
                 {
                     iaNode.ImageIndex = (iaNode.ImageIndex == (int)tvIcons.tiValidateError ? (int)tvIcons.tiValidateError : (int)tvIcons.ODmlImgIndx);
                     iaNode.SelectedImageIndex = (iaNode.ImageIndex == (int)tvIcons.tiValidateError ? (int)tvIcons.tiValidateError : (int)tvIcons.ODmlImgIndx);
+                    if (nCurrentLevel == 0)
+                    {
+                        TreeView.SelectedNode = iaNode;
+                        treenodecurrent_dd = TreeView.SelectedNode;
+                    }
 
 
                     foreach (TreeNode isNode in iaNode.Nodes) //  typelevel 2
@@ -240,7 +247,12 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                             pmuNode.ImageIndex = (pmuNode.ImageIndex == (int)tvIcons.tiValidateError ? (int)tvIcons.tiValidateError : (int)tvIcons.MGmlImgIndx);
                             pmuNode.SelectedImageIndex = (pmuNode.ImageIndex == (int)tvIcons.tiValidateError ? (int)tvIcons.tiValidateError : (int)tvIcons.MGmlImgIndx);
                         }
-                        if ( isNode.Tag.ToString() == nCurrentInternalPDCServerID.ToString() )
+                        if (nCurrentLevel == 1 && isNode.Tag.ToString() == sCurrentTag)
+                        {
+                            TreeView.SelectedNode = isNode;
+                            treenodecurrent_dd = TreeView.SelectedNode;
+                        }
+                        if (nCurrentLevel == 2 && isNode.Tag.ToString() == nCurrentInternalPDCServerID.ToString() )
                         {
                             foreach (TreeNode pmuNode in isNode.Nodes)
                             {
