@@ -337,7 +337,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                 if (eAction == eGeoDragAction.Copy)
                 {
                     CopyItem(View.DraggedNode);
-                    PasteItem(node.Parent, node.Parent.Nodes.IndexOf(node));
+                    PasteItem(node, iPos);
                 }
                 else if (eAction == eGeoDragAction.Move)
                     MoveItem(View.DraggedNode, node, iPos);
