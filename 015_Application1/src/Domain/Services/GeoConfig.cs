@@ -190,7 +190,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             List<string> layers = new List<string>();
             foreach (IxGeoView view in _GeoViews.Values)
                 layers.Add(view.Properties.Name);
-            return null;
+            return layers;
         }
 
         public IEnumerable<string> ViewNames
@@ -629,6 +629,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                     }
                 if(_GeoObjects.ContainsKey(childGeoItem.Properties.Id)) 
                 {
+                    _GeoObjects[childGeoItem.Properties.Id].cmd_Delete();
                     _GeoObjects.Remove(childGeoItem.Properties.Id);
                 }
             }
@@ -642,6 +643,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             }
             if(_GeoObjects.ContainsKey(geoView.Properties.Id)) 
             {
+                _GeoObjects[geoView.Properties.Id].cmd_Delete();
                 _GeoObjects.Remove(geoView.Properties.Id);
             }
         }
@@ -680,6 +682,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             {
                 //setup the View Hierachyconfig file
                 _GeoViews["root"].Properties.NetworkLink = "EngineerUI.kml";
+                this._RootGeoView = _GeoViews["root"];
 
                 //set all components to be elements of editor rootview
                 foreach (IxGeoViewEdit view in _GeoViews.Values)
@@ -704,9 +707,10 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             {
                 //setup the View Hierachyconfig for google earth
                 _GeoViews["GoogleRootGeoView"].Properties.NetworkLink = "RootLayer.kml";
+                this._GoogleRootGeoView = _GeoViews["GoogleRootGeoView"];
                 this._GoogleRootGeoView.addChild(_RootGeoView, 0);
             }
-            _GeoViews.Add("GoogleRootGeoView", this._GoogleRootGeoView);
+            _GeoViews["GoogleRootGeoView"] = this._GoogleRootGeoView;
         }
 
         //called by loadconfguration
@@ -1609,12 +1613,12 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                 if (StateStyle.Attributes[i].Name == "MaxValue")
                 {
                     string strMaxVal = StateStyle.Attributes[i].Value;
-                    Double.TryParse(strMaxVal, out maxVal);
+                    Double.TryParse(strMaxVal, NumberStyles.Float, CultureInfo.InvariantCulture, out maxVal);
                 }
                 else if (StateStyle.Attributes[i].Name == "MinValue")
                 {
                     string strMinVal = StateStyle.Attributes[i].Value;
-                    Double.TryParse(strMinVal, out minVal);
+                    Double.TryParse(strMinVal, NumberStyles.Float, CultureInfo.InvariantCulture, out minVal);
                 }
                 else if (StateStyle.Attributes[i].Name == "MinInIntervall")
                 {
