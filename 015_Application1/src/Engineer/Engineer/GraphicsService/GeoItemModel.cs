@@ -156,6 +156,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                     _selectedNode = oldTreeNode;
                 }
             }
+            Reload();
         }
         public void Copy(IEnumerable<TreeNode> nodes)
         {
@@ -191,6 +192,10 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                 {
                     treeNode.Parent.RemoveChild(treeNode);
                     _copyNodes.Add(treeNode);
+                    if (treeNode.Item != null)
+                        _geoConfig.DeleteItem(treeNode.Item.Properties, eProjectUpdateReason.UserEdit);
+                    else
+                        _geoConfig.DeleteView(treeNode.View.Properties, eProjectUpdateReason.UserEdit);
                 }
             }
         }
