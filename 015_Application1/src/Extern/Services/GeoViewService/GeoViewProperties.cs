@@ -29,7 +29,8 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         {
             this._isPushing = properties.Pushing;
             this._showChildren = properties.ShowChildrenList;
-            this._href = properties.Href;
+            GeoViewProperties other = properties as GeoViewProperties;
+            this._href = other != null ? other._href : properties.Href;
             this._NetworkLink = properties.NetworkLink;
         }
 
