@@ -80,7 +80,16 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
 
         public void work()
         {
-            this.m_Socket.Listen(this.m_maxconnection);
+            try
+            {
+                this.m_Socket.Listen(this.m_maxconnection);
+            }
+            catch (Exception)
+            {
+                this.m_bStopped = true;
+                // Maybe the caller has closed the Socket
+                return;
+            }
 
             while (!this.m_bStopped)
             {
@@ -145,6 +154,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             
             
             addFile(Filename, xmlDoc, true);
+            lock (this.m_Files)
             lock (this.BaseFiles)
             {
                 if (!this.BaseFiles.ContainsKey(Filename))
