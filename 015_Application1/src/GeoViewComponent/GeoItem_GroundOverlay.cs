@@ -55,8 +55,8 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
 
             _valid = false;
 
-            XmlElement kmlElement = kmlDoc.CreateElement("Placemark");
-            kmlElement.SetAttribute("targetId", "SiguardElement" + _properties.Id); //Id is mandatory to overwrite existing placemark
+            XmlElement kmlElement = kmlDoc.CreateElement("GroundOverlay");
+            kmlElement.SetAttribute("targetId", "SiguardElement" + _properties.Id); //Id is mandatory to overwrite existing overlay
 
             if (hasDescriptionChanged())
             {
@@ -95,12 +95,6 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             {
                 XmlElement kmlStyle = createStyle(kmlDoc);
                 kmlElement.AppendChild(kmlStyle);
-            }
-
-            if (hasGeometryChanged())
-            {
-                XmlElement kmlLine = createLine(kmlDoc);
-                kmlElement.AppendChild(kmlLine);
             }
 
             _LastUpdate = DateTime.Now;
