@@ -429,7 +429,8 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                     case MouseContext.SelectMode:
                         break;
                     case MouseContext.ZoomMode:
-                        m_mouseState = MouseState.zooming;
+                        if (Control.MouseButtons != MouseButtons.None)
+                            m_mouseState = MouseState.zooming;
                         break;
                 }
             }
