@@ -668,7 +668,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                 XmlElement node = style.createStyleNode(xmlDoc);
                 if (node != null)
                 {
-                    foreach ( XmlNode xmlchild in node.ChildNodes )
+                    foreach ( XmlNode xmlchild in node.ChildNodes.Cast<XmlNode>().ToList() )
                     {
                         if (xmlchild.NodeType == XmlNodeType.Element)
                         {
@@ -702,7 +702,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
 
                 if (node != null)
                 {
-                    foreach (System.Xml.XmlNode xmlchild in node.ChildNodes)
+                    foreach (System.Xml.XmlNode xmlchild in node.ChildNodes.Cast<System.Xml.XmlNode>().ToList())
                     {
                         if (xmlchild.NodeType == XmlNodeType.Element)
                         {
@@ -839,7 +839,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
 
             this._LastUpdate = DateTime.Now;
             this._valid = true;
-            this._created = true;
+            this._created = false;
             return placemarkItem;
         }
 
