@@ -190,7 +190,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         {
             if (_currentProperty != null)
             {
-                _currentProperty.IsDecoration = !Dec;
+                _currentProperty.IsDecoration = Dec;
                 if (_currentProperty.IsDecoration != _currentPropertyUnchanged.IsDecoration)
                 {
                     Boolean updated = _model.UpdateProperties(_currentProperty, leave);
