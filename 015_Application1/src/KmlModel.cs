@@ -71,7 +71,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
     {
       foreach (TreeNode node in nodes)
       {
-        KmlNode kmlNode = _rootNode.findKmlNode(node);
+        KmlNode kmlNode = _rootNode == null ? null : _rootNode.findKmlNode(node);
         if (kmlNode != null)
         {
           _config.ImportKml(_config.RootView.Properties, kmlNode.Element);
@@ -84,6 +84,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
     /// <returns>Selected nodes as TreeView nodes</returns>
     public IEnumerable<TreeNode> GetSelectedNodes()
     {
+      if (_rootNode == null) return new TreeNode[0];
       return _rootNode.GetSelectedNodes();
     }
     /// <summary>
@@ -94,7 +95,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
     /// <returns>Kml element, null if not found</returns>
     public XmlElement GetElement(TreeNode node)
     {
-      KmlNode kmlNode = _rootNode.findKmlNode(node);
+      KmlNode kmlNode = _rootNode == null ? null : _rootNode.findKmlNode(node);
       if (kmlNode != null)
       {
         return kmlNode.Element;
@@ -108,7 +109,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
     /// <returns>Type of kml node</returns>
     public eKmlNodeType GetNodeType(TreeNode node)
     {
-      KmlNode kmlNode = _rootNode.findKmlNode(node);
+      KmlNode kmlNode = _rootNode == null ? null : _rootNode.findKmlNode(node);
       if (kmlNode != null)
       {
         return kmlNode.Type;
