@@ -454,11 +454,10 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             {
                 cnt++;
             }
-            if (cnt > 0)
+            if (cnt <= 0)
             {
-                return;
+                _instance.goolgeearth_already_run_by_other_application = false;
             }
-            _instance.goolgeearth_already_run_by_other_application = false;
 
             try
             {
