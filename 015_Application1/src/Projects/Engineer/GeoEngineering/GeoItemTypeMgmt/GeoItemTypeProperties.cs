@@ -141,6 +141,9 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
       ret.Images = this.Images;
       ret.StyleNames = this._styleNames;
       ret.ToolTip = this._toolTip;
+      ret.GeometryProperties = this._geometryProperties;
+      ret.LevelOfDetail = this._levelOfDetail;
+      ret._standardIconPath = this._standardIconPath;
       return ret;
     }
 
