@@ -29,7 +29,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             double grad = 0.0;
             for (int i = 0; i <= gonN; i++)
             {
-                grad = 360 / gonN;
+                grad = 2 * Math.PI * i / gonN;
                 GPSData punkt = new GPSData();
                 punkt.Lat = center.Lat + (Math.Sin(grad) * radiusInMeter);
                 punkt.Lon = center.Lon + (Math.Cos(grad) * radiusInMeter);
@@ -57,7 +57,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             StringBuilder KML = new StringBuilder();
             double circ = radius * 2 * Math.PI; //circ is the circumference of the Circlesector
             int gonN = (int)(Math.Max(25, circ * detail / 10) / 2 * Math.PI *(DegreeEnd-DegreeStart)); //gonN = number of "corners" of the circle
-            double grad = DegreeEnd;
+            double grad = (DegreeEnd + heading) * Math.PI / 180;
             GPSData start = new GPSData();
             start.Lat = center.Lat + (Math.Sin(grad) * radius);
             start.Lon = center.Lon + (Math.Cos(grad) * radius);
@@ -67,14 +67,14 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             grad = 0.0;
             for (int i = 0; i < gonN; i++)
             {
-                grad = 360 / gonN;
+                grad = (DegreeStart + heading + (DegreeEnd - DegreeStart) * i / gonN) * Math.PI / 180;
                 GPSData punkt = new GPSData();
                 punkt.Lat = center.Lat + (Math.Sin(grad) * radius);
                 punkt.Lon = center.Lon + (Math.Cos(grad) * radius);
                 punkt.Alt = 0;
                 KML.Append(punkt.Lat);
                 KML.Append(",");
-                KML.Append(punkt.Lat);
+                KML.Append(punkt.Lon);
                 KML.Append(",");
                 KML.Append(punkt.Alt);
                 KML.Append(";");
@@ -155,7 +155,13 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         public static String drawCylinder(GPSData center, long radius, long height, int details)
         {
             List<GPSData> circle = new List<GPSData>();
-            drawCircle(center, radius, details);
+            double circ = radius * 2 * Math.PI;
+            int gonN = (int)Math.Max(25, circ * details / 10);
+            for (int i = 0; i <= gonN; i++)
+            {
+                double grad = 2 * Math.PI * i / gonN;
+                circle.Add(new GPSData(center.Lat + Math.Sin(grad) * radius, center.Lon + Math.Cos(grad) * radius, 0));
+            }
             String ret = raisePolygone(circle, height);
             return ret;
         }
@@ -164,7 +170,12 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         #region cube
         public static String drawCube(GPSData center, long a, long b, long c, long heading) {
             List<GPSData> rect = new List<GPSData>();
-            drawRect(center, a, b, heading);
+            double da = a / 2.0;
+            double db = b / 2.0;
+            rect.Add(new GPSData(center.Lat - da, center.Lon - db, center.Alt));
+            rect.Add(new GPSData(center.Lat + da, center.Lon - db, center.Alt));
+            rect.Add(new GPSData(center.Lat + da, center.Lon + db, center.Alt));
+            rect.Add(new GPSData(center.Lat - da, center.Lon + db, center.Alt));
             String ret = raisePolygone(rect,c);
             return ret;
         }
@@ -281,11 +292,12 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                     double heading = getHeading(lastPoint,currentPoint);
                     double pointer = 0;                     // moves through the total length
                     bool last = true;                       // is there space in the last Line or is it to short
-                    bool full = true;                       // is the last point a Start or End point of the last line
+                    bool full = false;                      // is the last point a Start or End point of the last line
                     double allowedLength = 0.0;             // if last dashline is longer then the allowed length, the rest of it is attached to the next space
 
                     while (pointer < totalLength)
                     {
+                        singleLine.Clear();
                         if (full)
                         {
                             full = false;
@@ -300,7 +312,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                         }                        
                         else if(last)
                         {
-                            if (pointer < length)
+                            if (totalLength - pointer < length)
                             {
                                 allowedLength = length - (totalLength - pointer);
                                 full = true;
@@ -329,6 +341,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                         }
                         else
                         {
+                            last = true;
                             pointer += distance;
                         }
                     }
@@ -376,7 +389,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             GPSData punkt;
             foreach (GPSData gps in vector)
             {
-                punkt = new GPSData( gps.Lon + delta.Lon, gps.Lat + delta.Lat, gps.Alt + delta.Alt );
+                punkt = new GPSData( gps.Lat + delta.Lat, gps.Lon + delta.Lon, gps.Alt + delta.Alt );
                 gpsvectorminus.Add(punkt);
             }
             return gpsvectorminus;
@@ -508,8 +521,8 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         private static double getHeading(GPSData gps1, GPSData gps2)
         {
             double heading = 0;
-            GPSData gpsdiv = new GPSData(gps1 - gps2); 
-            heading = (gpsdiv.Lat / gpsdiv.Lon);
+            GPSData gpsdiv = new GPSData(gps2 - gps1); 
+            heading = Math.Atan2(gpsdiv.Lat, gpsdiv.Lon);
             return heading;
         }
         /// <summary>
