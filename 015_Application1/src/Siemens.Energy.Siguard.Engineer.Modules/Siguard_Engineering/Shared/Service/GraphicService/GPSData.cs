@@ -103,10 +103,11 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
     public static string toKmlVector(IEnumerable<string> list)
     {
       StringBuilder data = new StringBuilder();
+      int index = 0;
       foreach (string vect in list)
       {
         data.Append(vect);
-        if (vect != list.Last())
+        if (++index < list.Count())
         {
           data.Append(" ");
         }
@@ -340,14 +341,14 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             double x4 = P21.Lat - P22.Lat;
             if (x4 == 0)
             {
-              break;
+              continue;
             }
             double m2 = x3 / x4;
             double c2 = P21.Lon - (m2 * P21.Lat);
             double det = m1 - m2;
             if (det == 0)
             {
-              break;
+              continue;
             }
             double SchnittLat = (c2 - c1) / det;
             double SchnittLon = ((m1 * c2) - (m2 * c1)) / det;
@@ -770,7 +771,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
       double retVal = 0.0;
       bool neg = false;
 
-      str = str.Trim(new char[] { '<', '>', ';', ':', '|', '#' });
+      str = str.Trim(new char[] { '<', '>', ';', ':', '|', '#', ' ', '\t', '\r', '\n' });
       if (str.Contains("-"))
       {
         neg = true;
