@@ -32,6 +32,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         /// The m_ update xml doc.
         /// </summary>
         private XmlDocument m_UpdateXmlDoc;
+        private readonly object m_UpdateLock = new object();
 
         /// <summary>
         /// The m_is valid.
@@ -777,7 +778,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         {
             lock (m_geoItems)
             {
-                lock(m_UpdateXmlDoc)
+                lock(m_UpdateLock)
                 {
                     try
                     {
@@ -840,7 +841,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         {
             lock (m_geoItems)
             {
-                lock (m_UpdateXmlDoc)
+                lock (m_UpdateLock)
                 {
                     try
                     {
@@ -849,7 +850,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                             m_isValid = false;
 
                             XmlDocument xmlDoc = createUpdateDocument();
-                            XmlElement document = getNode(xmlDoc, KMLConst.cDocumentNode);
+                            XmlElement document = (XmlElement)getNode(xmlDoc, KMLConst.cCreateNode).FirstChild;
 
                             foreach (IxGeoItemEdit childItem in m_geoItems)
                             {
@@ -994,7 +995,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
 
         public void imp_PushUpdate()
         {
-            lock (m_UpdateXmlDoc)
+            lock (m_UpdateLock)
             {
                 if (!IsCreated())
                 {
@@ -1309,7 +1310,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         /// </param>
         public void onGeoItemUpdate(string Id, XmlDocument kmlDoc)
         {
-            lock (m_UpdateXmlDoc)
+            lock (m_UpdateLock)
             {
                 if (kmlDoc.ChildNodes.Count > 0)
                 {
