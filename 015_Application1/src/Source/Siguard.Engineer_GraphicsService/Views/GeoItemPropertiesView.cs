@@ -1018,11 +1018,11 @@ using Microsoft.Practices.CompositeUI.EventBroker;
                 
 
                 double.TryParse(row.Cells[0].Value.ToString(), System.Globalization.NumberStyles.Any,
-                                System.Globalization.CultureInfo.InstalledUICulture.NumberFormat, out longitude);
+                                System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out longitude);
                 double.TryParse(row.Cells[1].Value.ToString(), System.Globalization.NumberStyles.Any,
-                                System.Globalization.CultureInfo.InstalledUICulture.NumberFormat, out latitude);
+                                System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out latitude);
                 double.TryParse(row.Cells[2].Value.ToString(), System.Globalization.NumberStyles.Any,
-                                System.Globalization.CultureInfo.InstalledUICulture.NumberFormat, out altitude);
+                                System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out altitude);
 
                 GeoCameraData tmpData = new GeoCameraData();
                 tmpData._altitude = altitude;
