@@ -297,7 +297,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor
         _newLimit.NewValue = Convert.ToDouble(limitCell.Value);
 
         // ignore limit equal to previously updated value
-        if ("" != _lastTextList[e.RowIndex][(e.ColumnIndex - 5) / 2] && 
+        if (!string.IsNullOrEmpty(_lastTextList[e.RowIndex][(e.ColumnIndex - 5) / 2]) && 
              Convert.ToDouble( _lastTextList[e.RowIndex][(e.ColumnIndex - 5) / 2] ) == _newLimit.NewValue)
         {
           return;
