@@ -593,6 +593,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
             }
             catch (System.Runtime.InteropServices.ExternalException)
             {
+                suppressSaveChanges = false;
                 String errMsg = "The Clipboard could not be accessed. Please try again.";
                 String caption = "No Access to Clipboard";
                 MessageBoxButtons buttons = MessageBoxButtons.OK;
@@ -975,7 +976,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                     }
                     break;
                 case (int)dgvPMUsColIdx.MmNominalAct:
-                    var dummy0 = (bool)(cd.Measurements[iM].Nominal.isActive = (cV == "True" ? true : false));
+                    var dummy0 = (bool)(cd.Measurements[iM].Nominal.isActive != (cV == "True" ? true : false));
                     if (dummy0)
                     {
                         cd.Measurements[iM].Nominal.isActive = (cV == "True" ? true : false);
