@@ -938,6 +938,8 @@ namespace Siemens.Energy.Siguard.Engineer.PMUService
 			List<ValidationInfo> validationList = new List<ValidationInfo>();
 			IConfigData configData = _ProjectService.PMUConfigData;
 			Int32 idxMeasurement = GetMeasurementIndexByID(measurementID);
+			if (idxMeasurement == -1)
+				return validationList.ToArray();
 
 			Int16 invalidErrorCode = configData.Measurements[idxMeasurement].ValidateMeasurement();
 		    if ((invalidErrorCode & 2) != 0)
