@@ -363,7 +363,7 @@ namespace WindowsFormsApplication1
 			} else
 			{
 				int lastc = digitalCount % 16;
-				UInt16 last = (UInt16)(1 << lastc);
+				UInt16 last = (UInt16)((lastc == 0) ? 0 : (1 << lastc));
 				last--;
 				ConfigFrame[index++] = Convert.ToByte((last>>8)&0xFF);
 				ConfigFrame[index++] = Convert.ToByte((last>>0)&0xFF);
@@ -655,6 +655,7 @@ namespace WindowsFormsApplication1
 		}
 
 		int dc = 0;
+		int dtotal = 0;
         UInt16 word = 0;
 		foreach (DataRow drow in DigitalTableTmp.Rows)
 		{
@@ -663,7 +664,8 @@ namespace WindowsFormsApplication1
 			if((str == "True") || (str == "true"))
 				word |= bit;
 			dc++;
-			if((dc == 16) || (dc == digitalCount))
+			dtotal++;
+			if((dc == 16) || (dtotal == digitalCount))
 			{
 				dc = 0;
 				index += Int16ToBuf(word, ref DataFrame, index);
@@ -807,7 +809,7 @@ namespace WindowsFormsApplication1
 		{
 			Sema.WaitOne();
 
-			if (m_Connected && Reporting)
+			if (m_Connected && Reporting && (PhasorsTableTmp != null))
 			{
 				try
 				{
@@ -934,6 +936,9 @@ namespace WindowsFormsApplication1
 					m_LisSocket.Close();
 					m_Connected = false;
 					StopReporting();
+				} else
+				{
+					m_LisSocket.Close();
 				}
 			}
         }
