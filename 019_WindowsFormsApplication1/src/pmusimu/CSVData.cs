@@ -68,7 +68,7 @@ namespace WindowsFormsApplication1
                         if (s.Length > 0)
                         {
                             linenum = linenum + 1;
-                            string[] tmp = s.Split(splitter.ToCharArray());
+                            string[] tmp = s.Split(splitter.Replace(":", "").ToCharArray());
                             int i = 0;
                             foreach (string tmps in tmp)
                             {
@@ -189,6 +189,7 @@ namespace WindowsFormsApplication1
                             SimValue[] samplelist = new SimValue[DataList.Count];
                             foreach (string tmps in tmp)
                             {
+                                if (c > 0 && inc >= DataList.Count && tmps == "") break;
                                 string tmps2 = tmps;
                                 float tmpfloat;
                                 if (tmps2=="") tmps2 = "0";
