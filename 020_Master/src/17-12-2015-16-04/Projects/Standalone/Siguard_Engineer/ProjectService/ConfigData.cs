@@ -135,6 +135,9 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
 
             _NoISDs = original.NoISDs;
             _NoPSRs = original.NoPSRs;
+            _NoPDCServers = original.NoPDCServers;
+            _NoUnitTypes = original.NoUnitTypes;
+            _ProjectName = original.ProjectName;
 
             _ISDsID = original.ISDsID;
             _ISDsName = original.ISDsName;
@@ -591,6 +594,12 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
             else
             {
                 Library.ErrorInfoHandler.Show(" The new calculation is not initialized. ", "DuplicateCalculation");
+                rc = false;
+            }
+
+            if (rc && NoCalculations >= (cMaxCalculations - 1))
+            {
+                Library.ErrorInfoHandler.Show(" You are not allowed to have more than " + cMaxCalculations.ToString() + " Calculations ", "AddNewCalculation");
                 rc = false;
             }
 
@@ -1054,9 +1063,10 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                                 {
                                     ISDs[i].Job[ic_jobNr].Input[k] = HCloner.DeepCopy(ISDs[i].Job[ic_jobNr].Input[k + 1]);
                                 }
+                                ISDs[i].Job[ic_jobNr].NoInputs--;
+                                inr--;
                             }
                         }
-                        ISDs[i].Job[ic_jobNr].NoInputs--;
                     }
 
                     break;
@@ -2465,7 +2475,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                 ++j;
             }
             // resend to start in case no site has been created
-            if (ISDs[j].NoSites == 0)
+            if (j < ISDs.Length && ISDs[j].NoSites < 0)
             {
                 GenerateID4Site(id_4_isd);
             }
