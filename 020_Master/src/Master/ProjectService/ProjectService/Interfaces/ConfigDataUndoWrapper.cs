@@ -24,7 +24,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
             pService = prService;
             _CurrentConfigData = FirstConfigData;
             _CurrentPosition = 0;
-            History.Add(_CurrentPosition, _CurrentConfigData);
+            History.Add(_CurrentPosition, (IConfigData)FirstConfigData.TurboCopy());
         }
 
         public IGEService GraphicService
@@ -71,7 +71,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                     _CurrentConfigData = (IConfigData)History[_CurrentPosition].TurboCopy();
                     wasUpdated = true;
                 }
-                if (GeoHistory.ContainsKey(_CurrentPosition + 1))
+                else if (GeoHistory.ContainsKey(_CurrentPosition + 1))
                 {
                     // Redo one step forward
                     this._CurrentPosition++;
