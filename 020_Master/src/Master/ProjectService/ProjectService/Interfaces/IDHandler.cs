@@ -161,9 +161,10 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                 }
                 iID++;
 
-                if (iID > NoIDs)
+                if (searching && iID >= NoIDs)
                 {
                     this.addID(id);
+                    searching = false;
                 }
             }
         }
