@@ -708,7 +708,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
                             cd.PMUDevs[cd.NoPMUDevs].PMUDevID = ReadInt16(xr, kePMUDevice, kapmuDeviceID);
                             cd.PMUDevs[cd.NoPMUDevs].RepRate = ReadInt16(xr, kePMUDevice, karepRate);
                             cd.PMUDevs[cd.NoPMUDevs].Timeout = ReadInt16(xr, kePMUDevice, katimeout);
-                            cd.PMUDevs[cd.NoPMUDevs].UDPPort = (UInt16)ReadInt16(xr, kePMUDevice, kaudpPort);
+                            cd.PMUDevs[cd.NoPMUDevs].UDPPort = ReadUInt16(xr, kePMUDevice, kaudpPort);
                             cd.PMUDevs[cd.NoPMUDevs].name = ReadString(xr, kePMUDevice, kaname);
                             break;
 
@@ -2241,6 +2241,7 @@ namespace Siemens.Energy.Siguard.Engineer.ProjectService
             catch (Exception e)
             {
                 ErrorInfoHandler.Show(" Severe Error in Write " + e.Message, " XMLConfigHandler ");             
+                return false;
             }
             return true;
         }
