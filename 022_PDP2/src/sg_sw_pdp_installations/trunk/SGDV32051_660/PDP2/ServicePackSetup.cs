@@ -152,13 +152,8 @@ namespace Siemens.Energy.SIGUARD.PDP.Tools
         #region createBackupDir
         if (Directory.Exists(backup))
         {
-          //there is an existing old backup dir - eleminate for new backup
-          Console.WriteLine("Deleting existing old backup directory");
-          foreach (String file in Directory.GetFiles(backup))
-          {
-            File.Delete(file);
-          }
-          Directory.Delete(backup);
+          //there is an existing backup dir for this version - it holds the original files, keep it
+          Console.WriteLine("Keeping existing backup directory");
         }
         Console.WriteLine("Creating backup directory " + backup);
         Directory.CreateDirectory(backup);
@@ -175,7 +170,14 @@ namespace Siemens.Energy.SIGUARD.PDP.Tools
           if (File.Exists(spFileTrg) == true)
           {
             Console.WriteLine("File: " + spFileName);
-            File.Move(spFileTrg, newTarget);
+            if (File.Exists(newTarget))
+            {
+              File.Delete(spFileTrg);
+            }
+            else
+            {
+              File.Move(spFileTrg, newTarget);
+            }
             File.Copy(spFileSrc, spFileTrg);
             fileCount++;
           }
