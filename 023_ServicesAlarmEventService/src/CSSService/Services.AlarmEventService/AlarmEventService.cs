@@ -59,7 +59,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         {
           ++_alarmClientCount;
           //stop the alarm indicator when someone, but the alarm indicator, subscribes to all events
-          if (callback != _alarmIndicator && _alarmIndicator.Running)
+          if (callback != _alarmIndicator && null != _alarmIndicator && _alarmIndicator.Running)
           {
             _alarmIndicator.Stop();
           }
@@ -78,7 +78,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         {
           --_alarmClientCount;
           //start the alarm indicator when the last user, other than the alarm indicator, is removed
-          if (callback != _alarmIndicator && 0 == _alarmClientCount && !_alarmIndicator.Running)
+          if (callback != _alarmIndicator && 0 == _alarmClientCount && null != _alarmIndicator && !_alarmIndicator.Running)
           {
             _alarmIndicator.Start();
           }
@@ -153,7 +153,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
     {
       _EventDataProviderConfigChange.UnsubscribeConfigChange(this);
 
-      _alarmIndicator.Stop();
+      if (null != _alarmIndicator && _alarmIndicator.Running)
+      {
+        _alarmIndicator.Stop();
+      }
       if (null != _eventDataProvider)
       {
         IxEventPresentationCallback[] presentationCallbacks = new IxEventPresentationCallback[_eventPresentationCallbacks.Count];
