@@ -686,7 +686,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 for (int i = 0; i < _chartPresenters.Count; i++) {
                     SmartPartGroup temp1 = new SmartPartGroup();
                     temp1.Id = -1;
-                    temp1.Name = "";
+                    temp1.Name = _chartPresenters[i].Callback.ChartViewName;
                     temp1.MeasurementList = _chartPresenters[i].Callback.ChartViewFavorites;
                     temp1.MeasurementList.ListViews = _listPresenters[i].Callback.PropertyListFavorites;
                     temp1.DetailedChartView = _detailedChartPresenters[i].Callback.DetailedChartViewFavorites;
