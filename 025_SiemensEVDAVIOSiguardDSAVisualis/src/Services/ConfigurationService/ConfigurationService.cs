@@ -558,7 +558,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         {
             get
             {
-                var results = linqDoc.Descendants("ISD").Select(isdItem => new {ID = 0L, Name = (string) isdItem.Attribute("name")});
+                var results = linqDoc.Descendants("ISD").Select(isdItem => new {ID = (long?)isdItem.Attribute("isdID") ?? 0L, Name = (string) isdItem.Attribute("name")});
                 Dictionary<long, string> isdDict = results.ToDictionary(pair => pair.ID, pair => pair.Name);
                 return isdDict;
             }
