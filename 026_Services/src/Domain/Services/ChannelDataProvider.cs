@@ -493,6 +493,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 {
                     if (CallBack == dpcl.Callback)
                     {
+                        if (dpcl.ChannelIds.Contains(ChannelId))
+                        {
+                            dpcl.ChannelIds.Remove(ChannelId);
+                        }
                         removeReferenceCount(ChannelId);
                         if (refCount(ChannelId) == 0)
                         {
@@ -985,7 +989,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
                     if (bQueue)
                     {
-                        if (_bRequesterStarted || !_IsOnline)
+                        if (!_bRequesterStarted || !_IsOnline)
                         {
                             _RequestQueue.AddMainRequest(left, right, _currentResolution, _ReferenceCounting.Keys, _permanentNumber);
                             if (!_bRequesterDisconnected)
