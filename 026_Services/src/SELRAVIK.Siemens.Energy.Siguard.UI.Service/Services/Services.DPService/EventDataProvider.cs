@@ -1001,7 +1001,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             else
             {
                 //falls der Online Modus noch nicht gestartet ist, und die lokale Alarmliste nicht aktuell ist, jetzt holen
-                if (_currentAlarmList.TimeStamps().Count() == 0)
+                if (_currentAlarmList == null || _currentAlarmList.TimeStamps().Count() == 0)
                 {
                     if (_bOnline)
                     {
