@@ -116,7 +116,8 @@ namespace SiguardUI.Tests
                 EventListView events = View<EventListView>(ui);
                 long left = DateTime.UtcNow.Ticks - TimeSpan.TicksPerHour;
                 MoveLocator(ui, left);
-                UiHarness.WaitFor(() => Rows(ui, events) > 100, 30000);
+                // the simulator's live events come every 10 s up to now: the power system status view's last ten minutes hold some 60
+                UiHarness.WaitFor(() => Rows(ui, events) > 50, 30000);
 
                 long cut = left + TimeSpan.TicksPerHour / 2;
                 long current = MoveLocator(ui, cut);

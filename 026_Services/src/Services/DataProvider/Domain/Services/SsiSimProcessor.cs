@@ -99,6 +99,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             int count = 50;
             for (j = 0; j < count; j++)
             {
+                if (_Stop == 2 && _Current + step > DateTime.UtcNow.Ticks) break;
                 _Current += step;
                 SSIManagedLibrary.IxEventData ev = createRandomEvent(_Current);
                 cont.AddEvent(ev);
