@@ -128,6 +128,21 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                     }
                     subSet.Clear();
                 }
+                else
+                {
+                    foreach (var kvp in container.Events())
+                    {
+                        var data = kvp.Value;
+                        foreach (var evt_raw in data)
+                        {
+                            if (isFilteredData(evt_raw))
+                            {
+                                _container.AddEvent(evt_raw);
+                                _bUpdated = true;
+                            }
+                        }
+                    }
+                }
             }
         }
         protected virtual bool isFilteredData(IxEventData data)
