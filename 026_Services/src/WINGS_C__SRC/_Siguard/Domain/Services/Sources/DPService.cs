@@ -1186,7 +1186,13 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                             LimitData inst = new LimitData(eType);
                             inst.Enabled = enabled;
                             inst.Value = val;
-                            UpdateDynamicLimit(long.Parse(elem.GetAttribute("channelId")), inst);
+                            long limitChannelId = long.Parse(elem.GetAttribute("channelId"));
+                            long mappedId;
+                            if (IdReference.TryGetValue(limitChannelId, out mappedId))
+                            {
+                                limitChannelId = mappedId;
+                            }
+                            UpdateDynamicLimit(limitChannelId, inst);
                         }
                     }
                 }
