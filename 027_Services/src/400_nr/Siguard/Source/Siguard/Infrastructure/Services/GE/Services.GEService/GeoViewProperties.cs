@@ -24,7 +24,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         {         
             this._isPushing = properties.Pushing;
             this._showChildren = properties.ShowChildrenList;
-            this._href = properties.Href;
+            this._href = (properties is GeoViewProperties) ? ((GeoViewProperties)properties)._href : properties.Href;
             this._NetworkLink = properties.NetworkLink;
             this._threaded = properties.Threaded;
         }
