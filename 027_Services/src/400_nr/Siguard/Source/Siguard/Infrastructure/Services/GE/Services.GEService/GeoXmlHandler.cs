@@ -247,12 +247,12 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 if (StateStyle.Attributes[i].Name == "MaxValue")
                 {
                     string tmp = StateStyle.Attributes[i].Value;
-                    double.TryParse(tmp, out maxValue);
+                    double.TryParse(tmp, NumberStyles.Float, CultureInfo.InvariantCulture, out maxValue);
                 }
                 else if (StateStyle.Attributes[i].Name == "MinValue")
                 {
                     string tmp = StateStyle.Attributes[i].Value;
-                    double.TryParse(tmp, out minValue);
+                    double.TryParse(tmp, NumberStyles.Float, CultureInfo.InvariantCulture, out minValue);
                 }
                 else if (StateStyle.Attributes[i].Name == "MinInIntervall")
                 {
