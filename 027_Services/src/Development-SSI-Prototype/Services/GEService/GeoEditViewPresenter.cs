@@ -419,7 +419,8 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                             break;
                         case MouseContext.ZoomMode:
                             { 
-                                m_mouseState = MouseState.zooming;
+                                if (Control.MouseButtons != MouseButtons.None)
+                                    m_mouseState = MouseState.zooming;
                             }
                             break;
                     }
