@@ -17,7 +17,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
             GeoItemProperties properties = new GeoItemProperties(this._properties);
 
-            IsdGeoItem geoItemIsd = new IsdGeoItem(_geoConfig);
+            IsdGeoItem geoItemIsd = new IsdGeoItem(_geoConfig, properties, _GeoItemType);
             return geoItemIsd;
         }
         #endregion
@@ -108,6 +108,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             XmlElement visibility;
             visibility = kmlDoc.CreateElement("visibility");
             visibility.InnerText = _hidden == true ? "0" : "1";
+            geoFolder.AppendChild(visibility);
 
             return geoFolder;
         }
