@@ -16,7 +16,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             double degree = 0.0;
             for(int i=0;i<=details;i++)
             {
-                degree = 360/details;
+                degree = 2.0 * Math.PI * i / details;
 
                 
                 GPSData data = new GPSData();
@@ -48,7 +48,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             degree = 0.0;
             for (int i = 0; i < details; i++)
             {
-                degree = 360 / details;
+                degree = DegreeStart + (DegreeEnd - DegreeStart) * i / details;
 
 
                 data = new GPSData();
@@ -58,7 +58,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
                 printVector.Append(data.Lat);
                 printVector.Append(",");
-                printVector.Append(data.Lat);
+                printVector.Append(data.Lon);
                 printVector.Append(",");
                 printVector.Append(data.Alt);
                 printVector.Append(";");
@@ -231,6 +231,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                             pos += lastStepLength;
                             GPSData pos2 = moveGps(last, pos, head);
 
+                            subVector.Clear();
                             subVector.Add(pos1);
                             subVector.Add(pos2);
 
@@ -249,6 +250,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
                                 pos += length;
 
+                                subVector.Clear();
                                 subVector.Add(pos1);
                                 subVector.Add(current);
 
@@ -267,6 +269,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
                                 GPSData pos2 = moveGps(last, pos, head);
 
+                                subVector.Clear();
                                 subVector.Add(pos1);
                                 subVector.Add(pos2);
 
@@ -276,6 +279,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                         }
                         else
                         {
+                            flipflop = true;
                             pos += distance;
                         }
                     }                    
@@ -420,7 +424,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             double deltaLon = Math.Abs(gps1.Lon - gps2.Lon);
 
             double tmp = 111.08956 * (deltaLat + 1e-6);
-            double t =Math.Cos(gps1.Lat + deltaLat / 2.0);
+            double t =Math.Cos((gps1.Lat + deltaLat / 2.0) * Math.PI / 180.0);
             double tn = (deltaLon + 1e-6) / (deltaLat + 1e-6);
 
 
@@ -434,7 +438,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
           
             GPSData delta = new GPSData(gps1 - gps2);
 
-            heading = delta.Lat / delta.Lon;
+            heading = Math.Atan2(-delta.Lat, -delta.Lon);
 
             return heading;
         }
@@ -537,10 +541,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             {
                 GPSData p1 = gpsData.First();
                 
-                moveGps(p1, 1, -90.0);
-                moveGps(p1, 1, 90.0);
-                moveGps(p1, 1, 0.0);
-                moveGps(p1, 1, 180.0);
+                newPolygone.Add(moveGps(p1, 1, -90.0 * Math.PI / 180.0));
+                newPolygone.Add(moveGps(p1, 1, 90.0 * Math.PI / 180.0));
+                newPolygone.Add(moveGps(p1, 1, 0.0));
+                newPolygone.Add(moveGps(p1, 1, 180.0 * Math.PI / 180.0));
             }
             else if (gpsData.Count() == 2)
             {
@@ -548,10 +552,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 GPSData p2 = gpsData.Last();
                 if (p1.isWestOf(p2))
                 {
-                    GPSData a1 = moveGps(p1, 1, 45.0);
-                    GPSData a2 = moveGps(p1, 10, -45.0);
-                    GPSData a3 = moveGps(p2, 1, 135.0);
-                    GPSData a4 = moveGps(p2, 1, -135.0);
+                    GPSData a1 = moveGps(p1, 1, 45.0 * Math.PI / 180.0);
+                    GPSData a2 = moveGps(p1, 10, -45.0 * Math.PI / 180.0);
+                    GPSData a3 = moveGps(p2, 1, 135.0 * Math.PI / 180.0);
+                    GPSData a4 = moveGps(p2, 1, -135.0 * Math.PI / 180.0);
 
                     newPolygone.Add(a4);
                     newPolygone.Add(a1);
@@ -560,10 +564,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 }
                 else
                 {
-                    GPSData a1 = moveGps(p1, 1, 45.0);
-                    GPSData a2 = moveGps(p1, 10, -45.0);
-                    GPSData a3 = moveGps(p2, 1, 135.0);
-                    GPSData a4 = moveGps(p2, 1, -135.0);
+                    GPSData a1 = moveGps(p1, 1, 45.0 * Math.PI / 180.0);
+                    GPSData a2 = moveGps(p1, 10, -45.0 * Math.PI / 180.0);
+                    GPSData a3 = moveGps(p2, 1, 135.0 * Math.PI / 180.0);
+                    GPSData a4 = moveGps(p2, 1, -135.0 * Math.PI / 180.0);
 
                     newPolygone.Add(a4);
                     newPolygone.Add(a1);
