@@ -187,8 +187,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             else if (_item != null)
                 c = new GeoTreeNode((IxGeoItem)_item.Clone(), null);
 
-            foreach (var child in _children)
-                c.AddChild(child.Clone());
+            if (!c.Children.Any())
+                foreach (var child in _children)
+                    c.AddChild(child.Clone());
 
             return c;
         }
