@@ -68,6 +68,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             {
                 if (Files.Count > 0)
                 {
+                    Clear();
                     foreach (string file in Files)
                     {
                         loadGeoConfiguration(file);
@@ -464,7 +465,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             {
                 childlayer.Add(view.Properties.Name);
             }
-            return null;
+            return childlayer;
         }
 
         public IEnumerable<string> ViewNames
@@ -562,7 +563,6 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         //Loads the Configuration from the specified file
         private void loadGeoConfiguration(string FileName)
         {
-            Clear();
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
             try
@@ -1272,12 +1272,12 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 if (StateStyle.Attributes[i].Name.Equals("MaxValue"))
                 {
                     string value_str = StateStyle.Attributes[i].Value;
-                    double.TryParse(value_str, out MaxValue);
+                    double.TryParse(value_str, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out MaxValue);
                 }
                 else if (StateStyle.Attributes[i].Name.Equals("MinValue"))
                 {
                     string value_str = StateStyle.Attributes[i].Value;
-                    double.TryParse(value_str, out MinValue);
+                    double.TryParse(value_str, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out MinValue);
                 }
                 else if (StateStyle.Attributes[i].Name.Equals("MinInIntervall"))
                 {
@@ -1412,14 +1412,12 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 if (xmlDoc != null)
                 {
                     XmlElement GeoConfig = createGeoConfigFile(xmlDoc);
-                    XmlElement GeoServer = serializeWebServerProperties(xmlDoc);
                     XmlElement SiguardElement = serializeSiguardConfiguration(xmlDoc);
                     XmlElement EngineerElement = serializeEngineerConfiguration(xmlDoc);
                     XmlElement nodeTypes = serializeGeoTypes(xmlDoc);
                     XmlElement nodeItems = serializeGeoItems(xmlDoc);
                     XmlElement nodeViews = serializeGeoViews(xmlDoc);
 
-                    GeoConfig.AppendChild(GeoServer);
                     GeoConfig.AppendChild(SiguardElement);
                     GeoConfig.AppendChild(EngineerElement);
                     GeoConfig.AppendChild(nodeTypes);
@@ -1430,10 +1428,12 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             catch (XmlException Exc)
             {
                 string Error = Exc.StackTrace;
+                xmlDoc = null;
             }
             catch (Exception Exp)
             {
                 string Error = Exp.StackTrace;
+                xmlDoc = null;
             }
             return xmlDoc;
         }
@@ -1462,7 +1462,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         //Serializes the web server elements
         private XmlElement serializeWebServerProperties(XmlDocument xmlDoc)
         {
-            XmlElement Server = xmlDoc.CreateElement("GeoWebServer");
+            XmlElement Server = xmlDoc.CreateElement("SiguardUIConfiguration");
             XmlAttribute atPort = xmlDoc.CreateAttribute("Port");
             atPort.Value = m_GeoWebServerData.Port.ToString();
             XmlAttribute atServiceName = xmlDoc.CreateAttribute("ServiceName");
@@ -1480,7 +1480,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         private XmlElement serializeSiguardConfiguration(XmlDocument xmlDoc)
         {
 
-            XmlElement SiguardUIConfiguration = xmlDoc.CreateElement("SiguardUIConfiguration");
+            XmlElement SiguardUIConfiguration = serializeWebServerProperties(xmlDoc);
 
             XmlAttribute atIconPath = xmlDoc.CreateAttribute("IconPath");
             atIconPath.Value = _SiguardIconPath;
