@@ -441,6 +441,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services {
                         if (m_GeoItemUpdateSink != null) {
                             m_isValid = false;
                             XmlDocument kmlDoc = createUpdateDocument();
+                            getNode(kmlDoc, "Create");
                             XmlElement kmlElement = getNode(kmlDoc, "Document");
                             XmlElement createElement;
                             foreach (IxGeoItemEdit geoItem in m_geoItems) {
