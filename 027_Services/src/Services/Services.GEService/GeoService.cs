@@ -59,6 +59,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             set
             {
                 _configService = value;
+                _GeoModel = new GeoConfig(_configService, this);
+                _GeoItemTypeModel = new GeoItemTypeModel(_GeoModel);
+                _GeoItemModel = new GeoItemModel(_GeoModel);
+                _KmlModel = new KmlModel(_GeoModel);
             }
         }
 
@@ -148,6 +152,8 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                     //restart google earth
                     _instance.StopAndKillProcess();
                     Start();
+                    //wait until the asynchronous Google Earth start has finished
+                    _workerThread.Join();
                     //restart data model as described in StartDataModel
                     StartDataModel();
                 }
