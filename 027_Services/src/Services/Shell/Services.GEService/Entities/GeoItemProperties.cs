@@ -67,7 +67,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             _styleReferences.AddRange(properties.StyleReferences);
 
             _lod = properties.LevelOfDetail;
-            _data = properties.CameraInfo;
+            _camInfo = properties.CameraInfo;
             _imList = properties.Images;
 
             foreach (KeyValuePair<int, string> kvp in properties.items)
@@ -109,6 +109,12 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             clone.StyleReferences = _styleReferences;
             clone.LevelOfDetail = _lod;
             clone.MaxCoordinates = MaxCoordinates;
+            clone._gps.AddRange(_gps);
+            clone.ChannelIds = _channelids;
+            clone.PmuIds = _pmuId;
+            clone.items = _items;
+            clone.subviews = _subviews;
+            clone.GeometryProperties = _geoProps;
 
             return clone;
         }
@@ -370,6 +376,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                             _gps.RemoveAt(index);
                             _gps.Insert(index, gpsdata.ToKmlString());
                         }
+                        index++;
 
                     }
                     else
@@ -436,7 +443,11 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         public virtual void ReplaceCoordinate(string OldPosition, string NewGpsData)
         {
             // find position...
-            int position = _gps.LastIndexOf(OldPosition);
+            int position = _gps.IndexOf(OldPosition);
+            if (position < 0)
+            {
+                return;
+            }
             // remove it...
             _gps.Remove(OldPosition);
             // add new one on position...
