@@ -76,6 +76,17 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             _properties = (IxGeoItemProperties)((System.ICloneable)geoitem.Properties).Clone();
             _GeoItemType = geoitem.GeoItemType;
 
+            IEnumerable<GPSData> tmp = GPSData.convertKmlVector(_properties.GPS);
+            if (tmp != null && tmp.Count<GPSData>() > 0)
+            {
+                _GpsData.AddRange(tmp);
+            }
+
+            foreach (IxGeoItemStyle sItem in _GeoItemType.Styles)
+            {
+                _style.Add(sItem.Clone());
+            }
+
             if (_properties.ChannelIds.Count > 0)
             {
                 this._geoItemEventProcessor = new GeoItemEventProcessor(_style, this);
