@@ -79,7 +79,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             if (hasGeometryChanged())
             {
                 XmlElement nodeLine = createLine(kmlDoc);
-                nodeLine.SetAttribute("id", "LineOfElement" + _properties.Id);
+                nodeLine.SetAttribute("targetId", "LineOfElement" + _properties.Id);
                 objNode.AppendChild(nodeLine);
             }
 
