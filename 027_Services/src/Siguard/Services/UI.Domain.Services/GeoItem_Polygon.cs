@@ -49,6 +49,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
         public override XmlElement update(XmlDocument kmlDoc)
         {
+            if (!_created)
+                return create(kmlDoc);
+
             _valid = false;
 
             // update the placemark
