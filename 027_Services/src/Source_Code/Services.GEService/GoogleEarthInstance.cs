@@ -131,10 +131,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             }
             catch (Exception e)
             {
-                Trace.WriteLine("GoogleEarth exception: " + e.Message + ", " +e.StackTrace + "\n GoogleEarth =" + GoogleEarth.IsOnline());
+                Trace.WriteLine("GoogleEarth exception: " + e.Message + ", " +e.StackTrace + "\n GoogleEarth =" + (GoogleEarth == null ? "null" : "not null"));
             }
 
-            lock (GoogleEarth)
+            lock (this)
             {
 
                 if (GoogleEarth == null)
@@ -261,13 +261,13 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             return new FeatureCollectionGEClass();
         }
         /// <summary>
-        /// <seealso cref="GoogleEarth.GetMyPlaces"/>
+        /// <seealso cref="GoogleEarth.GetTemporaryPlaces"/>
         /// </summary>
         private FeatureGE GetTemporaryPlaces()
         {
             try
             {
-                return GoogleEarth.GetMyPlaces();
+                return GoogleEarth.GetTemporaryPlaces();
             }
             catch (Exception e)
             {
