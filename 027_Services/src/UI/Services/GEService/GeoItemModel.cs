@@ -133,6 +133,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         {
             GeoTreeNode currentNode = _rootNode.FindChild(node);
             GeoTreeNode parentNode = _rootNode.FindChild(parent);
+            if (parentNode != null && parentNode.TreeType == eGeoTreeNodeType.eItem)
+            {
+                parentNode = parentNode.Parent;
+            }
             if (currentNode != null && parentNode != null)
             {
                 currentNode.Parent.RemoveChild(currentNode);
@@ -154,6 +158,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         public void MoveNodes(TreeNode parent, IEnumerable<TreeNode> nodes)
         {
             GeoTreeNode parentNode = _rootNode.FindChild(parent);
+            if (parentNode != null && parentNode.TreeType == eGeoTreeNodeType.eItem)
+            {
+                parentNode = parentNode.Parent;
+            }
             
             foreach (TreeNode node in nodes)
             {
@@ -216,6 +224,14 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 if (currentNode != null)
                 {
                     currentNode.Parent.RemoveChild(currentNode);
+                    if (currentNode.View != null)
+                    {
+                        _geoConfig.DeleteView(currentNode.View.Properties);
+                    }
+                    else if (currentNode.Item != null)
+                    {
+                        _geoConfig.DeleteItem(currentNode.Item.Properties);
+                    }
                     _copyNodes.Add(currentNode);
                 }
             }
@@ -228,6 +244,14 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             if (currentNode != null)
             {
                 currentNode.Parent.RemoveChild(currentNode);
+                if (currentNode.View != null)
+                {
+                    _geoConfig.DeleteView(currentNode.View.Properties);
+                }
+                else if (currentNode.Item != null)
+                {
+                    _geoConfig.DeleteItem(currentNode.Item.Properties);
+                }
                 _copyNodes.Add(currentNode);                
             }
            
