@@ -21,7 +21,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
         public void Clear()
         {
-            _rootNode = null;    
+            _rootNode = new KmlNode();    
         }
 
         public TreeNode RootNode
