@@ -22,9 +22,15 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         public static KmlNode CreateTree(XmlDocument xmlDoc)
         {
             KmlNode root = new KmlNode();
-            foreach (XmlElement document in xmlDoc.GetElementsByTagName("Document"))
+            if (xmlDoc.DocumentElement != null)
             {
-                AddElement(document, root);
+                foreach (XmlNode child in xmlDoc.DocumentElement.ChildNodes)
+                {
+                    if (child.NodeType == XmlNodeType.Element)
+                    {
+                        AddElement((XmlElement)child, root);
+                    }
+                }
             }
             return root;
         }
