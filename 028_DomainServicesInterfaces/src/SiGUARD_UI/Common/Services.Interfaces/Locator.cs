@@ -113,7 +113,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services.Interfaces.Types
       Right          -= Delta;
       LeftLocator    -= Delta;
       RightLocator   -= Delta;
-      if (CurrentLocator > LeftLocator) CurrentLocator = LeftLocator;
+      if (CurrentLocator > RightLocator) CurrentLocator = RightLocator;
     }
 
     public void ScrollRight(long Delta)
