@@ -45,22 +45,22 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Library
 					case KeySelector.Install:
 					    // This is the default value
 						returnkey = @"C:\Program Files\Siemens\SIGUARD-PDP\";
-						returnkey = addBackslash(sigkey.GetValue(ipval).ToString());
+						returnkey = addBackslash((sigkey != null ? sigkey.GetValue(ipval, returnkey) : returnkey).ToString());
 						break;
 					case KeySelector.Config:
 						// This is the default value
 						returnkey = @"C:\Siemens Energy\SIGUARD-PDP\Config\";
-						returnkey = addBackslash(sigkey.GetValue(cpval).ToString());
+						returnkey = addBackslash((sigkey != null ? sigkey.GetValue(cpval, returnkey) : returnkey).ToString());
 						break;
 					case KeySelector.Export:
 						// This is the default value
 						returnkey = @"C:\Siemens Energy\SIGUARD-PDP\CSV-Export\";
-						returnkey = addBackslash(sigkey.GetValue(epval).ToString());
+						returnkey = addBackslash((sigkey != null ? sigkey.GetValue(epval, returnkey) : returnkey).ToString());
 						break;
 					case KeySelector.Archive:
 						// This is the default value
 						returnkey = @"C:\Siemens Energy\SIGUARD-PDP\Archive\";
-						returnkey = addBackslash(sigkey.GetValue(apval).ToString());
+						returnkey = addBackslash((sigkey != null ? sigkey.GetValue(apval, returnkey) : returnkey).ToString());
 						break;
 				}
 			}
