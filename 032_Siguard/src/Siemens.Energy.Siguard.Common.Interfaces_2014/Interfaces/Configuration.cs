@@ -434,6 +434,7 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
 			tmp.Archive = this.Archive;
 			tmp.dummy = this.dummy;
 			tmp.PDP = this.PDP;
+			tmp.Protocol = this.Protocol;
 			tmp.UIApplication = this.UIApplication;
 			return(tmp);
 		}
@@ -690,6 +691,7 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
 			tmp.Archive = this.Archive;
 			tmp.Factor = (double[])this.Factor.Clone();
 			tmp.RefID = (uint[])this.RefID.Clone();
+			tmp.FunctionFactor = this.FunctionFactor;
 			tmp.Factor1 = this.Factor1;
 			tmp.Factor2 = this.Factor2;
 			tmp.Factor3 = this.Factor3;
