@@ -50,6 +50,26 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
 				        return;
              }
            }
+          else if(a is Array)
+           {
+            Array aa = (Array)a;
+            Array ab = (Array)b;
+            if (object.ReferenceEquals(a, b))
+            {
+                ErrorInfoHandler.Show(" References are equal.", "Differ.Check");
+            }
+            if(aa.Length != ab.Length)
+             {
+               ErrorInfoHandler.Show(" The array lengths are different. ", "Differ.Check");
+               return;
+             }
+            System.Collections.IEnumerator eb = ab.GetEnumerator();
+            foreach (object item in aa)
+            {
+                eb.MoveNext();
+                Check(item, eb.Current);
+            }
+           }
           else if(ta.IsClass) //only class now
            {
                // handle reference types
