@@ -19,9 +19,19 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
         private static int NoPMUs = -1;
         private static int NoPMUServers = -1;
         private static int NoMeasurementChannels = -1;
+        private static readonly object CountLock = new object();
+
+        private static void ResetCounts()
+        {
+            NoPMUDevs = NoPDCServers = NoMeasurements = NoSites = NoCalculations = -1;
+            NoApplicationResults = NoFunctions = NoNoseCurves = NoPSRs = NoISDs = -1;
+            NoPMUs = NoPMUServers = NoMeasurementChannels = -1;
+        }
 
         public static T DeepCopy<T>(this T obj)
         {
+            lock (CountLock)
+            {
             try
             {
                 if (obj == null)
@@ -36,12 +46,19 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
                 ErrorInfoHandler.Show(ex.Message + ex.StackTrace, " DeepCopy ");
                 return obj;
             }
+            finally
+            {
+                ResetCounts();
+            }
+            }
         }
 
         public static IConfigData TurboCopy(this IConfigData obj)
         {
             IConfigData ISDConfigurationCopy = null;
 
+            lock (CountLock)
+            {
             try
             {
                 if (obj == null)
@@ -64,6 +81,7 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
             }
             catch (Exception Ex)
             { ErrorInfoHandler.Show(Ex.Message + Ex.StackTrace, " TurboCopy "); }
+            }
             return ISDConfigurationCopy;
         }
 
@@ -124,7 +142,7 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
                 }
                 else if (objectType.IsArray)
                 {
-                    Type type = Type.GetType(objectType.FullName.Replace("[]", string.Empty));
+                    Type type = objectType.GetElementType();
                     Array sourceArray = obj as Array;
                     Array targetArray = Array.CreateInstance(type, sourceArray.Length);
 
