@@ -132,7 +132,9 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
 			u.IsActive                             = IsActive;
 			u.Timeout                              = Timeout;
 			u.NoJobs                               = NoJobs;
+			u.ID                                   = ID;
 			u.NoSites                              = NoSites;
+			u.Site                                 = (SSite[])Site.Clone();
 			u.Job                                  = Job;
 
 			return u;
