@@ -129,7 +129,7 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
 
 			if ( mode >= 0 && mode <= Job[job].NoModes)
 			{
-				for( short i = mode; i < Job[job].NoModes - 1; i++)
+				for( short i = mode; i < Job[job].NoModes; i++)
 				{
 					Job[job].PSModes[i].NoOutput = Job[job].PSModes[i + 1].NoOutput;
 					Job[job].PSModes[i].Output = Job[job].PSModes[i + 1].Output;
@@ -149,13 +149,14 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Interfaces
 
 			if ( job < 0 || this.NoJob < job) return bResult;
 		
-			for( short i = job; i < NoJob - 1; i++)
+			for( short i = job; i < NoJob; i++)
 			{
 				Job[ i] = HCloner.DeepCopy(Job[ i + 1]);
 			}
-			for ( short k = 0; k <= Job[this.NoJob].NoModes; k++ )
+			Job[this.NoJob].PSModes = (SPSMode[])Job[this.NoJob].PSModes.Clone();
+			for ( short k = Job[this.NoJob].NoModes; k >= 0; k-- )
 			{
-				bDeleted = this.DeleteMode(job, k);
+				bDeleted = this.DeleteMode(this.NoJob, k);
 				if ( bDeleted == false ) return bResult;
 			}
 			this.NoJob--;
