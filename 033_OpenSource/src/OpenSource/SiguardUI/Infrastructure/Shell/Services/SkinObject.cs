@@ -112,7 +112,7 @@ namespace Siemens.Energy.Siguard.UI.Infrastructure.Shell.Services
         private void LoadSkin(int wndHandle)
         {
             // Load the Skin
-            string krExePath = Directory.GetCurrentDirectory();
+            string krExePath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
             axWbocx.SetRootPathStr(krExePath);
             axWbocx.LoadUIS(@"EASkin\EASkin.uis");
             krExePath += @"\EASkin\EASkin.dll";
