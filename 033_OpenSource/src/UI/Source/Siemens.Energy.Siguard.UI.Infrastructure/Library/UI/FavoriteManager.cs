@@ -135,8 +135,8 @@ namespace Siemens.Energy.Siguard.UI.Infrastructure.Library.UI
                     _nextId = Math.Max(_nextId, view.Key + 1);
                     _dockWorkspace.Show(view.Value);
                     string state;
-                    if (dockStates.TryGetValue(view.Key, out state) && state == DockState.Float.ToString())
-                        _dockWorkspace.SetDockState(view.Value, DockState.Float);
+                    if (dockStates.TryGetValue(view.Key, out state) && Enum.IsDefined(typeof(DockState), state) && state != DockState.Unknown.ToString())
+                        _dockWorkspace.SetDockState(view.Value, (DockState)Enum.Parse(typeof(DockState), state));
                 }
             }
             _selectedFavoriteName = name;
