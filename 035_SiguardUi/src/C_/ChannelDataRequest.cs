@@ -226,7 +226,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
         {
             if (!_bRunning)
             {
-                _timeTo = Math.Max(To, cdrData.To);
+                _timeTo = (f(To) == Int64.MaxValue || f(cdrData.To) == Int64.MaxValue) ? 2 : Math.Max(To, cdrData.To);
                 _timeFrom = Math.Min(f(From), f(cdrData.From));
                 if (_timeFrom == Int64.MaxValue)
                     _timeFrom = 2;
