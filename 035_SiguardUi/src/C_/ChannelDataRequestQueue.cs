@@ -106,11 +106,12 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 
         public void SetRequestFinished(Int64 Handle)
         {
-            if (_currentJob != null)
+            ChannelDataRequest job = _currentJob;
+            if (job != null)
             {
-                lock (_currentJob)
+                lock (job)
                 {
-                    if (_currentJob.Handle == Handle)
+                    if (_currentJob == job && job.Handle == Handle)
                         _currentJob = null;
                 }
             }
@@ -132,11 +133,12 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 
         public void SetRequestAborted(Int64 Handle)
         {
-            if (_currentJob != null)
+            ChannelDataRequest job = _currentJob;
+            if (job != null)
             {
-                lock (_currentJob)
+                lock (job)
                 {
-                    if (_currentJob.Handle == Handle)
+                    if (_currentJob == job && job.Handle == Handle)
                         _currentJob = null;
                 }
             }
@@ -234,7 +236,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
                                     }
                                     else if (_currentJob.Contains(crdata))
                                     {
-                                        bAdd = false;
+                                        return false;
                                     }
                                     else
                                     {
