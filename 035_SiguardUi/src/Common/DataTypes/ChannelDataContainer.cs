@@ -249,7 +249,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
             {
                 if (_dataContainer.ContainsKey(ChannelId))
                 {
-                    return _dataContainer[ChannelId];
+                    return new SortedDictionary<long, IxChannelData>(_dataContainer[ChannelId]);
                 }
             }
 
@@ -347,11 +347,22 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
                 {
                     if (_dataContainer.ContainsKey(ChannelId))
                     {
-                        _dataContainer[ChannelId] = Dictionary;
+                        _dataContainer[ChannelId] = new SortedDictionary<long, IxChannelData>(Dictionary);
                     }
                     else
                     {
-                        _dataContainer.Add(ChannelId, Dictionary);
+                        _dataContainer.Add(ChannelId, new SortedDictionary<long, IxChannelData>(Dictionary));
+                    }
+
+                    lock (_timeStamps)
+                    {
+                        foreach (long time in Dictionary.Keys)
+                        {
+                            if (!_timeStamps.Contains(time))
+                            {
+                                _timeStamps.Add(time);
+                            }
+                        }
                     }
 
                     setChannelChanged(ChannelId);
@@ -640,6 +651,11 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
                         if (ncounter > TimestampsCount)
                             break;
                     }
+
+                    if (ncounter <= TimestampsCount)
+                    {
+                        right = 0;
+                    }
                 }
             }
 
@@ -710,8 +726,8 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 
                 if (_nMaxNumberTimeStamps != int.MaxValue && _timeStamps.Count > _nMaxNumberTimeStamps)
                 {
-                    maxTime2 = _timeStamps.ElementAt(_timeStamps.Count - _nMaxNumberTimeStamps);
-                    minTime2 = _timeStamps.First();
+                    maxTime2 = _timeStamps.OrderBy(t => t).ElementAt(_timeStamps.Count - _nMaxNumberTimeStamps);
+                    minTime2 = minTime;
                 }
             }//lock
 
