@@ -504,7 +504,8 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
                                     foreach (IxEventData eDelete in eventDatasToDelete)
                                     {
                                         DeleteEvent(eDelete);
-                                        _emptyEventDataLists.Add(eDelete.Time);
+                                        if (_eventIndex[eDelete.Time].Count == 0)
+                                            _emptyEventDataLists.Add(eDelete.Time);
                                     }
                                     deletedItems += eventDatasToDelete.Count;
                                 }
@@ -589,7 +590,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
                  return;
              }
 
-             IxEventDataContainer delta = this.Delta(container);
+             IxEventDataContainer delta = container;
              if (delta != null && delta.Count >0)
              {
                  lock (_eventIndex)
@@ -605,6 +606,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
                                          if (data.Equals(comp))
                                          {
                                              _eventIndex[data.Time].Remove(comp);
+                                             this._Count--;
                                              if (_eventIndex[data.Time].Count == 0)
                                              {
                                                  _eventIndex[data.Time].Clear();
@@ -660,6 +662,8 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
                 if ( _maxTimeStamps != int.MaxValue && _eventIndex.Count > _maxTimeStamps)
                 {
                     this._eventIndex.Clear();
+                    this._Count = 0;
+                    this._emptyEventDataLists.Clear();
                     if (OnOverFlow != null)
                     {
                         OnOverFlow(this, new EventArgs());
