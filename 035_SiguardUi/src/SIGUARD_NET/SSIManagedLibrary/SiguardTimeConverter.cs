@@ -64,7 +64,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
             Ticks = Math.Max(Ticks, DateTime.MinValue.Ticks);
             Ticks = Math.Min(Ticks, DateTime.MaxValue.Ticks);
 
-            return new System.DateTime(Ticks + _UtcDelta);
+            return new System.DateTime(Ticks - _UtcDelta);
         }
         /// <summary>
         /// Returns a <see cref="DateTime"/> based with Time unit SsiTime.
@@ -154,7 +154,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
         {
             long Due;
             Due = _StartDate + Convert.ToInt64(Date * _Multiplier);
-            return Due + _UtcDelta;
+            return Due - _UtcDelta;
         }
         /// <summary>
         /// Returns the corresponding UtcTick based on a given <paramref name="Date"/>. 
