@@ -79,6 +79,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 
 					IsdZoneData zoneData = new IsdZoneData(zoneIndex, Quality, lstChannelId);
 					returnValue.Add(zoneData);
+					zoneIndex++;
 				}
 			}
 			return returnValue;
