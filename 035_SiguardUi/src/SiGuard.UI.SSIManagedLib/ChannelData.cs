@@ -214,15 +214,15 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 		}
 		public virtual double				AvgReal
 		{
-			get	{ 	return (_avgValue * Math.Cos(Math.PI * _angle/180)); 	}
+			get	{ 	return (_avgValue * Math.Cos(Math.PI * _avgAngle/180)); 	}
 		}
 		public virtual double				MinReal
 		{
-			get	{ 	return (_minValue * Math.Cos(Math.PI * _angle/180)); 	}
+			get	{ 	return (_minValue * Math.Cos(Math.PI * _minAngle/180)); 	}
 		}
 		public virtual double				MaxReal
 		{
-			get	{ 	return (_maxValue * Math.Cos(Math.PI * _angle/180)); 	}
+			get	{ 	return (_maxValue * Math.Cos(Math.PI * _maxAngle/180)); 	}
 		}
 		public virtual double				Imag
 		{
@@ -230,15 +230,15 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 		}
 		public virtual double				AvgImag
 		{
-			get	{ 	return (_avgValue * Math.Sin(Math.PI * _angle/180)); 	}
+			get	{ 	return (_avgValue * Math.Sin(Math.PI * _avgAngle/180)); 	}
 		}
 		public virtual double				MinImag
 		{
-			get	{ 	return (_minValue * Math.Sin(Math.PI * _angle/180)); 	}
+			get	{ 	return (_minValue * Math.Sin(Math.PI * _minAngle/180)); 	}
 		}
 		public virtual double				MaxImag
 		{
-			get	{ 	return (_maxValue * Math.Sin(Math.PI * _angle/180)); 	}
+			get	{ 	return (_maxValue * Math.Sin(Math.PI * _maxAngle/180)); 	}
 		}
 		#endregion
 		
