@@ -99,9 +99,11 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
                     break;
                 
                 otherInner = other.GetOuterDictionary()[item.Key];
+                if (otherInner.Count != item.Value.Count)
+                    result = false;
                 foreach (KeyValuePair<T, V> item2 in item.Value)
                 {
-                    if (otherInner.ContainsValue(item2.Value) == false)
+                    if (otherInner.ContainsKey(item2.Key) == false || EqualityComparer<V>.Default.Equals(otherInner[item2.Key], item2.Value) == false)
                         result = false;
                     if (otherInner.ContainsKey(item2.Key) == false)
                         result = false;
