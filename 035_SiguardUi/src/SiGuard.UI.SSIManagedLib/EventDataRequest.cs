@@ -99,7 +99,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 		{
 			if (!_bRunning)
 			{
-				_timeTo   = Math.Max(To, cdrData.To);
+				To        = Math.Max(futureCheck(To), futureCheck(cdrData.To));
 				_timeFrom = Math.Min(futureCheck(From), futureCheck(cdrData.From));
 				if (_timeFrom == Int64.MaxValue)
 					_timeFrom = 2;
