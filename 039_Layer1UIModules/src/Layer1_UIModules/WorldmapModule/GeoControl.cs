@@ -233,6 +233,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.WorldmapModule
         {
             if (container != null)
             {
+                _container = container;
                 foreach (long id in container.ChannelIds())
                 {
                     IxChannelData value = container.Value(id, container.NextBestTime(_currentTime));
