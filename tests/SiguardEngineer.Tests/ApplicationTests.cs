@@ -221,6 +221,24 @@ namespace SiguardEngineer.Tests
         }
 
         [Fact]
+        public void ANewISDIsNamedAfterItsFCheckboxIsTicked()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                Open(engineer);
+                Click(engineer, "tabPageISDs", "treeViewISDs", "Island South");
+                ToolButton(engineer, "toolStripButton_New");
+                Click(engineer, "tabPageISDs", "treeViewISDs", "[2]");
+                ApplicationDetails4ISDs isd = Details<ApplicationDetails4ISDs>(engineer);
+                // a new ISD's limits are on while its jobs are off: ticking f changes no limit
+                engineer.OnUi(() => Field<CheckBox>(isd, "cbF").Checked = true);
+                Type(engineer, isd, "tbName", "Island West");
+
+                Assert.Equal(new[] { "Island North", "Island South", "Island West" }, Nodes(engineer, "treeViewISDs"));
+            }
+        }
+
+        [Fact]
         public void ISDsAreCreatedDuplicatedAndDeletedFromTheTree()
         {
             using (EngineerHarness engineer = new EngineerHarness())
