@@ -239,6 +239,26 @@ namespace SiguardEngineer.Tests
         }
 
         [Fact]
+        public void TestAfterAClickOnEmptyTreeSpaceDoesNothing()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                Open(engineer);
+                foreach (string[] tree in new[] { new[] { "tabPageISDs", "treeViewISDs", "Island North" }, new[] { "tabPageNoseCurves", "treeViewNoseCurves", "Line North" } })
+                {
+                    Click(engineer, tree[0], tree[1], tree[2]);
+                    engineer.OnUi(delegate
+                    {
+                        TreeView view = Field<TreeView>(Trees(engineer), tree[1]);
+                        Raise(view, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 2, view.Height - 2, 0));
+                    });
+                    ToolButton(engineer, "toolStripButton_Test");
+                }
+                Assert.Equal(new[] { "Island North", "Island South" }, Nodes(engineer, "treeViewISDs"));
+            }
+        }
+
+        [Fact]
         public void ISDsAreCreatedDuplicatedAndDeletedFromTheTree()
         {
             using (EngineerHarness engineer = new EngineerHarness())
