@@ -73,8 +73,8 @@ namespace SiguardEngineer.Tests
                 MouseMove();
             }
 
-            /// <summary>Drags the measurement from the measurement list onto the formula's input (1..6).</summary>
-            public void Drop(string measurement, int input)
+            /// <summary>Drags the measurement from the measurement list onto the formula's input (1..6); drops it there or takes it away again.</summary>
+            public void Drop(string measurement, int input, bool drop = true)
             {
                 foreach (ListViewItem item in Measurements.Items)
                     item.Selected = item.Text == measurement;
@@ -82,7 +82,8 @@ namespace SiguardEngineer.Tests
                 Control entry = Field<Control>(Details, "EBCalcFormulaEntry" + input);
                 Raise(entry, "OnDragEnter", drag);
                 Assert.Equal(DragDropEffects.Copy, drag.Effect);
-                Raise(entry, "OnDragDrop", drag);
+                if (drop)
+                    Raise(entry, "OnDragDrop", drag);
                 MouseMove();
             }
         }
@@ -157,6 +158,8 @@ namespace SiguardEngineer.Tests
 
                     Field<ComboBox>(tab.Details, "CBCalculationFormula").SelectedItem = "Difference of two phasors";
                     Assert.Equal("Phasor", Field<Label>(tab.Details, "LInput1").Text);
+                    // a current dragged over the first input and not dropped leaves both inputs open to voltages
+                    tab.Drop("I1", 1, false);
                     tab.Drop("U2", 1);
                     tab.Drop("U1", 2);
                     Assert.Equal("U1", Field<TextBox>(tab.Details, "EBCalcFormulaEntry2").Text);
