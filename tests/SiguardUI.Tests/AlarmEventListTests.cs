@@ -91,6 +91,29 @@ namespace SiguardUI.Tests
         }
 
         [Fact]
+        public void AnEventAddedToTheAscendingListTakesItsPlaceByTime()
+        {
+            using (UiHarness ui = UiHarness.Simulated())
+            {
+                EventListView events = View<EventListView>(ui);
+                MoveLocator(ui, DateTime.UtcNow.Ticks - TimeSpan.TicksPerHour);
+                UiHarness.WaitFor(() => Rows(ui, events) > 10, 30000);
+                ui.OnUi(delegate
+                {
+                    Rectangle header = Grid(events).GetCellDisplayRectangle(0, -1, false);
+                    UiHarness.Raise(Grid(events), "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, header.X + 5, header.Y + 5, 0));
+                    // an event between the last two rows
+                    DataGridViewRowCollection rows = Grid(events).Rows;
+                    object[] values = rows[rows.Count - 2].Cells.Cast<DataGridViewCell>().Select(c => c.Value).ToArray();
+                    values[0] = ((long)rows[rows.Count - 2].Cells[0].Value + (long)rows[rows.Count - 1].Cells[0].Value) / 2;
+                    events.AddRow(ref values);
+                    long[] times = rows.Cast<DataGridViewRow>().Skip(1).Select(r => (long)r.Cells["Time"].Value).ToArray();
+                    Assert.Equal(times.OrderBy(t => t), times);
+                });
+            }
+        }
+
+        [Fact]
         public void TheAlarmListFillsWithTheSimulatorsAlarms()
         {
             using (UiHarness ui = UiHarness.Simulated())
