@@ -132,6 +132,7 @@ namespace SiguardEngineer.Tests
             {
                 Select(engineer, "Control");
                 Type(engineer, "tbPDCServerName", "Central");
+                Assert.Equal("Central", engineer.OnUi(() => Tree(engineer).SelectedNode.Text));
                 Type(engineer, "tblocalIPAddress", "127.0.0.5");
                 Type(engineer, "tbLocalPort", "4800");
                 Type(engineer, "cbRepRate", "25");
