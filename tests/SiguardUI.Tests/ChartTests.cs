@@ -223,10 +223,12 @@ namespace SiguardUI.Tests
                 AxCTSChart chart = NewChart(ui, "AllMeasurements", "A Frequency", false, out view);
                 ClickLater(ui, view, "setYaxisButton");
                 AxisDialogForm dialog = OpenForm<AxisDialogForm>(ui);
+                int row = 0;
                 ui.OnUi(delegate
                 {
                     ComboBox mode = All(dialog).OfType<ComboBox>().Single();
                     Assert.Equal("Maximized", mode.Text);
+                    row = ((TableLayoutPanel)mode.Parent).GetRow(mode);
                     mode.SelectedIndex = (int)YAxisSettingsEnum.MANUAL;
                     TextBox[] range = All(dialog).OfType<TextBox>().ToArray();
                     range[0].Text = "40";
@@ -236,6 +238,7 @@ namespace SiguardUI.Tests
                 TSAXIS axis = ui.OnUi(() => chart.Diagram(0).YAxis(0));
                 UiHarness.WaitFor(() => 40 == axis.Begin && 60 == axis.End, 20000);
                 Assert.False(ui.OnUi(() => dialog.Visible));
+                Assert.Equal(1, row);
             }
         }
 
