@@ -85,12 +85,12 @@ namespace SiguardEngineer.Tests
         }
 
         /// <summary>Drops the data on the element at path, as a drag with the mouse ends there.</summary>
-        private static void Drop(Control view, string path, object data)
+        private static void Drop(Control view, string path, object data, int keys = 1)
         {
             TreeView tree = Tree(view);
             Rectangle bounds = Node(tree, path).Bounds;
             Point at = tree.PointToScreen(new Point(bounds.X + 2, bounds.Y + bounds.Height / 2));
-            DragEventArgs e = new DragEventArgs(new DataObject(data), 1, at.X, at.Y, DragDropEffects.Copy | DragDropEffects.Move, DragDropEffects.None);
+            DragEventArgs e = new DragEventArgs(new DataObject(data), keys, at.X, at.Y, DragDropEffects.Copy | DragDropEffects.Move, DragDropEffects.None);
             Raise(tree, "OnDragOver", e);
             Assert.NotEqual(DragDropEffects.None, e.Effect);
             Raise(tree, "OnDragDrop", e);
@@ -104,12 +104,12 @@ namespace SiguardEngineer.Tests
             Drop(Part<GeoItemTreeView>(view), to, Ge(engineer).GeTypeModel.GetCurrentProperties());
         }
 
-        /// <summary>Drags an element of the element tree onto another, as ItemDrag starts it.</summary>
-        private static void Drag(EngineerHarness engineer, GeoItemTreeView elements, string from, string to)
+        /// <summary>Drags an element of the element tree onto another, as ItemDrag starts it (keys 9: with Ctrl held, a copy).</summary>
+        private static void Drag(EngineerHarness engineer, GeoItemTreeView elements, string from, string to, int keys = 1)
         {
             TreeNode node = Node(Tree(elements), from);
             elements.GetType().GetField("_draggedNode", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(elements, node);
-            Drop(elements, to, Ge(engineer).GeItemModel.GetProperties(node));
+            Drop(elements, to, Ge(engineer).GeItemModel.GetProperties(node), keys);
         }
 
         private static T Find<T>(Control parent, string name) where T : Control
@@ -227,6 +227,10 @@ namespace SiguardEngineer.Tests
 
                 engineer.OnUi(() => Click(elements, "root/Lines/NS", "Delete"));
                 Assert.Equal("root(Grid(North,South,North),Lines(North))", tree());
+
+                // dragged with Ctrl onto an element of another view a copy lands in that view
+                engineer.OnUi(() => Drag(engineer, elements, "root/Grid/South", "root/Lines/North", 9));
+                Assert.Equal("root(Grid(North,South,North),Lines(North,South))", tree());
             }
         }
 
