@@ -338,6 +338,11 @@ namespace SiguardEngineer.Tests
                     Click(map, "Zoom out");
                     Assert.Equal(range, ge.GeWidget.GetCamera().Range, 3);
 
+                    // the mouse rests on the map, no button held: the wheel still zooms
+                    Raise(panel, "OnMouseHover", EventArgs.Empty);
+                    Raise(panel, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 50, 50, 120));
+                    Assert.True(ge.GeWidget.GetCamera().Range < range);
+
                     Click(map, "Navigate");
                     Assert.False(panel.Visible);
                 });
