@@ -253,7 +253,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule {
                 }
                 if (IsTextRegular(text)) { 
                     _newLimit.NewValue = Convert.ToDouble(textBoxCell.Value);
-                    if ("" == _lastTextList[e.RowIndex] || (Convert.ToDouble(_lastTextList[e.RowIndex])) != _newLimit.NewValue) {
+                    if (string.IsNullOrEmpty(_lastTextList[e.RowIndex]) || (Convert.ToDouble(_lastTextList[e.RowIndex])) != _newLimit.NewValue) {
                         _newLimit.StateChanged = false;
                         _newLimit.ValueChanged = true;
                         if (checkBoxCell.Value is bool) {
