@@ -502,7 +502,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             double lon = Math.Abs(gps1.Lon-gps2.Lon);
 
             double tmp1 = 111.08956 * (lat+0.000001);
-            double tmp2 = Math.Cos(gps1.Lat + lat / 2);
+            double tmp2 = Math.Cos((gps1.Lat + lat / 2) * Math.PI / 180);
             double tmp3 = (lon+0.000001) / (lat+0.000001);
 
             len = tmp1 / Math.Cos(Math.Atan(tmp2 * tmp3));
