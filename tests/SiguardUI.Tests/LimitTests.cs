@@ -8,6 +8,7 @@ using Siemens.Energy.Siguard.UI.Domain.ChartModule;
 using Siemens.Energy.Siguard.UI.Domain.ChartModule.Types;
 using Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule;
 using Siemens.Energy.Siguard.UI.Domain.MeasurementLimitModule.LimitEditor;
+using Siemens.Energy.Siguard.UI.Domain.Services;
 using Siemens.Energy.Siguard.UI.Domain.Services.Interfaces;
 using Siemens.Energy.Siguard.UI.Infrastructure.Interface;
 using Siemens.Energy.Siguard.UI.SSIManagedLibrary;
@@ -168,6 +169,24 @@ namespace SiguardUI.Tests
                     Assert.NotEqual(Color.Orange, frequency.Cells[EditorMax1Column].Style.BackColor);
                     Assert.False(ui.App.RootWorkItem.Services.Get<ILimitService>().CheckTableLimitValues());
                     Assert.False(Find<Button>(editor, "saveButton").Enabled);
+                    editor.Close();
+                });
+            }
+        }
+
+        [Fact]
+        public void LimitEditorSetsAZeroIntoALimitWithoutValue()
+        {
+            using (UiHarness ui = UiHarness.Simulated())
+            {
+                LimitEditor editor;
+                DataGridViewRow frequency = OpenLimitEditor(ui, out editor);
+                ui.OnUi(delegate
+                {
+                    // Max2 of A Frequency has no value in the sample configuration: the zero becomes its dynamic limit
+                    Type(frequency.DataGridView, EditorMax1Column + 2, frequency.Index, "0");
+                    IxChannelDataProvider provider = ui.App.RootWorkItem.Services.Get<IDPService>().GetChannelDataProvider("CtsChartProvider");
+                    Assert.Contains(((ChannelDataProvider)provider).Processor.DynamicLimits(40), l => l.Type == eLimitType.HIGH_2 && l.Value == 0);
                     editor.Close();
                 });
             }
