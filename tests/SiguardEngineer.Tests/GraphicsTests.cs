@@ -431,5 +431,13 @@ namespace SiguardEngineer.Tests
                 Assert.Equal("ErrorConfiguration", engineer.OnUi(() => Node(Tree(elements), "root/Grid").Nodes[2].ImageKey));
             }
         }
+
+        [Fact]
+        public void ACircleItemIsDrawnAsARing()
+        {
+            GPSData[] ring = GPSData.convertKmlVector(GeoVectorFactory.drawCircle(new GPSData(48.0, 11.0, 0), 0.01, 1)).ToArray();
+            Assert.Equal(48.01, ring.Max(p => p.Lat), 3);
+            Assert.Equal(47.99, ring.Min(p => p.Lat), 3);
+        }
     }
 }
