@@ -555,6 +555,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                     {
                         foreach (long l in ChannelIds)
                         {
+                            if (dpcl.ChannelIds.Contains(l))
+                            {
+                                dpcl.ChannelIds.Remove(l);
+                            }
                             removeReferenceCount(l);
                             if (refCount(l) == 0)
                             {
