@@ -72,6 +72,11 @@ namespace Siemens.Energy.SIGUARD.PDP.Tools.Tests
       Assert.Equal("old", File.ReadAllText(Path.Combine(install, "bin.V2.1.3.0", "PDP.dll")));
       Assert.Equal("new", File.ReadAllText(Path.Combine(install, "bin", "PDP.dll")));
       Assert.False(File.Exists(Path.Combine(install, "bin", "Readme.txt")));
+
+      // run again on the same version: the backup keeps the original files
+      Assert.Contains("Installation finished. 1 files copied.", RunSetup());
+      Assert.Equal("old", File.ReadAllText(Path.Combine(install, "bin.V2.1.3.0", "PDP.dll")));
+      Assert.Equal("new", File.ReadAllText(Path.Combine(install, "bin", "PDP.dll")));
     }
 
     [Fact]
