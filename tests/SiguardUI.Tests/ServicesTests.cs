@@ -193,6 +193,25 @@ namespace SiguardUI.Tests
         }
 
         [Fact]
+        public void AConfigurationWithTwoISDsStarts()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "siguard-config-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string config = Path.Combine(dir, "PDP_config.xml");
+            File.WriteAllText(config, File.ReadAllText(UiHarness.SampleConfig).Replace("<ISD name=\"Island detection\" />",
+                "<ISD name=\"Island North\" isdID=\"1\" /><ISD name=\"Island South\" isdID=\"2\" />"));
+            try
+            {
+                using (UiHarness ui = UiHarness.Simulated(config))
+                    Assert.Equal(new[] { "Island North", "Island South" }, Get<IConfigurationService>(ui).IsdNames.Values);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void OnlineChartProviderStreamsLiveDataToItsClient()
         {
             using (UiHarness ui = UiHarness.Simulated())
