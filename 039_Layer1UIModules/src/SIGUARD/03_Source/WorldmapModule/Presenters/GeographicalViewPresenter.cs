@@ -456,7 +456,8 @@ namespace Siemens.Energy.Siguard.UI.Domain.WorldmapModule
                     case MouseContext.SelectMode:
                         break;
                     case MouseContext.ZoomMode:
-                        m_mouseState = MouseState.zooming;
+                        if (System.Windows.Forms.Control.MouseButtons != System.Windows.Forms.MouseButtons.None)
+                            m_mouseState = MouseState.zooming;
                         break;
                     default:
                         break;
