@@ -263,6 +263,14 @@ namespace SiguardUI.Tests
                 IxGeoCameraData after = map.Geo.GeWidget.GetCamera();
                 Assert.InRange(after.Range / before.Range, 0.49, 0.51);
                 Assert.True(after.Lon < before.Lon && after.Lat > before.Lat);
+
+                // the mouse resting on the map (no button down) starts no zoom area, so the wheel still zooms
+                map.Ui.OnUi(delegate
+                {
+                    UiHarness.Raise(view.TransPanel, "OnMouseHover", EventArgs.Empty);
+                    UiHarness.Raise(view.TransPanel, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, 120));
+                });
+                Assert.InRange(map.Geo.GeWidget.GetCamera().Range / after.Range, 0.49, 0.51);
             }
         }
 
