@@ -996,7 +996,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                     base.View.SetPMUsGridCellBgColor(e.RowIndex, e.ColumnIndex, !parseSuccessful, pmuErrorStatus, 0x0000);
                     break;
                 case (int)dgvPMUsColIdx.MmLow3Act:
-                    var dummy1 = (bool)(cd.Measurements[iM].Limit[0].isActive = (cV == "True" ? true : false));
+                    var dummy1 = (bool)(cd.Measurements[iM].Limit[0].isActive != (cV == "True" ? true : false));
                     if (dummy1)
                     {
                         cd.Measurements[iM].Limit[0].isActive = (cV == "True" ? true : false);
@@ -1016,7 +1016,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                     base.View.SetPMUsGridCellBgColor(e.RowIndex, e.ColumnIndex, !parseSuccessful, pmuErrorStatus, 0x0000);
                     break;
                 case (int)dgvPMUsColIdx.MmLow2Act:
-                    var dummy2 = (bool)(cd.Measurements[iM].Limit[1].isActive = (cV == "True" ? true : false));
+                    var dummy2 = (bool)(cd.Measurements[iM].Limit[1].isActive != (cV == "True" ? true : false));
                     if (dummy2)
                     {
                         cd.Measurements[iM].Limit[1].isActive = (cV == "True" ? true : false);
@@ -1036,7 +1036,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                     base.View.SetPMUsGridCellBgColor(e.RowIndex, e.ColumnIndex, !parseSuccessful, pmuErrorStatus, 0x0000);
                     break;
                 case (int)dgvPMUsColIdx.MmLow1Act:
-                    var dummy3 = (bool)(cd.Measurements[iM].Limit[2].isActive = (cV == "True" ? true : false));
+                    var dummy3 = (bool)(cd.Measurements[iM].Limit[2].isActive != (cV == "True" ? true : false));
                     if (dummy3)
                     {
                         cd.Measurements[iM].Limit[2].isActive = (cV == "True" ? true : false);
@@ -1056,7 +1056,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                     base.View.SetPMUsGridCellBgColor(e.RowIndex, e.ColumnIndex, !parseSuccessful, pmuErrorStatus, 0x0000);
                     break;
                 case (int)dgvPMUsColIdx.MmHigh1Act:
-                    var dummy4 = (bool)(cd.Measurements[iM].Limit[3].isActive = (cV == "True" ? true : false));
+                    var dummy4 = (bool)(cd.Measurements[iM].Limit[3].isActive != (cV == "True" ? true : false));
                     if (dummy4)
                     {
                         cd.Measurements[iM].Limit[3].isActive = (cV == "True" ? true : false);
@@ -1076,7 +1076,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                     base.View.SetPMUsGridCellBgColor(e.RowIndex, e.ColumnIndex, !parseSuccessful, pmuErrorStatus, 0x0000);
                     break;
                 case (int)dgvPMUsColIdx.MmHigh2Act:
-                    var dummy5 = (bool)(cd.Measurements[iM].Limit[4].isActive = (cV == "True" ? true : false));
+                    var dummy5 = (bool)(cd.Measurements[iM].Limit[4].isActive != (cV == "True" ? true : false));
                     if (dummy5)
                     {
                         cd.Measurements[iM].Limit[4].isActive = (cV == "True" ? true : false);
@@ -1096,7 +1096,7 @@ namespace Siemens.Energy.Siguard.Engineer.PMUConfigModule
                     base.View.SetPMUsGridCellBgColor(e.RowIndex, e.ColumnIndex, !parseSuccessful, pmuErrorStatus, 0x0000);
                     break;
                 case (int)dgvPMUsColIdx.MmHigh3Act:
-                    var dummy6 = (bool)(cd.Measurements[iM].Limit[5].isActive = (cV == "True" ? true : false));
+                    var dummy6 = (bool)(cd.Measurements[iM].Limit[5].isActive != (cV == "True" ? true : false));
                     if (dummy6)
                     {
                         cd.Measurements[iM].Limit[5].isActive = (cV == "True" ? true : false);
