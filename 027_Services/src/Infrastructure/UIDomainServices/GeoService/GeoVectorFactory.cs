@@ -37,7 +37,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             double circumference = radius * 2.0 * Math.PI;
             int details = (int)(Math.Max(25, circumference * detail / 10)/2*Math.PI*(DegreeEnd-DegreeStart));
 
-            double degree = DegreeEnd;
+            double degree = (DegreeEnd + heading) * Math.PI / 180.0;
             GPSData data = new GPSData();
             data.Lat = center.Lat + Math.Sin(degree) * radius;
             data.Lon = center.Lon + Math.Cos(degree) * radius;
@@ -48,7 +48,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             degree = 0.0;
             for (int i = 0; i < details; i++)
             {
-                degree = DegreeStart + (DegreeEnd - DegreeStart) * i / details;
+                degree = (DegreeStart + heading + (DegreeEnd - DegreeStart) * i / details) * Math.PI / 180.0;
 
 
                 data = new GPSData();
@@ -130,7 +130,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         public static string drawCylinder(GPSData center, long radius, long height, int details)
         {
             List<GPSData> vector = new List<GPSData>();
-            drawCircle(center, radius, details);
+            vector.AddRange(GPSData.convertKmlVector(drawCircle(center, radius, details)));
             string newVector = raisePolygone(vector, height);
             return newVector;
         }
@@ -138,7 +138,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         public static string drawCube(GPSData center, long a, long b, long c, long heading)
         {
             List<GPSData> vector = new List<GPSData>();
-            drawRect(center, a, b, heading);
+            vector.AddRange(GPSData.convertKmlVector(drawRect(center, a, b, heading)));
             string newVector = raisePolygone(vector, c);
             return newVector;
         }
@@ -217,7 +217,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                     double head = getHeading(last, current);
                     double pos = 0.0;
                     bool flipflop = true;
-                    bool breakLine=true;
+                    bool breakLine=false;
                     double lastStepLength=0.0;
 
                     while(pos<len)
@@ -240,7 +240,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                         }
                         else if(flipflop==true)
                         {
-                            if (pos < length)
+                            if (len - pos < length)
                             {
                                 lastStepLength = length - (len - pos);
                                 breakLine = true;
@@ -309,7 +309,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
             GPSData newdata;
             foreach (GPSData data in vector)
             {
-                newdata = new GPSData(data.Lon + delta.Lon, data.Lat + delta.Lat, data.Alt + delta.Alt);
+                newdata = new GPSData(data.Lat + delta.Lat, data.Lon + delta.Lon, data.Alt + delta.Alt);
                 list.Add(newdata);
             }
             return list;
