@@ -18,6 +18,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services {
         private IxGeoItemUpdateSink m_GeoItemUpdateSink;
         private IxGeoItemSubscription m_GeoItemSubsciptionSink;
         private XmlDocument m_UpdateXmlDoc;
+        private readonly object m_UpdateLock = new object();
         private int m_Updates;
         private int m_UpdateBufferMilliSeconds = 350;
         private int m_MaxUpdates = 25;
@@ -401,7 +402,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services {
 
         public void imp_Update() {
             lock (m_geoItems) {
-                lock (m_UpdateXmlDoc) {
+                lock (m_UpdateLock) {
                     try {
                         if (m_GeoItemUpdateSink != null) {
                             m_isValid = false;
@@ -436,7 +437,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services {
         }
         public void imp_Create() {
             lock (m_geoItems) {
-                lock(m_UpdateXmlDoc) {
+                lock(m_UpdateLock) {
                     try {
                         if (m_GeoItemUpdateSink != null) {
                             m_isValid = false;
@@ -537,7 +538,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services {
             }
         }
         public void imp_PushUpdate() {
-            lock (m_UpdateXmlDoc) {
+            lock (m_UpdateLock) {
                 if (!this.IsCreated()) {
                     m_NextUpdateTime = System.DateTime.Now.AddMilliseconds(m_UpdateBufferMilliSeconds);
                     return;
@@ -728,7 +729,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services {
             }
         }
         public void onGeoItemUpdate(string Id, XmlDocument kmlDoc) {
-            lock (m_UpdateXmlDoc) {
+            lock (m_UpdateLock) {
                 if (kmlDoc.ChildNodes.Count > 0) {
                     MergeChildElements("Change", m_UpdateXmlDoc, kmlDoc);
                     MergeChildElements("Create", m_UpdateXmlDoc, kmlDoc);
