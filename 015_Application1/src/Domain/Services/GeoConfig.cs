@@ -1916,6 +1916,12 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             attributeName2.InnerText = m_GeoWebServerData.Port.ToString();
 
             xmlSubnode.Attributes.Append(attributeName2);
+            XmlAttribute attributeName3 = xmlDoc.CreateAttribute("ServiceName");
+            attributeName3.InnerText = m_GeoWebServerData.ServiceName;
+            xmlSubnode.Attributes.Append(attributeName3);
+            XmlAttribute attributeName4 = xmlDoc.CreateAttribute("Binding");
+            attributeName4.InnerText = m_GeoWebServerData.Binding;
+            xmlSubnode.Attributes.Append(attributeName4);
             return xmlSubnode;
         }
 
