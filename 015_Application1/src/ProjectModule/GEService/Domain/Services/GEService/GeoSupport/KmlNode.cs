@@ -77,7 +77,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         public static KmlNode CreateTree(XmlDocument xmlDoc)
         {
             KmlNode RootNode = new KmlNode();
-            XmlNodeList nodeList = xmlDoc.GetElementsByTagName("Document");
+            XmlNodeList nodeList = xmlDoc.DocumentElement.ChildNodes;
             foreach (XmlNode node in nodeList)
             {
                 if (node.NodeType == XmlNodeType.Element)
