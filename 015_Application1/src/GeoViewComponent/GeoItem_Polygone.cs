@@ -54,6 +54,10 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         {
 
             _valid = false;
+            if (!_created)
+            {
+                return create(kmlDoc);
+            }
 
             XmlElement kmlPlacemark = updatePlacemark(kmlDoc);
 
