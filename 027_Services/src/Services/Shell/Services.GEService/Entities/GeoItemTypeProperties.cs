@@ -104,6 +104,8 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 			clone.Images = Images;
 			clone.StyleNames = _styleNames;
 			clone.ToolTip = _toolTip;
+			clone.GeometryProperties = _geometryProperties;
+			clone.LevelOfDetail = _levelOfDetail;
 			return clone;
 		}
 
