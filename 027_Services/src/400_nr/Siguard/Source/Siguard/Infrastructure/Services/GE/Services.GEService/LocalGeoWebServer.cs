@@ -227,6 +227,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
             AddFile(FileName, xmlDoc, true);
 
+            lock (_files)
             lock (_baseFiles)
             {
                 if (!_baseFiles.ContainsKey(FileName))
