@@ -183,6 +183,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                     _selectedNode = currentNode;
                 }
             }
+            Reload();
         }
 
         public void Copy(IEnumerable<TreeNode> nodes)
