@@ -479,5 +479,23 @@ namespace SiguardUI.Tests
             }
         }
 
+        [Fact]
+        public void AlarmsStillRaisedStayInTheAlarmListWhenOthersAtTheirTimeDisappear()
+        {
+            // two channels' alarms raised together 2001 times; channel 10's disappear, channel 20's stay
+            EventDataContainer raised = new EventDataContainer();
+            for (long t = 1; t <= 2001; t++)
+                foreach (long channel in new long[] { 10, 20 })
+                    raised.AddEvent(new EventData { Time = t, ElementId = channel, ElementType = eEventElement.eChannel, Incidence = eEventIncidence.eNormal, Transition = eEventTransition.Appearing });
+            EventDataContainer cleared = new EventDataContainer();
+            cleared.AddEvent(new EventData { Time = 2002, ElementId = 10, ElementType = eEventElement.eChannel, Incidence = eEventIncidence.eNormal, Transition = eEventTransition.Disappearing });
+
+            EventDataContainer alarms = new EventDataContainer();
+            alarms.AddEventsToAlarmList(raised);
+            alarms.AddEventsToAlarmList(cleared);
+
+            Assert.Equal(2001, alarms.EventsBackwards().Count(e => e.ElementId == 20));
+        }
+
     }
 }
