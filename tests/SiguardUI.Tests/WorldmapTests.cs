@@ -275,6 +275,30 @@ namespace SiguardUI.Tests
         }
 
         [Fact]
+        public void MapToolTipShowsTheValuesAtTheLocator()
+        {
+            using (UiHarness ui = UiHarness.Simulated())
+            {
+                ui.OnUi(delegate
+                {
+                    using (GeoToolTip tip = new GeoToolTip(ui.App.RootWorkItem.Services.Get<IConfigurationService>()))
+                    {
+                        tip.setMeasurementIds(new long[] { 40 });
+                        ChannelDataContainer data = new ChannelDataContainer();
+                        data.addChannelValue(new ChannelData(40, 1000, 48, 0, 0));
+                        data.addChannelValue(new ChannelData(40, 2000, 52, 0, 0));
+                        tip.OnReceive(data);
+
+                        tip.OnLocatorChange(2000);
+                        Assert.Equal("A Frequency: 52 Hz\n", tip.Controls.OfType<Label>().Single().Text);
+                        tip.OnLocatorChange(1000);
+                        Assert.Equal("A Frequency: 48 Hz\n", tip.Controls.OfType<Label>().Single().Text);
+                    }
+                });
+            }
+        }
+
+        [Fact]
         public void MapFavouriteRoundTripsTheOpenMapAndItsCamera()
         {
             using (MapUi map = new MapUi())
