@@ -329,7 +329,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
             donotlistentotextchange = false;
             if (fs)
             {
-                View.EggPtr();
+                View.SetWaitCursor();
                 appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
             }
             return true;
@@ -361,7 +361,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                     return true;
                                 }
                                 item.Name = svalue;
-                                View.EggPtr();
+                                View.SetWaitCursor();
                                 appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                                 break;
                             }
@@ -377,7 +377,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                             if (Double.TryParse(svalue, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out v))
                                             {
                                                 job.Limits[1].Value = v;
-                                                View.EggPtr();
+                                                View.SetWaitCursor();
                                                 appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                                             }
                                         }
@@ -396,7 +396,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                         if (Double.TryParse(svalue, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out v))
                                         {
                                             job.Limits[0].Value = v;
-                                            View.EggPtr();
+                                            View.SetWaitCursor();
                                             appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                                         }
                                     }
@@ -415,7 +415,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                             if (Double.TryParse(svalue, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out v))
                                             {
                                                 job.Limits[0].Value = v;
-                                                View.EggPtr();
+                                                View.SetWaitCursor();
                                                 appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                                             }
                                         }
@@ -437,7 +437,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                             if (Double.TryParse(svalue, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out v))
                                             {
                                                 item.Job[j].FilterTimeConstant = v;
-                                                View.EggPtr();
+                                                View.SetWaitCursor();
                                                 appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                                             }
                                         }
@@ -459,7 +459,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                                         if (Double.TryParse(svalue, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out v))
                                         {
                                             item.Job[j].FilterTimeConstant = v;
-                                            View.EggPtr();
+                                            View.SetWaitCursor();
                                             appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                                         }
                                     }
@@ -510,7 +510,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                         else
                         {
                             item.Site[j].IsActive = ischecked;
-                            View.EggPtr();
+                            View.SetWaitCursor();
                             appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                             break;
                         }
@@ -723,7 +723,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
             }
             if (b)
             {
-                View.EggPtr();
+                View.SetWaitCursor();
                 appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                 LogEntry le = new LogEntry();
                 le.Categories.Add("ApplicationModule");
@@ -744,7 +744,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
             IConfigData appdata = _projectService.ApplicationConfigData;
             if (appdata.DeleteSite(isdid, siteid))
             {
-                View.EggPtr();
+                View.SetWaitCursor();
                 appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                 return true;
             }
@@ -768,7 +768,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                     if (appdata.DeleteISD(Convert.ToInt32(id, CultureInfo.InvariantCulture)))
                     {
                         le.Message = " ISD Nr. " + id + " hast been deleted ";
-                        View.EggPtr();
+                        View.SetWaitCursor();
                         appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                     }
                     else
@@ -787,7 +787,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
             IConfigData appdata = _projectService.ApplicationConfigData;
             if (appdata.NewISD())
             {
-                View.EggPtr();
+                View.SetWaitCursor();
                 appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                 return true;
             }
@@ -807,7 +807,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                 }
                 if (item.ID.ToString(CultureInfo.InvariantCulture) == id)
                 {
-                    View.EggPtr();
+                    View.SetWaitCursor();
                     appdata.DuplicateISD(Convert.ToInt32(id, CultureInfo.InvariantCulture));
                     appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                     _projectService.UndoProject();
@@ -821,7 +821,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
 
         public bool DuplicateISD(string id)
         {
-            View.EggPtr();
+            View.SetWaitCursor();
             IConfigData appdata = _projectService.ApplicationConfigData;
             int i = 0;
             foreach (ISD item in appdata.ISDs)
@@ -837,7 +837,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                     if (appdata.DuplicateISD(Convert.ToInt32(id, CultureInfo.InvariantCulture)))
                     {
                         le.Message = " ISD Nr. " + id + " hast been duplicated ";
-                        View.EggPtr();
+                        View.SetWaitCursor();
                         appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                     }
                     else

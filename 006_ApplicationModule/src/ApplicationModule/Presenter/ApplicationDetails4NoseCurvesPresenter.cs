@@ -159,7 +159,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
         {
             if (changed)
             {
-                View.EggPtr();
+                View.SetWaitCursor();
                 appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
             }
             return changed;

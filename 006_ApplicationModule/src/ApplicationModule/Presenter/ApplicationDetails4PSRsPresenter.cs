@@ -109,7 +109,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
                 if (change(appdata, (int)appdata.PSRs[i].PsrID))
                 {
                     le.Message = " PSR Nr. " + id + " has been " + done;
-                    View.EggPtr();
+                    View.SetWaitCursor();
                     appdata.SaveChanges(eProjectUpdateType.eUpdatePresentationLayer);
                 }
                 else

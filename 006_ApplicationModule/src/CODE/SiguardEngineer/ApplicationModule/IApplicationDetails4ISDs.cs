@@ -4,7 +4,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
 {
     public interface IApplicationDetails4ISDs
     {
-        void EggPtr();
+        void SetWaitCursor();
 
         void ShowInit(TreeTypes tt);
 

@@ -4,9 +4,9 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
 {
     public interface IApplicationDetails4NoseCurves
     {
-        void EggPtr();
+        void SetWaitCursor();
 
-        void ResetEggPtr();
+        void ResetWaitCursor();
 
         void ShowInit(TreeTypes tt);
 

@@ -4,9 +4,9 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
 {
     public interface IApplicationDetails4PSRs
     {
-        void EggPtr();
+        void SetWaitCursor();
 
-        void ResetEggPtr();
+        void ResetWaitCursor();
 
         void ShowInit(TreeTypes tt);
 

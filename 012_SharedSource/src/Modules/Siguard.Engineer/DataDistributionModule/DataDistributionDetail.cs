@@ -61,12 +61,12 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
 
         #region Function
 
-        public void EggPtr()
+        public void SetWaitCursor()
         {
             this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
         }
 
-        public void ResetEggPtr()
+        public void ResetWaitCursor()
         {
             this.Cursor = System.Windows.Forms.Cursors.Default;
         }
@@ -406,7 +406,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
             {
                 Siemens.Energy.Siguard.Engineer.Common.Library.ErrorInfoHandler.Show(ex.Message, " UpdateAfterTVSelect (DD) ");
             }
-            ResetEggPtr();
+            ResetWaitCursor();
         }
         #endregion /Function
 

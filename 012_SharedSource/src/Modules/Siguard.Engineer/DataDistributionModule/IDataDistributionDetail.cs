@@ -5,7 +5,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
     /// </summary>
     public interface IDataDistributionDetail
     {
-        void EggPtr();
+        void SetWaitCursor();
 
         void ShowInit();
 

@@ -75,7 +75,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
             return;
 
         _presenter.UpdateAfterTVSelect(e.Data);
-        ResetEggPtr();
+        ResetWaitCursor();
     }
 
     [EventSubscription("ApplicationDetailsTreeNodeNew")]
@@ -117,12 +117,12 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
 
     #region xgMeths
 
-    public void EggPtr()
+    public void SetWaitCursor()
     {
         this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
     }
 
-    public void ResetEggPtr()
+    public void ResetWaitCursor()
     {
         this.Cursor = System.Windows.Forms.Cursors.Default;
     }

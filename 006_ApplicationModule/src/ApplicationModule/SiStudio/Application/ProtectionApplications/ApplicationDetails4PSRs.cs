@@ -113,7 +113,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
         }
 
 
-        ResetEggPtr();
+        ResetWaitCursor();
     }
 
     //      -------------------------------------------------------------------------------------------
@@ -199,7 +199,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
     /// <summary>
     /// set Cursor Appearance to Wait
     /// </summary>
-    public void EggPtr()
+    public void SetWaitCursor()
     {
         this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
     }
@@ -207,7 +207,7 @@ namespace Siemens.Energy.Siguard.Engineer.ApplicationModule
     /// <summary>
     /// set Cursor Appearance to Default
     /// </summary>
-    public void ResetEggPtr()
+    public void ResetWaitCursor()
     {
         this.Cursor = System.Windows.Forms.Cursors.Default;
     }

@@ -33,7 +33,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
             {
                 if (d.NewPDCServer() == true)
                 {
-                    base.View.EggPtr();
+                    base.View.SetWaitCursor();
                     d.SaveChanges(eProjectUpdateType.eDataDistribution);
                     changed = true;
                 }
@@ -44,7 +44,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                 int internalPDCServerID = ExtractinternalPDCServerID(what);
                 if (d.NewPMUServer(internalPDCServerID) == true)
                 {
-                    base.View.EggPtr();
+                    base.View.SetWaitCursor();
                     d.SaveChanges(eProjectUpdateType.eDataDistribution);
                     changed = true;
                 }
@@ -62,7 +62,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                 int internalPDCServerID = ExtractinternalPDCServerID(what);
                 if (d.DuplicatePDCServer(internalPDCServerID) == true)
                 {
-                    base.View.EggPtr();
+                    base.View.SetWaitCursor();
                     d.SaveChanges(eProjectUpdateType.eDataDistribution);
                     changed = true;
                 }
@@ -74,7 +74,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                 int pmu_position = ExtractIndex4PMUServer(what);
                 if (d.DuplicatePMUServer(internalPDCServerID, pmu_position) == true)
                 {
-                    base.View.EggPtr();
+                    base.View.SetWaitCursor();
                     d.SaveChanges(eProjectUpdateType.eDataDistribution);
                     changed = true;
                 }
@@ -91,7 +91,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
             {
                 if (d.DeletePDCServer(ExtractinternalPDCServerID(what)) == true)
                 {
-                    base.View.EggPtr();
+                    base.View.SetWaitCursor();
                     d.SaveChanges(eProjectUpdateType.eDataDistribution);
                     changed = true;
                 }
@@ -103,7 +103,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                 int pmu_position = ExtractIndex4PMUServer(what);
                 if (d.DeletePMUServer(internalPDCServerID, pmu_position) == true)
                 {
-                    base.View.EggPtr();
+                    base.View.SetWaitCursor();
                     d.SaveChanges(eProjectUpdateType.eDataDistribution);
                     changed = true;
                 }
@@ -278,7 +278,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
             }
             if (changed)
             {
-                base.View.EggPtr();
+                base.View.SetWaitCursor();
                 ConfigData.SaveChanges(eProjectUpdateType.eDataDistribution);
             }
             return true;
@@ -414,7 +414,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
             }
             if (changed)
             {
-                base.View.EggPtr();
+                base.View.SetWaitCursor();
                 ConfigData.SaveChanges(eProjectUpdateType.eDataDistribution);
             }
             return true;
@@ -451,7 +451,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
                 case DDTypeOfInfo.MEASUREMENT:
                     if (ConfigData.PDCServers[pdc_position].PMUServers[pmu_position].PMUServerMCs[mcid].refID != (uint)MeasurementId)
                     {
-                        base.View.EggPtr();
+                        base.View.SetWaitCursor();
                         ConfigData.PDCServers[pdc_position].PMUServers[pmu_position].PMUServerMCs[mcid].refID = (uint)MeasurementId;
                         ConfigData.PDCServers[pdc_position].PMUServers[pmu_position].PMUServerMCs[mcid].channelType = GetChannelType(MeasurementId);
                         ConfigData.SaveChanges(eProjectUpdateType.eDataDistribution);
@@ -707,7 +707,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
             IConfigData d = this.ProjectService.ApplicationConfigData;
             if (d.DeleteMC(internalPDCServerID, pmu_position, mc_position))
             {
-                base.View.EggPtr();
+                base.View.SetWaitCursor();
                 d.SaveChanges(eProjectUpdateType.eDataDistribution);
                 return true;
             }
@@ -720,7 +720,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
             IConfigData d = this.ProjectService.ApplicationConfigData;
             if (d.upMC(internalPDCServerID, pmu_position, mc_position))
             {
-                base.View.EggPtr();
+                base.View.SetWaitCursor();
                 d.SaveChanges(eProjectUpdateType.eDataDistribution);
                 return true;
             }
@@ -733,7 +733,7 @@ namespace Siemens.Energy.Siguard.Engineer.DataDistributionModule
             IConfigData d = this.ProjectService.ApplicationConfigData;
             if (d.downMC(internalPDCServerID, pmu_position, mc_position))
             {
-                base.View.EggPtr();
+                base.View.SetWaitCursor();
                 d.SaveChanges(eProjectUpdateType.eDataDistribution);
                 return true;
             }
