@@ -26,7 +26,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services.Interfaces
 
         void CenterMap(Int32 x, Int32 y);
 
-        void Hays_Transform(Int32 x, Int32 y, double z);
+        void ZoomAtPoint(Int32 x, Int32 y, double z);
 
         void SetCamera(Int32 x, Int32 y);
 

@@ -179,7 +179,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             LookAt(new[] { PointAt(x1, y1), PointAt(x2, y2) }, null);
         }
 
-        public void Hays_Transform(int x, int y, double z)
+        public void ZoomAtPoint(int x, int y, double z)
         {
             GPSData point = PointAt(x, y);
             _instance.SetCameraPosition(point.Lat, point.Lon, point.Alt, Camera().Range * z, Camera().Tilt, Speed);

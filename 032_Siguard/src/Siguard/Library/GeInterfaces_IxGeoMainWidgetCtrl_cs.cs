@@ -23,7 +23,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services.Interfaces
 
         void CenterMap(String ViewName);
         void CenterMap(int x, int y);
-        void Hays_Transform(int x, int y, double z);
+        void ZoomAtPoint(int x, int y, double z);
         void SetCamera(int x, int y);
         void CenterMap(int x1, int y1, int x2, int y2);
         void SetCamera(int x1, int y1, int x2, int y2);

@@ -401,7 +401,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.WorldmapModule
                             m_TransparentPanel.GetCenter(out cx, out cy);
                             if (factor != 1)
                             {
-                                _geservice.GeWidget.Hays_Transform( (int)cx, (int)cy, factor );
+                                _geservice.GeWidget.ZoomAtPoint( (int)cx, (int)cy, factor );
                                 m_TransparentPanel.Reset();
                             }
                             m_mouseState = MouseState.none;
