@@ -208,16 +208,16 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
         /// <returns>string containing debug information</returns>
         public string DebugString()
         {
-            string Due = "";
-            Due += SiguardTimeConverter.EventListLocalDateTimeString(this._time) + "; ";
-            Due += this._name + "; ";
-            Due += EventMessageProcessor.Instance.Transition(this._transition) + "; ";
-            Due += EventMessageProcessor.Instance.Incidence(this._incidence) + "; ";
-            Due += EventMessageProcessor.Instance.ElementType(this._element) + "; ";
-            Due += this._message.ToString() + "; ";
-            Due += this._computerName.ToString();
+            string result = "";
+            result += SiguardTimeConverter.EventListLocalDateTimeString(this._time) + "; ";
+            result += this._name + "; ";
+            result += EventMessageProcessor.Instance.Transition(this._transition) + "; ";
+            result += EventMessageProcessor.Instance.Incidence(this._incidence) + "; ";
+            result += EventMessageProcessor.Instance.ElementType(this._element) + "; ";
+            result += this._message.ToString() + "; ";
+            result += this._computerName.ToString();
             
-            return Due;
+            return result;
         }
         #endregion
     }

@@ -65,9 +65,9 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
         /// <returns>An IxEventDataContainer set as clone</returns>
         public IxEventDataContainer Clone() 
         {
-            EventDataContainer Due = new EventDataContainer(this._maxTimeStamps);
-            Due.AddEventContainer(this);
-            return Due;
+            EventDataContainer result = new EventDataContainer(this._maxTimeStamps);
+            result.AddEventContainer(this);
+            return result;
         }
         /// <summary>
         /// Creates a new container which contains all new Events ,<paramref name="addContainer"/> contains and not the
@@ -87,7 +87,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 
              long minTime = long.MaxValue;
              long maxTime = 0;
-             EventDataContainer Due = new EventDataContainer();
+             EventDataContainer result = new EventDataContainer();
 
              bool allreadyExists = false;
 
@@ -98,7 +98,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
                      if (_eventIndex.ContainsKey(contkey) == false)
                      {
                          //The key is not existing in the actual (base) container (this)
-                         Due.AddEvents(addContainer.Events(contkey));
+                         result.AddEvents(addContainer.Events(contkey));
                      }
                      else
                      {
@@ -120,14 +120,14 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
                              }
                              if (allreadyExists == false)
                              {
-                                 Due.AddEvent(sourceData);
+                                 result.AddEvent(sourceData);
                              }
                          }
                      }
                  }
              }
 
-            return Due;
+            return result;
         }
         /// <summary>
         /// Returns the Event based on the Row-Parameter in the actual Container.
@@ -137,7 +137,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
         public IxEventData Event(int Row) 
         {
              int i=0;
-             IxEventData Due;
+             IxEventData result;
              lock (_eventIndex)
              {
                  foreach (KeyValuePair <long, List <IxEventData>> eventLst in _eventIndex)
@@ -146,8 +146,8 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
                      {
                          if (i == Row)
                          {
-                             Due = data;
-                             return Due;
+                             result = data;
+                             return result;
                          }
                          i += 1;
                      }
@@ -164,15 +164,15 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
         /// no event with the Time is available.</returns>
         public IEnumerable<IxEventData> Events(long Time)
         {
-             List <IxEventData> Due = new List<IxEventData>();
+             List <IxEventData> result = new List<IxEventData>();
              lock (_eventIndex)
              {
                  if (_eventIndex.ContainsKey(Time) == true)
                  {
-                     Due.AddRange(_eventIndex[Time]);
+                     result.AddRange(_eventIndex[Time]);
                  }
              }
-             return Due;
+             return result;
         }
         /// <summary>
         /// Is used to return a List of all events sorted by TIME, ASC. The List may be empty.
@@ -189,18 +189,18 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
         /// </summary>
         public IEnumerable <IxEventData> EventsBackwards() 
         {
-             Stack <IxEventData> Due = new Stack<IxEventData>();
+             Stack <IxEventData> result = new Stack<IxEventData>();
              lock (_eventIndex)
              {
                  foreach (KeyValuePair <long, List <IxEventData>> eventLst in _eventIndex)
                  {
                      foreach (IxEventData data in eventLst.Value)
                      {
-                         Due.Push(data);
+                         result.Push(data);
                      }
                  }
              }
-             return Due;
+             return result;
         }
         /// <summary>
         /// Returns the available Timestamps as list.
@@ -208,10 +208,10 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
         /// <returns>Time-Stamps; the list is empty if the container holds no events</returns>
         public IEnumerable<long> TimeStamps() 
         {
-             List<long> Due = new List <long>();
+             List<long> result = new List <long>();
 
-            Due = _eventIndex.Keys.ToList<long>();
-            return Due;
+            result = _eventIndex.Keys.ToList<long>();
+            return result;
         }
         /// <summary>
         /// Returns the <see cref="long"/> value of the latest timestamp as <see cref="long"/> value.
@@ -270,18 +270,18 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
              {
                  Right = long.MaxValue;
              }
-             EventDataContainer Due = new EventDataContainer();
+             EventDataContainer result = new EventDataContainer();
              lock (_eventIndex)
              {
                  foreach (KeyValuePair<long, List<IxEventData>> data in _eventIndex)
                  {
                      if (data.Key >= range.Left && data.Key <= Right)
                      {
-                         Due.AddEvents(data.Value);
+                         result.AddEvents(data.Value);
                      }
                  }
              }
-             return Due;
+             return result;
         }
         /// <summary>
         /// Returns a list of timestamps between two times defined by <paramref name="tr"/>
@@ -295,15 +295,15 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
             {
                 Right = long.MaxValue;
             }
-            List <long> Due = new List<long>();
+            List <long> result = new List<long>();
             foreach (KeyValuePair <long, List <IxEventData>> data in _eventIndex )
             {
                 if (data.Key >= tr.Left  && data.Key <= Right )
                 {
-                    Due.Add(data.Key);
+                    result.Add(data.Key);
                 }
             }
-            return Due;
+            return result;
         }
         /// <summary>
         /// Checks if an event exists in the Container.

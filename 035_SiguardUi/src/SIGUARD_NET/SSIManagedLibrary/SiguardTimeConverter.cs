@@ -92,35 +92,35 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 
         public static double UtcDoubleFromUtcTicks(long  Ticks)
         {
-            double Due;
+            double result;
 
             Ticks = Math.Max(Ticks, DateTime.MinValue.Ticks);
             Ticks = Math.Min(Ticks, DateTime.MaxValue.Ticks);
 
-            Due = (Ticks - (double)_StartDate) / _Multiplier;
-            return Due;
+            result = (Ticks - (double)_StartDate) / _Multiplier;
+            return result;
         }
 
         public static double LocalDoubleFromUtcTicks(long Ticks)
         {
-            double Due;
+            double result;
 
             Ticks = Math.Max(Ticks, DateTime.MinValue.Ticks);
             Ticks = Math.Min(Ticks, DateTime.MaxValue.Ticks);
 
-            Due = (Ticks + SiguardTimeConverter._UtcDelta - (double)_StartDate) / _Multiplier;
-            return Due;
+            result = (Ticks + SiguardTimeConverter._UtcDelta - (double)_StartDate) / _Multiplier;
+            return result;
         }
 
         public static double UtcDoubleFromLocalTicks(long Ticks)
         {
-            double Due;
+            double result;
 
             Ticks = Math.Max(Ticks, DateTime.MinValue.Ticks);
             Ticks = Math.Min(Ticks, DateTime.MaxValue.Ticks);
 
-            Due = (Ticks - SiguardTimeConverter._UtcDelta - (double)_StartDate) / _Multiplier;
-            return Due;
+            result = (Ticks - SiguardTimeConverter._UtcDelta - (double)_StartDate) / _Multiplier;
+            return result;
         }
 
         public static string EventListLocalDateTimeString(long UtcTime)
@@ -152,9 +152,9 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
         /// <returns>TickFormat</returns>
         public static long UtcTickFromLocalDouble(double Date)
         {
-            long Due;
-            Due = _StartDate + Convert.ToInt64(Date * _Multiplier);
-            return Due - _UtcDelta;
+            long result;
+            result = _StartDate + Convert.ToInt64(Date * _Multiplier);
+            return result - _UtcDelta;
         }
         /// <summary>
         /// Returns the corresponding UtcTick based on a given <paramref name="Date"/>. 
@@ -163,9 +163,9 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
         /// <returns>TickFormat</returns>
         public static long UtcTickFromUtcDouble(double Date)
         {
-            long Due;
-            Due = _StartDate + Convert.ToInt64(Date * _Multiplier);
-            return Due;
+            long result;
+            result = _StartDate + Convert.ToInt64(Date * _Multiplier);
+            return result;
         }
         public static double UtcDoubleFromLocalDouble(double Date)
         {
@@ -215,19 +215,19 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
         public static string DebugStringUtc(double dTime)
         {
             DateTime dat;
-            string Due = "";
+            string result = "";
             try
             {
                  dat = UtcDateTimeFromUtcTicks(UtcTickFromUtcDouble(dTime));
 
-                Due += (dat.ToShortDateString() + ":" + dat.ToShortTimeString() + ":" + dat.Second +
+                result += (dat.ToShortDateString() + ":" + dat.ToShortTimeString() + ":" + dat.Second +
                     ":" + dat.Millisecond.ToString()) + ";";
             }
             catch (Exception)
             {
-                return Due;
+                return result;
             }
-            return Due;
+            return result;
         }
 
         /// <summary>

@@ -22,66 +22,66 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 
         public static string DebugString(long MessageType)
         {
-            string Due = "";
+            string result = "";
             switch (MessageType)
             {
                 case SsiResponseMessageTypes.mtRequestFinished:
                     {
-                        Due = "MessageType: RequestFinished";
+                        result = "MessageType: RequestFinished";
                         break;
                     }
                 case SsiResponseMessageTypes.mtConnected:
                     {
-                        Due = "MessageType: Connected";
+                        result = "MessageType: Connected";
                         break;
                     }
                 case SsiResponseMessageTypes.mtDisconnected:
                     {
-                        Due = "MessageType: Disconnected";
+                        result = "MessageType: Disconnected";
                         break;
                     }
                 case SsiResponseMessageTypes.mtCheckLicense:
                     {
-                        Due = "MessageType: CheckLicense";
+                        result = "MessageType: CheckLicense";
                         break;
                     }
                 case SsiResponseMessageTypes.mtInvalidLicense:
                     {
-                        Due = "MessageType: InvalidLicense";
+                        result = "MessageType: InvalidLicense";
                         break;
                     }
                 case SsiResponseMessageTypes.mtNotConfigured:
                     {
-                        Due = "MessageType: NotConfigured";
+                        result = "MessageType: NotConfigured";
                         break;
                     }
                 case SsiResponseMessageTypes.mtBadConfigured:
                     {
-                        Due = "MessageType: BadConfigured";
+                        result = "MessageType: BadConfigured";
                         break;
                     }
                 case SsiResponseMessageTypes.mtReqCycle:
                     {
-                        Due = "MessageType: ReqCycle";
+                        result = "MessageType: ReqCycle";
                         break;
                     }
                 case SsiResponseMessageTypes.mtError:
                     {
-                        Due = "MessageType: Error";
+                        result = "MessageType: Error";
                         break;
                     }
                 case SsiResponseMessageTypes.mtInit:
                     {
-                        Due = "MessageType: Init";
+                        result = "MessageType: Init";
                         break;
                     }
                 default:
                     {
-                        Due = "MessageType: Illegal Message Type";
+                        result = "MessageType: Illegal Message Type";
                         break;
                     }
             }
-            return Due;
+            return result;
         }
     }
 }
