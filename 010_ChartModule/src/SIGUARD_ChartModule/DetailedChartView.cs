@@ -140,7 +140,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
             int currentRow = 0;
             searchRow = row - rowOffset;
             KeyValuePair<long, SignalTable> signalPair = signalList.Find(FindRow);
-            Panel sequencer;
+            Panel chartPanel;
 
             if (multiDiagram)
             {
@@ -148,9 +148,9 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                 diagCount = (int)_diagCount[signalPair.Value.ChartInTable - 1];
 
                 // Multiple rows
-                sequencer = new Panel();
-                _detailedChartTableLayoutPanel.Controls.Add(sequencer, 0, row - rowOffset);
-                _detailedChartTableLayoutPanel.SetColumnSpan(sequencer, 2);
+                chartPanel = new Panel();
+                _detailedChartTableLayoutPanel.Controls.Add(chartPanel, 0, row - rowOffset);
+                _detailedChartTableLayoutPanel.SetColumnSpan(chartPanel, 2);
 
                 // If one of rows that diagram occupies have limit editor assigned to it, 
                 // cancel column span, because limit editor can't span more than 1 column.
@@ -160,47 +160,47 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     {
                         if (li.Key - 1 == y)
                         {
-                            _detailedChartTableLayoutPanel.SetColumnSpan(sequencer, 1);
+                            _detailedChartTableLayoutPanel.SetColumnSpan(chartPanel, 1);
                             break;
                         }// if(diag)                
                     } // for (diagrams per chart)
                 } // foreach (workspaceList)
 
                 
-                _detailedChartTableLayoutPanel.SetRowSpan(sequencer, diagCount);
+                _detailedChartTableLayoutPanel.SetRowSpan(chartPanel, diagCount);
 
                 if (eChannelDataType.Analog == signalPair.Value.CurveType)
                 {
                     // Diagram type name
-                    sequencer.Name = ChartPanelTypeEnum.ANALOG.ToString();
+                    chartPanel.Name = ChartPanelTypeEnum.ANALOG.ToString();
                 }
                 else if (eChannelDataType.Digital == signalPair.Value.CurveType)
                 {
                     // Diagram type name
-                    sequencer.Name = ChartPanelTypeEnum.DIGITAL.ToString();
+                    chartPanel.Name = ChartPanelTypeEnum.DIGITAL.ToString();
                 }
 
-                sequencer.BackColor = SystemColors.AppWorkspace;
-                sequencer.Location = new System.Drawing.Point(0, 0);
-                sequencer.Margin = new Padding(0);
-                sequencer.Anchor = (AnchorStyles.Left);
-                sequencer.Dock = DockStyle.Fill;
+                chartPanel.BackColor = SystemColors.AppWorkspace;
+                chartPanel.Location = new System.Drawing.Point(0, 0);
+                chartPanel.Margin = new Padding(0);
+                chartPanel.Anchor = (AnchorStyles.Left);
+                chartPanel.Dock = DockStyle.Fill;
 
-                sequencer.AllowDrop = true;
+                chartPanel.AllowDrop = true;
                 
                 // Add chart controll in seqencer
-                sequencer.Controls.Add(signalPair.Value.Chart);
+                chartPanel.Controls.Add(signalPair.Value.Chart);
             
-                sequencer.DragEnter += new DragEventHandler(emptyPanel_DragEnter);
-                sequencer.DragDrop += new DragEventHandler(emptyPanel_DragDrop);
-                sequencer.DragOver += new DragEventHandler(emptyPanel_DragOver);
+                chartPanel.DragEnter += new DragEventHandler(emptyPanel_DragEnter);
+                chartPanel.DragDrop += new DragEventHandler(emptyPanel_DragDrop);
+                chartPanel.DragOver += new DragEventHandler(emptyPanel_DragOver);
 
                 // Add separator
                 Panel bottomBorder = new Panel();
                 bottomBorder.Height = 1;
                 bottomBorder.BackColor = System.Drawing.Color.Gray;
 
-                sequencer.Controls.Add(bottomBorder);
+                chartPanel.Controls.Add(bottomBorder);
                 bottomBorder.BringToFront();
                 bottomBorder.Dock = DockStyle.Bottom;
                 signalPair.Value.Chart.Refresh();
@@ -239,11 +239,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule
                     // Toolbar
 
                     Panel diagramToolBarPanel = new Panel();
-                    sequencer.Controls.Add(diagramToolBarPanel);
+                    chartPanel.Controls.Add(diagramToolBarPanel);
 
                     // Compute toolbar height
                     int diagramHeight = getDiagramHeight(signalPair.Value.Chart, (short)(i - 1));
-                    diagramToolBarPanel.Location = new System.Drawing.Point(sequencer.Width - 56, diagramHeight);
+                    diagramToolBarPanel.Location = new System.Drawing.Point(chartPanel.Width - 56, diagramHeight);
 
                     diagramToolBarPanel.Anchor = (AnchorStyles.Top | AnchorStyles.Right);
 

@@ -157,7 +157,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
 
                 processesByName = Process.GetProcessesByName("googleearth");
 
-                foreach (Process priceUp in processesByName)
+                foreach (Process process in processesByName)
                 {
                     cnt++;
                 }
@@ -450,7 +450,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
 
             processesByName = Process.GetProcessesByName("googleearth");
 
-            foreach (Process priceUp in processesByName)
+            foreach (Process process in processesByName)
             {
                 cnt++;
             }
