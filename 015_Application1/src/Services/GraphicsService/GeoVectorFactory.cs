@@ -155,13 +155,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         public static String drawCylinder(GPSData center, long radius, long height, int details)
         {
             List<GPSData> circle = new List<GPSData>();
-            double circ = radius * 2 * Math.PI;
-            int gonN = (int)Math.Max(25, circ * details / 10);
-            for (int i = 0; i <= gonN; i++)
-            {
-                double grad = 2 * Math.PI * i / gonN;
-                circle.Add(new GPSData(center.Lat + Math.Sin(grad) * radius, center.Lon + Math.Cos(grad) * radius, 0));
-            }
+            circle.AddRange(GPSData.convertKmlVector(drawCircle(center, radius, details)));
             String ret = raisePolygone(circle, height);
             return ret;
         }
@@ -170,12 +164,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         #region cube
         public static String drawCube(GPSData center, long a, long b, long c, long heading) {
             List<GPSData> rect = new List<GPSData>();
-            double da = a / 2.0;
-            double db = b / 2.0;
-            rect.Add(new GPSData(center.Lat - da, center.Lon - db, center.Alt));
-            rect.Add(new GPSData(center.Lat + da, center.Lon - db, center.Alt));
-            rect.Add(new GPSData(center.Lat + da, center.Lon + db, center.Alt));
-            rect.Add(new GPSData(center.Lat - da, center.Lon + db, center.Alt));
+            rect.AddRange(GPSData.convertKmlVector(drawRect(center, a, b, heading)));
             String ret = raisePolygone(rect,c);
             return ret;
         }
