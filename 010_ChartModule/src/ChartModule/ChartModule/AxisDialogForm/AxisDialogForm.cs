@@ -115,18 +115,11 @@ namespace Siemens.Energy.Siguard.UI.Domain.ChartModule.AxisDialogForm
             }
             for (int i = 0; i < _axisData.Count; i++)
             {
-                double min, max;
                 YAxisSettingsEnum setting = (YAxisSettingsEnum)_modeBoxes[i].SelectedIndex;
                 if (YAxisSettingsEnum.MANUAL == setting)
                 {
-                    if (!double.TryParse(_minBoxes[i].Text, NumberStyles.Float, CultureInfo.CurrentCulture, out min) ||
-                        !double.TryParse(_maxBoxes[i].Text, NumberStyles.Float, CultureInfo.CurrentCulture, out max) || min >= max)
-                    {
-                        MessageBox.Show("Enter a minimum below the maximum.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                        return;
-                    }
-                    _axisData[i].Value.YAxisMin = min;
-                    _axisData[i].Value.YAxisMax = max;
+                    _axisData[i].Value.YAxisMin = double.Parse(_minBoxes[i].Text, NumberStyles.Float, CultureInfo.CurrentCulture);
+                    _axisData[i].Value.YAxisMax = double.Parse(_maxBoxes[i].Text, NumberStyles.Float, CultureInfo.CurrentCulture);
                 }
                 _axisData[i].Value.YAxisSetting = setting;
             }
