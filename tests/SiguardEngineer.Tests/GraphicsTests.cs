@@ -235,6 +235,20 @@ namespace SiguardEngineer.Tests
         }
 
         [Fact]
+        public void AnElementDeletedAfterItsViewIsCopiedLeavesTheMap()
+        {
+            using (EngineerHarness engineer = new EngineerHarness())
+            {
+                GraphicsView view = Open(engineer);
+                GeoItemTreeView elements = Part<GeoItemTreeView>(view);
+                engineer.OnUi(() => Click(elements, "root/Grid", "Copy"));
+                Assert.NotNull(engineer.OnUi(() => GoogleEarthInstance.Instance.GetLayer("North")));
+                engineer.OnUi(() => Click(elements, "root/Grid/North", "Delete"));
+                WaitFor(() => engineer.OnUi(() => GoogleEarthInstance.Instance.GetLayer("North")) == null, 5000);
+            }
+        }
+
+        [Fact]
         public void AnItemTypeDroppedOnTheTreeCreatesAnItem()
         {
             using (EngineerHarness engineer = new EngineerHarness())

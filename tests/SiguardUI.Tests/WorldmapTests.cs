@@ -197,6 +197,15 @@ namespace SiguardUI.Tests
         }
 
         [Fact]
+        public void AStateTakesItsInclusiveBoundAndNotItsExclusiveOne()
+        {
+            XmlElement style = new XmlDocument().CreateElement("State");
+            GeoItemStyle_StateElement minIn = new GeoItemStyle_StateElement("low", 10, false, 0, true, style);
+            GeoItemStyle_StateElement maxIn = new GeoItemStyle_StateElement("high", 10, true, 0, false, style);
+            Assert.Equal(new[] { true, false, false, true }, new[] { minIn.hasValue(0), minIn.hasValue(10), maxIn.hasValue(0), maxIn.hasValue(10) });
+        }
+
+        [Fact]
         public void IsdNetworkSplitDrawsItsZoneOnTheMap()
         {
             using (MapUi map = new MapUi())

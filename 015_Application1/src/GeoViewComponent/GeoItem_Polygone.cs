@@ -115,7 +115,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             kmlPolygon.AppendChild(kmlOuterBoundary);
             XmlElement kmlLinearRing = xmlDoc.CreateElement("LinearRing");
             kmlOuterBoundary.AppendChild(kmlLinearRing);
-            XmlElement kmlPolygonCoordinates = xmlDoc.CreateElement("coordinates");
+            XmlElement kmlPolygonCoordinates = createCoordinates(xmlDoc);
             kmlLinearRing.AppendChild(kmlPolygonCoordinates);
             XmlElement kmlInnerBoundary = xmlDoc.CreateElement("innerBoundaryIs");
             kmlPolygon.AppendChild(kmlInnerBoundary);

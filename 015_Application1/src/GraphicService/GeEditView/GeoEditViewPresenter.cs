@@ -166,7 +166,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
 
         public void HideLayer(string ViewName)
         {
-            _geservice.GeContent.ShowGoogleEarthLayer(ViewName);
+            _geservice.GeContent.HideGoogleEarthLayer(ViewName);
 
         }
 

@@ -13,7 +13,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
         {
             GeoItemProperties properties_clone = new GeoItemProperties(this._properties);
 
-            IxGeoItem clone = new GeoItem(properties_clone, this._GeoItemType);
+            IxGeoItem clone = new GeoItemFactory().CreateItem(properties_clone, this._GeoItemType);
             
             return (object)clone;
         }

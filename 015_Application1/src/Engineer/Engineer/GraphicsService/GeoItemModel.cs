@@ -717,7 +717,7 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             {
                 node = new GeoTreeNode((IxGeoItem)_item.Clone(),null);
             }
-            node._children.Clear(); // the view's clone already brought its own (not cloned) children
+            node._children.Clear(); // the view's clone already brought tree nodes of its own children
             foreach( GeoTreeNode childNode in _children)
             {
                 node.AddChild(childNode.Clone());

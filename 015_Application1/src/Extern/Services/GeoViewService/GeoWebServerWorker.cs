@@ -45,9 +45,9 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
                 if (this._responseThread.ThreadState == System.Threading.ThreadState.Unstarted
                     || this._responseThread.ThreadState == System.Threading.ThreadState.Stopped)
                 {
-                    return true;
+                    return false;
                 }
-                return false;
+                return true;
             }
         }
 

@@ -123,7 +123,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         }
         public void HideLayer(string ViewName)
         {
-            _geservice.GeContent.ShowGoogleEarthLayer(ViewName);
+            _geservice.GeContent.HideGoogleEarthLayer(ViewName);
         }
         public void PutGoogleEarthInApp()
         {

@@ -99,13 +99,13 @@ namespace Siemens.Energy.Siguard.Engineer.Domain.Services
             int i = 0;
             foreach (IxGeoView view in m_geoViews)
             {
-                newView.addChild((IxGeoViewEdit)view, i);
+                newView.addChild((IxGeoViewEdit)view.Clone(), i);
                 i++;
             }
             i = 0;
             foreach (IxGeoItem item in childrenItems)
             {
-                newView.addChild(item, i);
+                newView.addChild((IxGeoItem)item.Clone(), i);
                 i++;
             }
             return newView;

@@ -38,10 +38,10 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
                 if (_responseThread.ThreadState == System.Threading.ThreadState.Unstarted ||
                     _responseThread.ThreadState == System.Threading.ThreadState.Stopped)
                 {
-                    return true;
+                    return false;
                 }
 
-                return false;
+                return true;
             }
         }
 
