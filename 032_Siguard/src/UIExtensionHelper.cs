@@ -47,9 +47,9 @@ namespace Siemens.Energy.Siguard.Engineer.Common.Helper {
         }
         retvalX = new ToolStripMenuItem(Text);
         _workitem.RootWorkItem.UIExtensionSites[SiteName].Add(retvalX);
+        _workitem.Commands[CommandName].AddInvoker(retvalX, "Click");
       }
 
-      _workitem.Commands[CommandName].AddInvoker(retvalX, "Click");
       return retvalX;
     }
 
