@@ -308,6 +308,33 @@ namespace SiguardUI.Tests
         }
 
         [Fact]
+        public void RequestQueuesAskForWhatIsNeitherLoadedNorRunning()
+        {
+            // a range around a loaded one: the parts on both sides are asked for, also when one of them already is
+            EventDataReqeustQueue events = new EventDataReqeustQueue();
+            events.AddRequest(new TimeRange(Minute, 2 * Minute));
+            events.FinishRequest(events.GetNextRequest().Handle, 2 * Minute);
+            events.AddRequest(new TimeRange(2 * Minute, 3 * Minute));
+            events.AddRequest(new TimeRange(Minute / 2, 3 * Minute));
+            Assert.Contains(events.DebugOpenRequests(), r => r.From == Minute / 2 && r.To == Minute);
+
+            // ranges reaching into the running request from the left and from the right: the parts outside it
+            events = new EventDataReqeustQueue();
+            events.AddRequest(new TimeRange(Minute, 2 * Minute));
+            events.GetNextRequest();
+            events.AddRequest(new TimeRange(Minute / 2, 3 * Minute / 2));
+            events.AddRequest(new TimeRange(3 * Minute / 2, 3 * Minute));
+            Assert.Equal(new[] { Minute, Minute / 2, 2 * Minute }, events.DebugOpenRequests().Select(r => r.From));
+            Assert.Equal(new[] { 2 * Minute, Minute, 3 * Minute }, events.DebugOpenRequests().Select(r => r.To));
+
+            // a chart's open-ended range that starts in the running request: the rest up to the future
+            ChannelDataRequestQueue channels = new ChannelDataRequestQueue();
+            channels.AddMainRequest(Minute, 2 * Minute, 1, new long[] { 10 }, 0);
+            channels.GetNextMainJob();
+            Assert.Equal(2 * Minute, channels.AddMainRequest(3 * Minute / 2, SsiTimeDefinition.eFuture, 1, new long[] { 10 }, 0).From);
+        }
+
+        [Fact]
         public void LocatorResolutionAndContextChangesReachTheServices()
         {
             using (UiHarness ui = UiHarness.Simulated())

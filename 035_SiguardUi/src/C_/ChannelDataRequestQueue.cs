@@ -243,7 +243,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
                                         if (crdata.IntersectLeft(_currentJob))
                                         {
                                             crdata.From = _currentJob.To;
-                                            if (crdata.From < crdata.To)
+                                            if (crdata.From < crdata.To || crdata.To == 2)
                                             {
                                                 _channeldatarequests.Add(crdata);
                                                 return true;

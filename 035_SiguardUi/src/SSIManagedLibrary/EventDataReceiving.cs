@@ -53,12 +53,12 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 			// get all ranges && requests which must be loaded for this request
 			TimeRange testRange = new TimeRange(tr);
 
-			bool newRequest = true;
 			List<TimeRange> holes = holesInRange(tr);
 			if (holes.Count > 0)
 			{
 				foreach (TimeRange hole in holes)
 				{
+					bool newRequest = true;
 					EventDataRequest holeReq = new EventDataRequest(hole.Left, hole.Right);
 
 					foreach (EventDataRequest req in _requestList)
@@ -74,7 +74,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 							{
 								if (req == _currentRequest)
 								{
-									holeReq.From = req.To;
+									holeReq.To = req.From;
 								}
 								else
 								{
@@ -86,7 +86,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 							{
 								if (req == _currentRequest)
 								{
-									holeReq.To = req.From;
+									holeReq.From = req.To;
 								}
 								else
 								{
@@ -243,7 +243,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 			{
 				if (tRange.IntersectRight(loadedRange))
 				{
-					Intersected = true;
+					Intersected = loadedRange.Left <= tRange.Left;
 					TimeRange rhsHole = new TimeRange(loadedRange.Right, tRange.Right);
 
 					if (rhsHole.Left != tRange.Left && rhsHole.Right != tRange.Right)

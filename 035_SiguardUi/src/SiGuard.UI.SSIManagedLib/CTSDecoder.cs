@@ -122,7 +122,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 			}
 			else if (subtype == eChannelSubValueType.AvgAngle)
 			{
-				cts.Value = channeldata.Angle;
+				cts.Value = channeldata.AvgAngle;
 			}
 			else if (subtype == eChannelSubValueType.AvgValue)
 			{
@@ -130,7 +130,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 			}
 			else if (subtype == eChannelSubValueType.MaxAngle)
 			{
-				cts.Value = channeldata.Angle;
+				cts.Value = channeldata.MaxAngle;
 			}
 			else if (subtype == eChannelSubValueType.MaxValue)
 			{
@@ -138,7 +138,7 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 			}
 			else if (subtype == eChannelSubValueType.MinAngle)
 			{
-				cts.Value = channeldata.Angle;
+				cts.Value = channeldata.MinAngle;
 			}
 			else if (subtype == eChannelSubValueType.MinValue)
 			{

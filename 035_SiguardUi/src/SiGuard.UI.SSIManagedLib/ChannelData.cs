@@ -49,6 +49,13 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 			_type   = val.Type;
 			_value 	= val.Value;
 			_angle  = val.Angle;
+			_avgValue = val.AvgValue;
+			_minValue = val.MinValue;
+			_maxValue = val.MaxValue;
+			_avgAngle = val.AvgAngle;
+			_minAngle = val.MinAngle;
+			_maxAngle = val.MaxAngle;
+			_refPhasorId = val.RefPhasorId;
 			_state  = val.State;
 			_Quality = evaluateQuality(_state);
 		}

@@ -31,8 +31,8 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
 			{
 				_addEvents.AddEventContainer(difAdd);
 				_events.AddEventContainer(difAdd);
+				difAdd.Clear();
 			}
-			difAdd.Clear();
 			bRet = true;
 			return bRet;
 		}

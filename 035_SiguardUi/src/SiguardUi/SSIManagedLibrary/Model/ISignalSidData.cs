@@ -185,6 +185,21 @@ namespace Siemens.Energy.Siguard.UI.SSIManagedLibrary
       /// </summary>
       double Angle { get; set; }
 
+      /// <summary>
+      /// average angle
+      /// </summary>
+      double AvgAngle { get; }
+
+      /// <summary>
+      /// minimal angle
+      /// </summary>
+      double MinAngle { get; }
+
+      /// <summary>
+      /// maximal angle
+      /// </summary>
+      double MaxAngle { get; }
+
       // common digital values
       /// <summary>
       /// yields value of channel if type is digital - FALSE if analog
