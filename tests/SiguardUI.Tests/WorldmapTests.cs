@@ -185,6 +185,9 @@ namespace SiguardUI.Tests
                 GeographicalView view = map.Open();
                 Assert.Equal(Normal, Centre(map.LookAt(view, 40)));
 
+                // a copy of the view, as the edit tree's Duplicate makes it, leaves its items drawing on the map
+                IxGeoItemModel model = map.Geo.GeItemModel;
+                map.Ui.OnUi(() => model.Copy(model.RootNode.Nodes.Cast<TreeNode>().Single(n => n.Text == "Grid")));
                 map.Announce(new EventData { Time = DateTime.UtcNow.Ticks, ElementType = eEventElement.eChannel, ElementId = 10, Incidence = eEventIncidence.ePDPLimitHigh1Violated, Transition = eEventTransition.Appearing });
                 UiHarness.WaitFor(() => Centre(map.LookAt(view, 40)) == Limit1, 10000);
 

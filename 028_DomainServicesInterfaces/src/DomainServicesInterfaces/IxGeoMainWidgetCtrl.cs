@@ -15,6 +15,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services.Interfaces
         #region
 
         void SetCamera(IEnumerable<Int64> ChannelIds);
+        void SetCamera(IxGeoCameraData data);
 
         void SetCameraToNorth();
 

@@ -75,7 +75,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services {
         }
         public object Clone() {
             IxGeoViewProperties prop_clone = new GeoViewProperties(_properties);
-            IxGeoView clone = new GeoView(prop_clone, m_geoItems, m_geoViews);
+            IxGeoView clone = new GeoView(prop_clone, m_geoItems.ConvertAll(item => (IxGeoItemEdit)item.Clone()), m_geoViews.ConvertAll(view => (IxGeoViewEdit)view.Clone()));
             return clone;
         }
         public void SetProperties(IxGeoViewProperties properties) {

@@ -35,7 +35,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
         public Object Clone()
         {
             GeoItemProperties someProperties = new GeoItemProperties(_properties);
-            IxGeoItem newItem = new GeoItem(someProperties, _GeoItemType);
+            IxGeoItem newItem = new GeoItemFactory().CreateItem(someProperties, _GeoItemType);
             return newItem;
         }
 

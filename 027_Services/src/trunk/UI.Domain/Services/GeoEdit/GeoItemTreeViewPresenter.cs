@@ -123,7 +123,7 @@ namespace Siemens.Energy.Siguard.UI.Domain.Services
 
       if (curProp != null)
       {
-        _geoService.GeContent.HideItem(curProp.Id);
+        _geoService.GeWidget.SetCamera(curProp.CameraInfo);
       }
     }
 
